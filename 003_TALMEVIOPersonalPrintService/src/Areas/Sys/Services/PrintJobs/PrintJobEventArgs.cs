@@ -1,0 +1,11 @@
+using TALMEVIO.PersonalPrint.Service.Models.Print;
+
+namespace TALMEVIO.PersonalPrint.Service.Areas.Sys.Services.PrintJobs;
+
+/// <summary>
+/// Carries the job a print-job event refers to.
+/// </summary>
+public class PrintJobEventArgs(ManagedJob job) : EventArgs
+{
+    private ManagedJob Job { get; } = job;
+}

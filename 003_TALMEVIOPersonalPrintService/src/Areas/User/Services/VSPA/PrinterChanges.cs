@@ -1,0 +1,10 @@
+namespace TALMEVIO.PersonalPrint.Service.Areas.User.Services.VSPA;
+
+/// <summary>
+/// Kinds of printer change.
+/// </summary>
+public enum PrinterChanges
+{
+    Added,
+    Removed
+}

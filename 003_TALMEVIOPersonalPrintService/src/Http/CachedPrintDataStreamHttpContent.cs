@@ -1,0 +1,5 @@
+using System.Net.Http;
+
+namespace TALMEVIO.PersonalPrint.Service.Http
+{
+}

@@ -1,0 +1,19 @@
+using Microsoft.AspNetCore.Components;
+using Microsoft.Extensions.Localization;
+
+using TALMEVIO.PersonalPrint.Service.Util;
+
+
+namespace TALMEVIO.PersonalPrint.Service.Pages.Config;
+
+
+public partial class ConfigLayout : LayoutComponentBase
+	{
+
+	/// <summary>
+	/// Nullable because the layout only reads it from markup after injection.
+	/// </summary>
+	[Inject]
+	private IStringLocalizer<ConfigLocalization>? L { get; set; }
+
+	}

@@ -1,0 +1,13 @@
+using System.Collections.Generic;
+using System.Threading.Tasks;
+
+namespace TALMEVIO.PersonalPrint.Service.Services.VPSX
+{
+    /// <summary>
+    /// Fetches the user's custom printer properties from the print server.
+    /// </summary>
+    public interface ICustomPrinterPropertiesSource
+    {
+        Task<IEnumerable<Gateway.API.Models.PrintServer.PrintServerCustomPrinterProperty>> GetUserPropertiesAsync();
+    }
+}

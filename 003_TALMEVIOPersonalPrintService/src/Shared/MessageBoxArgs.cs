@@ -1,0 +1,3 @@
+namespace TALMEVIO.PersonalPrint.Service.Shared
+{
+}

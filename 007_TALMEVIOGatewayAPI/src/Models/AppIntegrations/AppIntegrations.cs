@@ -1,0 +1,56 @@
+using System.ComponentModel.DataAnnotations;
+using System.Text.Json.Serialization;
+using TALMEVIO.Common.Models.Validation;
+using TALMEVIO.Common.Serialization;
+
+namespace TALMEVIO.Gateway.API.Models.AppIntegrations
+{
+    /// <summary>
+    /// Possible integration types.
+    /// </summary>
+    [JsonConverter(typeof(JsonStringEnumConverter))]
+    public enum AppIntegrationType
+    {
+        /// <summary>
+        /// Basic app integration configuration.
+        /// </summary>
+        Basic = 0,
+
+        /// <summary>
+        /// Azure app integration configuration.
+        /// </summary>
+        Azure = 1,
+
+        /// <summary>
+        /// AmazonS3
+        /// </summary>
+        AmazonS3 = 2,
+
+        /// <summary>
+        /// Box
+        /// </summary>
+        Box = 3,
+
+        /// <summary>
+        /// Google Drive
+        /// </summary>
+        GoogleDrive = 4
+    }
+
+    /// <summary>
+    /// Sub types of app integrations
+    /// </summary>
+    [JsonConverter(typeof(JsonStringEnumConverter))]
+    public enum AppIntegrationSubType
+    {
+        /// <summary>
+        /// Graph api
+        /// </summary>
+        GraphApi,
+
+        /// <summary>
+        /// Sharepoint.
+        /// </summary>
+        Sharepoint
+    }
+}

@@ -1,0 +1,22 @@
+using System.Threading.Tasks;
+using TALMEVIO.Migration.WebApi.Models.Deployment;
+
+namespace TALMEVIO.Migration.Agent
+{
+    /// <summary>
+    /// Installs a printer from the given VPSX URL, optionally making it the default, and reports
+    /// the outcome code.
+    /// </summary>
+    public delegate Task<DrvAddPrtResults> PrinterInstaller(string vpsxUrl, bool isDefault);
+
+    public delegate Task<LocalPrinterChange> RequestEscalatedPrinterDeletion(LocalPrinterChange change);
+
+    public enum DrvAddPrtResults
+    {
+        /// <summary>
+        /// Unknown is pinned at 999 so new outcomes can be added before it without changing its
+        /// value.
+        /// </summary>
+        Ok, ServiceNotAvailable, InvalidArguments, WinApiOrOtherError, RequestMonitoringTimedOut, RequestFailed, Unknown = 999
+    }
+}

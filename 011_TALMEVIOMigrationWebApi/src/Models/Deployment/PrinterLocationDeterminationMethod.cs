@@ -1,0 +1,15 @@
+using System.Runtime.Serialization;
+
+namespace TALMEVIO.Migration.WebApi.Models.Deployment;
+
+/// <summary>
+/// Serialized by their EnumMember strings.
+/// </summary>
+public enum PrinterLocationDeterminationMethod
+{
+    [EnumMember(Value = "first-windows-printer")]
+    UseFirstWindowsPrinter,
+
+    [EnumMember(Value = "network-printer")]
+    UseNetworkPrinter
+}

@@ -1,0 +1,88 @@
+using System;
+using TALMEVIO.SNMP.BER;
+
+namespace TALMEVIO.SNMP.Messages
+{
+#nullable disable
+  /// <summary>
+  /// Common layout for request, response and report units: request ID, error status, error index,
+  /// variable bindings.
+  /// </summary>
+  public class PDU : Sequence
+  {
+    private Integer32 _requestId = new Integer32();
+    private Integer32 _errorStatus = new Integer32();
+    private Integer32 _errorIndex = new Integer32();
+
+    public int RequestId
+    {
+      get => this._requestId.Value;
+      set => this._requestId.Value = value;
+    }
+
+    public ErrorStatus ErrorStatus
+    {
+      get
+      {
+        // Unknown status codes read back as GeneralError so callers never see an undefined enum
+        // value; the raw number is still what gets encoded.
+        return Enum.IsDefined(typeof (ErrorStatus), (object) this._errorStatus.Value) ? (ErrorStatus) this._errorStatus.Value : ErrorStatus.GeneralError;
+      }
+      set => this._errorStatus.Value = (int) value;
+    }
+
+    public int ErrorIndex
+    {
+      get => this._errorIndex.Value;
+      set => this._errorIndex.Value = value;
+    }
+
+    public VarBindList VarBindList { get; set; }
+
+    /// <summary>
+    /// Rebuilds the four entries; call after replacing VarBindList, since the setter alone leaves
+    /// the old list in the sequence.
+    /// </summary>
+    public void SetValues()
+    {
+      ((Sequence) this).Values.Clear();
+      ((Sequence) this).Values.Add((IBERValue) this._requestId);
+      ((Sequence) this).Values.Add((IBERValue) this._errorStatus);
+      ((Sequence) this).Values.Add((IBERValue) this._errorIndex);
+      ((Sequence) this).Values.Add((IBERValue) this.VarBindList);
+    }
+
+    protected PDU()
+    {
+      this.VarBindList = new VarBindList(Array.Empty<OID>());
+      ((Sequence) this).Values.Add((IBERValue) this._requestId);
+      ((Sequence) this).Values.Add((IBERValue) this._errorStatus);
+      ((Sequence) this).Values.Add((IBERValue) this._errorIndex);
+      ((Sequence) this).Values.Add((IBERValue) this.VarBindList);
+    }
+
+    protected PDU(int reqId_, params OID[] oids_)
+    {
+      this._requestId.Value = reqId_;
+      this.VarBindList = new VarBindList(oids_);
+      ((Sequence) this).Values.Add((IBERValue) this._requestId);
+      ((Sequence) this).Values.Add((IBERValue) this._errorStatus);
+      ((Sequence) this).Values.Add((IBERValue) this._errorIndex);
+      ((Sequence) this).Values.Add((IBERValue) this.VarBindList);
+    }
+
+    protected override void CheckValues()
+    {
+      base.CheckValues();
+      if (((Sequence) this).Values.Count < 4)
+        throw new InvalidOperationException("Did not find all expected values in PDU sequence");
+      this._requestId = this.CastValue<Integer32>(0, "PDU requestID");
+      this._errorStatus = this.CastValue<Integer32>(1, "PDU errorStatus");
+      this._errorIndex = this.CastValue<Integer32>(2, "PDU errorIndex");
+      // Wraps the decoded sequence as a typed list and puts it back at index 3 so encoding and the
+      // property share one object.
+      this.VarBindList = new VarBindList(this.CastValue<Sequence>(3, "PDU VarBindList"));
+      ((Sequence) this).Values[3] = (IBERValue) this.VarBindList;
+    }
+  }
+}

@@ -1,0 +1,348 @@
+namespace TALMEVIO.Printing.Pjl
+{
+    /// <summary>
+    /// PJL status codes. The thousands place groups codes into categories, so a code divided by
+    /// 1000 identifies its group.
+    /// </summary>
+    public enum PjlStatusCode : int
+    {
+        // Informational Messages
+
+        Unknown = -1,
+
+        /// <summary>
+        /// Each xx000 value names a whole category, and specific codes in that category follow it.
+        /// </summary>
+        InfoCategory = 10000,
+        InfoReadyOnline = 10001,
+        InfoReadyOffline = 10002,
+        InfoWarmingUp = 10003,
+        InfoSelfTest05 = 10004,
+        InfoReset = 10005,
+        InfoTonerLow = 10006,
+        InfoCancelingJob = 10007,
+        /// <summary>
+        /// Informational codes are not consecutive. Gaps are numbers that have no member here.
+        /// </summary>
+        InfoStatusBufferOverflow = 10010,
+        InfoIoInit = 10011,
+        InfoSelfTest04 = 10013,
+        InfoPrintingTest = 10014,
+        InfoFontList = 10015,
+        InfoEngineTest = 10016,
+        InfoPrintingDemoPage = 10017,
+        InfoResettingMenus = 10018,
+        InfoResettingActiveIo = 10019,
+        InfoResettingAllIo = 10020,
+        InfoColdReset = 10021,
+        InfoConfigPage = 10022,
+        InfoProcessingJob = 10023,
+        InfoDataReceived = 10024,
+        InfoAccessDenied = 10025,
+        InfoNoJobToCancel = 10026,
+        InfoClearingPaperPath = 10027,
+        InfoPrintingErrorLog = 10028,
+        InfoFormFeeding = 10029,
+        InfoJobMessage = 10030,
+        InfoEngineCleaning = 10031,
+
+        // Background Paper Loading
+
+        BackgroundPaperLoadingCategory = 11000,
+
+        // Background Paper Tray Status
+
+        BackgroundPaperTrayStatusCategory = 12000,
+
+        // Output Bin Status
+
+        OutputBinStatusCategory = 15000,
+
+        // PJL Parser Errors
+
+        PjlParserErrorCategory = 20000,
+        GenericPjlSyntaxError = 20001,
+        PjlUnsupportedCommand = 20002,
+        PjlUnsupportedPersonalitySystemOrPort = 20004,
+        PjlCommandBufferOverflow = 20005,
+        PjlIllegalCharacter = 20006,
+        PjlLineFeedMissingAfterClosingQuotes = 20007,
+        PjlInvalidCharacterInAlphanumeric = 20008,
+        PjlInvalidCharacterInNumeric = 20009,
+        PjlInvalidStartCharacter = 20010,
+        PjlStringMissingClosingQuote = 200011,
+        PjlNumericStartsWithDecimal = 20012,
+        PjlNumericHasNoDigits = 20013,
+        PjlNoAlphanumericAfterModifier = 20014,
+        PjlMissingValueField = 20015,
+        PjlMoreThanOneModifier = 20016,
+        PjlModifierAfterOption = 20017,
+        PjlCommandNotAlphanumeric = 20018,
+        PjlNumericInsteadOfAlphanumeric = 20019,
+        PjlStringInsteadOfAlphanumeric = 20020,
+        PjlUnsupportedModifier = 20021,
+        PjlModifierMissing = 20022,
+        PjlOptionMissing = 20023,
+        PjlExtraDataAfterOption = 20024,
+        PjlTwoDecimalPointsInNumeric = 20025,
+        PjlInvalidBinaryValue = 20026,
+
+        // PJL Parser Warnings
+
+        PjlParserWarningCategory = 25000,
+        GenericPjlWarningError = 25001,
+        PjlPrefixMissing = 25002,
+        PjlAlphanumericTooLong = 25003,
+        PjlStringTooLong = 25004,
+        PjlNumericTooLong = 25005,
+        PjlUnsupportedOptionName = 25006,
+        PjlOptionValueMissing = 25007,
+        PjlOptionValueWrongType = 25008,
+        PjlUnexpectedOptionValue = 25009,
+        PjlDuplicateOptionName = 25010,
+        PjlValueUnderflowOrOverflow = 25011,
+        PjlValueTruncatedOrRounded = 25012,
+        PjlValueOutOfRangeClosestUsed = 25013,
+        PjlValueOutOfRangeIgnored = 25014,
+        PjlAlphanumericValueNotSupported = 25016,
+        PjlStringEmpty = 25017,
+        PjlNoUniversalExitLanguage = 25018,
+
+        // PJL Semantic Errors
+
+        PjlSemanticErrorCategory = 27000,
+        GenericPjlSemanticError = 27001,
+        PjlEndOfJobWithoutJob = 27002,
+        PjlCannotModifyPasswordProtected = 27003,
+        PjlCannotModifyReadonlyVariable = 27004,
+        PjlSetNotAllowed = 27005,
+        PjlStringCannotBeNull = 27006,
+        PjlCannotDefaultVariable = 27007,
+
+        // Auto-Continuable Conditions
+
+        AutoContinuableConditionCategory = 30000,
+        AutoContinuableStatusBufferOverflow = 30010,
+        AutoContinuableMemoryOverflow = 30016,
+        AutoContinuablePrintOverrunOrPageTooComplex = 30017,
+        AutoContinuableIoError = 30018,
+        AutoContinuableIoConfigError = 30027,
+        AutoContinuablePaperError = 30034,
+        AutoContinuableCheckConfigurationOrSettingsNotSaved = 30035,
+        AutoContinuableFullCheckConfigurationOrSettingsNotSaved = 30036,
+        AutoContinuableRemovePage = 30072,
+        AutoContinuablePersonalityOutOfMemory = 30076,
+        AutoContinuableGeneralMisprintError = 30094,
+        AutoContinuableBeamDetectMalfunction = 30095,
+        AutoContinuableImproperPaperSize = 30096,
+        AutoContinuableNoVideoSync = 30097,
+        AutoContinuableNoisyVideoSync = 30098,
+        AutoContinuableInvalidInputSource = 30099,
+        AutoContinuableInvalidOutputDestination = 30100,
+        AutoContinuableBindingAgentOutOfSupplies = 30101,
+        AutoContinuableBindingAgentMediaMisalignment = 30102,
+        AutoContinuableBindingAgentMediaCapacityExceeded = 30103,
+        AutoContinuableExternalInputDevicePaperError = 30104,
+        AutoContinuableExternalOutputDevicePaperError = 30105,
+        AutoContinuableExternalInputDeviceOperationalError = 30106,
+        AutoContinuableExternalOutputDeviceOperationalError = 30107,
+        AutoContinuableIoErrorContinuable40 = 30108,
+        AutoContinuableBadSerialDataFormat = 30109,
+        AutoContinuableIoErrorContinuable22 = 30110,
+        AutoContinuableParallelIoError = 30111,
+        AutoContinuableSerialIoError = 30112,
+        AutoContinuableStoppingCheckLastPage = 30113,
+        AutoContinuablePressSelectToCancelJob = 30114,
+        AutoContinuableMediaFeedError = 30119,
+
+        // PJL File System Errors
+
+        PjlFileSystemErrorCategory = 32000,
+        FileSystemVolumeNotAvailable = 32001,
+        FileSystemDiskFull = 32002,
+        FileSystemFileNotFound = 32003,
+        FileSystemNoFreeFileDescriptors = 32004,
+        FileSystemInvalidNumberOfBytes = 32005,
+        FileSystemFileAlreadyExists = 32006,
+        FileSystemIllegalName = 32007,
+        FileSystemCannotDeleteRoot = 32008,
+        FileSystemFileOperationAttemptedOnDirectory = 32009,
+        FileSystemDirectoryOperationAttemptedOnFile = 32010,
+        FileSystemNotSameVolume = 32011,
+        FileSystemReadOnly = 32012,
+        FileSystemDirectoryFull = 32013,
+        FileSystemDirectoryNotEmpty = 32014,
+        FileSystemBadDisk = 32015,
+        FileSystemNoLabel = 32016,
+        FileSystemInvalidParameter = 32017,
+        FileSystemNoContiguousSpace = 32018,
+        FileSystemCannotChangeRoot = 32019,
+        FileSystemFileDescriptorObsolete = 32020,
+        FileSystemDeleted = 32021,
+        FileSystemNoBlockDevice = 32022,
+        FileSystemBadSeek = 32023,
+        FileSystemInternalError = 32024,
+
+        // (Possible) Operator Intervention Required
+
+        PossibleInterventionCategory = 35000,
+        PossibleInterventionBadIo = 35028,
+        PossibleInterventionPageSimplified = 35029,
+        PossibleInterventionJobAltered = 35030,
+        PossibleInterventionRequestedLanguageNotAvailable = 35031,
+        PossibleInterventionWarningsLost = 35032,
+        PossibleInterventionJobAborted = 35037,
+        PossibleInterventionJob600Letter = 35039,
+        PossibleInterventionJob600A4 = 35040,
+        PossibleInterventionJob600Off = 35041,
+        PossibleInterventionJob300Legal = 35042,
+        PossibleInterventionJob300Letter = 35043,
+        PossibleInterventionJob300A4 = 35044,
+        PossibleInterventionJob300Off = 35045,
+        PossibleInterventionMemorySettingsChanged = 35073,
+        PossibleInterventionMemoryConfig = 35074,
+        PossibleInterventionUserMaintenanceRequested = 35075,
+        PossibleInterventionPersonalityOutOfMemory = 35076,
+        PossibleInterventionPowersaveOn = 35078,
+        PossibleInterventionWmJob300 = 35081,
+        PossibleInterventionDiskNotInitialized = 35082,
+        PossibleInterventionWmJob600Legal = 35084,
+        PossibleInterventionWmJob600A3 = 35085,
+        PossibleInterventionWmJob60011x17 = 35086,
+        PossibleInterventionWmJob300A3 = 35087,
+        PossibleInterventionWmJob30011x17 = 35088,
+        PossibleInterventionVolume1NotInitialized = 35115,
+        PossibleInterventionVolume2NotInitialized = 35117,
+
+        // Operator Intervention Required
+
+        SleepMode = 40000,
+        CartridgeErrorDuringAlignment = 40005,
+        InstallTonerOrInkCartridge = 40010,
+        AccessingInkCartridges = 40011,
+        RemovePaperFromBin = 40019,
+        NoMicrToner = 40020,
+        PrinterCoverOpen = 40021,
+        PaperJam = 40022,
+        FeCartridge = 40024,
+        InstallTray = 40026,
+        TonerLow = 40038,
+        FiInsertCart = 40046,
+        FrRemoveCart = 40047,
+        PjlOperationMsg = 40048,
+        PjlStatusMsg = 40049,
+        FuserErrorCyclePower = 40050,
+        PrinterErrorCyclePower51 = 40051,
+        PrinterErrorCyclePower52 = 40052,
+        Error53XyZz = 40053,
+        Error54 = 40054,
+        Error55 = 40055,
+        Error56 = 40056,
+        MotorFailure = 40057,
+        FanFailure = 40058,
+        Error59 = 40059,
+        Service61 = 40061,
+        Service62 = 40062,
+        Service63 = 40063,
+        Service64 = 40064,
+        Service65 = 40065,
+        ExternalPaperHandlingDeviceFailure = 40066,
+        Service67 = 40067,
+        Service69 = 40068,
+        Error70 = 40069,
+        Error71 = 40070,
+        Service72 = 40071,
+        Offline = 40079,
+        EeOrLcIncompatible = 40080,
+        DiskFailure = 40083,
+        IncompleteTray3Installed = 40089,
+        IncompatibleEnvelopeFeeder = 40090,
+        Service81 = 40092,
+        RemoveDuplexJam = 40093,
+        UnexpectedPaperSize = 40096,
+        ErrorPressSelectKey561 = 40099,
+        ErrorPressSelectKey562 = 40100,
+        FinisherAlignError = 40102,
+        FinishLimitReached = 40103,
+        InputDeviceFeedPathOpen = 40104,
+        OutputDeviceDeliveryPathOpen = 40105,
+        InputOperationError = 40106,
+        OutputOperationError = 40107,
+        Volume1Failure = 40116,
+        Volume2Failure = 40118,
+        PaperMisfeed = 40119,
+        OpenFaceUpOutputBin = 40120,
+        CloseFaceUpOutputBin = 40121,
+        DuplexerNotInstalled = 40122,
+        DuplexerError = 40123,
+        BadDuplexerConnection = 40124,
+        DrumError = 40128,
+        DrumLifeOut = 40129,
+        DrumLifeLow = 40130,
+        TransferKitOut = 40131,
+        TransferKitLow = 40132,
+        WasteTonerFull = 40141,
+        InstallDrumKit = 40142,
+        ReinstallTransferBelt = 40143,
+        PressSelectToChangeToner = 40144,
+        UnexpectedPaperType = 40146,
+
+        // Foreground Paper Loading
+
+        ForegroundPaperLoadingCategory = 41000,
+
+        // Paper Jam on LaserJet 5Si
+
+        PaperJamLaserJet5SiCategory = 42000,
+
+        // External Paper Handling Device
+
+        ExternalPaperHandlingDeviceCategory = 43000,
+
+        // Paper Jam on LaserJet 4000
+
+        PaperJamLaserJet4000Category = 44000,
+
+        // Hardware Errors
+
+        HardwareGeneralFailure = 50000,
+        HardwareRomChecksumFailed = 50001,
+        HardwareRamTestFailed = 50002,
+        HardwareFuserError = 50003,
+        HardwareBeamDetectError = 50004,
+        HardwareScannerError = 50005,
+        HardwareFanError = 50006,
+        HardwareCommunicationsError = 50007,
+        HardwareFuserLowTemp = 50008,
+        HardwareFuserTookTooLongToWarmUp = 50009,
+        HardwareFuserHighTemp = 50010,
+        HardwareFuserBad = 50011,
+        HardwareBeamDetectMalfunction = 50012,
+        HardwareLaserMalfunction = 50013,
+        HardwareScannerStartupFailure = 50014,
+        HardwareScannerRotationFailure = 50015,
+        HardwareFanFailure1 = 50016,
+        HardwareFanFailure2 = 50017,
+        HardwareFanFailure3 = 50018,
+        HardwareFanFailure4 = 50019,
+        HardwareUpperInputTrayLifterMalfunction = 50020,
+        HardwareLowerInputTrayLifterMalfunction = 50021,
+        HardwareMultipurposeTrayLifterMalfunction = 50022,
+        HardwareMainMotorStartupFailure = 50023,
+        HardwareMainMotorRotationFailure = 50024,
+        HardwareBindingDeviceMalfunction = 50025,
+        HardwareExternalDeviceMalfunction = 50026,
+        HardwareDuplexError = 50027,
+        HardwareCommFailureBetweenFormatterAndEngine = 50028,
+        HardwareVideoDmaTransferTimedOut = 50029,
+        HardwareFanFailure5 = 50030,
+        HardwareFanFailure6 = 50031,
+        HardwareFanFailure7 = 50032,
+        HardwareFanFailure8 = 50033,
+        /// <summary>
+        /// Values from 50500 up sit outside the numbered hardware sequence.
+        /// </summary>
+        HardwareFirmwareError = 50500,
+        HardwareProcessorError = 50599
+    }
+}

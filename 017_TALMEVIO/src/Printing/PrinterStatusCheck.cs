@@ -1,0 +1,12 @@
+namespace TALMEVIO.Printing
+{
+    /// <summary>
+    /// Printer language used to query status before printing, or None to skip the query.
+    /// </summary>
+    public enum PrinterStatusCheck
+    {
+        None,
+        Pjl,
+        Zpl
+    }
+}

@@ -1,0 +1,25 @@
+using System;
+using System.Xml.Serialization;
+using TALMEVIO.VPSX.SOAP.Extensions;
+using TALMEVIO.VPSX.SOAP.SOAPMessage;
+
+namespace TALMEVIO.VPSX.SOAP.Operations
+{
+    /// <summary>
+    /// WebAPI Logon request.
+    /// </summary>
+    [XmlRoot(Namespace = "http://www.talmevio.com")]
+    public class PROD_Logon
+    {
+        /// <summary>
+        /// Version number.
+        /// </summary>
+        [XmlElement]
+        public int Version { get; set; }
+        ///<summary>
+        ///Name of product logging on.
+        ///</summary>
+        [XmlElement]
+        public string ProductIDStr { get; set; }
+    }
+}

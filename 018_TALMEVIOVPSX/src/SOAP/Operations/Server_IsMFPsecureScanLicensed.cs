@@ -1,0 +1,11 @@
+using System.Xml.Serialization;
+using TALMEVIO.VPSX.SOAP.Extensions;
+
+namespace TALMEVIO.VPSX.SOAP.Operations;
+
+/// <summary>
+/// Has no members, so the request body is only the root element.
+/// </summary>
+[XmlRoot(ElementName = "Server_IsMFPsecureScanLicensed", Namespace = "http://www.talmevio.com")]
+public class Server_IsMFPsecureScanLicensed
+{ }

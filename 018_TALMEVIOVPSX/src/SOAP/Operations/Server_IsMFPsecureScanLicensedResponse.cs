@@ -1,0 +1,14 @@
+using System.Xml.Serialization;
+using TALMEVIO.VPSX.SOAP.Extensions;
+
+namespace TALMEVIO.VPSX.SOAP.Operations;
+
+/// <summary>
+/// A missing IsLicensed element deserializes as false.
+/// </summary>
+[XmlRoot(ElementName = "Server_IsMFPsecureScanLicensedResponse", Namespace = "http://www.talmevio.com")]
+public class Server_IsMFPsecureScanLicensedResponse
+{
+    [XmlElement(Form = System.Xml.Schema.XmlSchemaForm.Unqualified)]
+    public bool IsLicensed { get; set; }
+}

@@ -12,7 +12,7 @@ namespace TALMEVIO.OIDC
         {
             AuthorityValidationStrategy = AuthorityValidationStrategy
         };
-        public static readonly Policy Policy = new Policy
+        public static readonly IdentityModel.OidcClient.Policy Policy = new IdentityModel.OidcClient.Policy
         {
             Discovery = DiscoveryPolicy,
         };

@@ -20,4 +20,8 @@ namespace TALMEVIO.OIDC.Cryptography
     {
         Task<TicketDecryptionResult> DecryptAsync(string cipherText);
     }
+
+    public interface ITicketProtector : ITicketEncryptor, ITicketDecryptor
+    {
+    }
 }

@@ -97,7 +97,10 @@ namespace TALMEVIO.LPR
             /// <summary>
             /// Send a longer file length than the actual length of the job data file.
             /// </summary>
-            SendLongerDataFileLength
+            SendLongerDataFileLength,
+
+            /// <summary>Caller names; Unset keeps the default, the actual length.</summary>
+            Zero = SendZero, FileSize = SendActualLength, Unset = SendActualLength
         }
 
         public DataFileLengthMode LengthMode { get; set; } = DataFileLengthMode.SendActualLength;
@@ -123,43 +126,43 @@ namespace TALMEVIO.LPR
         {
             switch (e.EventType)
             {
-                case SocketConnectEventType.Attempt:
+                case SocketConnectEventType.ResolvingDnsName:
                 {
                     Log.Trace("LPR Client - Attempting to IP address (" + e.RemoteAddress + ")");
                     break;
                 }
 
-                case SocketConnectEventType.Success:
+                case SocketConnectEventType.DnsResolved:
                 {
                     Log.Trace("LPR Client - Successfully resolved IP address (" + e.RemoteAddress + ")");
                     break;
                 }
 
-                case SocketConnectEventType.Failure:
+                case SocketConnectEventType.DnsResolutionFailed:
                 {
                     Log.Error("LPR Client - Failed to resolve IP address (" + e.RemoteAddress + ")");
                     break;
                 }
 
-                case SocketConnectEventType.SetOptions:
+                case SocketConnectEventType.InitializingSocket:
                 {
                     Log.Trace("LPR Client - Setting socket options");
                     break;
                 }
 
-                case SocketConnectEventType.BindToPortRange:
+                case SocketConnectEventType.BindingToLocalPort:
                 {
                     Log.Trace("LPR Client - Attempting to bind to standard LPR port for connection to " + e.RemoteAddress);
                     break;
                 }
 
-                case SocketConnectEventType.BindToPortRangeFailure:
+                case SocketConnectEventType.BindToLocalPortFailed:
                 {
                     Log.Error("LPR Client - Failed to bind to standard LPR port (" + e.Exception?.Message + ")");
                     break;
                 }
 
-                case SocketConnectEventType.WaitingForConnection:
+                case SocketConnectEventType.Connecting:
                 {
                     Log.Trace($"LPR Client - Waiting for socket to connect to {e.RemoteIp}:{e.RemotePort}");
                     break;
@@ -171,13 +174,13 @@ namespace TALMEVIO.LPR
                     break;
                 }
 
-                case SocketConnectEventType.ConnectionFailed:
+                case SocketConnectEventType.ConnectFailed:
                 {
                     Log.Error($"LPR Client - Connection to {e.RemoteIp}:{e.RemotePort} failed ({e.Exception?.Message})");
                     break;
                 }
 
-                case SocketConnectEventType.FailedToConnect:
+                case SocketConnectEventType.AllAddressesFailed:
                 {
                     Log.Error($"LPR Client - Failed to connect to {e.RemoteAddress}:{e.RemotePort} via all available IP addresses");
                     break;

@@ -1,7 +1,6 @@
 using System;
 using TALMEVIO.LPR.Commands.Job.ControlLines;
 using System.IO;
-using TALMEVIO.Standard;
 using System.Security.Principal;
 
 namespace TALMEVIO.LPR

@@ -162,12 +162,12 @@ namespace TALMEVIO.LPR
         /// </summary>
         private TcpListener StartListener()
         {
-            var listener = new TcpListener(Config.BindAddress, Config.Port);
+            var listener = new TcpListener(IPAddress.Parse(Config.BindAddress), Config.Port);
             
             // The IPv6Only option is applied only when binding to IPv6Any. With the default false,
             // one socket accepts both IPv4 and IPv6 clients. The option must be set before Start
             // binds the socket.
-            if (IPAddress.IPv6Any.Equals(Config.BindAddress))
+            if (IPAddress.IPv6Any.Equals(IPAddress.Parse(Config.BindAddress)))
             {
                 listener.Server.SetSocketOption(SocketOptionLevel.IPv6, SocketOptionName.IPv6Only, Config.IPv6Only);
             }
@@ -365,7 +365,7 @@ namespace TALMEVIO.LPR
         /// <summary>
         /// Gets or sets the address to bind the server to. The default is <see cref="IPAddress.IPv6Any"/>.
         /// </summary>
-        public IPAddress BindAddress { get; set; } = IPAddress.IPv6Any;
+        public string BindAddress { get; set; } = IPAddress.IPv6Any.ToString();
 
         /// <summary>
         /// Gets or sets the port to bind the server to. The default is 515.

@@ -23,7 +23,7 @@ namespace TALMEVIO.IPP {
 		public static string ToFriendlyString(this StatusCode code) {
 			switch (code) {
 			    // Success
-				case StatusCode.SuccessOk:
+				case StatusCode.Ok:
 					return "Success";
 				case StatusCode.SuccessOkIgnoredOrSubstitutedAttrs:
 					return "Success (ignored or substituted attributes)";

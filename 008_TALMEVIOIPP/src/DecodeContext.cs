@@ -201,6 +201,8 @@ namespace TALMEVIO.IPP {
                     return isList ? ResolutionListAttribute.Prototype(name, valTag) : ResolutionAttribute.Prototype(name, valTag);
                 case ValueTag.Uri:
                     return isList ? UriListAttribute.Prototype(name) : UriAttribute.Prototype(name);
+                case ValueTag.BeginCollection:
+                    return CollectionAttribute.Prototype(name);
                 default:
                     return isList ? TextListAttribute.Prototype(name, valTag) : TextAttribute.Prototype(name, valTag);
             }

@@ -60,9 +60,11 @@ namespace TALMEVIO.IPP {
             // single write.
             using var groupMs = new MemoryStream(1024);
             foreach (var set in msg.GetGroupsToEncode()) {
-                written += Encode(groupMs, set, encoding, encodeUnknownAttributes);
+                Encode(groupMs, set, encoding, encodeUnknownAttributes);
             }
             var groupBytes = groupMs.ToArray();
+            // Counted from the buffer: collection members are written after a zero value length.
+            written += groupBytes.Length;
             await stream.WriteAsync(groupBytes);
             
             groupMs.Position = 0;

@@ -7,6 +7,13 @@ namespace TALMEVIO.IPP
     /// </summary>
     public class IPPClientPoolAsync : ObjectPoolAsync<IPPClient>
     {
+        /// <summary>
+        /// A pool size of zero or less gives processors * 2 clients.
+        /// </summary>
+        public IPPClientPoolAsync(int poolSize = 0) : base(poolSize, DefaultCreatorFunc)
+        {
+        }
+
         public static IPPClient DefaultCreatorFunc()
         {
             return new IPPClient();

@@ -5,6 +5,7 @@ namespace TALMEVIO.IPP
     /// </summary>
     public enum Operation : int
     {
+        None = 0,
         PrintJob = 0x0002,
         PrintUri = 0x0003,
         ValidateJob = 0x0004,
@@ -12,9 +13,9 @@ namespace TALMEVIO.IPP
         SendDocument = 0x0006,
         SendUri = 0x0007,
         CancelJob = 0x0008,
-        GetJobAttrs = 0x0009,
+        GetJobAttributes = 0x0009,
         GetJobs = 0x000A,
-        GetPrinterAttrs = 0x000B,
+        GetPrinterAttributes = 0x000B,
         HoldJob=0x000C,
         ReleaseJob=0x000D,
         RestartJob=0x000E,
@@ -24,7 +25,7 @@ namespace TALMEVIO.IPP
         /// <summary>
         /// Marker only; the vendor codes below start at 0x6000.
         /// </summary>
-        BeginVendorOperations = 0x4000,
+        VendorOperations = 0x4000,
 
         /// <summary>
         /// Vendor extensions start here

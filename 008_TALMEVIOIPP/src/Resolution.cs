@@ -1,4 +1,3 @@
-using TALMEVIO.Standard.Parsing;
 
 namespace TALMEVIO.IPP
 {

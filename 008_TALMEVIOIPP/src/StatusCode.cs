@@ -7,7 +7,7 @@ namespace TALMEVIO.IPP
     public enum StatusCode : short
     {
         // Success Status Codes
-        SuccessOk = 0x0000,
+        Ok = 0x0000,
         SuccessOkIgnoredOrSubstitutedAttrs = 0x0001,
         SuccessOkConflictingAttrs = 0x0002,
 

@@ -1,4 +1,3 @@
-using TALMEVIO.Standard.Parsing;
 using System;
 
 namespace TALMEVIO.IPP

@@ -53,6 +53,7 @@ namespace TALMEVIO.IPP
         /// Tags from 0x41 to 0x4A are character-string types; 0x43 has no member.
         /// </summary>
         TextNoLang = 0x41,
+        valueTagTextWithoutLanguage = TextNoLang,
         NameNoLang = 0x42,
         Keyword = 0x44,
         Uri = 0x45,

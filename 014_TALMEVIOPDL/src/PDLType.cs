@@ -58,4 +58,5 @@ public enum PDLType
     /// Kept far from the sequential members so that new formats cannot collide with it.
     /// </summary>
     PJL = 999,		// PJL commands, specific contents will be in PJL parser files
+    All = 1000,		// Commands that apply to every PDL (PJL header commands)
 }

@@ -1,4 +1,3 @@
-using TALMEVIO.Standard.Extensions;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,6 +1,6 @@
 using TALMEVIO.Net;
 using TALMEVIO.SNMP.Config;
-using TALMEVIO.SNMP.Extensions;
+using TALMEVIO.Extensions;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -87,7 +87,7 @@ namespace TALMEVIO.SNMP
 			bool tcpTimeout = false;
 
 			// Printer found via SNMP, check which print services it offers
-			using (SNMP_Printer printer = new SNMP_Printer(address_))
+			using (SNMP_Printer printer = new SNMP_Printer(address_, this.DetailsConfig))
 			{
 				// Port probes, the optional DNS lookup and the detailed SNMP retrieval run
 				// concurrently, so one address costs about as long as its slowest step.

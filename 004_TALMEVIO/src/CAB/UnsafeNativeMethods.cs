@@ -170,6 +170,13 @@ namespace TALMEVIO.CAB
         internal const int CB_MAX_CAB_PATH = 256;
 
         /// <summary>
+        /// The C runtime seek origins (SEEK_SET, SEEK_CUR, SEEK_END) passed to the seek callbacks.
+        /// </summary>
+        internal const int SeekSet = 0;
+        internal const int SeekCur = 1;
+        internal const int SeekEnd = 2;
+
+        /// <summary>
         /// Passed as the int cpuType argument of FDICreate.
         /// </summary>
         internal enum FDICpuType : int // [FDI.h] cpuUNKNOWN = -1, cpu80286 = 0, cpu80386 = 1

@@ -51,12 +51,16 @@ public enum AccessMask : uint
     PrinterAccessAdminister = 0x00000004,  /// 0x001000F4: STANDARD_RIGHTS_ALL
     PrinterAccessUse = 0x00000008,
     PrinterAccessManageLimited = 0x00000040,
+    PRINTER_ACCESS_ADMINISTER = PrinterAccessAdminister,
+    PRINTER_ACCESS_USE = PrinterAccessUse,
+    Use = PrinterAccessUse,
     /// <summary>
     /// 0x000F0000 | 0x4 | 0x8 = 0x000F000C.
     /// </summary>
     PrinterAllAccess = 0x000F0000 |
         PrinterAccessAdminister |
         PrinterAccessUse,  /// Includes STANDARD_RIGHTS_REQUIRED in addition to all access rights in this table.
+    MANAGE_PRINTER = PrinterAllAccess,  /// The "Manage this printer" permission.
     /// <summary>
     /// 0x00020000 | 0x8 = 0x00020008.
     /// </summary>

@@ -14,4 +14,11 @@ public enum ColorDepth : ushort
     BitsPerPixel15  = 16,
     BitsPerPixel24  = 24,
     BitsPerPixel32  = 32,
+    Bpp4            = BitsPerPixel4,
+    Bpp8            = BitsPerPixel8,
+    Bpp16           = BitsPerPixel16,
+    Bpp24Rgb        = RGB3Bytes,
+    Bpp15           = BitsPerPixel15,
+    Bpp24           = BitsPerPixel24,
+    Bpp32           = BitsPerPixel32,
 }

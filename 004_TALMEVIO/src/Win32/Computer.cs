@@ -51,6 +51,7 @@ namespace TALMEVIO.Win32
             ComputerNamePhysicalDnsDomain = 6,
             /// <summary>The fully qualified DNS name that uniquely identifies the computer.</summary>
             ComputerNamePhysicalDnsFullyQualified = 7,
+            DnsFullyQualified = ComputerNameDnsFullyQualified,
         }
 
         /// <summary>

@@ -27,7 +27,11 @@ namespace TALMEVIO.Win32
 			/// <summary>
 			/// Retrieve client information
 			/// </summary>
-			ClientInfo = 2
+			ClientInfo = 2,
+			/// <summary>
+			/// Sessions with their state, user and domain, as given by ExtendedInfo.
+			/// </summary>
+			IncludeState = ExtendedInfo
 		}
 		/// <summary>
 		/// Opens a handle to a remote server. Null or empty is rejected because callers pass null

@@ -1,7 +1,7 @@
 using Microsoft.Extensions.CommandLineUtils;
 using System;
 
-using LoggingExtensions = Microsoft.Extensions.Logging.LoggingExtensions;
+using LoggingExtensions = Microsoft.Extensions.Logging.LoggerExtensions;
 using Microsoft.Extensions.Logging;
 
 namespace TALMEVIO.CommandLine

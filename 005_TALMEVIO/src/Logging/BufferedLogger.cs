@@ -3,7 +3,7 @@ using System;
 
 namespace TALMEVIO.Logging
 {
-	public class BufferedLogger : ILogger
+	public class BufferedLogger : Microsoft.Extensions.Logging.ILogger
     {
         private readonly string _categoryName;
 		private readonly BufferedLoggerProvider _provider;

@@ -46,7 +46,7 @@ namespace TALMEVIO.Logging
 
 		public BufferedLoggerOptions Options { get; private set; }
 
-        public ILogger CreateLogger(string categoryName)
+        public Microsoft.Extensions.Logging.ILogger CreateLogger(string categoryName)
         {
             return new BufferedLogger(this, categoryName);
 		}

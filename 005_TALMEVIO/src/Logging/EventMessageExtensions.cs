@@ -24,7 +24,7 @@ public static class EventMessageExtensions
     /// </summary>
     /// <param name="logger">The <see cref="ILogger"/> to write to.</param>
     /// <param name="formattedEventMessage"></param>
-    public static void LogEvent(this ILogger logger, FormattedEventMessage formattedEventMessage)
+    public static void LogEvent(this Microsoft.Extensions.Logging.ILogger logger, FormattedEventMessage formattedEventMessage)
     {
         // The message text has already been built, so the formatter returns FormattedMessage as it
         // is. It does not call FormatMessageAndException, so an exception held by the
@@ -41,9 +41,9 @@ public static class EventMessageExtensions
     /// <param name="logger">The <see cref="ILogger"/> to write to.</param>
     /// <param name="formattedEventMessage"></param>
     /// <param name="details"></param>
-    public static void LogEvent<TDetails>(this ILogger logger, FormattedEventMessage formattedEventMessage, TDetails details)
+    public static void LogEvent<TDetails>(this Microsoft.Extensions.Logging.ILogger logger, FormattedEventMessage formattedEventMessage, TDetails details)
     {
-        logger.Log(LogLevelsMap.Map(formattedEventMessage.EventMessage.Level), formattedEventMessage.EventMessage.EventId, formattedEventMessage, formattedEventMessage.Exception, (state, ex) => state.FormattedMessage);
+        logger.Log(LogLevelsMap.Map(formattedEventMessage.EventMessage.Level), formattedEventMessage.EventMessage.EventId, new FormattedDetailedEventMessage<TDetails>(formattedEventMessage.EventMessage, formattedEventMessage.FormattedMessage, details, formattedEventMessage.Exception), formattedEventMessage.Exception, (state, ex) => state.FormattedMessage);
     }
 
     /// <summary>
@@ -54,7 +54,7 @@ public static class EventMessageExtensions
     /// <param name="logger">The <see cref="ILogger"/> to write to.</param>
     /// <param name="eventMessage"></param>
     /// <param name="exception"></param>
-    public static void LogEvent(this ILogger logger, EventMessage eventMessage, Exception? exception = null)
+    public static void LogEvent(this Microsoft.Extensions.Logging.ILogger logger, EventMessage eventMessage, Exception? exception = null)
     {
         // The event message itself is the log state, so providers get the same instance the caller
         // defined. Its template is used without string.Format, so braces in it are written
@@ -71,7 +71,7 @@ public static class EventMessageExtensions
     /// <param name="eventMessage"></param>
     /// <param name="details"></param>
     /// <param name="exception"></param>
-    public static void LogEvent<TDetails>(this ILogger logger, DetailedEventMessage<TDetails> eventMessage, TDetails details, Exception? exception = null)
+    public static void LogEvent<TDetails>(this Microsoft.Extensions.Logging.ILogger logger, DetailedEventMessage<TDetails> eventMessage, TDetails details, Exception? exception = null)
     {
         // WithDetails attaches the details to the entry's state. The message has no arguments, so
         // the template is not passed through string.Format, and braces in it are written
@@ -88,7 +88,7 @@ public static class EventMessageExtensions
     /// <param name="eventMessage"></param>
     /// <param name="arg1"></param>
     /// <param name="exception"></param>
-    public static void LogEvent<TArg1>(this ILogger logger, EventMessage<TArg1> eventMessage, TArg1 arg1, Exception? exception = null)
+    public static void LogEvent<TArg1>(this Microsoft.Extensions.Logging.ILogger logger, EventMessage<TArg1> eventMessage, TArg1 arg1, Exception? exception = null)
     {
         // The formatter lambda captures arg1 and fills it into the template only when the
         // formatter is invoked. Microsoft.Extensions.Logging calls it per provider when the entry
@@ -113,7 +113,7 @@ public static class EventMessageExtensions
     /// <param name="arg1"></param>
     /// <param name="details"></param>
     /// <param name="exception"></param>
-    public static void LogEvent<TArg1, TDetails>(this ILogger logger, DetailedEventMessage<TArg1, TDetails> eventMessage, TArg1 arg1, TDetails details, Exception? exception = null)
+    public static void LogEvent<TArg1, TDetails>(this Microsoft.Extensions.Logging.ILogger logger, DetailedEventMessage<TArg1, TDetails> eventMessage, TArg1 arg1, TDetails details, Exception? exception = null)
     {
         // The detailed variants pass the object returned by WithDetails as the log state, so
         // providers that read the state can see the details. The template is therefore read
@@ -132,7 +132,7 @@ public static class EventMessageExtensions
     /// <param name="arg1"></param>
     /// <param name="arg2"></param>
     /// <param name="exception"></param>
-    public static void LogEvent<TArg1, TArg2>(this ILogger logger, EventMessage<TArg1, TArg2> eventMessage, TArg1 arg1, TArg2 arg2, Exception? exception = null)
+    public static void LogEvent<TArg1, TArg2>(this Microsoft.Extensions.Logging.ILogger logger, EventMessage<TArg1, TArg2> eventMessage, TArg1 arg1, TArg2 arg2, Exception? exception = null)
     {
         logger.Log(LogLevelsMap.Map(eventMessage.Level), eventMessage.EventId, eventMessage, exception, (state, ex) => FormatMessageAndException(string.Format(CultureInfo.InvariantCulture, state.Message, arg1, arg2), ex));
     }
@@ -148,7 +148,7 @@ public static class EventMessageExtensions
     /// <param name="arg2"></param>
     /// <param name="details"></param>
     /// <param name="exception"></param>
-    public static void LogEvent<TArg1, TArg2, TDetails>(this ILogger logger, DetailedEventMessage<TArg1, TArg2, TDetails> eventMessage, TArg1 arg1, TArg2 arg2, TDetails details, Exception? exception = null)
+    public static void LogEvent<TArg1, TArg2, TDetails>(this Microsoft.Extensions.Logging.ILogger logger, DetailedEventMessage<TArg1, TArg2, TDetails> eventMessage, TArg1 arg1, TArg2 arg2, TDetails details, Exception? exception = null)
     {
         logger.Log(LogLevelsMap.Map(eventMessage.Level), eventMessage.EventId, eventMessage.WithDetails(details), exception, (state, ex) => FormatMessageAndException(string.Format(CultureInfo.InvariantCulture, state.EventMessage.Message, arg1, arg2), ex));
     }
@@ -164,7 +164,7 @@ public static class EventMessageExtensions
     /// <param name="arg2"></param>
     /// <param name="arg3"></param>
     /// <param name="exception"></param>
-    public static void LogEvent<TArg1, TArg2, TArg3>(this ILogger logger, EventMessage<TArg1, TArg2, TArg3> eventMessage, TArg1 arg1, TArg2 arg2, TArg3 arg3, Exception? exception = null)
+    public static void LogEvent<TArg1, TArg2, TArg3>(this Microsoft.Extensions.Logging.ILogger logger, EventMessage<TArg1, TArg2, TArg3> eventMessage, TArg1 arg1, TArg2 arg2, TArg3 arg3, Exception? exception = null)
     {
         logger.Log(LogLevelsMap.Map(eventMessage.Level), eventMessage.EventId, eventMessage, exception, (state, ex) => FormatMessageAndException(string.Format(CultureInfo.InvariantCulture, state.Message, arg1, arg2, arg3), ex));
     }
@@ -181,7 +181,7 @@ public static class EventMessageExtensions
     /// <param name="arg3"></param>
     /// <param name="details"></param>
     /// <param name="exception"></param>
-    public static void LogEvent<TArg1, TArg2, TArg3, TDetails>(this ILogger logger, DetailedEventMessage<TArg1, TArg2, TArg3, TDetails> eventMessage, TArg1 arg1, TArg2 arg2, TArg3 arg3, TDetails details, Exception? exception = null)
+    public static void LogEvent<TArg1, TArg2, TArg3, TDetails>(this Microsoft.Extensions.Logging.ILogger logger, DetailedEventMessage<TArg1, TArg2, TArg3, TDetails> eventMessage, TArg1 arg1, TArg2 arg2, TArg3 arg3, TDetails details, Exception? exception = null)
     {
         logger.Log(LogLevelsMap.Map(eventMessage.Level), eventMessage.EventId, eventMessage.WithDetails(details), exception, (state, ex) => FormatMessageAndException(string.Format(CultureInfo.InvariantCulture, state.EventMessage.Message, arg1, arg2, arg3), ex));
     }
@@ -198,7 +198,7 @@ public static class EventMessageExtensions
     /// <param name="arg3"></param>
     /// <param name="arg4"></param>
     /// <param name="exception"></param>
-    public static void LogEvent<TArg1, TArg2, TArg3, TArg4>(this ILogger logger, EventMessage<TArg1, TArg2, TArg3, TArg4> eventMessage, TArg1 arg1, TArg2 arg2, TArg3 arg3, TArg4 arg4, Exception? exception = null)
+    public static void LogEvent<TArg1, TArg2, TArg3, TArg4>(this Microsoft.Extensions.Logging.ILogger logger, EventMessage<TArg1, TArg2, TArg3, TArg4> eventMessage, TArg1 arg1, TArg2 arg2, TArg3 arg3, TArg4 arg4, Exception? exception = null)
     {
         logger.Log(LogLevelsMap.Map(eventMessage.Level), eventMessage.EventId, eventMessage, exception, (state, ex) => FormatMessageAndException(string.Format(CultureInfo.InvariantCulture, state.Message, arg1, arg2, arg3, arg4), ex));
     }
@@ -216,7 +216,7 @@ public static class EventMessageExtensions
     /// <param name="arg4"></param>
     /// <param name="details"></param>
     /// <param name="exception"></param>
-    public static void LogEvent<TArg1, TArg2, TArg3, TArg4, TDetails>(this ILogger logger, DetailedEventMessage<TArg1, TArg2, TArg3, TArg4, TDetails> eventMessage, TArg1 arg1, TArg2 arg2, TArg3 arg3, TArg4 arg4, TDetails details, Exception? exception = null)
+    public static void LogEvent<TArg1, TArg2, TArg3, TArg4, TDetails>(this Microsoft.Extensions.Logging.ILogger logger, DetailedEventMessage<TArg1, TArg2, TArg3, TArg4, TDetails> eventMessage, TArg1 arg1, TArg2 arg2, TArg3 arg3, TArg4 arg4, TDetails details, Exception? exception = null)
     {
         logger.Log(LogLevelsMap.Map(eventMessage.Level), eventMessage.EventId, eventMessage.WithDetails(details), exception, (state, ex) => FormatMessageAndException(string.Format(CultureInfo.InvariantCulture, state.EventMessage.Message, arg1, arg2, arg3, arg4), ex));
     }
@@ -234,7 +234,7 @@ public static class EventMessageExtensions
     /// <param name="arg4"></param>
     /// <param name="arg5"></param>
     /// <param name="exception"></param>
-    public static void LogEvent<TArg1, TArg2, TArg3, TArg4, TArg5>(this ILogger logger, EventMessage<TArg1, TArg2, TArg3, TArg4, TArg5> eventMessage, TArg1 arg1, TArg2 arg2, TArg3 arg3, TArg4 arg4, TArg5 arg5, Exception? exception = null)
+    public static void LogEvent<TArg1, TArg2, TArg3, TArg4, TArg5>(this Microsoft.Extensions.Logging.ILogger logger, EventMessage<TArg1, TArg2, TArg3, TArg4, TArg5> eventMessage, TArg1 arg1, TArg2 arg2, TArg3 arg3, TArg4 arg4, TArg5 arg5, Exception? exception = null)
     {
         logger.Log(LogLevelsMap.Map(eventMessage.Level), eventMessage.EventId, eventMessage, exception, (state, ex) => FormatMessageAndException(string.Format(CultureInfo.InvariantCulture, state.Message, arg1, arg2, arg3, arg4, arg5), ex));
     }
@@ -253,7 +253,7 @@ public static class EventMessageExtensions
     /// <param name="arg5"></param>
     /// <param name="details"></param>
     /// <param name="exception"></param>
-    public static void LogEvent<TArg1, TArg2, TArg3, TArg4, TArg5, TDetails>(this ILogger logger, DetailedEventMessage<TArg1, TArg2, TArg3, TArg4, TArg5, TDetails> eventMessage, TArg1 arg1, TArg2 arg2, TArg3 arg3, TArg4 arg4, TArg5 arg5, TDetails details, Exception? exception = null)
+    public static void LogEvent<TArg1, TArg2, TArg3, TArg4, TArg5, TDetails>(this Microsoft.Extensions.Logging.ILogger logger, DetailedEventMessage<TArg1, TArg2, TArg3, TArg4, TArg5, TDetails> eventMessage, TArg1 arg1, TArg2 arg2, TArg3 arg3, TArg4 arg4, TArg5 arg5, TDetails details, Exception? exception = null)
     {
         logger.Log(LogLevelsMap.Map(eventMessage.Level), eventMessage.EventId, eventMessage.WithDetails(details), exception, (state, ex) => FormatMessageAndException(string.Format(CultureInfo.InvariantCulture, state.EventMessage.Message, arg1, arg2, arg3, arg4, arg5), ex));
     }
@@ -272,7 +272,7 @@ public static class EventMessageExtensions
     /// <param name="arg5"></param>
     /// <param name="arg6"></param>
     /// <param name="exception"></param>
-    public static void LogEvent<TArg1, TArg2, TArg3, TArg4, TArg5, TArg6>(this ILogger logger, EventMessage<TArg1, TArg2, TArg3, TArg4, TArg5, TArg6> eventMessage, TArg1 arg1, TArg2 arg2, TArg3 arg3, TArg4 arg4, TArg5 arg5, TArg6 arg6, Exception? exception = null)
+    public static void LogEvent<TArg1, TArg2, TArg3, TArg4, TArg5, TArg6>(this Microsoft.Extensions.Logging.ILogger logger, EventMessage<TArg1, TArg2, TArg3, TArg4, TArg5, TArg6> eventMessage, TArg1 arg1, TArg2 arg2, TArg3 arg3, TArg4 arg4, TArg5 arg5, TArg6 arg6, Exception? exception = null)
     {
         logger.Log(LogLevelsMap.Map(eventMessage.Level), eventMessage.EventId, eventMessage, exception, (state, ex) => FormatMessageAndException(string.Format(CultureInfo.InvariantCulture, state.Message, arg1, arg2, arg3, arg4, arg5, arg6), ex));
     }
@@ -292,7 +292,7 @@ public static class EventMessageExtensions
     /// <param name="arg6"></param>
     /// <param name="details"></param>
     /// <param name="exception"></param>
-    public static void LogEvent<TArg1, TArg2, TArg3, TArg4, TArg5, TArg6, TDetails>(this ILogger logger, DetailedEventMessage<TArg1, TArg2, TArg3, TArg4, TArg5, TArg6, TDetails> eventMessage, TArg1 arg1, TArg2 arg2, TArg3 arg3, TArg4 arg4, TArg5 arg5, TArg6 arg6, TDetails details, Exception? exception = null)
+    public static void LogEvent<TArg1, TArg2, TArg3, TArg4, TArg5, TArg6, TDetails>(this Microsoft.Extensions.Logging.ILogger logger, DetailedEventMessage<TArg1, TArg2, TArg3, TArg4, TArg5, TArg6, TDetails> eventMessage, TArg1 arg1, TArg2 arg2, TArg3 arg3, TArg4 arg4, TArg5 arg5, TArg6 arg6, TDetails details, Exception? exception = null)
     {
         logger.Log(LogLevelsMap.Map(eventMessage.Level), eventMessage.EventId, eventMessage.WithDetails(details), exception, (state, ex) => FormatMessageAndException(string.Format(CultureInfo.InvariantCulture, state.EventMessage.Message, arg1, arg2, arg3, arg4, arg5, arg6), ex));
     }
@@ -312,7 +312,7 @@ public static class EventMessageExtensions
     /// <param name="arg6"></param>
     /// <param name="arg7"></param>
     /// <param name="exception"></param>
-    public static void LogEvent<TArg1, TArg2, TArg3, TArg4, TArg5, TArg6, TArg7>(this ILogger logger, EventMessage<TArg1, TArg2, TArg3, TArg4, TArg5, TArg6, TArg7> eventMessage, TArg1 arg1, TArg2 arg2, TArg3 arg3, TArg4 arg4, TArg5 arg5, TArg6 arg6, TArg7 arg7, Exception? exception = null)
+    public static void LogEvent<TArg1, TArg2, TArg3, TArg4, TArg5, TArg6, TArg7>(this Microsoft.Extensions.Logging.ILogger logger, EventMessage<TArg1, TArg2, TArg3, TArg4, TArg5, TArg6, TArg7> eventMessage, TArg1 arg1, TArg2 arg2, TArg3 arg3, TArg4 arg4, TArg5 arg5, TArg6 arg6, TArg7 arg7, Exception? exception = null)
     {
         logger.Log(LogLevelsMap.Map(eventMessage.Level), eventMessage.EventId, eventMessage, exception, (state, ex) => FormatMessageAndException(string.Format(CultureInfo.InvariantCulture, state.Message, arg1, arg2, arg3, arg4, arg5, arg6, arg7), ex));
     }
@@ -333,7 +333,7 @@ public static class EventMessageExtensions
     /// <param name="arg7"></param>
     /// <param name="details"></param>
     /// <param name="exception"></param>
-    public static void LogEvent<TArg1, TArg2, TArg3, TArg4, TArg5, TArg6, TArg7, TDetails>(this ILogger logger, DetailedEventMessage<TArg1, TArg2, TArg3, TArg4, TArg5, TArg6, TArg7, TDetails> eventMessage, TArg1 arg1, TArg2 arg2, TArg3 arg3, TArg4 arg4, TArg5 arg5, TArg6 arg6, TArg7 arg7, TDetails details, Exception? exception = null)
+    public static void LogEvent<TArg1, TArg2, TArg3, TArg4, TArg5, TArg6, TArg7, TDetails>(this Microsoft.Extensions.Logging.ILogger logger, DetailedEventMessage<TArg1, TArg2, TArg3, TArg4, TArg5, TArg6, TArg7, TDetails> eventMessage, TArg1 arg1, TArg2 arg2, TArg3 arg3, TArg4 arg4, TArg5 arg5, TArg6 arg6, TArg7 arg7, TDetails details, Exception? exception = null)
     {
         logger.Log(LogLevelsMap.Map(eventMessage.Level), eventMessage.EventId, eventMessage.WithDetails(details), exception, (state, ex) => FormatMessageAndException(string.Format(CultureInfo.InvariantCulture, state.EventMessage.Message, arg1, arg2, arg3, arg4, arg5, arg6, arg7), ex));
     }
@@ -354,7 +354,7 @@ public static class EventMessageExtensions
     /// <param name="arg7"></param>
     /// <param name="arg8"></param>
     /// <param name="exception"></param>
-    public static void LogEvent<TArg1, TArg2, TArg3, TArg4, TArg5, TArg6, TArg7, TArg8>(this ILogger logger, EventMessage<TArg1, TArg2, TArg3, TArg4, TArg5, TArg6, TArg7, TArg8> eventMessage, TArg1 arg1, TArg2 arg2, TArg3 arg3, TArg4 arg4, TArg5 arg5, TArg6 arg6, TArg7 arg7, TArg8 arg8, Exception? exception = null)
+    public static void LogEvent<TArg1, TArg2, TArg3, TArg4, TArg5, TArg6, TArg7, TArg8>(this Microsoft.Extensions.Logging.ILogger logger, EventMessage<TArg1, TArg2, TArg3, TArg4, TArg5, TArg6, TArg7, TArg8> eventMessage, TArg1 arg1, TArg2 arg2, TArg3 arg3, TArg4 arg4, TArg5 arg5, TArg6 arg6, TArg7 arg7, TArg8 arg8, Exception? exception = null)
     {
         logger.Log(LogLevelsMap.Map(eventMessage.Level), eventMessage.EventId, eventMessage, exception, (state, ex) => FormatMessageAndException(string.Format(CultureInfo.InvariantCulture, state.Message, arg1, arg2, arg3, arg4, arg5, arg6, arg7, arg8), ex));
     }
@@ -376,7 +376,7 @@ public static class EventMessageExtensions
     /// <param name="arg8"></param>
     /// <param name="details"></param>
     /// <param name="exception"></param>
-    public static void LogEvent<TArg1, TArg2, TArg3, TArg4, TArg5, TArg6, TArg7, TArg8, TDetails>(this ILogger logger, DetailedEventMessage<TArg1, TArg2, TArg3, TArg4, TArg5, TArg6, TArg7, TArg8, TDetails> eventMessage, TArg1 arg1, TArg2 arg2, TArg3 arg3, TArg4 arg4, TArg5 arg5, TArg6 arg6, TArg7 arg7, TArg8 arg8, TDetails details, Exception? exception = null)
+    public static void LogEvent<TArg1, TArg2, TArg3, TArg4, TArg5, TArg6, TArg7, TArg8, TDetails>(this Microsoft.Extensions.Logging.ILogger logger, DetailedEventMessage<TArg1, TArg2, TArg3, TArg4, TArg5, TArg6, TArg7, TArg8, TDetails> eventMessage, TArg1 arg1, TArg2 arg2, TArg3 arg3, TArg4 arg4, TArg5 arg5, TArg6 arg6, TArg7 arg7, TArg8 arg8, TDetails details, Exception? exception = null)
     {
         logger.Log(LogLevelsMap.Map(eventMessage.Level), eventMessage.EventId, eventMessage.WithDetails(details), exception, (state, ex) => FormatMessageAndException(string.Format(CultureInfo.InvariantCulture, state.EventMessage.Message, arg1, arg2, arg3, arg4, arg5, arg6, arg7, arg8), ex));
     }

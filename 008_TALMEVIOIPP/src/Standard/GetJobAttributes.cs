@@ -11,7 +11,7 @@ namespace TALMEVIO.IPP.Standard
    public class GetJobAttributesRequest : BaseJobRequest
    {
       public GetJobAttributesRequest(Uri uri, string charset = null, string naturalLang = null)
-         : base(uri, Operation.GetJobAttrs, charset, naturalLang)
+         : base(uri, Operation.GetJobAttributes, charset, naturalLang)
       {
       }
    }

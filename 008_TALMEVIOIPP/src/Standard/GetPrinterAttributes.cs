@@ -11,7 +11,7 @@ namespace TALMEVIO.IPP.Standard
       /// a MIME-type value.
       /// </summary>
       public GetPrinterAttributesRequest(Uri uri, string charset = null, string naturalLang = null)
-         : base(Operation.GetPrinterAttrs, new GetPrinterOperationsAttrSet(uri, charset, naturalLang))
+         : base(Operation.GetPrinterAttributes, new GetPrinterOperationsAttrSet(uri, charset, naturalLang))
       {
       }
 

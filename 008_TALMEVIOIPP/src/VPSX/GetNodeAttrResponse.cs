@@ -99,7 +99,7 @@ namespace TALMEVIO.IPP.VPSX
         /// <summary>
         /// Default (with no parameters) constructor that avoids the need to create an attribute set unless you want to set up custom attributes.
         /// </summary>
-        public GetNodeAttrResponse() : base()
+        public GetNodeAttrResponse() : base(new GetNodeAttrResponseOperationAttrs())
         {
         }
 

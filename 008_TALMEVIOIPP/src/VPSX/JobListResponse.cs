@@ -7,7 +7,7 @@ namespace TALMEVIO.IPP.VPSX;
 /// </summary>
 public class JobListResponse : Response
 {
-    public JobListResponse()
+    public JobListResponse() : base(new JobListResponseOperationAttrs())
     {
     }
 

@@ -38,6 +38,10 @@ namespace TALMEVIO.IPP.VPSX
         }
 
 
+        public PrinterListResponse() : base(new PrinterListResponseOperationAttrs())
+        {
+        }
+
         public List<Printer> Printers { get; } = [];
 
         /// <summary>

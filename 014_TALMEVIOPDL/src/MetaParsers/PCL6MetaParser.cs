@@ -107,7 +107,7 @@ namespace TALMEVIO.PDL.MetaParsers
                 int numCopies = 1;
 
                 // NOTE: According to the PCL 6 Language Reference (HP 5969-0510), PageCopies defaults to 1
-                if ((operation.Attributes.FirstOrDefault(a => a.ID == PCL6AttributeID.PageCopies) is IPCL6IntegerValue attrValue))
+                if ((operation.Attributes.FirstOrDefault(a => a.ID == PCL6AttributeID.PageCopies)?.Value is IPCL6IntegerValue attrValue))
                 {
                   numCopies = (int)attrValue.GetIntegerValue();
                 }

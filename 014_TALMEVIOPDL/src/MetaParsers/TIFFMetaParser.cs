@@ -1,6 +1,5 @@
 using System;
 using System.Threading.Tasks;
-using TALMEVIO.Standard;
 
 namespace TALMEVIO.PDL.MetaParsers;
 

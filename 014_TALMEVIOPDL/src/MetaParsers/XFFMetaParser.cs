@@ -1,7 +1,6 @@
 using System.Text;
 using System.Threading.Tasks;
 using TALMEVIO.Algorithms;
-using TALMEVIO.Standard;
 
 namespace TALMEVIO.PDL.MetaParsers;
 

@@ -1,5 +1,4 @@
 using System.Threading.Tasks;
-using TALMEVIO.Standard;
 
 namespace TALMEVIO.PDL.MetaParsers;
 

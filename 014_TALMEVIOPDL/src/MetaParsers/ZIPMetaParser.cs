@@ -1,7 +1,6 @@
 using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
-using TALMEVIO.Standard;
 
 namespace TALMEVIO.PDL.MetaParsers;
 

@@ -102,7 +102,7 @@ namespace TALMEVIO.PDL.PCL
             (!string.IsNullOrEmpty(Value) && int.TryParse(Value, out int dup) && dup > 0);
 
         public bool IsMonochromeCommand =>
-            '&' == ParameterizedIndicator && 'b' == GroupCharacter && 'S' == Termination && @"1".Equals(Value);
+            '&' == ParameterizedIndicator && 'b' == GroupCharacter && 'M' == Termination && @"1".Equals(Value);
 
         /// <summary>
         /// Colour index 0 does not count as a colour command.

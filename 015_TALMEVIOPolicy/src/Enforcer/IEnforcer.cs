@@ -26,7 +26,11 @@ namespace TALMEVIO.Policy.Enforcer
         /// <summary>
         /// Print in draft mode
         /// </summary>
-        Economode = 1 << 3
+        Economode = 1 << 3,
+        // Names the service uses for the same options
+        PrintAsDuplex = Duplex,
+        PrintAsMonochrome = Monochrome,
+        PrintAsEconomode = Economode
     }
     
     /// <summary>

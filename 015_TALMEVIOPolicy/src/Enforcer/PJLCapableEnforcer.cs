@@ -80,10 +80,10 @@ namespace TALMEVIO.Policy.Enforcer
             case PDLType.PCL:
               PJL = "@PJL JOB\n@PJL ENTER LANGUAGE=PCL\n";
               break;
-            case PDLType.PCLXL:
+            case PDLType.PCL6:
               PJL = "@PJL JOB\n@PJL ENTER LANGUAGE=PCLXL\n";
               break;
-            case PDLType.POSTSCRIPT:
+            case PDLType.PS:
               PJL = "@PJL JOB\n@PJL ENTER LANGUAGE=POSTSCRIPT\n";
               break;
             default:

@@ -214,9 +214,9 @@ namespace TALMEVIO.Policy.Enforcer
       {
         case PDLType.PCL:
           return new PCLEnforcer();
-        case PDLType.PCLXL:
+        case PDLType.PCL6:
           return new PCL6Enforcer();
-        case PDLType.POSTSCRIPT:
+        case PDLType.PS:
           return new PostScriptEnforcer();
         case PDLType.XFF:
           return new XffEnforcer();

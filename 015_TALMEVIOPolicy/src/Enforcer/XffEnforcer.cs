@@ -1,4 +1,5 @@
 using TALMEVIO.Logging;
+using TALMEVIO.Policy.Enforcer.Commands;
 using System;
 using System.Collections.Generic;
 

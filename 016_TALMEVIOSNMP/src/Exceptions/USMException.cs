@@ -13,6 +13,11 @@ namespace TALMEVIO.SNMP.Exceptions
     {
     }
 
+    public USMException(string msg_, Exception innerException_)
+      : base(msg_, innerException_)
+    {
+    }
+
     /// <summary>
     /// Invariant culture keeps numbers in the message locale-free.
     /// </summary>

@@ -8,7 +8,6 @@ using System;
 using TALMEVIO.SNMP.Messages.V3;
 using TALMEVIO.SNMP.Privacy;
 using TALMEVIO.SNMP.Auth;
-using TALMEVIO.SNMP.Util;
 
 namespace TALMEVIO.SNMP.SecurityModels
 {

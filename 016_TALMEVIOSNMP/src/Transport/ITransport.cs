@@ -1,5 +1,4 @@
 using TALMEVIO.SNMP.BER;
-using TALMEVIO.SNMP.Helper;
 using TALMEVIO.SNMP.Messages;
 using System;
 using System.Threading;

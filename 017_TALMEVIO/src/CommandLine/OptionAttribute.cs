@@ -30,9 +30,9 @@ namespace TALMEVIO.CommandLine
         /// </summary>
         public bool IsHelp { get; set; }
 
-        public OptionAttribute(string shortName_)
+        public OptionAttribute(string shortName)
         {
-            ShortName = shortName_;
+            ShortName = shortName;
             LongName = string.Empty;
             Description = string.Empty;
             InvertedFlag = false;

@@ -3,7 +3,7 @@ using System.Threading;
 using System.Threading.Tasks;
 
 #nullable disable
-namespace TALMEVIO.SNMP.Extensions
+namespace TALMEVIO.Extensions
 {
   /// <summary>
   /// Helpers that throw TimeoutException when a task does not finish in time.
@@ -54,6 +54,54 @@ namespace TALMEVIO.SNMP.Extensions
       string timeoutMsg_ = "The operation has timed out.")
     {
       await task_.TimeoutAfter(TimeSpan.FromMilliseconds((double) timeoutMs_), timeoutMsg_);
+    }
+
+    public static async Task TimeoutAfter(
+      this Task task_,
+      TimeSpan timeout_,
+      CancellationToken cancellationToken_,
+      string timeoutMsg_ = "The operation has timed out.")
+    {
+      // The delay also ends when the caller's token is cancelled; that is reported as
+      // cancellation, not as a timeout. The original task is not cancelled either way.
+      using (CancellationTokenSource timeoutCts = CancellationTokenSource.CreateLinkedTokenSource(cancellationToken_))
+      {
+        if (task_ != await Task.WhenAny(task_, Task.Delay(timeout_, timeoutCts.Token)))
+        {
+          cancellationToken_.ThrowIfCancellationRequested();
+          throw new TimeoutException(timeoutMsg_);
+        }
+        timeoutCts.Cancel();
+      }
+      await task_;
+    }
+
+    public static async Task<TResult> TimeoutAfter<TResult>(
+      this Task<TResult> task_,
+      TimeSpan timeout_,
+      CancellationToken cancellationToken_,
+      string timeoutMsg_ = "The operation has timed out.")
+    {
+      await ((Task) task_).TimeoutAfter(timeout_, cancellationToken_, timeoutMsg_);
+      return await task_;
+    }
+
+    public static async Task TimeoutAfter(
+      this Task task_,
+      int timeoutMs_,
+      CancellationToken cancellationToken_,
+      string timeoutMsg_ = "The operation has timed out.")
+    {
+      await task_.TimeoutAfter(TimeSpan.FromMilliseconds((double) timeoutMs_), cancellationToken_, timeoutMsg_);
+    }
+
+    public static async Task<TResult> TimeoutAfter<TResult>(
+      this Task<TResult> task_,
+      int timeoutMs_,
+      CancellationToken cancellationToken_,
+      string timeoutMsg_ = "The operation has timed out.")
+    {
+      return await task_.TimeoutAfter<TResult>(TimeSpan.FromMilliseconds((double) timeoutMs_), cancellationToken_, timeoutMsg_);
     }
   }
 }

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 
-namespace TALMEVIO.Migration.WebApi.Extensions
+namespace TALMEVIO.Extensions
 {
     public static class UriBuilderExtensions
     {
@@ -16,7 +16,7 @@ namespace TALMEVIO.Migration.WebApi.Extensions
             
             // Exactly one slash is kept between the existing path and the new segment, e.g.
             // "/api/" plus "v1" gives "/api/v1".
-            builder.Path = builder.Path.TrimEnd('/') + '/' + path;
+            builder.Path = builder.Path.TrimEnd('/') + '/' + path.TrimStart('/');
             return builder;
         }
         

@@ -41,6 +41,10 @@ namespace TALMEVIO.Logging
         //
         // Summary:
         //     Turns off logging.
-        OFF = int.MaxValue
+        OFF = int.MaxValue,
+        //
+        // Summary:
+        //     Pascal-case names of the levels above, as used by callers.
+        Trace = TRACE, Debug = DEBUG, Info = INFO, Information = INFO, Warning = WARNING, Error = ERROR, Fatal = FATAL, Critical = FATAL
     }
 }

@@ -8,6 +8,10 @@ namespace TALMEVIO.Net
         /// across addresses.
         /// </summary>
         FirstIpOnly,
-        HappyEyeballs
+        HappyEyeballs,
+        /// <summary>
+        /// Same as FirstIpOnly: no race, only the first chosen address is tried.
+        /// </summary>
+        BasicSerial = FirstIpOnly
     }
 }

@@ -7,6 +7,9 @@ namespace TALMEVIO.Printing
     {
         None,
         Pjl,
-        Zpl
+        Zpl,
+        // Upper-case names used by callers.
+        PJL = Pjl,
+        ZPL = Zpl
     }
 }

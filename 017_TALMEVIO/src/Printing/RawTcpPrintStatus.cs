@@ -10,6 +10,13 @@ namespace TALMEVIO.Printing
         StatusReceived,
         DataSent,
         Closing,
-        Closed
+        Closed,
+        // Names used by callers for the stages above.
+        SocketConnectStarting = Connecting,
+        SocketConnectSucceeded = Connected,
+        PrinterStatusReceived = StatusReceived,
+        DataPosted = DataSent,
+        SocketShutdownStarting = Closing,
+        SocketShutdownCompleted = Closed
     }
 }

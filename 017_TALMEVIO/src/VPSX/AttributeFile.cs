@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Threading.Tasks;
 using TALMEVIO.IO;
 
 namespace TALMEVIO.VPSX
@@ -44,6 +45,28 @@ namespace TALMEVIO.VPSX
         public AttributeFile(StreamReader reader_)
         {
             this.Init(reader_);
+        }
+
+        /// <summary>
+        /// An empty attribute file, to be filled by <see cref="ParseAsync"/>.
+        /// </summary>
+        public AttributeFile()
+        {
+            _iniFile = new IniFile() { CaseSensitive = false };
+            _initialValues = _iniFile.GetGlobalValues();
+        }
+
+        /// <summary>
+        /// Opens and fully parses the file asynchronously, then closes it; as with the path
+        /// constructor, the snapshot of initial values is taken right after parsing.
+        /// </summary>
+        public async Task ParseAsync(string path_)
+        {
+            using (StreamReader reader = new StreamReader(path_))
+            {
+                await _iniFile.ParseAsync(reader);
+            }
+            _initialValues = _iniFile.GetGlobalValues();
         }
 
         /// <summary>

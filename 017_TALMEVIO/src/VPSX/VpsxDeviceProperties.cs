@@ -28,6 +28,32 @@ namespace TALMEVIO.VPSX
         User06 = 1 << 21,
         User07 = 1 << 22,
         User08 = 1 << 23,
-        User09 = 1 << 24
+        User09 = 1 << 24,
+        // Names used by callers for the same bits.
+        IsColor = Color,
+        IsDuplex = Duplex,
+        IsPullPrint = PullPrint,
+        Pullprint = PullPrint,
+        IsStaple = Staple,
+        IsPersonalQ = PersonalQ,
+        IsMobilePrint = MobilePrint,
+        UserProp01 = User01,
+        UserProp02 = User02,
+        UserProp03 = User03,
+        UserProp04 = User04,
+        UserProp05 = User05,
+        UserProp06 = User06,
+        UserProp07 = User07,
+        UserProp08 = User08,
+        UserProp09 = User09,
+        UserPropA = User01,
+        UserPropB = User02,
+        UserPropC = User03,
+        UserPropD = User04,
+        UserPropE = User05,
+        UserPropF = User06,
+        UserPropG = User07,
+        UserPropH = User08,
+        UserPropI = User09
     }
 }

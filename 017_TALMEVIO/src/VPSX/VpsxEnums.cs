@@ -18,6 +18,8 @@ namespace TALMEVIO.VPSX
     Error = 6,
     InterventionRequired = 7,
     Diverted = 8,
+    // Name used by callers (the print server's status text "IntReq").
+    IntReq = InterventionRequired,
   }
 
   /// <summary>
@@ -82,7 +84,11 @@ namespace TALMEVIO.VPSX
     LimitIppGetJobsToMyJobs =                       0x00000200,
     ForceIppPrintersToAutodetectDataType =          0x00000400,
     DoNotProcessJobsUntilAllPrintersActive =        0x00000800,
-    ObscureDetailsInIppGetJobs =                    0x00001000
+    ObscureDetailsInIppGetJobs =                    0x00001000,
+    // Names used by callers: printers with this bit get no status check before printing.
+    NoStatus =                                      SendJobsRegardlessOfDeviceStatus,
+    NoStatusUpdate =                                SendJobsRegardlessOfDeviceStatus,
+    DisableStatusPolling =                          SendJobsRegardlessOfDeviceStatus
   }
 
   /// <summary>
@@ -111,7 +117,11 @@ namespace TALMEVIO.VPSX
   public enum VpsxPrinterSslOptions : uint
   {
     None =                                           0x00000000,
-    EnablePeerVerification =                         0x00000001
+    EnablePeerVerification =                         0x00000001,
+    // Names used by callers for the same bit.
+    CheckHostName =                                  EnablePeerVerification,
+    ValidateName =                                   EnablePeerVerification,
+    VerifyPrinterPeer =                              EnablePeerVerification
   }
 
   /// <summary>
@@ -159,7 +169,17 @@ namespace TALMEVIO.VPSX
     DisableDirectSecureRelease =                    0x00000008,
     EnablePolicyPrinting =                          0x00000010,
     UseIpps =                                       0x00000020,
-    DisablePpmLocalDelivery =                       0x00000040
+    DisablePpmLocalDelivery =                       0x00000040,
+    // Names used by callers for the same bits.
+    DirectInstall =                                 CreateDirectPrinter,
+    IsDirectPrinter =                               CreateDirectPrinter,
+    LPD =                                           UseLpr,
+    DirectSecureReleaseVia3rdPartyService =         DisableDirectSecureRelease,
+    NeedsJobControl =                               DisableDirectSecureRelease,
+    EnforceQueuePolicies =                          EnablePolicyPrinting,
+    EnforceSecurityPolicy =                         EnablePolicyPrinting,
+    IPPS =                                          UseIpps,
+    DisableLocalDelivery =                          DisablePpmLocalDelivery
   }
 
   [Flags]

@@ -8,6 +8,14 @@ namespace TALMEVIO.VPSX
         Invalid = 0,
         Yes = 1,
         No = 2,
-        Transferred = 3
+        Transferred = 3,
+        // Names used by callers for the same states: None is the unset state, Hold/Held is Yes,
+        // Release/Released is No, Temporary is the "T" state.
+        None = Invalid,
+        Hold = Yes,
+        Held = Yes,
+        Release = No,
+        Released = No,
+        Temporary = Transferred
     }
 }

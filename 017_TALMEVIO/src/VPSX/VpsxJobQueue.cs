@@ -11,6 +11,11 @@ namespace TALMEVIO.VPSX
         None = 0x00,
         Output = 0x01,
         Retained = 0x02,
-        Both = Output | Retained
+        Both = Output | Retained,
+        // Names used by callers: active jobs wait in the output queue, completed jobs are
+        // retained, AnyUserJobQueue is Both.
+        Active = Output,
+        Completed = Retained,
+        AnyUserJobQueue = Both
     }
 }

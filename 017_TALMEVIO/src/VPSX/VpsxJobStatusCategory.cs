@@ -12,6 +12,10 @@ namespace TALMEVIO.VPSX
         Printed = 0x01,
         Queued = 0x02,
         Failed = 0x04,
-        All = Printed | Queued | Failed
+        All = Printed | Queued | Failed,
+        // Names used by callers for the same categories.
+        Active = Queued,
+        Success = Printed,
+        Error = Failed
     }
 }

@@ -8,6 +8,8 @@ namespace TALMEVIO.VPSX
         Invalid = 0,
         Yes = 1,
         No = 2,
-        Only = 3
+        Only = 3,
+        // Name used by callers for the unset value.
+        None = Invalid
     }
 }

@@ -16,7 +16,7 @@ public class NotificationLevel : TALMEVIO.VPSX.DataType.Base.IDisplayableValue, 
   public static readonly Dictionary<VpsxNotificationLevel, string> NotificationLevelValuesMap = new Dictionary<VpsxNotificationLevel, string>()
   {
     {
-      VpsxNotificationLevel.Interventionrequired,
+      VpsxNotificationLevel.InterventionRequired,
       "Intervention required"
     },
     {
@@ -24,7 +24,7 @@ public class NotificationLevel : TALMEVIO.VPSX.DataType.Base.IDisplayableValue, 
       "Errors"
     },
     {
-      VpsxNotificationLevel.Completion,
+      VpsxNotificationLevel.PrintCompletion,
       "Print completion"
     },
     {

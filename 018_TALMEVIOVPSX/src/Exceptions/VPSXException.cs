@@ -85,10 +85,9 @@ namespace TALMEVIO.VPSX.Exceptions
     public class LogonException : SessionException
     {
         /// <summary>
-        /// No default for innerException here, so callers must pass it explicitly; null is accepted
-        /// and forwarded to the base.
+        /// innerException defaults to null, which is accepted and forwarded to the base.
         /// </summary>
-        public LogonException(string message, Exception innerException)
+        public LogonException(string message, Exception innerException = null)
             : base(message, innerException)
         {
         }

@@ -1,3 +1,5 @@
+using System.Net;
+
 namespace TALMEVIO.VPSX.SOAP;
 
 /// <summary>

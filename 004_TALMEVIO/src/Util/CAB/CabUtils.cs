@@ -148,7 +148,8 @@ namespace TALMEVIO.Util.CAB
         {
             Unknown,
             No,
-            Yes
+            Yes,
+            UseVpsxTemplates = Yes
         }
 
         /// <summary>

@@ -14,6 +14,7 @@ namespace TALMEVIO.VPSX.PDM
         Info = 0x000000004,
         Status = 0x000000008,
         Error = 0x000000010,
+        Message = 0x000000020,
         All = 0xffffffff
     };
 }

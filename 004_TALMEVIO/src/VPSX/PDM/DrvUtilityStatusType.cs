@@ -45,6 +45,25 @@ namespace TALMEVIO.VPSX.PDM
         PrinterNotFound = 1004,
         PrinterNotLicensed = 1005,
 
-        ErrorUpdatingPrinter = 1100
+        ErrorUpdatingPrinter = 1100,
+
+        // Names used by the printer installer for the same codes.
+        Started = AddingPrinter,
+        DownloadingBegin = DownloadingDriver,
+        ExtractDriverFiles = DriverDownloaded,
+        InstallDriver = InstallingDriverForAdd,
+        InstallDriverPackage = InstallingDriver,
+        CreatePrinter = CreatingWindowsPrinter,
+        DeletePrinter = DeletingPrinter,
+        SetDefaultPrintOpts = ApplyingPrinterOptions,
+        SetPrinterOptions = ApplyingVpsxPrinterPreferences,
+        SetPrinterSecurity = SettingPrinterSecurity,
+        WritePersonalPrintManagerXml = LoggingPrinterInstall,
+        UpdatePrinter = UpdatingPrinter,
+        UpdateDriver = InstallingDriverForUpdate,
+        NotifyQueues = ReplacingWindowsPrinter,
+        InvalidPrintUri = InvalidPrinterUrlOrIEZone,
+        DatabaseConnectionBroken = PrinterNotFound,
+        LimitedPrinterRegistrations = PrinterNotLicensed
     };
 }

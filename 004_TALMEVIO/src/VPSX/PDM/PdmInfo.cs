@@ -12,7 +12,7 @@ namespace TALMEVIO.VPSX.PDM;
 /// </summary>
 [SupportedOSPlatform("windows")]
 public sealed class PdmInfo : IDisposable {
-    public PdmInfo(string? workstation = null, bool allow32Bit = false) {
+    public PdmInfo(string? serverPath = null, bool allow32Bit = false) {
         if (!RuntimeInformation.IsOSPlatform(OSPlatform.Windows)) {
             throw new PlatformNotSupportedException();
         }
@@ -22,9 +22,9 @@ public sealed class PdmInfo : IDisposable {
         RegistryKey? pdm32BitKey = null;
         RegistryKey? pdmMainKey = null;
         try {
-            localMachineKey = OpenLocalMachineKey(workstation, RegistryView.Registry64);
+            localMachineKey = OpenLocalMachineKey(serverPath, RegistryView.Registry64);
             if (allow32Bit) {
-                key32Bit = OpenLocalMachineKey(workstation, RegistryView.Registry32);
+                key32Bit = OpenLocalMachineKey(serverPath, RegistryView.Registry32);
             }
             pdmMainKey = localMachineKey?.OpenSubKey(PDM_ROOT_KEY);
             pdm32BitKey = key32Bit?.OpenSubKey(PDM_ROOT_KEY);

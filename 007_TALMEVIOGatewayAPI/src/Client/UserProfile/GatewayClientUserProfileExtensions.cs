@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using TALMEVIO.Gateway.API.Models.UserProfile;
 using TALMEVIO.Gateway.API.Models.CardCode;
+using TALMEVIO.Http;
 
 namespace TALMEVIO.Gateway.API.Client.UserProfile
 {

@@ -1,7 +1,5 @@
 using System.ComponentModel.DataAnnotations;
 using System.Text.Json.Serialization;
-using TALMEVIO.Common.Models.Validation;
-using TALMEVIO.Common.Serialization;
 
 namespace TALMEVIO.Gateway.API.Models.AppIntegrations
 {
@@ -34,7 +32,22 @@ namespace TALMEVIO.Gateway.API.Models.AppIntegrations
         /// <summary>
         /// Google Drive
         /// </summary>
-        GoogleDrive = 4
+        GoogleDrive = 4,
+
+        /// <summary>
+        /// Microsoft
+        /// </summary>
+        Microsoft = 5,
+
+        /// <summary>
+        /// Microsoft Graph
+        /// </summary>
+        MicrosoftGraph = 6,
+
+        /// <summary>
+        /// Type not known to this client.
+        /// </summary>
+        Unknown = -1
     }
 
     /// <summary>

@@ -1,8 +1,5 @@
 using System.ComponentModel.DataAnnotations;
 using System.Text.Json.Serialization;
-using TALMEVIO.Common.Serialization;
-using TALMEVIO.Common.Models;
-using TALMEVIO.Common.Models.Validation;
 using System.Net.Sockets;
 using System.Net.Http;
 
@@ -73,4 +70,120 @@ namespace TALMEVIO.Gateway.API.Models.Audit
         /// </summary>
         Fax
     } 
+
+    /// <summary>
+    /// Audit record of a print job printed through a local printer.
+    /// </summary>
+    public class AuditRecord
+    {
+        /// <summary>
+        /// Name of the file the record is stored under
+        /// </summary>
+        public string RecordFilename { get; set; }
+
+        /// <summary>
+        /// Printer the job was printed on
+        /// </summary>
+        public string Printer { get; set; }
+
+        /// <summary>
+        /// Document name
+        /// </summary>
+        public string Document { get; set; }
+
+        /// <summary>
+        /// Number of pages of the document
+        /// </summary>
+        public int Pages { get; set; }
+
+        /// <summary>
+        /// Number of copies
+        /// </summary>
+        public int Copies { get; set; }
+
+        /// <summary>
+        /// Whether the job was printed in color
+        /// </summary>
+        public bool IsColor { get; set; }
+
+        /// <summary>
+        /// Whether the job was printed duplex
+        /// </summary>
+        public bool IsDuplex { get; set; }
+
+        /// <summary>
+        /// Number of pages printed, copies included
+        /// </summary>
+        public int PagesPrinted { get; set; }
+
+        /// <summary>
+        /// Paper size
+        /// </summary>
+        public string PaperSize { get; set; }
+
+        /// <summary>
+        /// Size of the job in bytes
+        /// </summary>
+        public int SizeInBytes { get; set; }
+
+        /// <summary>
+        /// Time the job was created
+        /// </summary>
+        public DateTimeOffset CreatedTime { get; set; }
+
+        /// <summary>
+        /// Time the job was printed
+        /// </summary>
+        public DateTimeOffset PrintedTime { get; set; }
+
+        /// <summary>
+        /// Spooler job id
+        /// </summary>
+        public int JobId { get; set; }
+
+        /// <summary>
+        /// Owner of the job
+        /// </summary>
+        public string Owner { get; set; }
+
+        /// <summary>
+        /// Host the job was printed from
+        /// </summary>
+        public string Hostname { get; set; }
+
+        /// <summary>
+        /// Print server
+        /// </summary>
+        public string Server { get; set; }
+
+        /// <summary>
+        /// Printer port
+        /// </summary>
+        public string Port { get; set; }
+
+        /// <summary>
+        /// Job comment
+        /// </summary>
+        public string Comment { get; set; }
+
+        /// <summary>
+        /// Printer driver
+        /// </summary>
+        public string Driver { get; set; }
+
+        /// <summary>
+        /// Printer location
+        /// </summary>
+        public string Location { get; set; }
+
+        /// <summary>
+        /// VPSX server the printer belongs to
+        /// </summary>
+        public string VpsxServer { get; set; }
+
+        /// <summary>
+        /// VPSX name of the printer
+        /// </summary>
+        public string VpsxPrinter { get; set; }
+    }
 }

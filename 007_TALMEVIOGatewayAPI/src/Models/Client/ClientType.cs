@@ -1,5 +1,4 @@
 using System.Text.Json.Serialization;
-using TALMEVIO.Common.Serialization;
 
 namespace TALMEVIO.Gateway.API.Models.Client
 {

@@ -1,7 +1,6 @@
 using System.Text.Json;
 using System.Text.Json.Serialization;
 using TALMEVIO.Gateway.API.Serialization;
-using TALMEVIO.Standard.Api.Serialization;
 using TALMEVIO.VPSX;
 using TALMEVIO.Gateway.API.Models.Generic;
 

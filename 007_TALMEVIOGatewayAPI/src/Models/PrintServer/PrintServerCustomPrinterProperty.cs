@@ -1,5 +1,4 @@
 using System.Text.Json.Serialization;
-using TALMEVIO.Standard.Api.Serialization;
 
 namespace TALMEVIO.Gateway.API.Models.PrintServer;
 

@@ -1,7 +1,6 @@
 using System.ComponentModel.DataAnnotations;
 using System.Linq;
 using System.Text.Json.Serialization;
-using TALMEVIO.Common.Serialization;
 using TALMEVIO.Gateway.API.Serialization;
 
 namespace TALMEVIO.Gateway.API.Models.PrintServer

@@ -1,4 +1,3 @@
-using TALMEVIO.Standard.Api.Serialization;
 
 namespace TALMEVIO.Gateway.API.Models.PrintServer;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Text.Json.Serialization;
-using TALMEVIO.Common.Serialization;
 
 namespace TALMEVIO.Gateway.API.Models.UserProfile
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using TALMEVIO.IPP.Attributes;
-using TALMEVIO.IPP.Attributes.Asn1;
 using TALMEVIO.IPP.Standard;
 
 namespace TALMEVIO.IPP.VPSX.MFP

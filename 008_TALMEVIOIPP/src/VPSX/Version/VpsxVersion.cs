@@ -1,5 +1,4 @@
 using TALMEVIO.IPP.Attributes;
-using TALMEVIO.IPP.Error;
 using TALMEVIO.IPP.Standard;
 
 using TALMEVIO.VPSX;

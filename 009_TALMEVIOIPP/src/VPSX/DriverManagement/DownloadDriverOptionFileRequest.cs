@@ -58,10 +58,10 @@ public class DownloadDriverOptionFileRequest : BaseServerRequest
         static readonly IAttribute[] _prototypes =
         {
             IntegerAttribute.Prototype("PDMFixLvl", ValueTag.Integer),
-            TextAttribute.Prototype("DownloadUser", ValueTag.TextWithoutLanguage),
-            TextAttribute.Prototype("DownloadHost", ValueTag.TextWithoutLanguage),
-            TextAttribute.Prototype("DownloadFilename", ValueTag.TextWithoutLanguage),
-            TextAttribute.Prototype("DownloadFiletype", ValueTag.TextWithoutLanguage)
+            TextAttribute.Prototype("DownloadUser", ValueTag.TextNoLang),
+            TextAttribute.Prototype("DownloadHost", ValueTag.TextNoLang),
+            TextAttribute.Prototype("DownloadFilename", ValueTag.TextNoLang),
+            TextAttribute.Prototype("DownloadFiletype", ValueTag.TextNoLang)
         };
     }
 }

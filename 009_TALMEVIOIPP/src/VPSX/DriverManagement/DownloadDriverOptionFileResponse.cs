@@ -24,7 +24,7 @@ public class DownloadDriverOptionFileResponse : Response, IMessageWithContent
                 "The file path to download to cannot be null or empty");
         _content = new FileOrStreamContent(downloadPath);
     }
-    public DownloadDriverOptionFileResponse(Stream stream)
+    public DownloadDriverOptionFileResponse(Stream stream) : base(new DownloadDriverOptionFileRspOperationAttrs())
     {
         if (stream == null)
             throw new ArgumentNullException(nameof(stream), "The stream to download to cannot be null");

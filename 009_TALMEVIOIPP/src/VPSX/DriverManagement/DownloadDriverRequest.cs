@@ -44,15 +44,15 @@ namespace TALMEVIO.IPP.VPSX.DriverManagement
             /// </summary>
             private static readonly IAttribute[] _prototypes =
             [
-                TextAttribute.Prototype("PrinterModel", ValueTag.TextWithoutLang),
-                TextAttribute.Prototype("PrinterOptions", ValueTag.TextWithoutLang),
-                TextAttribute.Prototype("InstallPlatform", ValueTag.TextWithoutLang),
+                TextAttribute.Prototype("PrinterModel", ValueTag.TextNoLang),
+                TextAttribute.Prototype("PrinterOptions", ValueTag.TextNoLang),
+                TextAttribute.Prototype("InstallPlatform", ValueTag.TextNoLang),
                 IntegerAttribute.Prototype("InstallOSMajVersion", ValueTag.Integer),
                 IntegerAttribute.Prototype("InstallOSMinVersion", ValueTag.Integer),
                 IntegerAttribute.Prototype("InstallOSProdType", ValueTag.Integer),
                 IntegerAttribute.Prototype("InstallOSProdSuite", ValueTag.Integer),
-                TextAttribute.Prototype("InstallUser", ValueTag.TextWithoutLang),
-                TextAttribute.Prototype("InstallHost", ValueTag.TextWithoutLang),
+                TextAttribute.Prototype("InstallUser", ValueTag.TextNoLang),
+                TextAttribute.Prototype("InstallHost", ValueTag.TextNoLang),
                 IntegerAttribute.Prototype("InstallLCID", ValueTag.Integer)
             ];
 
@@ -78,7 +78,7 @@ namespace TALMEVIO.IPP.VPSX.DriverManagement
         /// <param name="charset">The attribute character set for the request</param>
         /// <param name="naturalLang">The attribute natural language for the request</param>
         public DownloadDriverRequest(Uri uri, string? charset = null, string? naturalLang = null) : base(
-            Operation.DownloadDriver, new DownloadDriverOperationAttrSet(uri, charset, naturalLang))
+            Operation.VpsxDownloadDriver, new DownloadDriverOperationAttrSet(uri, charset, naturalLang))
         {
         }
 

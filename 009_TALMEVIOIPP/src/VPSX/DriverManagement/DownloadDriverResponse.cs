@@ -51,10 +51,10 @@ namespace TALMEVIO.IPP.VPSX.DriverManagement
             private static readonly IAttribute[] _prototypes =
             [
                 IntegerAttribute.Prototype("DriverCabSize", ValueTag.Integer),
-                TextAttribute.Prototype("DriverIndexKey", ValueTag.TextWithoutLang),
-                TextAttribute.Prototype("DriverCabFile", ValueTag.TextWithoutLang),
-                TextAttribute.Prototype("DriverInfFile", ValueTag.TextWithoutLang),
-                TextAttribute.Prototype("DriverInfVersion", ValueTag.TextWithoutLang),
+                TextAttribute.Prototype("DriverIndexKey", ValueTag.TextNoLang),
+                TextAttribute.Prototype("DriverCabFile", ValueTag.TextNoLang),
+                TextAttribute.Prototype("DriverInfFile", ValueTag.TextNoLang),
+                TextAttribute.Prototype("DriverInfVersion", ValueTag.TextNoLang),
                 IntegerAttribute.Prototype("DriverOptions", ValueTag.Integer),
                 IntegerAttribute.Prototype("LPDPort", ValueTag.Integer)
             ];
@@ -104,7 +104,7 @@ namespace TALMEVIO.IPP.VPSX.DriverManagement
         /// Constructor for the DownloadDriverResponse
         /// </summary>
         /// <param name="stream">the Stream to download to.</param>
-        public DownloadDriverResponse(Stream? stream)
+        public DownloadDriverResponse(Stream? stream) : base(new DownloadDriverOperationAttrSet())
         {
             // The stream stays owned by the caller, who must keep it open until
             // ReadContentFromStream completes.

@@ -14,7 +14,7 @@ namespace TALMEVIO.IPP.VPSX.DriverManagement
         private static readonly IAttribute[] _prototypes =
         [
             IntegerAttribute.Prototype("VPSXFixLvl", ValueTag.Integer),
-            TextAttribute.Prototype("DriverIndexKey", ValueTag.TextWithoutLang)
+            TextAttribute.Prototype("DriverIndexKey", ValueTag.TextNoLang)
         ];
 
         /// <summary>

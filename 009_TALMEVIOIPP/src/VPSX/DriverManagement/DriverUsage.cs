@@ -16,7 +16,7 @@ namespace TALMEVIO.IPP.VPSX.DriverManagement
         private static readonly IAttribute[] _prototypes =
         [
             IntegerAttribute.Prototype("VPSXFixLvl", ValueTag.Integer),
-            TextListAttribute.Prototype("PrinterName", ValueTag.TextWithoutLang)
+            TextListAttribute.Prototype("PrinterName", ValueTag.TextNoLang)
         ];
 
         /// <summary>

@@ -31,7 +31,7 @@ namespace TALMEVIO.IPP.VPSX.DriverManagement
             /// </summary>
             private static readonly IAttribute[] _prototypes =
             [
-                TextAttribute.Prototype("Platform", ValueTag.TextWithoutLang)
+                TextAttribute.Prototype("Platform", ValueTag.TextNoLang)
             ];
 
             /// <summary>
@@ -53,7 +53,7 @@ namespace TALMEVIO.IPP.VPSX.DriverManagement
         /// <param name="charset">The attribute character set for the request</param>
         /// <param name="naturalLang">The attribute natural language for the request</param>
         public GetCupsDriverInfoRequest(Uri uri, string? charset = null, string? naturalLang = null) : base(
-            Operation.GetCupsDriverInfo, new GetCupsDriverInfoOperationAttrSet(uri, charset, naturalLang))
+            Operation.VpsxGetCupsPrinterInstallInfo, new GetCupsDriverInfoOperationAttrSet(uri, charset, naturalLang))
         {
         }
         

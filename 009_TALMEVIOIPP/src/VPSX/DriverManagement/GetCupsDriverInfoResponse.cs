@@ -56,7 +56,7 @@ namespace TALMEVIO.IPP.VPSX.DriverManagement
         {
             // Any PrinterAttributes group is decoded into the single CupsDriverInfo instance, so
             // if the server sends several of these groups their attributes all merge into one set.
-            if (tag == DelimiterTag.PrinterAttributes)
+            if (tag == DelimiterTag.PrinterAttrs)
             {
                 return CupsDriverInfo;
             }

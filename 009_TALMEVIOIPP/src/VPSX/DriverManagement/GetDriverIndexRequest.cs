@@ -40,8 +40,8 @@ namespace TALMEVIO.IPP.VPSX.DriverManagement
             private static readonly IAttribute[] _prototypes =
             [
                 IntegerAttribute.Prototype("PDMFixLvl", ValueTag.Integer),
-                TextAttribute.Prototype("DriverName", ValueTag.TextWithoutLang),
-                TextAttribute.Prototype("Platform", ValueTag.TextWithoutLang)
+                TextAttribute.Prototype("DriverName", ValueTag.TextNoLang),
+                TextAttribute.Prototype("Platform", ValueTag.TextNoLang)
             ];
 
             public GetDriverIndexOperationAttrSet(Uri uri, string? charset = null, string? naturalLang = null) :
@@ -60,7 +60,7 @@ namespace TALMEVIO.IPP.VPSX.DriverManagement
         /// <param name="charset">The attribute character set for the request</param>
         /// <param name="naturalLang">The attribute natural language for the request</param>
         public GetDriverIndexRequest(Uri uri, string? charset = null, string? naturalLang = null) : base(
-            Operation.GetDriverIndex, new GetDriverIndexOperationAttrSet(uri, charset, naturalLang))
+            Operation.VpsxGetDriverIndex, new GetDriverIndexOperationAttrSet(uri, charset, naturalLang))
         {
         }
 

@@ -94,7 +94,7 @@ namespace TALMEVIO.IPP.VPSX.DriverManagement
         {
             // Only a PrinterAttributes group is routed into DriverIndex, and other tags go to the
             // base handling.
-            if (tag == DelimiterTag.PrinterAttributes)
+            if (tag == DelimiterTag.PrinterAttrs)
             {
                 return DriverIndex;
             }

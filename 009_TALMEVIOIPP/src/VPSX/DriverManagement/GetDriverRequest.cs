@@ -46,15 +46,15 @@ namespace TALMEVIO.IPP.VPSX.DriverManagement
             private static readonly IAttribute[] _prototypes =
             [
                 IntegerAttribute.Prototype("PDMFixLvl", ValueTag.Integer),
-                TextAttribute.Prototype("DriverIndexKey", ValueTag.TextWithoutLang),
-                TextAttribute.Prototype("Platform", ValueTag.TextWithoutLang),
+                TextAttribute.Prototype("DriverIndexKey", ValueTag.TextNoLang),
+                TextAttribute.Prototype("Platform", ValueTag.TextNoLang),
                 IntegerAttribute.Prototype("OSMajVersion", ValueTag.Integer),
                 IntegerAttribute.Prototype("OSMinVersion", ValueTag.Integer),
                 IntegerAttribute.Prototype("OSProdType", ValueTag.Integer),
                 IntegerAttribute.Prototype("OSProdSuite", ValueTag.Integer),
                 IntegerAttribute.Prototype("LCID", ValueTag.Integer),
-                TextAttribute.Prototype("User", ValueTag.TextWithoutLang),
-                TextAttribute.Prototype("Host", ValueTag.TextWithoutLang)
+                TextAttribute.Prototype("User", ValueTag.TextNoLang),
+                TextAttribute.Prototype("Host", ValueTag.TextNoLang)
             ];
 
             public GetDriverOperationAttrSet(Uri uri, string? charset = null, string? natLang = null) :
@@ -73,7 +73,7 @@ namespace TALMEVIO.IPP.VPSX.DriverManagement
         /// <param name="charset">The attribute character set for the request</param>
         /// <param name="naturalLang">The attribute natural language for the request</param>
         public GetDriverRequest(Uri uri, string? charset = null, string? naturalLang = null) : base(
-            Operation.GetDriver, new GetDriverOperationAttrSet(uri, charset, naturalLang))
+            Operation.VpsxGetDriver, new GetDriverOperationAttrSet(uri, charset, naturalLang))
         {
         }
 

@@ -75,7 +75,7 @@ namespace TALMEVIO.IPP.VPSX.DriverManagement
         {
             // A PrinterAttributes tag is mapped to Driver, so the prototypes registered in Driver
             // decide which attributes are read.
-            if (tag == DelimiterTag.PrinterAttributes)
+            if (tag == DelimiterTag.PrinterAttrs)
             {
                 return Driver;
             }

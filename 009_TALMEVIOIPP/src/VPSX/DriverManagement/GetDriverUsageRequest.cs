@@ -44,7 +44,7 @@ namespace TALMEVIO.IPP.VPSX.DriverManagement
             private static readonly IAttribute[] _prototypes =
             [
                 IntegerAttribute.Prototype("PDMFixLvl", ValueTag.Integer),
-                TextAttribute.Prototype("DriverName", ValueTag.TextWithoutLang)
+                TextAttribute.Prototype("DriverName", ValueTag.TextNoLang)
             ];
 
             public GetDriverUsageOperationAttrSet(Uri uri, string? charset = null, string? naturalLang = null) :
@@ -63,7 +63,7 @@ namespace TALMEVIO.IPP.VPSX.DriverManagement
         /// <param name="charset">The attribute character set for the request</param>
         /// <param name="naturalLang">The attribute natural language for the request</param>
         public GetDriverUsageRequest(Uri uri, string? charset = null, string? naturalLang = null) : base(
-            Operation.GetDriverUsage, new GetDriverUsageOperationAttrSet(uri, charset, naturalLang))
+            Operation.VpsxGetDriverUsage, new GetDriverUsageOperationAttrSet(uri, charset, naturalLang))
         {
         }
 

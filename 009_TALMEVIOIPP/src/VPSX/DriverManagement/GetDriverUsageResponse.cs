@@ -55,7 +55,7 @@ namespace TALMEVIO.IPP.VPSX.DriverManagement
         {
             // Only a PrinterAttributes tag is routed to DriverUsage, and everything else is left
             // to the base class.
-            if (tag == DelimiterTag.PrinterAttributes)
+            if (tag == DelimiterTag.PrinterAttrs)
             {
                 return DriverUsage;
             }

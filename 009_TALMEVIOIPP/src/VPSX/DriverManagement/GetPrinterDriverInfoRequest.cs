@@ -13,7 +13,7 @@ namespace TALMEVIO.IPP.VPSX.DriverManagement
     public class GetPrinterDriverInfoRequest : BasePrinterRequest
     {
         public GetPrinterDriverInfoRequest(Uri uri, string charset = null, string naturalLang = null)
-          : base(Operation.vsxGetPrinterDriverInfo, (PrinterOperationAttributeSet) new GetPrinterDriverInfoRequest.GetPrinterDriverInfoReqOperationAttrSet(uri, charset, naturalLang))
+          : base(Operation.VpsxGetPrinterInstallInfo, (PrinterOperationAttributeSet) new GetPrinterDriverInfoRequest.GetPrinterDriverInfoReqOperationAttrSet(uri, charset, naturalLang))
         {
         }
 
@@ -112,16 +112,16 @@ namespace TALMEVIO.IPP.VPSX.DriverManagement
             /// </summary>
             private static readonly IAttribute[] _prototypes = new IAttribute[10]
             {
-        (IAttribute) IntegerAttribute.Prototype("PDMFixLvl", ValueTag.integer),
-        (IAttribute) IntegerAttribute.Prototype("InfoLevel", ValueTag.integer),
-        (IAttribute) TextAttribute.Prototype("Platform", ValueTag.textWithoutLanguage),
-        (IAttribute) IntegerAttribute.Prototype("OSMajVersion", ValueTag.integer),
-        (IAttribute) IntegerAttribute.Prototype("OSMinVersion", ValueTag.integer),
-        (IAttribute) IntegerAttribute.Prototype("OSProdType", ValueTag.integer),
-        (IAttribute) IntegerAttribute.Prototype("OSProdSuite", ValueTag.integer),
-        (IAttribute) IntegerAttribute.Prototype("LCID", ValueTag.integer),
-        (IAttribute) TextAttribute.Prototype("User", ValueTag.textWithoutLanguage),
-        (IAttribute) TextAttribute.Prototype("Host", ValueTag.textWithoutLanguage)
+        (IAttribute) IntegerAttribute.Prototype("PDMFixLvl", ValueTag.Integer),
+        (IAttribute) IntegerAttribute.Prototype("InfoLevel", ValueTag.Integer),
+        (IAttribute) TextAttribute.Prototype("Platform", ValueTag.TextNoLang),
+        (IAttribute) IntegerAttribute.Prototype("OSMajVersion", ValueTag.Integer),
+        (IAttribute) IntegerAttribute.Prototype("OSMinVersion", ValueTag.Integer),
+        (IAttribute) IntegerAttribute.Prototype("OSProdType", ValueTag.Integer),
+        (IAttribute) IntegerAttribute.Prototype("OSProdSuite", ValueTag.Integer),
+        (IAttribute) IntegerAttribute.Prototype("LCID", ValueTag.Integer),
+        (IAttribute) TextAttribute.Prototype("User", ValueTag.TextNoLang),
+        (IAttribute) TextAttribute.Prototype("Host", ValueTag.TextNoLang)
             };
         }
     }

@@ -30,6 +30,6 @@ namespace TALMEVIO.IPP.VPSX.DriverManagement
         /// During decoding, a printer-attributes group is routed into the existing
         /// PrinterDriverInfo instance. Any other group goes to the base class.
         /// </summary>
-        public override IAttributeSet CreateGroup(DelimiterTag tag) => tag == DelimiterTag.printerAttributes ? (IAttributeSet) this.PrinterDriverInfo : base.CreateGroup(tag);
+        public override IAttributeSet CreateGroup(DelimiterTag tag) => tag == DelimiterTag.PrinterAttrs ? (IAttributeSet) this.PrinterDriverInfo : base.CreateGroup(tag);
     }
 }

@@ -11,7 +11,7 @@ namespace TALMEVIO.IPP.VPSX.DriverManagement
     public class ReportPrinterInstallRequest : BasePrinterRequest
     {
         public ReportPrinterInstallRequest(Uri uri, string charset = null, string naturalLang = null)
-          : base(Operation.vsxReportPrinterInstall, (PrinterOperationAttributeSet) new ReportPrinterInstallRequest.ReportPrinterInstallOperationAttrs(uri, charset, naturalLang))
+          : base(Operation.VpsxReportPrinterInstall, (PrinterOperationAttributeSet) new ReportPrinterInstallRequest.ReportPrinterInstallOperationAttrs(uri, charset, naturalLang))
         {
         }
 
@@ -89,14 +89,14 @@ namespace TALMEVIO.IPP.VPSX.DriverManagement
             /// </summary>
             private static readonly IAttribute[] _prototypes = new IAttribute[8]
             {
-        (IAttribute) TextAttribute.Prototype("InstallHost", ValueTag.nameWithoutLanguage),
-        (IAttribute) TextAttribute.Prototype("PrinterModel", ValueTag.nameWithoutLanguage),
-        (IAttribute) TextAttribute.Prototype("PrinterOptions", ValueTag.nameWithoutLanguage),
-        (IAttribute) TextAttribute.Prototype("DriverIndexKey", ValueTag.nameWithoutLanguage),
-        (IAttribute) TextAttribute.Prototype("DriverCabFile", ValueTag.nameWithoutLanguage),
-        (IAttribute) TextAttribute.Prototype("DriverInfFile", ValueTag.nameWithoutLanguage),
-        (IAttribute) TextAttribute.Prototype("DriverInfVersion", ValueTag.nameWithoutLanguage),
-        (IAttribute) TextAttribute.Prototype("message", ValueTag.nameWithoutLanguage)
+        (IAttribute) TextAttribute.Prototype("InstallHost", ValueTag.NameNoLang),
+        (IAttribute) TextAttribute.Prototype("PrinterModel", ValueTag.NameNoLang),
+        (IAttribute) TextAttribute.Prototype("PrinterOptions", ValueTag.NameNoLang),
+        (IAttribute) TextAttribute.Prototype("DriverIndexKey", ValueTag.NameNoLang),
+        (IAttribute) TextAttribute.Prototype("DriverCabFile", ValueTag.NameNoLang),
+        (IAttribute) TextAttribute.Prototype("DriverInfFile", ValueTag.NameNoLang),
+        (IAttribute) TextAttribute.Prototype("DriverInfVersion", ValueTag.NameNoLang),
+        (IAttribute) TextAttribute.Prototype("message", ValueTag.NameNoLang)
             };
         }
     }

@@ -32,7 +32,7 @@ namespace TALMEVIO.IPP.VPSX.DriverManagement
           Uri uri,
           string charset = null,
           string naturalLang = null)
-          : base(Operation.vsxUploadDriverOption, (ServerOperationAttributeSet) new UploadDriverOptionRequest.UploadDriverOptionReqOperationAttrSet(uri, charset, naturalLang))
+          : base(Operation.VpsxUploadDriverOption, (ServerOperationAttributeSet) new UploadDriverOptionRequest.UploadDriverOptionReqOperationAttrSet(uri, charset, naturalLang))
         {
             if (string.IsNullOrEmpty(path))
                 throw new ArgumentException("The file path cannot be null or empty.", nameof(path));
@@ -46,7 +46,7 @@ namespace TALMEVIO.IPP.VPSX.DriverManagement
           Uri uri,
           string charset = null,
           string naturalLang = null)
-          : base(Operation.vsxUploadDriverOption, (ServerOperationAttributeSet) new UploadDriverOptionRequest.UploadDriverOptionReqOperationAttrSet(uri, charset, naturalLang))
+          : base(Operation.VpsxUploadDriverOption, (ServerOperationAttributeSet) new UploadDriverOptionRequest.UploadDriverOptionReqOperationAttrSet(uri, charset, naturalLang))
         {
             // A null stream fails here rather than later, when the content is written.
             ArgumentNullException.ThrowIfNull((object) stream, nameof(stream));
@@ -117,10 +117,10 @@ namespace TALMEVIO.IPP.VPSX.DriverManagement
 
             private static readonly IAttribute[] _prototypes = new IAttribute[4]
             {
-        (IAttribute) IntegerAttribute.Prototype("PDMFixLvl", ValueTag.integer),
-        (IAttribute) TextAttribute.Prototype("UploadUser", ValueTag.textWithoutLanguage),
-        (IAttribute) TextAttribute.Prototype("UploadHost", ValueTag.textWithoutLanguage),
-        (IAttribute) TextAttribute.Prototype("UploadFilename", ValueTag.textWithoutLanguage)
+        (IAttribute) IntegerAttribute.Prototype("PDMFixLvl", ValueTag.Integer),
+        (IAttribute) TextAttribute.Prototype("UploadUser", ValueTag.TextNoLang),
+        (IAttribute) TextAttribute.Prototype("UploadHost", ValueTag.TextNoLang),
+        (IAttribute) TextAttribute.Prototype("UploadFilename", ValueTag.TextNoLang)
             };
         }
     }

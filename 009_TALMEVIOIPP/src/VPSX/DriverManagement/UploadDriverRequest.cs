@@ -27,7 +27,7 @@ namespace TALMEVIO.IPP.VPSX.DriverManagement
             string charset = null,
             string naturalLang = null)
             : base(
-                Operation.UploadDriver,
+                Operation.VpsxUploadDriver,
                 new UploadDriverReqOperationAttrSet(
                     uri,
                     charset,
@@ -65,7 +65,7 @@ namespace TALMEVIO.IPP.VPSX.DriverManagement
             string charset = null,
             string naturalLang = null)
             : base(
-                Operation.UploadDriver,
+                Operation.VpsxUploadDriver,
                 new UploadDriverReqOperationAttrSet(
                     uri,
                     charset,

@@ -66,10 +66,10 @@ public class PPMDownloadCancelRequest : BaseServerRequest
 
         static readonly IAttribute[] Prototypes =
         {
-            TextAttribute.Prototype("printer", ValueTag.TextWithoutLanguage),
-            TextAttribute.Prototype("recipient", ValueTag.TextWithoutLanguage),
-            TextAttribute.Prototype("globalid", ValueTag.TextWithoutLanguage),
-            TextAttribute.Prototype("cancel-reason", ValueTag.TextWithoutLanguage)
+            TextAttribute.Prototype("printer", ValueTag.TextNoLang),
+            TextAttribute.Prototype("recipient", ValueTag.TextNoLang),
+            TextAttribute.Prototype("globalid", ValueTag.TextNoLang),
+            TextAttribute.Prototype("cancel-reason", ValueTag.TextNoLang)
         };
     }
 }

@@ -56,9 +56,9 @@ public class PPMDownloadPrintedRequest : BaseServerRequest
         }
         static readonly IAttribute[] Prototypes =
         {
-            TextAttribute.Prototype("printer", ValueTag.TextWithoutLanguage),
-            TextAttribute.Prototype("recipient", ValueTag.TextWithoutLanguage),
-            TextAttribute.Prototype("globalid", ValueTag.TextWithoutLanguage)
+            TextAttribute.Prototype("printer", ValueTag.TextNoLang),
+            TextAttribute.Prototype("recipient", ValueTag.TextNoLang),
+            TextAttribute.Prototype("globalid", ValueTag.TextNoLang)
         };
     }
 }

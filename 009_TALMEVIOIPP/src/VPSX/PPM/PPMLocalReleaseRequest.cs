@@ -90,11 +90,11 @@ public class PPMLocalReleaseRequest : BaseServerRequest
 
         static readonly IAttribute[] Prototypes =
         {
-            TextAttribute.Prototype("globalid", ValueTag.TextWithoutLanguage),
-            TextAttribute.Prototype("printer", ValueTag.TextWithoutLanguage),
-            TextAttribute.Prototype("personalq", ValueTag.TextWithoutLanguage),
-            TextAttribute.Prototype("User", ValueTag.TextWithoutLanguage),
-            TextAttribute.Prototype("recipient", ValueTag.TextWithoutLanguage),
+            TextAttribute.Prototype("globalid", ValueTag.TextNoLang),
+            TextAttribute.Prototype("printer", ValueTag.TextNoLang),
+            TextAttribute.Prototype("personalq", ValueTag.TextNoLang),
+            TextAttribute.Prototype("User", ValueTag.TextNoLang),
+            TextAttribute.Prototype("recipient", ValueTag.TextNoLang),
             VpsxIntegerAttribute.Prototype("prtbytes"),
             VpsxIntegerAttribute.Prototype("prtpages"),
             VpsxBooleanAttribute.Prototype("prtr-color"),

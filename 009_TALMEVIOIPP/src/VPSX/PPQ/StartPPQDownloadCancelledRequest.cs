@@ -62,7 +62,7 @@ namespace TALMEVIO.IPP.VPSX.PPQ
         /// <param name="charset"></param>
         /// <param name="naturalLang"></param>
         public StartPPQDownloadCancelledRequest(System.Uri uri, string charset = null, string naturalLang = null)
-            : base(Operation.StartPPQDownloadCancelled, new StartPPQDownloadCancelledOperationAttrSet(uri, charset, naturalLang))
+            : base(Operation.VpsxStartPPQDownloadCancelled, new StartPPQDownloadCancelledOperationAttrSet(uri, charset, naturalLang))
         {
         }
 
@@ -75,11 +75,11 @@ namespace TALMEVIO.IPP.VPSX.PPQ
         {
             private static readonly IAttribute[] Prototypes = new IAttribute[] 
             {
-                TextAttribute.Prototype("printer", ValueTag.TextWithoutLanguage),
-                TextAttribute.Prototype("recipient", ValueTag.TextWithoutLanguage),
-                TextAttribute.Prototype("personalq", ValueTag.TextWithoutLanguage),
-                TextAttribute.Prototype("globalid", ValueTag.TextWithoutLanguage),
-                TextAttribute.Prototype("cancel-reason", ValueTag.TextWithoutLanguage)
+                TextAttribute.Prototype("printer", ValueTag.TextNoLang),
+                TextAttribute.Prototype("recipient", ValueTag.TextNoLang),
+                TextAttribute.Prototype("personalq", ValueTag.TextNoLang),
+                TextAttribute.Prototype("globalid", ValueTag.TextNoLang),
+                TextAttribute.Prototype("cancel-reason", ValueTag.TextNoLang)
             };
 
             public StartPPQDownloadCancelledOperationAttrSet(System.Uri uri, string charset = null, string natLang = null)

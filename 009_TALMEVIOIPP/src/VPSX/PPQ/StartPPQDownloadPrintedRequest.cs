@@ -58,7 +58,7 @@ namespace TALMEVIO.IPP.VPSX.PPQ
         /// <param name="charset"></param>
         /// <param name="naturalLang"></param>
         public StartPPQDownloadPrintedRequest(System.Uri uri, PPQJobAttributes jobAttrs = null, string charset = null, string naturalLang = null)
-            : base(Operation.StartPPQDownloadPrinted, new StartPPQDownloadPrintedOperationAttrSet(uri, charset, naturalLang))
+            : base(Operation.VpsxStartPPQDownloadPrinted, new StartPPQDownloadPrintedOperationAttrSet(uri, charset, naturalLang))
         {
             // JobAttrs is never null, so CreateGroup and GetGroupsToEncode can use it without a
             // null check.
@@ -71,7 +71,7 @@ namespace TALMEVIO.IPP.VPSX.PPQ
         /// </summary>
         public override IAttributeSet CreateGroup(DelimiterTag tag)
         {
-            if (tag == DelimiterTag.JobAttributes)
+            if (tag == DelimiterTag.JobAttrs)
             {
                 return JobAttrs;
             }
@@ -103,10 +103,10 @@ namespace TALMEVIO.IPP.VPSX.PPQ
         {
             private static readonly IAttribute[] Prototypes = new IAttribute[] 
             {
-                TextAttribute.Prototype("printer", ValueTag.TextWithoutLanguage),
-                TextAttribute.Prototype("recipient", ValueTag.TextWithoutLanguage),
-                TextAttribute.Prototype("personalq", ValueTag.TextWithoutLanguage), 
-                TextAttribute.Prototype("globalid", ValueTag.TextWithoutLanguage),
+                TextAttribute.Prototype("printer", ValueTag.TextNoLang),
+                TextAttribute.Prototype("recipient", ValueTag.TextNoLang),
+                TextAttribute.Prototype("personalq", ValueTag.TextNoLang), 
+                TextAttribute.Prototype("globalid", ValueTag.TextNoLang),
             };
 
             public StartPPQDownloadPrintedOperationAttrSet(System.Uri uri, string charset = null, string natLang = null)

@@ -51,7 +51,7 @@ namespace TALMEVIO.IPP.VPSX.PPQ
         /// <param name="charset"></param>
         /// <param name="naturalLang"></param>
         public StartPPQDownloadRequest(System.Uri uri, string charset = null, string naturalLang = null)
-            : base(Operation.StartPPQDownload, new StartPPQDownloadOperationAttrSet(uri, charset, naturalLang))
+            : base(Operation.VpsxStartPPQDownload, new StartPPQDownloadOperationAttrSet(uri, charset, naturalLang))
         {
 
         }
@@ -64,10 +64,10 @@ namespace TALMEVIO.IPP.VPSX.PPQ
         {
             private static readonly IAttribute[] Prototypes = new IAttribute[]
             {
-                TextAttribute.Prototype("printer", ValueTag.TextWithoutLanguage),
-                TextAttribute.Prototype("recipient", ValueTag.TextWithoutLanguage),
-                TextAttribute.Prototype("personalq", ValueTag.TextWithoutLanguage),
-                TextAttribute.Prototype("globalid", ValueTag.TextWithoutLanguage),
+                TextAttribute.Prototype("printer", ValueTag.TextNoLang),
+                TextAttribute.Prototype("recipient", ValueTag.TextNoLang),
+                TextAttribute.Prototype("personalq", ValueTag.TextNoLang),
+                TextAttribute.Prototype("globalid", ValueTag.TextNoLang),
             };
 
             public StartPPQDownloadOperationAttrSet(System.Uri uri, string charset = null, string natLang = null)

@@ -89,7 +89,7 @@ namespace TALMEVIO.IPP.VPSX.PPQ
         {
             // A printer-attributes group in the reply is decoded into the existing Printer
             // instance, so Printer is populated once the response has been read.
-            if (tag == DelimiterTag.PrinterAttributes)
+            if (tag == DelimiterTag.PrinterAttrs)
             {
                 IAttributeSet group = Printer;
 
@@ -111,15 +111,15 @@ namespace TALMEVIO.IPP.VPSX.PPQ
         /// </summary>
         private static readonly IAttribute[] Prototypes = new IAttribute[]
         {
-            TextAttribute.Prototype("PrinterHost", ValueTag.TextWithoutLanguage),
-            TextAttribute.Prototype("PrinterType", ValueTag.TextWithoutLanguage),
-            TextAttribute.Prototype("SNMPCommunity", ValueTag.TextWithoutLanguage),
-            TextAttribute.Prototype("RemoteQueue", ValueTag.TextWithoutLanguage),
-            TextAttribute.Prototype("FFSeq", ValueTag.TextWithoutLanguage),
-            TextAttribute.Prototype("NLSeq", ValueTag.TextWithoutLanguage),
-            TextAttribute.Prototype("Separ", ValueTag.TextWithoutLanguage),
-            TextAttribute.Prototype("SepName", ValueTag.TextWithoutLanguage),
-            TextAttribute.Prototype("PrinterTcpFamily", ValueTag.TextWithoutLanguage),
+            TextAttribute.Prototype("PrinterHost", ValueTag.TextNoLang),
+            TextAttribute.Prototype("PrinterType", ValueTag.TextNoLang),
+            TextAttribute.Prototype("SNMPCommunity", ValueTag.TextNoLang),
+            TextAttribute.Prototype("RemoteQueue", ValueTag.TextNoLang),
+            TextAttribute.Prototype("FFSeq", ValueTag.TextNoLang),
+            TextAttribute.Prototype("NLSeq", ValueTag.TextNoLang),
+            TextAttribute.Prototype("Separ", ValueTag.TextNoLang),
+            TextAttribute.Prototype("SepName", ValueTag.TextNoLang),
+            TextAttribute.Prototype("PrinterTcpFamily", ValueTag.TextNoLang),
             IntegerAttribute.Prototype("VPSXFixLvl", ValueTag.Integer),
             IntegerAttribute.Prototype("PrinterPort", ValueTag.Integer),
             IntegerAttribute.Prototype("SNMPVersion", ValueTag.Integer),
@@ -139,9 +139,9 @@ namespace TALMEVIO.IPP.VPSX.PPQ
             BooleanAttribute.Prototype("AutoEject"),
             BooleanAttribute.Prototype("PJLSupported"),
             BooleanAttribute.Prototype("SepRestart"),
-            TextAttribute.Prototype("color-pref", ValueTag.TextWithoutLanguage),
-            TextAttribute.Prototype("duplex-pref", ValueTag.TextWithoutLanguage),
-            TextAttribute.Prototype("orient-pref", ValueTag.TextWithoutLanguage)
+            TextAttribute.Prototype("color-pref", ValueTag.TextNoLang),
+            TextAttribute.Prototype("duplex-pref", ValueTag.TextNoLang),
+            TextAttribute.Prototype("orient-pref", ValueTag.TextNoLang)
         };
 
         public StartPPQPrinter()

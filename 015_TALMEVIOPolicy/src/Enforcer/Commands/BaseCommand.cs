@@ -6,7 +6,6 @@ using TALMEVIO.PDL;
 
 using TALMEVIO.Policy.Enforcer.Commands.Conditions;
 
-using TALMEVIO.Standard.PCL;
 
 namespace TALMEVIO.Policy.Enforcer.Commands
 {

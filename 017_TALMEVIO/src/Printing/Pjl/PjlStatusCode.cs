@@ -70,7 +70,7 @@ namespace TALMEVIO.Printing.Pjl
         PjlInvalidCharacterInAlphanumeric = 20008,
         PjlInvalidCharacterInNumeric = 20009,
         PjlInvalidStartCharacter = 20010,
-        PjlStringMissingClosingQuote = 200011,
+        PjlStringMissingClosingQuote = 20011,
         PjlNumericStartsWithDecimal = 20012,
         PjlNumericHasNoDigits = 20013,
         PjlNoAlphanumericAfterModifier = 20014,

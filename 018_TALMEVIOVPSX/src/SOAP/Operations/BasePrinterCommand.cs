@@ -1,4 +1,3 @@
-using TALMEVIO.VPSX.SOAP.Types;
 using System.Xml.Serialization;
 
 namespace TALMEVIO.VPSX.SOAP.Operations

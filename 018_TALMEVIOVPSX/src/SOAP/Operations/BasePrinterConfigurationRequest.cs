@@ -1,6 +1,4 @@
-using TALMEVIO.VPSX.SOAP.Enums;
 using System.Xml.Serialization;
-using TALMEVIO.VPSX.SOAP.Types;
 
 namespace TALMEVIO.VPSX.SOAP.Operations
 {

@@ -1,8 +1,5 @@
 using System.Xml.Serialization;
-using TALMEVIO.VPSX.SOAP.Datasets;
 using System.Xml.Schema;
-using TALMEVIO.VPSX.SOAP.Client;
-using TALMEVIO.VPSX.SOAP.Types;
 
 namespace TALMEVIO.VPSX.SOAP.Operations
 {

@@ -1,5 +1,3 @@
-using TALMEVIO.VPSX.SOAP.Datasets;
-using TALMEVIO.VPSX.SOAP.Client;
 using System.Xml;
 using System.Xml.Schema;
 using System.Xml.Serialization;

@@ -1,6 +1,4 @@
 using System.Xml.Serialization;
-using TALMEVIO.VPSX.SOAP.Extensions;
-using TALMEVIO.VPSX.SOAP.SOAPMessage;
 
 namespace TALMEVIO.VPSX.SOAP.Operations
 {

@@ -1,7 +1,5 @@
 using System;
 using System.Xml.Serialization;
-using TALMEVIO.VPSX.SOAP.Extensions;
-using TALMEVIO.VPSX.SOAP.SOAPMessage;
 
 namespace TALMEVIO.VPSX.SOAP.Operations
 {

@@ -1,5 +1,4 @@
 using TALMEVIO.VPSX.DataType;
-using TALMEVIO.VPSX.Entities;
 
 namespace TALMEVIO.VPSX.SOAP.Operations
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Xml.Serialization;
-using TALMEVIO.VPSX.SOAP.Extensions;
 
 namespace TALMEVIO.VPSX.SOAP.Operations
 {

@@ -1,5 +1,4 @@
 using System.Xml.Serialization;
-using TALMEVIO.VPSX.SOAP.Extensions;
 
 namespace TALMEVIO.VPSX.SOAP.Operations;
 

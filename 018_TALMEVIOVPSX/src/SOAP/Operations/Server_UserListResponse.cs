@@ -1,4 +1,3 @@
-using TALMEVIO.VPSX.SOAP.Operations.Types;
 using System.Xml.Schema;
 using System.Xml.Serialization;
 
@@ -22,4 +21,21 @@ public class Server_UserListResponse : IArrayResponse<ULST_Struct>
     {
         return UserList;
     }
+}
+
+/// <summary>
+/// One user entry, serialized as an "item" element inside UserList. LastLogon is nullable and
+/// may be sent as an explicit nil element for a user who never logged on.
+/// </summary>
+[XmlType(Namespace = "http://www.talmevio.com")]
+public class ULST_Struct
+{
+    [XmlElement(Form = System.Xml.Schema.XmlSchemaForm.Unqualified)]
+    public string UserID { get; set; }
+    [XmlElement(Form = System.Xml.Schema.XmlSchemaForm.Unqualified)]
+    public string Description { get; set; }
+    [XmlElement(Form = System.Xml.Schema.XmlSchemaForm.Unqualified, IsNullable = true)]
+    public DateTime? LastLogon { get; set; }
+    [XmlElement(Form = System.Xml.Schema.XmlSchemaForm.Unqualified)]
+    public bool logon_locked { get; set; }
 }

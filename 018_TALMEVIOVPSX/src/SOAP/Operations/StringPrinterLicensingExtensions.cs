@@ -1,4 +1,3 @@
-using TALMEVIO.VPSX.SOAP.Extensions;
 using TALMEVIO.VPSX.SOAP.Operations;
 
 

@@ -1,4 +1,3 @@
-using TALMEVIO.VPSX.SOAP.Operations.Types;
 using System.Xml.Schema;
 using System.Xml.Serialization;
 
@@ -31,4 +30,38 @@ public class VPSX_DriverListResponse : IArrayResponse<PDRV_Struct>
     {
         return DrvList;
     }
+}
+
+/// <summary>
+/// One printer driver entry, serialized as an "item" element inside DrvList.
+/// </summary>
+[XmlType(Namespace = "http://www.talmevio.com")]
+public class PDRV_Struct
+{
+    [XmlElement(Form = System.Xml.Schema.XmlSchemaForm.Unqualified)]
+    public string Model { get; set; }
+    [XmlElement(Form = System.Xml.Schema.XmlSchemaForm.Unqualified)]
+    public string Manufacturer { get; set; }
+    [XmlElement(Form = System.Xml.Schema.XmlSchemaForm.Unqualified)]
+    public string Options { get; set; }
+    [XmlElement(Form = System.Xml.Schema.XmlSchemaForm.Unqualified)]
+    public string Version { get; set; }
+    [XmlElement(Form = System.Xml.Schema.XmlSchemaForm.Unqualified)]
+    public string Platform { get; set; }
+    [XmlElement(Form = System.Xml.Schema.XmlSchemaForm.Unqualified)]
+    public string InstallVersions { get; set; }
+    [XmlElement(Form = System.Xml.Schema.XmlSchemaForm.Unqualified)]
+    public uint DriverOptions { get; set; }
+    [XmlElement(Form = System.Xml.Schema.XmlSchemaForm.Unqualified)]
+    public string Language { get; set; }
+    [XmlElement(Form = System.Xml.Schema.XmlSchemaForm.Unqualified)]
+    public string UserID { get; set; }
+    [XmlElement(Form = System.Xml.Schema.XmlSchemaForm.Unqualified)]
+    public string Host { get; set; }
+    [XmlElement(Form = System.Xml.Schema.XmlSchemaForm.Unqualified)]
+    public DateTime UploadTime { get; set; }
+    [XmlElement(Form = System.Xml.Schema.XmlSchemaForm.Unqualified)]
+    public int Size { get; set; }
+    [XmlElement(Form = System.Xml.Schema.XmlSchemaForm.Unqualified)]
+    public string Key { get; set; }
 }

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using PrintSpoolerService.ChangeMonitoring;
 
 namespace TALMEVIO.Win32.Print.ChangeMonitor;
 

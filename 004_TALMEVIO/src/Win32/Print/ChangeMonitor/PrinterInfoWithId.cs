@@ -1,5 +1,3 @@
-using PrintSpoolerService.ChangeMonitoring;
-
 namespace TALMEVIO.Win32.Print.ChangeMonitor;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using System.Linq;
 using System.Text.Json.Serialization;
-using TALMEVIO.Common.Serialization;
 
 namespace TALMEVIO.Gateway.API.Models.PrintServer.VSPA
 {

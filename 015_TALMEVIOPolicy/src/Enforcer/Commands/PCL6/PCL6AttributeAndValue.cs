@@ -48,8 +48,8 @@ namespace TALMEVIO.Policy.Enforcer.Commands.PCL6
                     // The option is chosen from the host byte order, so the configured bytes are
                     // read in the order this machine uses.
                     var opt = (BitConverter.IsLittleEndian)
-                        ? PCL6Options.Native
-                        : PCL6Options.MostSignificantFirst;
+                        ? PCL6Options.None
+                        : PCL6Options.ByteSwap;
                     for (int a = 0; a < init_bytes.Length; ++a)
                     {
                         pa.Value.ReadNext(init_bytes[a], opt);

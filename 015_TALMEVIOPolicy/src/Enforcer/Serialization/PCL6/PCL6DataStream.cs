@@ -214,7 +214,7 @@ namespace TALMEVIO.Policy.Enforcer.Serialization.PCL6
                     // Unsigned byte arrays of up to 255 bytes get a one-byte length; anything else
                     // gets the writer's multi-byte length, e.g. 300 bytes always takes the longer
                     // form.
-                    if (data.DataType == PCL6DataType.UnsignedByteArray && dataBuf.Length <= 255)
+                    if (data.DataType == PCL6DataType.embedded_data_length_byte && dataBuf.Length <= 255)
                     {
                         writer.WriteByte((byte)dataBuf.Length);
                     }

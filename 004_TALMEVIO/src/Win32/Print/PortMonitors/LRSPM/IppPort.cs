@@ -4,6 +4,7 @@ namespace TALMEVIO.Win32.Print.PortMonitors.LRSPM
 {
     /// <summary>
     /// An IPP port adds a retry delay and an optional preferred format.
+    /// Both constructors fix the port kind to PortType.IPP.
     /// </summary>
     public class IppPort : AbstractPort
     {

@@ -1,0 +1,12 @@
+namespace TALMEVIO.Gateway.API.Models.PrintServer.Policy
+{
+    /// <summary>
+    /// One rule condition; the option and value may be absent.
+    /// </summary>
+    public class PolicyCondition
+    {
+        public string Condition { get; set; }
+        public string ConditionOption { get; set; }
+        public object ConditionValue { get; set; }
+    }
+}

@@ -7,7 +7,6 @@ using TALMEVIO.Migration.WebApi.Models.Configuration;
 using TALMEVIO.Migration.WebApi.Models.Deployment;
 using TALMEVIO.Migration.WebApi.Models.Inventory;
 using TALMEVIO.Migration.WebApi.Models.Inventory.Configuration;
-using TALMEVIO.Migration.WebApi.Models.Inventory.Context;
 using TALMEVIO.Util;
 using TALMEVIO.Win32;
 using TALMEVIO.Win32.Print;
@@ -136,11 +135,11 @@ namespace TALMEVIO.Migration.Agent
 
 		public async Task<ClientResult> Start(CancellationToken cancellationToken)
 		{
-			ClientResult result = ClientResult.UnknownNotSet;
+			ClientResult result = ClientResult.FailUnknown;
 			//Schedule an update to start if not overridden by command line
 			DateTime nextConfigUpdate = DateTime.Now.Subtract(TimeSpan.FromSeconds(1));
 			DateTime nextAction = DateTime.Now.Subtract(TimeSpan.FromSeconds(1));
-			AgentConfigTimes nextActionType = AgentConfigTimes.ScanSuccess;
+			AgentConfigTimes nextActionType = AgentConfigTimes.SecondsBetweenScansSuccess;
 			try
 			{
 				do
@@ -157,7 +156,7 @@ namespace TALMEVIO.Migration.Agent
 						// This holds the same object as _config, not a copy, so if Update mutates
 						// in place both sides read the updated interval.
 						var originalConfig = _config;
-						var secondsBetween = _config.GetSecondsBetween(AgentConfigTimes.ConfigUpdateFail, 120);
+						var secondsBetween = _config.GetSecondsBetween(AgentConfigTimes.SecondsBetweenConfigUpdatesFail, 120);
 						var scanConfig = await GetUpdatedConfig(cancellationToken);
 						if (cancellationToken.IsCancellationRequested)
 						{
@@ -169,9 +168,9 @@ namespace TALMEVIO.Migration.Agent
 							if (_config.IsMigrationActive == false)
 							{
 								_logger.LogEvent(LogEvents.Instance.AgentExitingDueToIsMigrationActiveSetToFalse);
-								return ClientResult.IsMigrationActiveSetToFalse;
+								return ClientResult.ExitingBecauseMigrationNotActive;
 							}
-							secondsBetween = _config.GetSecondsBetween(AgentConfigTimes.ConfigUpdateSuccess, 60 * 60);
+							secondsBetween = _config.GetSecondsBetween(AgentConfigTimes.SecondsBetweenConfigUpdatesSuccess, 60 * 60);
 							// Moves the pending action by how much its interval changed, so a new
 							// interval applies to the current wait. Example: scan success goes
 							// from 86400 to 3600 seconds, so nextAction moves 82800 seconds
@@ -186,7 +185,7 @@ namespace TALMEVIO.Migration.Agent
 					{
 						// Assume failure until the action reports success, so an exception-free
 						// failure waits the shorter fail interval.
-						nextActionType = AgentConfigTimes.ScanFail;
+						nextActionType = AgentConfigTimes.SecondsBetweenScansFail;
 						var secondsBetween = _config.GetSecondsBetween(nextActionType, 60 * 60);
 						result = await GetActionAndExecute(cancellationToken);
 						if (cancellationToken.IsCancellationRequested)
@@ -195,7 +194,7 @@ namespace TALMEVIO.Migration.Agent
 						}
 						if (result.IsSuccess())
 						{
-							nextActionType = AgentConfigTimes.ScanSuccess;
+							nextActionType = AgentConfigTimes.SecondsBetweenScansSuccess;
 							secondsBetween = _config.GetSecondsBetween(nextActionType, 60 * 60 * 24);
 						}
 
@@ -323,11 +322,11 @@ namespace TALMEVIO.Migration.Agent
 			var workstationUser = GetWorkstationAndUserInfo();
 			if (cancellationToken.IsCancellationRequested)
 			{
-				return ClientResult.Canceled;
+				return ClientResult.FailCanceled;
 			}
 			if (workstationUser.Workstation == null)
 			{
-				return ClientResult.FailedToRetrieveMachineDomainName;
+				return ClientResult.FailInvalidScanTarget;
 			}
 
 			var mode = ClientMode.Workstation;
@@ -351,7 +350,7 @@ namespace TALMEVIO.Migration.Agent
 			// Keeps polling while the server asks to wait a positive number of seconds; a zero or
 			// negative value ends the loop and falls through to the action switch.
 			while ( clientAction.UploadResult == UploadResult.Success
-				&& clientAction.ClientAction.Action == PossibleClientActions.AskAgainLaterInSeconds
+				&& clientAction.ClientAction.Action == PossibleClientActions.AskAgainLater
 				&& clientAction.ClientAction.AskAgainLaterSeconds > 0 )
 			{
 				int seconds = clientAction.ClientAction.AskAgainLaterSeconds;
@@ -363,22 +362,22 @@ namespace TALMEVIO.Migration.Agent
 			}
 			if (cancellationToken.IsCancellationRequested)
 			{
-				return ClientResult.Canceled;
+				return ClientResult.FailCanceled;
 			}
 			if (clientAction.UploadResult != UploadResult.Success)
 			{
 				_logger.LogEvent(LogEvents.Instance.AgentFailedToRetrieveClientAction, _server.ToString());
-				return ClientResult.ActionNotPossible;
+				return ClientResult.FailMissingClientAction;
 			}
 
 			switch (clientAction.ClientAction.Action)
 			{
-				case PossibleClientActions.Undefined:
+				case PossibleClientActions.Unknown:
 					_logger.LogEvent(LogEvents.Instance.AgentReceivedUnknownClientAction, _server.ToString());
-					return ClientResult.UnknownClientAction;
-				case PossibleClientActions.Nothing:
+					return ClientResult.FailUnknownClientAction;
+				case PossibleClientActions.DoNothing:
 					_logger.LogEvent(LogEvents.Instance.AgentInstructedToDoNothing, _server.ToString());
-					return ClientResult.DoesNotWantScans;
+					return ClientResult.SuccessDoNothing;
 			}
 
 			// The server-requested delay, in minutes, applies only before the first action; the
@@ -391,7 +390,7 @@ namespace TALMEVIO.Migration.Agent
 				await Task.Delay(delayUntil, cancellationToken);
 				if (cancellationToken.IsCancellationRequested)
 				{
-					return ClientResult.Canceled;
+					return ClientResult.FailCanceled;
 				}
 			}
 			// Set after the delay completes so a cancelled delay is retried on the next run.
@@ -399,14 +398,14 @@ namespace TALMEVIO.Migration.Agent
 
 			switch (clientAction.ClientAction.Action)
 			{
-				case PossibleClientActions.Scan:
+				case PossibleClientActions.DoScan:
 					PrintersSnapshot scanResults = await PerformScan(scanParameters, cancellationToken);
 					return await UploadScanResults(scanResults, scanParameters, cancellationToken);
-				case PossibleClientActions.Upgrade:
+				case PossibleClientActions.DoUpgrade:
 					return await Upgrade(scanParameters, clientAction, cancellationToken);
 			}
 			// Reached for any action value other than Scan and Upgrade not handled above.
-			return ClientResult.UnknownNotSet;
+			return ClientResult.FailUnknown;
 		}
 
 		public static async Task<PrintersSnapshot> PerformScan(ScanParameters scanParameters, CancellationToken cancellationToken)
@@ -417,7 +416,7 @@ namespace TALMEVIO.Migration.Agent
 			if (scanParameters.Mode != ClientMode.PrintServer
 				   && scanParameters.Mode != ClientMode.Workstation)
 			{
-				result.ClientResult = ClientResult.UnknownScanMode;
+				result.ClientResult = ClientResult.FailUnknownClientMode;
 				return result;
 			}
 
@@ -429,17 +428,17 @@ namespace TALMEVIO.Migration.Agent
 			}
 			catch (OperationCanceledException)
 			{
-				result.ClientResult = ClientResult.Canceled;
+				result.ClientResult = ClientResult.FailCanceled;
 				return result;
 			}
 			catch (Exception e)
 			{
 				logger.LogEvent(LogEvents.Instance.AgentPrinterScanFailed, exception: e);
-				result.ClientResult = ClientResult.FailedToScanPrinters;
+				result.ClientResult = ClientResult.FailScan;
 				return result;
 			}
 			result.MigrationAgentVersion = Assembly.GetExecutingAssembly().GetInformationalVersion();
-			result.ClientResult = ClientResult.Success;
+			result.ClientResult = ClientResult.SuccessDoScan;
 			return result;
 		}
 
@@ -447,7 +446,7 @@ namespace TALMEVIO.Migration.Agent
 		{
 			// A failed or cancelled scan passes its own result through without contacting the
 			// destination.
-			if (scanResults.ClientResult != ClientResult.Success)
+			if (scanResults.ClientResult != ClientResult.SuccessDoScan)
 			{
 				return scanResults.ClientResult;
 			}
@@ -460,15 +459,15 @@ namespace TALMEVIO.Migration.Agent
 			}
 			catch (OperationCanceledException)
 			{
-				return ClientResult.Canceled;
+				return ClientResult.FailCanceled;
 			}
 			catch (Exception e)
 			{
 				logger.LogEvent(LogEvents.Instance.AgentFailedToUploadScanResults, scanParameters.ResultsDestination.ToString(), exception: e);
-				return ClientResult.FailedToUploadResults;
+				return ClientResult.FailScanUpload;
 			}
 			logger.LogEvent(LogEvents.Instance.AgentScanResultsUploaded, scanParameters.ResultsDestination.ToString());
-			return ClientResult.Success;
+			return ClientResult.SuccessDoScan;
 		}
 
 		private async Task<ClientResult> UploadUpgradeResults(DeploymentReport deploymentReport, ScanParameters scanParameters, CancellationToken cancellationToken)
@@ -480,15 +479,15 @@ namespace TALMEVIO.Migration.Agent
 			}
 			catch (OperationCanceledException)
 			{
-				return ClientResult.Canceled;
+				return ClientResult.FailCanceled;
 			}
 			catch (Exception e)
 			{
 				_logger.LogEvent(LogEvents.Instance.AgentFailedToUploadUpgradeResults, scanParameters.ResultsDestination.ToString(), exception: e);
-				return ClientResult.FailedToUploadUpgradeResults;
+				return ClientResult.FailUpgradeUploadResults;
 			}
 			_logger.LogEvent(LogEvents.Instance.AgentUpgradeResultsUploaded, scanParameters.ResultsDestination.ToString());
-			return ClientResult.UpdateInstructionsFetched;
+			return ClientResult.SuccessDoUploadUpgradeResults;
 		}
 
 		private async Task<ClientResult> Upgrade(ScanParameters scanParameters, ActionResult actionResult, CancellationToken cancellationToken)
@@ -498,13 +497,13 @@ namespace TALMEVIO.Migration.Agent
 			// server mode.
 			if (scanParameters.Mode != ClientMode.Workstation)
 			{
-				return ClientResult.UpgradeNotSupportedInScanMode;
+				return ClientResult.FailInvalidClientMode;
 			}
 
 			var scanResults = await PerformScan(scanParameters, cancellationToken);
 			if (cancellationToken.IsCancellationRequested)
 			{
-				return ClientResult.Canceled;
+				return ClientResult.FailCanceled;
 			}
 
 			ActionResult upgradeScanResponse;
@@ -515,23 +514,23 @@ namespace TALMEVIO.Migration.Agent
 			}
 			catch (OperationCanceledException)
 			{
-				return ClientResult.Canceled;
+				return ClientResult.FailCanceled;
 			}
 			catch (Exception e)
 			{
 				_logger.LogEvent(LogEvents.Instance.AgentFailedToUploadScanForUpgrade, scanParameters.ResultsDestination.ToString(), exception: e);
-				return ClientResult.FailedToRetrieveUpgradeInstructions;
+				return ClientResult.FailUpgradeScanUpload;
 			}
 			if (cancellationToken.IsCancellationRequested)
 			{
-				return ClientResult.Canceled;
+				return ClientResult.FailCanceled;
 			}
 			if (upgradeScanResponse.UploadResult != UploadResult.Success
 				 || upgradeScanResponse.ClientAction == null
 				 || upgradeScanResponse.ClientAction.PrinterUpgradeInformation == null)
 			{
 				_logger.LogEvent(LogEvents.Instance.AgentFailedToRetrieveUpgradeInstructions, scanParameters.ResultsDestination.ToString());
-				return ClientResult.FailedToRetrieveUpgradeInstructions;
+				return ClientResult.FailUpgradeScanUpload;
 			}
 			_logger.LogEvent(LogEvents.Instance.AgentReceivedUpgradeInstructions, upgradeScanResponse.ClientAction?.PrinterUpgradeInformation?.Count ?? 0);
 
@@ -553,7 +552,7 @@ namespace TALMEVIO.Migration.Agent
 			{
 				if (cancellationToken.IsCancellationRequested)
 				{
-					return ClientResult.Canceled;
+					return ClientResult.FailCanceled;
 				}
 				var deployedPrinter = new DeployedPrinter()
 				{
@@ -563,7 +562,7 @@ namespace TALMEVIO.Migration.Agent
 					OriginalIpAddressOrHostname = original.IpAddressOrHostname,
 					OriginalPortName = original.PortName,
 					IsDefaultPrinter = original.PrinterName.Equals(defaultPrinter, StringComparison.OrdinalIgnoreCase),
-					DrvAddPrtResult = nameof(DrvAddPrtResults.Unknown),
+					DrvAddPrtResult = nameof(DrvAddPrtResults.DRVADDPRT_UNKNOWN_ERROR),
 					ExistingPdmPrinter = false,
 					MappedToVpsxPrinter = false,
 					OriginalPrinterRemoved = false,
@@ -601,16 +600,16 @@ namespace TALMEVIO.Migration.Agent
 
 			if (cancellationToken.IsCancellationRequested)
 			{
-				return ClientResult.Canceled;
+				return ClientResult.FailCanceled;
 			}
 
 			_logger.LogEvent(LogEvents.Instance.AgentUpgradeComplete);
 
-			deploymentReport.ClientResultText = ClientResult.UpdateInstructionsApplied.ToString();
+			deploymentReport.ClientResultText = ClientResult.SuccessDoUpgrade.ToString();
 			// The upload result is not used; the method reports applied even if the upload failed.
 			await UploadUpgradeResults(deploymentReport, scanParameters, cancellationToken);
 
-			return ClientResult.UpdateInstructionsApplied;
+			return ClientResult.SuccessDoUpgrade;
 		}
 
 		private async Task<bool> TryToDeployPrinterAsync(DeployedPrinter deployedPrinter)
@@ -627,7 +626,7 @@ namespace TALMEVIO.Migration.Agent
 			// place.
 			deployedPrinter.DrvAddPrtResult = drvAddPrtResult.ToString();
 			_logger.LogEvent(LogEvents.Instance.AgentDrvAddPrtResult, deployedPrinter.VpsxIppUrl, drvAddPrtResult.ToString());
-			if (drvAddPrtResult == DrvAddPrtResults.Ok)
+			if (drvAddPrtResult == DrvAddPrtResults.DRVADDPRT_SUCCESS)
 			{
 				// Added successfully
 				deployedPrinter.VpsxPrinterAdded = true;
@@ -693,7 +692,7 @@ namespace TALMEVIO.Migration.Agent
 			PrintersSnapshot printersSnapshot = new PrintersSnapshot(scanParameters.WorkstationUser, scanParameters.Mode);
 			var sourceId = scanParameters.GetFullMachineName();
 			var sourceType = scanParameters.Mode.ToPrinterSourceMethod();
-			var sourceMethod = PrinterSourceMethod.PrinterQuery;
+			var sourceMethod = PrinterSourceMethod.Win32;
 			var win32ServerName = scanParameters.GetFullMachineNameIfTargetProvided();
 			var printServerPath = scanParameters.GetPrinterServerPathIfTargetProvided();
 			logger.LogEvent(LogEvents.Instance.AgentRetrievingPrinters, sourceId);

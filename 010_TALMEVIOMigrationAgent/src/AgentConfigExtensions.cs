@@ -12,10 +12,10 @@ public static class AgentConfigExtensions
 	{
 		return timeType switch
 		{
-			AgentConfigTimes.ScanSuccessTime => 86400, 
-			AgentConfigTimes.ScanFailedTime => 3600, 
-			AgentConfigTimes.ConfigUpdateSuccessTime => 3600, 
-			AgentConfigTimes.ConfigUpdateFailedTime => 120, 
+			AgentConfigTimes.SecondsBetweenScansSuccess => 86400, 
+			AgentConfigTimes.SecondsBetweenScansFail => 3600, 
+			AgentConfigTimes.SecondsBetweenConfigUpdatesSuccess => 3600, 
+			AgentConfigTimes.SecondsBetweenConfigUpdatesFail => 120, 
 			_ => 60, 
 		};
 	}
@@ -24,10 +24,10 @@ public static class AgentConfigExtensions
 	{
 		int? num = timeType switch
 		{
-			AgentConfigTimes.ScanSuccessTime => config.SecondsBetweenScansSuccess, 
-			AgentConfigTimes.ScanFailedTime => config.SecondsBetweenScansFail, 
-			AgentConfigTimes.ConfigUpdateSuccessTime => config.SecondsBetweenConfigUpdatesSuccess, 
-			AgentConfigTimes.ConfigUpdateFailedTime => config.SecondsBetweenConfigUpdatesFail, 
+			AgentConfigTimes.SecondsBetweenScansSuccess => config.SecondsBetweenScansSuccess, 
+			AgentConfigTimes.SecondsBetweenScansFail => config.SecondsBetweenScansFail, 
+			AgentConfigTimes.SecondsBetweenConfigUpdatesSuccess => config.SecondsBetweenConfigUpdatesSuccess, 
+			AgentConfigTimes.SecondsBetweenConfigUpdatesFail => config.SecondsBetweenConfigUpdatesFail, 
 			_ => null, 
 		};
 		// A value set in the config wins, then the caller's default, then the built-in default; an

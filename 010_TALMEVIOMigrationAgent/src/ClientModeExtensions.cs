@@ -9,7 +9,7 @@ public static class ClientModeExtensions
 	/// </summary>
 	public static PrinterSourceType ToPrinterSourceMethod(this ClientMode mode) => mode switch
 	{
-		ClientMode.PrintServer => PrinterSourceType.PrintServer,
+		ClientMode.PrintServer => PrinterSourceType.Server,
 		ClientMode.Workstation => PrinterSourceType.Workstation,
 		_ => PrinterSourceType.Unknown,
 	};

@@ -10,7 +10,7 @@ public static class ClientResultExtensions
 	/// </summary>
 	public static bool IsSuccess(this ClientResult result) => result switch
 	{
-		ClientResult.Success => true,
+		ClientResult.SuccessDoScan => true,
 		ClientResult.SuccessWithAnonymousTelemetry => true,
 		ClientResult.SuccessWithTelemetry => true,
 		_ => false,

@@ -17,6 +17,6 @@ namespace TALMEVIO.Migration.Agent
         /// Unknown is pinned at 999 so new outcomes can be added before it without changing its
         /// value.
         /// </summary>
-        Ok, ServiceNotAvailable, InvalidArguments, WinApiOrOtherError, RequestMonitoringTimedOut, RequestFailed, Unknown = 999
+        DRVADDPRT_SUCCESS, DRVADDPRT_NO_SVC, DRVADDPRT_INVALID_ARGUMENTS, DRVADDPRT_SYSTEM_API_FAILED, DRVADDPRT_MONITORING_TIMEDOUT, DRVADDPRT_REQUEST_FAILED, DRVADDPRT_UNKNOWN_ERROR = 999
     }
 }

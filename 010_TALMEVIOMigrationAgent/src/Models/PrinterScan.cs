@@ -51,7 +51,7 @@ namespace TALMEVIO.Migration.Agent.Models
             {
                 // Only Standard TCP/IP printers get port settings from the supplied monitor; with
                 // no monitor their network fields stay unset.
-                case PrinterClassification.Local:
+                case PrinterClassification.NetworkDirect:
                     if (populateDeviceCapabilities)
                     {
                         printerScan.PopulateDeviceCapabilities(printerInfo);
@@ -66,18 +66,18 @@ namespace TALMEVIO.Migration.Agent.Models
                 // Fax, File and any unlisted classification get no extra data, not even device
                 // capabilities.
                 case PrinterClassification.Unknown:
-                case PrinterClassification.Pdm:
-                case PrinterClassification.Wsd:
-                case PrinterClassification.LocalOther:
-                case PrinterClassification.Internet:
-                case PrinterClassification.RemoteSession:
+                case PrinterClassification.VPSX:
+                case PrinterClassification.WSD:
+                case PrinterClassification.LocallyAttached:
+                case PrinterClassification.IPP:
+                case PrinterClassification.Redirected:
                     if (populateDeviceCapabilities)
                     {
                         printerScan.PopulateDeviceCapabilities(printerInfo);
                     }
                     break;
 
-                case PrinterClassification.PrintServerShare:
+                case PrinterClassification.NetworkServerConnection:
                     // Share details are read from the print server only when scanning remotely;
                     // local scans keep just the basic data.
                     if (sourceType == PrinterSourceType.Remote)
@@ -258,7 +258,7 @@ namespace TALMEVIO.Migration.Agent.Models
             // Check if this is a PDM managed printer
             if (pdmPrinters != null && pdmPrinters.ContainsKey(printerInfo.Name))
             {
-                return PrinterClassification.Pdm;
+                return PrinterClassification.VPSX;
             }
             
             // Check if this is a print server shared printer
@@ -266,7 +266,7 @@ namespace TALMEVIO.Migration.Agent.Models
                 printerInfo.Attributes.HasFlag(PrinterAttributes.Network) &&
                 !printerInfo.Attributes.HasFlag(PrinterAttributes.Local))
             {
-                return PrinterClassification.PrintServerShare;
+                return PrinterClassification.NetworkServerConnection;
             }
             
             if (printerInfo.Attributes.HasFlag(PrinterAttributes.Fax))
@@ -276,7 +276,7 @@ namespace TALMEVIO.Migration.Agent.Models
 
             if (printerInfo.Attributes.HasFlag(PrinterAttributes.Terminal_Service))
             {
-                return PrinterClassification.RemoteSession;
+                return PrinterClassification.Redirected;
             }
 
             if (string.IsNullOrEmpty(portName))
@@ -297,19 +297,19 @@ namespace TALMEVIO.Migration.Agent.Models
             switch (portInfo.MonitorDescription)
             {
                 case "Standard TCP/IP Port":
-                    classification = PrinterClassification.Local;
+                    classification = PrinterClassification.NetworkDirect;
                     break;
                 case "WSD Port":
-                    classification = PrinterClassification.Wsd;
+                    classification = PrinterClassification.WSD;
                     break;
                 case "Internet Port":
-                    classification = PrinterClassification.Internet;
+                    classification = PrinterClassification.IPP;
                     break;
                 case "Fax Monitor Port":
                     classification = PrinterClassification.Fax;
                     break;
                 case "TALMEVIO Port Monitor":
-                    classification = PrinterClassification.Pdm;
+                    classification = PrinterClassification.VPSX;
                     break;
             }
 
@@ -318,19 +318,19 @@ namespace TALMEVIO.Migration.Agent.Models
                 switch (portInfo.MonitorName)
                 {
                     case "TCPMON.DLL":
-                        classification = PrinterClassification.Local;
+                        classification = PrinterClassification.NetworkDirect;
                         break;
                     case "WSD Port Monitor":
-                        classification = PrinterClassification.Wsd;
+                        classification = PrinterClassification.WSD;
                         break;
                     case "Internet Port":
-                        classification = PrinterClassification.Internet;
+                        classification = PrinterClassification.IPP;
                         break;
                     case "Microsoft Shared Fax Monitor":
                         classification = PrinterClassification.Fax;
                         break;
                     case "TALMEVIO Port Monitor":
-                        classification = PrinterClassification.Pdm;
+                        classification = PrinterClassification.VPSX;
                         break;
                 }
             }
@@ -364,11 +364,11 @@ namespace TALMEVIO.Migration.Agent.Models
                 case "SHRFAX:":
                     return PrinterClassification.Fax;
                 case "IR":
-                    return PrinterClassification.LocalOther;
+                    return PrinterClassification.LocallyAttached;
                 case "FILE:":
                 case "NUL:":
                 case "PORTPROMPT:":
-                    return PrinterClassification.File;
+                    return PrinterClassification.Virtual;
             }
 
             if (portName.EndsWith(":"))
@@ -380,14 +380,14 @@ namespace TALMEVIO.Migration.Agent.Models
                 if ((trimmedPortName.StartsWith("COM") || trimmedPortName.StartsWith("LPT")) &&
                      IsNumericAfterIndex(trimmedPortName, 3))
                 {
-                    return PrinterClassification.LocalOther;
+                    return PrinterClassification.LocallyAttached;
                 }
             }
 
             // USB ports have no trailing colon, for example "USB001".
             if (portName.StartsWith("USB") && IsNumericAfterIndex(portName, 3))
             {
-                return PrinterClassification.LocalOther;
+                return PrinterClassification.LocallyAttached;
             }
 
             // A drive path such as "C:\\out.prn" means output goes to a file.
@@ -396,7 +396,7 @@ namespace TALMEVIO.Migration.Agent.Models
                 portName[1] == ':' &&
                 portName[2] == '\\')
             {
-                return PrinterClassification.File;
+                return PrinterClassification.Virtual;
             }
 
             return PrinterClassification.Unknown;

@@ -5,6 +5,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using TALMEVIO.Migration.WebApi.Models.Inventory.Configuration;
 using Newtonsoft.Json;
+using TALMEVIO.Extensions;
 using TALMEVIO.Migration.WebApi.Extensions;
 
 namespace TALMEVIO.Migration.WebApi.Client

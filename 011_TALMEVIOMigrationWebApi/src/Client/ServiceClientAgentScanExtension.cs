@@ -1,6 +1,7 @@
 using System;
 using System.Threading;
 using System.Threading.Tasks;
+using TALMEVIO.Extensions;
 using TALMEVIO.Migration.WebApi.Extensions;
 using TALMEVIO.Migration.WebApi.Models.Configuration;
 

@@ -4,6 +4,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Text.Json;
 using Newtonsoft.Json;
+using TALMEVIO.Extensions;
 using TALMEVIO.Migration.WebApi.Extensions;
 
 namespace TALMEVIO.Migration.WebApi.Client

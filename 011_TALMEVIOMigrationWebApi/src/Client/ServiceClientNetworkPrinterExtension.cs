@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using System.Text.Json;
 using Newtonsoft.Json;
+using TALMEVIO.Extensions;
 using TALMEVIO.Migration.WebApi.Extensions;
 
 namespace TALMEVIO.Migration.WebApi.Client

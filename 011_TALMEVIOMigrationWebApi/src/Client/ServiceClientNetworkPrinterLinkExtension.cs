@@ -5,6 +5,7 @@ using System.Threading;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using System.Text.Json;
+using TALMEVIO.Extensions;
 using TALMEVIO.Migration.WebApi.Extensions;
 using Newtonsoft.Json;
 

@@ -4,6 +4,7 @@ using System.Net.Http;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Text.Json;
+using TALMEVIO.Extensions;
 using TALMEVIO.Migration.WebApi.Extensions;
 using Newtonsoft.Json;
 using Task = System.Threading.Tasks.Task;

@@ -1,3 +1,4 @@
+using TALMEVIO.Extensions;
 using TALMEVIO.Migration.WebApi.Extensions;
 using TALMEVIO.Migration.WebApi.Client;
 using TALMEVIO.Migration.WebApi.Models.Inventory.Configuration;

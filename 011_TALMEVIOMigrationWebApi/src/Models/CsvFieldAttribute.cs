@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.CompilerServices;
 
 namespace TALMEVIO.Migration.WebApi.Models
 {
@@ -14,12 +15,18 @@ namespace TALMEVIO.Migration.WebApi.Models
         /// <summary>
         /// Initialize the attribute for a property with the specified column header.
         /// </summary>
-        /// <param name="header">The column header name string.</param>
-        public CsvFieldAttribute(string header)
+        /// <param name="headerName">The column header name string; the property name when omitted.</param>
+        /// <param name="isRequiredForImport">Sets <see cref="IsRequiredForImport"/>.</param>
+        /// <param name="isRequiredForExport">Sets <see cref="IsRequiredForExport"/>.</param>
+        /// <param name="isIncludedByDefault">Sets <see cref="IsIncludedByDefault"/>.</param>
+        public CsvFieldAttribute([CallerMemberName] string headerName = null, bool isRequiredForImport = false, bool isRequiredForExport = false, bool isIncludedByDefault = false)
         {
             // Header is the CSV column name and must be unique among the decorated properties of a
             // class.
-            Header = header;
+            Header = headerName;
+            IsRequiredForImport = isRequiredForImport;
+            IsRequiredForExport = isRequiredForExport;
+            IsIncludedByDefault = isIncludedByDefault;
         }
 
         /// <summary>

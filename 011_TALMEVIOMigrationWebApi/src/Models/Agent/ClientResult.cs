@@ -17,6 +17,8 @@ public enum ClientResult
     SuccessDoScan = 102,
     SuccessDoUpgrade = 103,
     SuccessDoUploadUpgradeResults = 104,
+    SuccessWithTelemetry = 105,
+    SuccessWithAnonymousTelemetry = 106,
     FailScan = 201,
     FailScanUpload = 202,
     FailUpgrade = 301,

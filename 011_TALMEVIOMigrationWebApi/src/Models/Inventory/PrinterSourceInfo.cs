@@ -12,7 +12,9 @@ public enum PrinterSourceType
   /// <summary>Printer was sourced from a print client computer.</summary>
   Workstation,
   /// <summary>Printer was sourced from Active Directory, either published printer, or a printer queue on a known server.</summary>
-  ActiveDirectory
+  ActiveDirectory,
+  /// <summary>Printer was sourced from a remote computer.</summary>
+  Remote
 }
 
 /// <summary>

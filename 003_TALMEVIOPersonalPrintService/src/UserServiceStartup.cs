@@ -7,7 +7,6 @@ using TALMEVIO.OIDC.Core.Config;
 using TALMEVIO.OIDC.Cryptography;
 using TALMEVIO.PersonalPrint.Service.Areas.Sys.Services.Gateway;
 using TALMEVIO.PersonalPrint.Service.Areas.User.Authentication;
-using TALMEVIO.PersonalPrint.Service.Areas.User.Authorization;
 using TALMEVIO.PersonalPrint.Service.Areas.User.Hubs;
 using TALMEVIO.PersonalPrint.Service.Areas.User.HubClients;
 using TALMEVIO.PersonalPrint.Service.Areas.User.IPC;

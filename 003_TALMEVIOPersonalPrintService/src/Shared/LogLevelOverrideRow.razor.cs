@@ -2,6 +2,7 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.Extensions.Localization;
 using Serilog.Events;
+using TALMEVIO.PersonalPrint.Service.Pages.Config;
 
 namespace TALMEVIO.PersonalPrint.Service.Shared
 {

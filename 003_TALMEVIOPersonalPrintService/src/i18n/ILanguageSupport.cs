@@ -1,14 +1,11 @@
-using Gateway.API.Models.Print;
 using TALMEVIO.Gateway.API.Models.UserProfile;
 using TALMEVIO.PersonalPrint.Service.Areas.User;
 using TALMEVIO.PersonalPrint.Service.Models.User;
 using TALMEVIO.PersonalPrint.Service.Security;
-using TALMEVIO.PersonalPrint.Service.Services.i18n;
 using TALMEVIO.PersonalPrint.Service.Services.Print;
 using TALMEVIO.PersonalPrint.Service.Services.Print.Windows;
 using TALMEVIO.PersonalPrint.Service.Services.Validators;
 using TALMEVIO.PersonalPrint.Service.Shared;
-using TALMEVIO.PersonalPrint.Service.Shared.Model;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Localization;

@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using TALMEVIO.PersonalPrint.Service.Configuration;
-using TALMEVIO.Standard;
 using Microsoft.AspNetCore.Components;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Localization;

@@ -1,6 +1,4 @@
-using TALMEVIO.PersonalPrint.Service.Common;
 using TALMEVIO.PersonalPrint.Service.Configuration;
-using TALMEVIO.PersonalPrint.Service.Utilities;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.Extensions.Configuration;

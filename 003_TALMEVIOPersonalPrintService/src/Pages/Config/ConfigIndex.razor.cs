@@ -9,7 +9,6 @@ using TALMEVIO.PersonalPrint.Service.Configuration;
 using TALMEVIO.PersonalPrint.Service.Configuration.Auth;
 using TALMEVIO.PersonalPrint.Service.Configuration.Printing;
 using TALMEVIO.PersonalPrint.Service.Shared;
-using TALMEVIO.PersonalPrint.Service.Util;
 
 namespace TALMEVIO.PersonalPrint.Service.Pages.Config;
 

@@ -1,7 +1,6 @@
 using Microsoft.AspNetCore.Components;
 using Microsoft.Extensions.Localization;
 
-using TALMEVIO.PersonalPrint.Service.Util;
 
 
 namespace TALMEVIO.PersonalPrint.Service.Pages.Config;

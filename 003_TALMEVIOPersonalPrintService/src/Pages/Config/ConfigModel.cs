@@ -1,6 +1,5 @@
 using TALMEVIO.PersonalPrint.Service.Configuration;
 using TALMEVIO.PersonalPrint.Service.Configuration.Auth;
-using TALMEVIO.PersonalPrint.Service.Configuration.Policy;
 using TALMEVIO.PersonalPrint.Service.Configuration.Printing;
 using TALMEVIO.PersonalPrint.Service.Logging;
 using Serilog.Events;

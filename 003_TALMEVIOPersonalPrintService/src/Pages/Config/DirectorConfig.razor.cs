@@ -10,8 +10,6 @@ using Microsoft.Extensions.Localization;
 using System;
 using System.Net.Http;
 using System.Threading.Tasks;
-using cl = TALMEVIO.PersonalPrint.Service.Pages.Config.ConfigLocalization;
-using g = TALMEVIO.PersonalPrint.Service.Pages.Localization;
 
 namespace TALMEVIO.PersonalPrint.Service.Pages.Config
 {

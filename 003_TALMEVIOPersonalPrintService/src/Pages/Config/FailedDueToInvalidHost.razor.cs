@@ -1,6 +1,5 @@
 #nullable disable
 
-using TALMEVIO.Standard;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.Extensions.Localization;

@@ -2,7 +2,6 @@ using System;
 using System.Net;
 using System.Threading.Tasks;
 using IdentityModel.Client;
-using TALMEVIO.PersonalPrint.Service.Pages.Components;
 using TALMEVIO.PersonalPrint.Service.Services.Gateway;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;

@@ -2,15 +2,6 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.Extensions.Localization;
 using System;
-using static TALMEVIO.Utils;
-using static TALMEVIO.Automation.XMLSettings;
-using static TALMEVIO.PersonalPrint.Service.StandardConfig;
-using static TALMEVIO.PersonalPrint.Service.DataManager;
-using static TALMEVIO.PersonalPrint.Service.AppLogger;
-using static TALMEVIO.PersonalPrint.Service.IPPClient;
-using static TALMEVIO.PersonalPrint.Service.ClientActions;
-using static TALMEVIO.PersonalPrint.Service.ClientActions.DialogManager;
-using TALMEVIO.Common;
 
 namespace TALMEVIO.PersonalPrint.Service.Pages.Config;
 

@@ -7,8 +7,6 @@ using TALMEVIO.PersonalPrint.Service.Areas.User.Services.Security;
 using TALMEVIO.PersonalPrint.Service.Configuration;
 using TALMEVIO.PersonalPrint.Service.Configuration.Auth;
 using TALMEVIO.PersonalPrint.Service.Services.Gateway;
-using TALMEVIO.PersonalPrint.Service.Services.Security;
-using TALMEVIO.PersonalPrint.Service.Services.User;
 using Microsoft.AspNetCore.Components;
 using Microsoft.Extensions.Localization;
 using Microsoft.Extensions.Options;

@@ -4,7 +4,6 @@ using TALMEVIO.Gateway.API.Models.DirectoryServices;
 using TALMEVIO.Gateway.API.Models.Limits;
 using TALMEVIO.Gateway.API.Models.UserProfile;
 using TALMEVIO.Logging.Structured;
-using TALMEVIO.PersonalPrint.Common;
 using TALMEVIO.PersonalPrint.Service.Areas.User.Services.Director;
 using TALMEVIO.PersonalPrint.Service.Security;
 using TALMEVIO.PersonalPrint.Service.Shared;

@@ -5,7 +5,6 @@ using TALMEVIO.PersonalPrint.Service.Models.VPSX;
 using TALMEVIO.PersonalPrint.Service.Services.Print;
 using TALMEVIO.PersonalPrint.Service.Services.VPSX;
 using TALMEVIO.PersonalPrint.Service.Shared;
-using TALMEVIO.PersonalPrint.Service.Utility;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.AspNetCore.Components.Rendering;

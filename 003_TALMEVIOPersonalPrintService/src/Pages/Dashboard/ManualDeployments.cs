@@ -7,7 +7,7 @@ namespace TALMEVIO.PersonalPrint.Service.Pages.Dashboard
   {
     private bool _isLoading = true;
     [Microsoft.AspNetCore.Components.Inject]
-    private Microsoft.Extensions.Localization.IStringLocalizer<TALMEVIO.PersonalPrint.Service.Pages.Dashboard.Localization> L { get; set; }
+    private Microsoft.Extensions.Localization.IStringLocalizer<TALMEVIO.PersonalPrint.Service.Localization> L { get; set; }
     [Microsoft.AspNetCore.Components.Inject]
     private Microsoft.JSInterop.IJSRuntime _jsRuntime { get; set; }
     [Microsoft.AspNetCore.Components.Inject]

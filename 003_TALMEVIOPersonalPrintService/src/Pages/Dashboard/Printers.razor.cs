@@ -5,25 +5,19 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using System.Threading.Tasks;
 
-using TALMEVIO.Core.Templates;
 using TALMEVIO.Cups;
 using TALMEVIO.PersonalPrint.Service.Areas.User;
 using TALMEVIO.PersonalPrint.Service.Areas.User.IPC;
-using TALMEVIO.PersonalPrint.Service.Areas.User.Services.JSInterop;
 using TALMEVIO.PersonalPrint.Service.Areas.User.Services.PrinterManagement;
 using TALMEVIO.PersonalPrint.Service.Areas.User.Services.UI;
 using TALMEVIO.PersonalPrint.Service.Configuration;
 using TALMEVIO.PersonalPrint.Service.Models.Print;
 using TALMEVIO.PersonalPrint.Service.Models.PrinterManagement;
-using TALMEVIO.PersonalPrint.Service.Pages.Shared.UI;
 using TALMEVIO.PersonalPrint.Service.Services.Print;
 using TALMEVIO.PersonalPrint.Service.Services.PrinterManagement;
 using TALMEVIO.PersonalPrint.Service.Services.UI;
 using TALMEVIO.PersonalPrint.Service.Services.VPSX;
 using TALMEVIO.PersonalPrint.Service.Shared;
-using TALMEVIO.PersonalPrint.Service.Shared.UI;
-using TALMEVIO.PersonalPrint.Service.Templates;
-using TALMEVIO.PersonalPrint.Service.Templates.Layouts;
 using TALMEVIO.Win32.Print;
 
 using Microsoft.AspNetCore.Components;

@@ -1,4 +1,3 @@
-using TALMEVIO.Gateway.API.Localization;
 using TALMEVIO.Gateway.API.Models.AppIntegrations;
 using TALMEVIO.PersonalPrint.Service.Areas.User.Services.AppIntegrations;
 using TALMEVIO.PersonalPrint.Service.Areas.User.Services.Director;

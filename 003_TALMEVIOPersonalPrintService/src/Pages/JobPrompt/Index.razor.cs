@@ -12,6 +12,7 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.JSInterop;
 using TALMEVIO.PersonalPrint.Service.Shared;
+using TALMEVIO.PersonalPrint.Service.Shared.Helpers;
 
 namespace TALMEVIO.PersonalPrint.Service.Pages.JobPrompt
 {

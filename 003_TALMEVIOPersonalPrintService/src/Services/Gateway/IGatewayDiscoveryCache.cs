@@ -7,7 +7,6 @@ using System.Net.Sockets;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using TALMEVIO.PersonalPrint.Service.Configuration;
-using TALMEVIO.Common.Mvc.Json;
 
 namespace TALMEVIO.PersonalPrint.Service.Services.Gateway
 {

@@ -3,7 +3,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using TALMEVIO.IPP;
 using TALMEVIO.IPP.Attributes;
-using TALMEVIO.IPP.Internal;
 using TALMEVIO.Logging.Structured;
 using TALMEVIO.PersonalPrint.Service.Areas.Sys.Services.Spool;
 using TALMEVIO.PersonalPrint.Service.Models.Print;

@@ -1,14 +1,10 @@
 using System.Threading.Tasks;
 using TALMEVIO.IPP;
 using TALMEVIO.PersonalPrint.Service.Models.Print;
-using TALMEVIO.PersonalPrint.Service.Options;
 using TALMEVIO.PersonalPrint.Service.Services.Capabilities;
-using TALMEVIO.PersonalPrint.Service.Services.JobDB;
 using TALMEVIO.PersonalPrint.Service.Services.Print;
 using TALMEVIO.PersonalPrint.Service.Services.Print.Windows;
-using TALMEVIO.PersonalPrint.Service.Services.Printer;
 using TALMEVIO.PersonalPrint.Service.Services.VPSX;
-using TALMEVIO.PersonalPrint.Service.Utils;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Options;

@@ -1,10 +1,8 @@
 using System.Collections.Concurrent;
 using TALMEVIO.Logging.Structured;
-using TALMEVIO.PersonalPrint.Service.Areas.User.Pages;
 using TALMEVIO.PersonalPrint.Service.Models.Print;
 using TALMEVIO.PersonalPrint.Service.Models.VPSX;
 using TALMEVIO.PersonalPrint.Service.Security;
-using TALMEVIO.Standard;
 
 namespace TALMEVIO.PersonalPrint.Service.Services.Print;
 

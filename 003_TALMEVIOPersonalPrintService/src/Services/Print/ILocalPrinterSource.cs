@@ -1,5 +1,4 @@
 using TALMEVIO.PersonalPrint.Service.Models.Print;
-using TALMEVIO.PersonalPrint.Service.Utils;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 

@@ -1,9 +1,7 @@
 using TALMEVIO.IPP;
-using TALMEVIO.IPP.Requests;
 using TALMEVIO.PersonalPrint.Service.Models.Print;
 using TALMEVIO.PersonalPrint.Service.Configuration.Printing;
 using TALMEVIO.PersonalPrint.Service.Configuration.Printing.Conditions;
-using TALMEVIO.PersonalPrint.Service.Configuration.Printing.TicketTokens;
 using System;
 using System.Threading.Tasks;
 using TALMEVIO.PersonalPrint.Service.Models.PrinterManagement;

@@ -1,14 +1,11 @@
 using TALMEVIO.IPP;
-using TALMEVIO.IPP.Requests;
 using TALMEVIO.PersonalPrint.Service.Models.Print;
 using TALMEVIO.PersonalPrint.Service.Configuration.Printing;
 using TALMEVIO.PersonalPrint.Service.Configuration.Printing.Conditions;
-using TALMEVIO.PersonalPrint.Service.Configuration.Printing.TicketTokens;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using TALMEVIO.PersonalPrint.Service.Models.PrinterManagement;
-using TALMEVIO.PersonalPrint.Service.Services.PrinterManagement.Monitors;
 using TALMEVIO.PersonalPrint.Service.Areas.User.Services.SystemService;
 
 namespace TALMEVIO.PersonalPrint.Service.Services.PrinterManagement

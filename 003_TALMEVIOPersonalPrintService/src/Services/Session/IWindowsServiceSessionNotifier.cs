@@ -1,4 +1,3 @@
-using TALMEVIO.PersonalPrint.Service.Options;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Options;

@@ -1,4 +1,3 @@
-using TALMEVIO.Platform.Service.Win32.Logic.User;
 using Microsoft.Extensions.Logging;
 using System.Runtime.Versioning;
 

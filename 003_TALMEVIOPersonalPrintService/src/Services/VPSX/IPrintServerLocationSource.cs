@@ -1,6 +1,4 @@
-using TALMEVIO.PersonalPrint.Service.Models.Auth;
 using TALMEVIO.PersonalPrint.Service.Models.VPSX;
-using TALMEVIO.PersonalPrint.Service.Services.Authentication.Headers;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Options;

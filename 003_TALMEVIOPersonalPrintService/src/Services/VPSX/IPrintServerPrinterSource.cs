@@ -1,7 +1,5 @@
 using TALMEVIO.PersonalPrint.Service.Models.VPSX;
-using TALMEVIO.PersonalPrint.Service.Models.VPSX.Masks;
 using TALMEVIO.PersonalPrint.Service.Security;
-using TALMEVIO.PersonalPrint.Service.Services.Authentication.Headers;
 using TALMEVIO.PersonalPrint.Service.Services.Gateway;
 using TALMEVIO.PersonalPrint.Service.Services.Validators;
 using Microsoft.AspNetCore.Http.Extensions;

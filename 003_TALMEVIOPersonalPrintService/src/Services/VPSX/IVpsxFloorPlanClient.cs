@@ -1,16 +1,11 @@
-using TALMEVIO.PersonalPrint.Service.Auth;
 using TALMEVIO.PersonalPrint.Service.Configuration;
-using TALMEVIO.PersonalPrint.Service.Models.Auth;
 using TALMEVIO.PersonalPrint.Service.Models.Print;
 using TALMEVIO.PersonalPrint.Service.Models.VPSX;
-using TALMEVIO.PersonalPrint.Service.Services.Authentication.Headers;
 using TALMEVIO.PersonalPrint.Service.Shared;
-using TALMEVIO.Platform.Service.Win32.Logic.User;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Logging.Abstractions;
 using Microsoft.Extensions.Options;
-using OpenTelemetry.Trace;
 using System.Net.Http.Json;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;

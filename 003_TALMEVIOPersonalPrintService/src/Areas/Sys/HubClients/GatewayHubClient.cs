@@ -1,7 +1,6 @@
 using TALMEVIO.IPP;
 using TALMEVIO.PersonalPrint.Service.Areas.Sys.Services.Gateway.Notifications;
 using TALMEVIO.PersonalPrint.Service.DependencyInjection;
-using TALMEVIO.IPP.Logging;
 using TALMEVIO.Logging.Structured;
 using Microsoft.AspNetCore.SignalR.Client;
 using Microsoft.Extensions.DependencyInjection;

@@ -1,10 +1,7 @@
-using TALMEVIO.Common.Extensions;
 using TALMEVIO.Gateway.API;
-using TALMEVIO.Gateway.API.Configuration;
 using TALMEVIO.PersonalPrint.Service.Areas.User.IPC;
 using TALMEVIO.PersonalPrint.Service.Areas.User.Services.Gateway;
 using TALMEVIO.PersonalPrint.Service.Configuration;
-using TALMEVIO.PersonalPrint.Service.Utilities;
 using TALMEVIO.Security;
 using Microsoft.AspNetCore.Authentication;
 using Serilog;

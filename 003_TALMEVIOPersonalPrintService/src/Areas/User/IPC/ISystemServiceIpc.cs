@@ -9,7 +9,6 @@ using TALMEVIO.PersonalPrint.Service.Models.Audit;
 using TALMEVIO.PersonalPrint.Service.Models.Print;
 using TALMEVIO.PersonalPrint.Service.Models.Print.DSR;
 using TALMEVIO.PersonalPrint.Service.Models.PrinterManagement;
-using TALMEVIO.PersonalPrint.Service.Models.Settings;
 using TALMEVIO.PersonalPrint.Service.Models.Sys;
 using TALMEVIO.PersonalPrint.Service.Models.VSPA;
 using TALMEVIO.PersonalPrint.Service.Security;

@@ -1,6 +1,5 @@
 using System.Net.Http;
 using TALMEVIO.Http;
-using TALMEVIO.PersonalPrint.Service.Areas.User.Jobs;
 
 namespace TALMEVIO.PersonalPrint.Service.Areas.User.IPC;
 

@@ -13,7 +13,7 @@ namespace TALMEVIO.PersonalPrint.Service.Pages.Dashboard.AppIntegrations;
 public class AppIntegrationRow : ComponentBase
 {
     [Inject]
-    IStringLocalizer<Shared.Localization> L { get; set; } = default!;
+    IStringLocalizer<Localization> L { get; set; } = default!;
 
     [Parameter]
     public AppIntegrationUserSettings Settings { get; set; } = default!;

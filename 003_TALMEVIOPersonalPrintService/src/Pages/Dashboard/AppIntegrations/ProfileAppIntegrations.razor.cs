@@ -1,13 +1,11 @@
 using TALMEVIO.PersonalPrint.Service.Shared;
 using TALMEVIO.PersonalPrint.Service.Security;
-using TALMEVIO.PersonalPrint.Service.Areas.User.Interfaces;
 using TALMEVIO.PersonalPrint.Service.Areas.User.IPC;
 using TALMEVIO.PersonalPrint.Service.Areas.User.Services.AppIntegrations;
 using Microsoft.AspNetCore.Components;
 using Microsoft.Extensions.Localization;
 using Microsoft.Extensions.Logging;
 using Microsoft.JSInterop;
-using TALMEVIO.Gateway.Models;
 using TALMEVIO.Gateway.API.Models.AppIntegrations;
 
 namespace TALMEVIO.PersonalPrint.Service.Pages.Dashboard.AppIntegrations;

@@ -14,7 +14,7 @@ namespace TALMEVIO.PersonalPrint.Service.Pages.Dashboard.Jobs;
 public class JobSortComponent : ComponentBase
 {
     [Inject]
-    IStringLocalizer<Shared.Localization> L { get; set; } = default!;
+    IStringLocalizer<Localization> L { get; set; } = default!;
 
     public string SelectedSortMethod { get; private set; } = JobSortMethod.PrintTimeNewest.ToString();
 

@@ -16,7 +16,7 @@ public class JobSourceComponent : ComponentBase
     IVpsxIppUriProvider VpsxIppUriProvider { get; set; } = default!;
 
     [Inject]
-    IStringLocalizer<Shared.Localization> L { get; set; } = default!;
+    IStringLocalizer<Localization> L { get; set; } = default!;
 
     [Inject]
     IPrintServerPrinterSource PrinterSource { get; set; } = default!;

@@ -14,7 +14,7 @@ public class JobStatusComponent : ComponentBase
     const string SaveKey = "JobStatusComponent.SelectedStatus";
 
     [Inject]
-    IStringLocalizer<Shared.Localization> L { get; set; } = default!;
+    IStringLocalizer<Localization> L { get; set; } = default!;
 
     /// <summary>
     /// Default shows queued and failed jobs but hides retained (Success) ones; LoadStatus uses the

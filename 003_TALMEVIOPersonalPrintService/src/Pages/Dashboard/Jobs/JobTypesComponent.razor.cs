@@ -14,7 +14,7 @@ public class JobTypesComponent : ComponentBase
     const string SaveKey = "JobTypesComponent.JobTypes";
 
     [Inject]
-    IStringLocalizer<Shared.Localization> L { get; set; } = default!;
+    IStringLocalizer<Localization> L { get; set; } = default!;
 
     private JobTypes _lastSignaledJobTypes = JobTypes.AllJobs;
 

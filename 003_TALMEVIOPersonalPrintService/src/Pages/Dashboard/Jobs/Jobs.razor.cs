@@ -1,9 +1,8 @@
 using System.Linq.Expressions;
-using TALMEVIO.PersonalPrint.Service.Components.Layout.Pages.Dashboard.Layout;
 using TALMEVIO.PersonalPrint.Service.Models.Print;
 using TALMEVIO.PersonalPrint.Service.Services.Capabilities;
 using TALMEVIO.PersonalPrint.Service.Shared;
-using Localization = TALMEVIO.PersonalPrint.Shared.Localization;
+using Localization = TALMEVIO.PersonalPrint.Service.Localization;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.Extensions.Localization;

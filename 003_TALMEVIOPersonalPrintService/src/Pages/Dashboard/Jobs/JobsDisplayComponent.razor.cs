@@ -1,4 +1,3 @@
-using TALMEVIO.Core;
 using TALMEVIO.PersonalPrint.Service.Models.Print;
 using TALMEVIO.PersonalPrint.Service.Models.VPSX;
 using TALMEVIO.PersonalPrint.Service.Services.Print;

@@ -1,16 +1,10 @@
 using System.Threading.Tasks;
 using TALMEVIO.IPP;
-using TALMEVIO.IPP.Internal;
-using TALMEVIO.IPP.Internal.IO;
 using TALMEVIO.PersonalPrint.Service.Models.Print;
 using TALMEVIO.PersonalPrint.Service.Models.VPSX;
-using TALMEVIO.PersonalPrint.Service.Pages.VPSX.Components;
 using TALMEVIO.PersonalPrint.Service.Services.Gateway;
-using TALMEVIO.PersonalPrint.Service.Services.Local;
-using TALMEVIO.PersonalPrint.Service.Services.NativeWrappers;
 using TALMEVIO.PersonalPrint.Service.Services.Print.Windows;
 using TALMEVIO.PersonalPrint.Service.Services.VPSX;
-using TALMEVIO.PersonalPrint.Service.Utils;
 using Microsoft.Extensions.Logging;
 
 namespace TALMEVIO.PersonalPrint.Service.Services.Print.Cups

@@ -1,24 +1,17 @@
 using TALMEVIO.IPP;
-using TALMEVIO.IPP.Requests;
 using TALMEVIO.PersonalPrint.Service.Configuration.Printing;
 using TALMEVIO.PersonalPrint.Service.Configuration.Printing.Conditions;
-using TALMEVIO.PersonalPrint.Service.Configuration.Printing.TicketTokens;
-using TALMEVIO.PersonalPrint.Service.Configuration.Security;
 using TALMEVIO.PersonalPrint.Service.Models.Print;
 using TALMEVIO.PersonalPrint.Service.Models.Print.DSR;
 using TALMEVIO.PersonalPrint.Service.Models.VPSX;
 using TALMEVIO.PersonalPrint.Service.Security;
-using TALMEVIO.PersonalPrint.Service.Services.Authentication.Headers;
 using TALMEVIO.PersonalPrint.Service.Services.Gateway;
 using TALMEVIO.PersonalPrint.Service.Services.Print.Cups;
 using TALMEVIO.PersonalPrint.Service.Services.Print.Windows;
 using TALMEVIO.PersonalPrint.Service.Services.VPSX;
-using TALMEVIO.PersonalPrint.Service.Shared.Model;
-using TALMEVIO.Platform.Service.Win32.Native;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Options;
-using OpenTelemetry.Trace;
 using System;
 using System.Threading.Tasks;
 

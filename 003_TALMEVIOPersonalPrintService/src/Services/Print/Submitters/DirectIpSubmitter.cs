@@ -2,7 +2,6 @@ using TALMEVIO.Logging.Structured;
 using TALMEVIO.Printing;
 using TALMEVIO.Printing.Pjl;
 using TALMEVIO.Printing.Zpl;
-using TALMEVIO.PersonalPrint.Service.Areas.User.Hubs.PrintJob;
 using TALMEVIO.PersonalPrint.Service.Areas.User.Services.Print;
 using TALMEVIO.PersonalPrint.Service.Configuration.Printing;
 using TALMEVIO.PersonalPrint.Service.Models.Print;

@@ -4,7 +4,6 @@ using TALMEVIO.Extensions;
 using TALMEVIO.IPP;
 using TALMEVIO.Logging;
 using TALMEVIO.Logging.Structured;
-using TALMEVIO.PersonalPrint.Service.Areas.User.Hubs.PrintJob;
 using TALMEVIO.PersonalPrint.Service.Areas.User.Services.Print;
 using TALMEVIO.PersonalPrint.Service.Configuration.Printing;
 using TALMEVIO.PersonalPrint.Service.Models.Print;

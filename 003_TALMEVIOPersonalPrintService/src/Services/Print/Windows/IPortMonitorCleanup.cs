@@ -1,21 +1,14 @@
 using Microsoft.Extensions.Logging;
 using IO = System.IO;
-using TALMEVIO.PersonalPrint.Service.Services.Printer;
-using TALMEVIO.PersonalPrint.Service.Services.NativeWrappers;
 using TALMEVIO.PersonalPrint.Service.Configuration;
 using Microsoft.Extensions.Options;
 using TALMEVIO.PersonalPrint.Service.Configuration.Printing;
-using TALMEVIO.PersonalPrint.Service.Configuration.Printing.TicketTransforms;
 using TALMEVIO.PersonalPrint.Service.Models.Print;
 using TALMEVIO.PersonalPrint.Service.Models.Print.DSR;
 using TALMEVIO.PersonalPrint.Service.Services.Gateway;
-using TALMEVIO.PersonalPrint.Service.Factories;
-using TALMEVIO.PersonalPrint.Service.Configuration.Printing.TicketTokens;
 using TALMEVIO.PersonalPrint.Service.Models.PrinterManagement;
-using TALMEVIO.Common.Mvc.Json;
 using TALMEVIO.PersonalPrint.Service.Services.Print.Submitters;
 using System.Net.NetworkInformation;
-using TALMEVIO.PersonalPrint.Service.HttpClients;
 using IdentityModel.Client;
 
 namespace TALMEVIO.PersonalPrint.Service.Services.Print.Windows

@@ -12,5 +12,10 @@ public interface IGatewayAppConfigurationUpdater
     /// forceUpdate asks for a refresh even when one may not be due. ensureNotificationsRegistered
     /// also requests notification registration.
     /// </summary>
-    Task<GatewayApplicationConfiguration> UpdateAppConfigAsync(bool ensureNotificationsRegistered = false, bool forceUpdate = false, CancellationToken cancellationToken = default);
+    Task<GatewayApplicationConfiguration?> UpdateAppConfigAsync(bool ensureNotificationsRegistered = false, bool forceUpdate = false, CancellationToken cancellationToken = default);
+
+    /// <summary>
+    /// refreshNow fetches at once; refreshEvenIfUnchanged forces the refresh.
+    /// </summary>
+    Task<GatewayApplicationConfiguration?> UpdateAppConfigAsync(bool refreshNow, bool refreshEvenIfUnchanged, CancellationToken cancellationToken);
 }

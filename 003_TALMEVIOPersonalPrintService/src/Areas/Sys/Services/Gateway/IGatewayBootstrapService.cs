@@ -13,6 +13,11 @@ namespace TALMEVIO.PersonalPrint.Service.Areas.Sys.Services.Gateway
         /// 'personalprint/service DNS SRV record
         /// </summary>
         PersonalPrintSrvRecord,
+
+        /// <summary>
+        /// Register using the bootstrap token from the bootstrap file placed by the installer
+        /// </summary>
+        Standard,
     }
 
     /// <summary>

@@ -2,27 +2,16 @@ using TALMEVIO.PersonalPrint.Service.Models.Print;
 using System;
 using System.Linq;
 using System.Threading.Tasks;
-using TALMEVIO.PersonalPrint.Service.Areas.Sys.Services.Persistence;
 using TALMEVIO.Gateway.API.Client;
 using Microsoft.Extensions.Logging;
 using TALMEVIO.PersonalPrint.Service.Models;
 using TALMEVIO.PersonalPrint.Service.Models.Sys;
 using TALMEVIO.PersonalPrint.Service.Areas.Sys.Services.PrintJobs;
 using TALMEVIO.PersonalPrint.Service.Models.Gateway;
-using TALMEVIO.PersonalPrint.Service.Utils;
 using System.Text.Json;
 using System.Xml.XPath;
 
 namespace TALMEVIO.PersonalPrint.Service.Areas.Sys.Services.Gateway;
-
-/// <summary>
-/// Event arguments supplied to <see cref="IGatewayClientConfigProvider.ClientConfigurationChanged"/>
-/// event handlers.
-/// </summary>
-/// <param name="OldConfiguration">The old client configuration</param>
-/// <param name="NewConfiguration">The new client configuration</param>
-public record GatewayClientConfigChangedEventArgs(GatewayClientConfig? OldConfiguration,
-                                                  GatewayClientConfig NewConfiguration);
 
 /// <summary>
 /// Provides persistent-storage backed gateway client configuration information.

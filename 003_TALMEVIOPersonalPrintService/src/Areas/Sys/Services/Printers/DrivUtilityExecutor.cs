@@ -3,9 +3,7 @@ using TALMEVIO.PersonalPrint.Service.Areas.Sys.Services.Printers;
 using System.Collections;
 using System.Text.Json;
 using System.Threading;
-using TALMEVIO.PersonalPrint.Service.Utils;
 using TALMEVIO.PersonalPrint.Service.Models.Print;
-using TALMEVIO.PersonalPrint.Service.Models.Licensing;
 
 namespace TALMEVIO.PersonalPrint.Service.Areas.Sys.Services.Printers
 {
@@ -38,5 +36,25 @@ namespace TALMEVIO.PersonalPrint.Service.Areas.Sys.Services.Printers
         Task<int> ExecuteDrvUtilityAsync(IEnumerable<string> args,
                                          DrvUtilityOptions? options = default,
                                          CancellationToken cancellationToken = default);
+
+        /// <summary>
+        ///     Installs the printer at the given IPP URL for the requestor
+        /// </summary>
+        /// <returns>The exit code of the utility.</returns>
+        Task<int> AddPrinterAsync(string ippUrl, string requestor, string requestorPrimaryGroup,
+                                  DrvUtilityOptions? options = default,
+                                  CancellationToken cancellationToken = default);
+
+        /// <summary>
+        ///     Updates the printers managed by the utility
+        /// </summary>
+        /// <returns>The exit code of the utility.</returns>
+        Task<int> UpdateAsync(DrvUtilityOptions? options = default, CancellationToken cancellationToken = default);
+
+        /// <summary>
+        ///     Reports the utility's audit data to the given host
+        /// </summary>
+        /// <returns>The exit code of the utility.</returns>
+        Task<int> ReportAuditDataAsync(string host, CancellationToken cancellationToken = default);
     }
 }

@@ -1,5 +1,4 @@
 using TALMEVIO.Gateway.API.Models.AppIntegrations;
-using TALMEVIO.PersonalPrint.Service.Exceptions;
 using System.Threading.Tasks;
 using IdentityModel.OidcClient;
 using TALMEVIO.PersonalPrint.Service.Areas.User.Authentication;

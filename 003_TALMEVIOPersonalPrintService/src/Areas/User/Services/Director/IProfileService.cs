@@ -10,7 +10,6 @@ using System.Net.Http.Headers;
 using TALMEVIO.PersonalPrint.Service.Security;
 using Microsoft.Extensions.Caching.Memory;
 using Microsoft.Extensions.Caching.Distributed;
-using TALMEVIO.Common.Extensions;
 using System.Text.Json;
 
 namespace TALMEVIO.PersonalPrint.Service.Areas.User.Services.Director;

@@ -1,4 +1,3 @@
-using TALMEVIO.Common.Services;
 using TALMEVIO.Extensions.Http;
 using TALMEVIO.PersonalPrint.Service.Areas.User.Authentication;
 using TALMEVIO.PersonalPrint.Service.Configuration;

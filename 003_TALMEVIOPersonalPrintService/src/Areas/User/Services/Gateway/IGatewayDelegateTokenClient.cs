@@ -1,4 +1,3 @@
-using TALMEVIO.Common.Extensions;
 using TALMEVIO.PersonalPrint.Service.Security;
 using System.Threading.Tasks;
 using IdentityModel.Client;

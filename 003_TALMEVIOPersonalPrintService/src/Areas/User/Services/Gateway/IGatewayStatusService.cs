@@ -1,4 +1,3 @@
-using TALMEVIO.Gateway.API.Models.Status;
 using TALMEVIO.PersonalPrint.Service.Http;
 using Microsoft.Extensions.Logging;
 using System.Net.Http;

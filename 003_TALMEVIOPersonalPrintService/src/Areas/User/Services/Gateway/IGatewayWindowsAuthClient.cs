@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using IdentityModel.Client;
 using Serilog;
-using TALMEVIO.Common.Extensions;
 using System.Net.Http;
 using Microsoft.Extensions.Logging;
 namespace TALMEVIO.PersonalPrint.Service.Areas.User.Services.Gateway;

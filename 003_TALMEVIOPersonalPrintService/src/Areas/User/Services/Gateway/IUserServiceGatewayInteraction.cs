@@ -1,10 +1,7 @@
 using TALMEVIO.Gateway.API;
-using TALMEVIO.Gateway.API.Configuration;
 using TALMEVIO.PersonalPrint.Service.Configuration;
 using TALMEVIO.PersonalPrint.Service.Http;
-using TALMEVIO.PersonalPrint.Service.Models.Settings;
 using TALMEVIO.PersonalPrint.Service.Security;
-using TALMEVIO.PersonalPrint.Service.Utilities;
 using IdentityModel.Client;
 using Microsoft.AspNetCore.Hosting.Server;
 using Microsoft.AspNetCore.Http.HttpResults;

@@ -11,8 +11,6 @@ using System.Net.Http.Json;
 using System.Text.Json;
 using System.Threading.Tasks;
 using Serilog;
-using TALMEVIO.PersonalPrint.Service.Utilities;
-using StringHelpers = TALMEVIO.Common.Extensions.StringHelpers;
 
 namespace TALMEVIO.PersonalPrint.Service.Areas.User.Services.Print;
 

@@ -2,8 +2,6 @@ using TALMEVIO.PersonalPrint.Service.Configuration;
 using TALMEVIO.PersonalPrint.Service.IO;
 using TALMEVIO.PersonalPrint.Service.Models.Print;
 using TALMEVIO.PersonalPrint.Service.Security;
-using TALMEVIO.PersonalPrint.Service.Settings;
-using TALMEVIO.PersonalPrint.Service.Utilities;
 using Microsoft.Extensions.Logging;
 using System.Collections.Concurrent;
 using System.Collections.Generic;

@@ -1,7 +1,6 @@
 using TALMEVIO.Gateway.API.Models.UserProfile;
 using TALMEVIO.Logging.Structured;
 using TALMEVIO.PersonalPrint.Service.Areas.User.Services.Director;
-using TALMEVIO.PersonalPrint.Service.Compatibility;
 using TALMEVIO.PersonalPrint.Service.Configuration;
 using TALMEVIO.PersonalPrint.Service.Configuration.Auth;
 using TALMEVIO.PersonalPrint.Service.Configuration.Printing;

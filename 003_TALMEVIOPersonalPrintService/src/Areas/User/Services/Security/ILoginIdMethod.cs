@@ -1,6 +1,5 @@
 using TALMEVIO.PersonalPrint.Service.Security;
 using TALMEVIO.Gateway.API;
-using TALMEVIO.Gateway.API.Configuration;
 using TALMEVIO.PersonalPrint.Service.Http;
 using TALMEVIO.PersonalPrint.Service.Http;
 using Microsoft.AspNetCore.Hosting.Server;
@@ -18,9 +17,7 @@ using System.Runtime.Versioning;
 using TALMEVIO.PersonalPrint.Service.Security;
 using TALMEVIO.PersonalPrint.Service.Configuration;
 using TALMEVIO.PersonalPrint.Service.Http;
-using TALMEVIO.EmbeddedHttpServer;
 using System.Web;
-using TALMEVIO.Gateway.API.Configuration;
 using TALMEVIO.Gateway.API;
 using System.Net.Http;
 using System.Net.Http.Json;

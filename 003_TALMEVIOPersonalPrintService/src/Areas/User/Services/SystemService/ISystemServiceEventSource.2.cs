@@ -1,5 +1,4 @@
 using System;
-using TALMEVIO.PersonalPrint.Service.Common;
 using TALMEVIO.PersonalPrint.Service.Models.PrinterManagement;
 using TALMEVIO.PersonalPrint.Service.Models.Sys;
 

@@ -1,5 +1,4 @@
 using TALMEVIO.PersonalPrint.Service.IO;
-using TALMEVIO.PersonalPrint.Service.Utilities;
 using Microsoft.Extensions.Logging;
 using System.Threading;
 using System.Threading.Tasks;

@@ -6,10 +6,8 @@ using Serilog;
 using System.Diagnostics.Eventing.Reader;
 using System.Text.Json;
 using TALMEVIO.PersonalPrint.Service.Configuration;
-using TALMEVIO.PersonalPrint.Service.Areas.User.Services.VSPA.Models;
 using TALMEVIO.PersonalPrint.Service.Areas.User.Services.Gateway;
 using TALMEVIO.PersonalPrint.Service.Http;
-using System.Printing;
 using TALMEVIO.Gateway.API.Models.PrintServer.VSPA;
 using System.Net.Http;
 using System.Net.Http.Json;
@@ -19,7 +17,6 @@ using Microsoft.AspNetCore.Http.HttpResults;
 using Microsoft.AspNetCore.Mvc.ActionConstraints;
 using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Options;
-using Microsoft.VisualStudio.Threading;
 
 namespace TALMEVIO.PersonalPrint.Service.Areas.User.Services.VSPA;
 

@@ -1,6 +1,5 @@
 using System.Collections.Concurrent;
 using System.Text.Json;
-using TALMEVIO.Gateway.API.Hubs;
 using TALMEVIO.PersonalPrint.Service.Configuration;
 using Microsoft.Extensions.Options;
 

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using TALMEVIO.Gateway.API;
+using TALMEVIO.Gateway.API.Models;
 using DirectoryModels = TALMEVIO.Gateway.API.Models.DirectoryServices;
 
 namespace TALMEVIO.PersonalPrint.Service.Areas.User.Services.Director.Models;

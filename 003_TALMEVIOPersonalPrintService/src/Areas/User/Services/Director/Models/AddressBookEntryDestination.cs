@@ -1,5 +1,6 @@
 using System.Text.Json.Serialization;
 using TALMEVIO.Gateway.API;
+using TALMEVIO.Gateway.API.Models;
 
 namespace TALMEVIO.PersonalPrint.Service.Areas.User.Services.Director.Models;
 

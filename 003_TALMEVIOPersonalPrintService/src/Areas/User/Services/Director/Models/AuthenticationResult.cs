@@ -2,16 +2,6 @@ using Microsoft.IdentityModel.JsonWebTokens;
 
 namespace TALMEVIO.PersonalPrint.Service.Areas.User.Services.Director.Models;
 
-/// <summary>
-/// The numeric values are fixed explicitly, so existing members must keep their numbers.
-/// </summary>
-public enum AuthenticationFailureReason : int
-{
-    InvalidUsernameOrPassword = 0,
-    AccessDenied = 1,
-    UnknownError = 2
-}
-
 public class DirectorAuthenticationResult
 {
     public string? Token { get; set; }

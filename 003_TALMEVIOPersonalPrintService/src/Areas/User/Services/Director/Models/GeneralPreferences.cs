@@ -1,4 +1,5 @@
 using TALMEVIO.Gateway.API;
+using TALMEVIO.Gateway.API.Models;
 using TALMEVIO.Gateway.API.Models.UserProfile;
 using TALMEVIO.Util.Validation;
 using DirectoryModels = TALMEVIO.Gateway.API.Models.DirectoryServices;

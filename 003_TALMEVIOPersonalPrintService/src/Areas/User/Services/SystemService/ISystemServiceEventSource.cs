@@ -1,61 +1,31 @@
+using System;
 using TALMEVIO.PersonalPrint.Service.Models.PrinterManagement;
 using TALMEVIO.PersonalPrint.Service.Models.Sys;
 
 namespace TALMEVIO.PersonalPrint.Service.Areas.User.Services.SystemService;
 
-public class PrinterInstallLogEvent
-{
-    public ManagedPrinterInstall Install { get; set; }
-    public PrinterInstallLogEntry Entry { get; set; }
-}
-
-public class PrinterInstallStatusEvent
-{
-    public ManagedPrinterInstall Install { get; set; }
-    public PrinterAddStatusEvent Status { get; set; }
-}
-
 /// <summary>
-/// Events are raised synchronously on the notifying thread. A handler exception propagates to the
-/// Notify caller and stops the remaining handlers.
+/// Raises system service events in the user service; each Notify method raises the event listed
+/// just above it.
 /// </summary>
-public class SystemServiceEventSource : ISystemServiceEventSource
+public interface ISystemServiceEventSource
 {
-    public event EventHandler<PrinterInstallStatusEvent>? InstallStatusChanged;
+    event EventHandler<PrinterInstallStatusEvent> InstallStatusChanged;
+    void NotifyInstallStatusChanged(PrinterInstallStatusEvent e);
+    event EventHandler<PrinterInstallLogEvent> LogEventReceived;
+    void NotifyLogEvent(PrinterInstallLogEvent e);
+    event EventHandler<PrinterInstalledEvent> PrinterInstalled;
+    void NotifyPrinterInstalled(PrinterInstalledEvent e);
 
     /// <summary>
-    /// With no subscribers, the notification is dropped.
+    /// Uninstall reuses PrinterInstalledEvent as its argument type.
     /// </summary>
-    public void NotifyInstallStatusChanged(PrinterInstallStatusEvent e)
-    {
-        InstallStatusChanged?.Invoke(this, e);
-    }
+    event EventHandler<PrinterInstalledEvent> PrinterUninstalled;
+    void NotifyPrinterUninstalled(PrinterInstalledEvent e);
 
-    public event EventHandler<PrinterInstallLogEvent>? LogEventReceived;
-
-    public void NotifyLogEvent(PrinterInstallLogEvent e)
-    {
-        LogEventReceived?.Invoke(this, e);
-    }
-
-    public event EventHandler<PrinterInstalledEvent>? PrinterInstalled;
-
-    public void NotifyPrinterInstalled(PrinterInstalledEvent e)
-    {
-        PrinterInstalled?.Invoke(this, e);
-    }
-
-    public event EventHandler<PrinterInstalledEvent>? PrinterUninstalled;
-
-    public void NotifyPrinterUninstalled(PrinterInstalledEvent e)
-    {
-        PrinterUninstalled?.Invoke(this, e);
-    }
-
-    public event EventHandler<SessionChangedEvent>? SessionChanged;
-
-    public void NotifySessionChanged(SessionChangedEvent e)
-    {
-        SessionChanged?.Invoke(this, e);
-    }
+    /// <summary>
+    /// Raised when the session changes.
+    /// </summary>
+    event EventHandler<SessionChangedEvent> SessionChanged;
+    void NotifySessionChanged(SessionChangedEvent e);
 }

@@ -1,0 +1,129 @@
+// Settings of the stand-ins for the outside servers (print server, cloud gateway, Director back end,
+// migration web service), bound from the "Stubs" section of appsettings.json.
+using System.Text.Json.Nodes;
+using TALMEVIO.Migration.WebApi.Models.Configuration;
+
+namespace TALMEVIO.Stubs;
+
+public class StubSettings
+{
+    /// <summary>The one user every stand-in knows: it signs in, owns the profile and prints.</summary>
+    public StubUser User { get; set; } = new();
+    public PrintServerSettings PrintServer { get; set; } = new();
+    public GatewaySettings Gateway { get; set; } = new();
+    public DirectorSettings Director { get; set; } = new();
+    public MigrationSettings Migration { get; set; } = new();
+}
+
+public class StubUser
+{
+    public string LoginId { get; set; } = "alice";
+    public string Password { get; set; } = "alice";
+    public string DisplayName { get; set; } = "Alice";
+    public string Email { get; set; } = "alice@example.test";
+}
+
+public class PrintServerSettings
+{
+    /// <summary>HTTP port for both the SOAP endpoint (text/xml) and the IPP endpoint (application/ipp).</summary>
+    public int HttpPort { get; set; } = 5181;
+    /// <summary>TCP port of the LPR queue.</summary>
+    public int LprPort { get; set; } = 5515;
+    public string ServerId { get; set; } = "VPSX1";
+    public bool MfpSecurePrintLicensed { get; set; } = true;
+    public List<StubPrinterSettings> Printers { get; set; } = new();
+}
+
+public class StubPrinterSettings
+{
+    public string Name { get; set; } = "";
+    public string? LongName { get; set; }
+    public string? Location { get; set; }
+    public string? Department { get; set; }
+    public string? Contact { get; set; }
+    public string? Group { get; set; }
+    public string Status { get; set; } = "Idle";
+    public bool Color { get; set; }
+    public bool Duplex { get; set; }
+    public bool Staple { get; set; }
+    public bool PullPrint { get; set; }
+    public bool PersonalQ { get; set; }
+    public string? MapXY { get; set; }
+    public string? Driver { get; set; }
+    /// <summary>Installed printers send over LPR (the LPR queue) instead of IPP.</summary>
+    public bool Lpr { get; set; }
+}
+
+public class GatewaySettings
+{
+    public int Port { get; set; } = 5180;
+    /// <summary>Serve the gateway over HTTPS with the certificate below (needed by the program's JwtBearer metadata retrieval).</summary>
+    public bool Https { get; set; }
+    /// <summary>Base path of the certificate files (.pfx, and .crt to trust); relative to the program folder.</summary>
+    public string CertificatePath { get; set; } = "gateway-cert";
+    /// <summary>Issuer and authority; the program's GatewayUrl must be exactly this (lower case). Empty: http(s)://127.0.0.1:{Port}.</summary>
+    public string? Issuer { get; set; }
+    public int TokenLifetimeSeconds { get; set; } = 3600;
+    /// <summary>Value of the discovery flag "allow_lrspdm" (custom URL scheme login instead of the loopback listener).</summary>
+    public bool AllowCustomRedirect { get; set; }
+    /// <summary>JSON file (PolicyData) served by /api/printServer/printPolicy/data.</summary>
+    public string PolicyDataFile { get; set; } = "policy/policy-data.json";
+    /// <summary>JSON file (PolicyPrinterCommands) served by /api/printServer/printPolicy/commands.</summary>
+    public string PolicyCommandsFile { get; set; } = "policy/policy-commands.json";
+    /// <summary>Clients known before any registration (the program's bootstrap client).</summary>
+    public List<StubClientSettings> Clients { get; set; } = new();
+    /// <summary>
+    /// Application configuration returned by GET /api/configuration until it is replaced; read as
+    /// raw JSON from the "Configuration" section (the binder cannot bind it).
+    /// </summary>
+    public JsonObject Configuration { get; set; } = new();
+}
+
+public class StubClientSettings
+{
+    public string ClientId { get; set; } = "";
+    public string ClientSecret { get; set; } = "";
+}
+
+public class DirectorSettings
+{
+    public int Port { get; set; } = 5183;
+}
+
+public class MigrationSettings
+{
+    public int Port { get; set; } = 5184;
+    /// <summary>Base64 HMAC-SHA256 key shared with the agent (AgentConfig).</summary>
+    public string ApiKey { get; set; } = "";
+    /// <summary>Agent scan configuration returned by api/v1/config/agentScan until it is replaced.</summary>
+    public AgentScanConfiguration AgentScan { get; set; } = new();
+}
+
+public static class ConfigurationJson
+{
+    /// <summary>A configuration section as JSON: numbered children become arrays, "true"/"false" and numbers keep their type.</summary>
+    public static JsonNode? ToJson(IConfigurationSection section)
+    {
+        var children = section.GetChildren().ToList();
+        if (children.Count == 0)
+        {
+            return section.Value switch
+            {
+                null => null,
+                "true" or "false" => JsonValue.Create(section.Value == "true"),
+                var v when decimal.TryParse(v, System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.InvariantCulture, out var d) => JsonValue.Create(d),
+                var v => JsonValue.Create(v)
+            };
+        }
+        if (children.All(c => int.TryParse(c.Key, out _)))
+        {
+            return new JsonArray(children.OrderBy(c => int.Parse(c.Key)).Select(ToJson).ToArray());
+        }
+        var obj = new JsonObject();
+        foreach (var child in children)
+        {
+            obj[child.Key] = ToJson(child);
+        }
+        return obj;
+    }
+}

@@ -131,7 +131,7 @@ public class App : ComponentBase
         builder.AddComponentParameter(7, "AppAssembly", typeof(Program).Assembly);
         // AuthorizeRouteView applies each page's authorization rules before the page renders
         // within MainLayout.
-        builder.AddAttribute(8, "Found", (RenderFragment<RouteData>)(routeData => viewBuilder =>
+        builder.AddAttribute(8, "Found", (RenderFragment<Microsoft.AspNetCore.Components.RouteData>)(routeData => viewBuilder =>
         {
             viewBuilder.OpenComponent<AuthorizeRouteView>(9);
             viewBuilder.AddComponentParameter(10, "RouteData", routeData);

@@ -101,7 +101,7 @@ public class SystemServiceStartup
             authKey = Convert.ToBase64String(rng.Key);
 
             // Write the key to the auth config file for use by the user service
-            var systemAuthKey = PathHelper.GetSystemServiceAuthConfigPath();
+            var systemAuthKey = IO.PathHelper.GetSystemServiceAuthConfigPath();
             var systemAuthKeyDir = Path.GetDirectoryName(systemAuthKey);
 
             if (!Directory.Exists(systemAuthKeyDir))

@@ -1,5 +1,4 @@
 using TALMEVIO.PersonalPrint.Service.Security;
-using TALMEVIO.PersonalPrint.Service.Settings;
 using Serilog;
 
 namespace TALMEVIO.PersonalPrint.Service.Configuration;

@@ -1,7 +1,6 @@
 using System.Collections.Concurrent;
 using System.Linq.Expressions;
 using System.Runtime.InteropServices;
-using TALMEVIO.PersonalPrint.Service.Cli.Helpers;
 using TALMEVIO.PersonalPrint.Service.Models.Print;
 using TALMEVIO.PersonalPrint.Service.Runtime;
 using TALMEVIO.PersonalPrint.Service.Security;
@@ -17,7 +16,7 @@ internal static class IConfigurationExtensions
     /// Stores the level as an in-memory key so GetServiceLevel can read it back from the built
     /// configuration.
     /// </summary>
-    internal static void SetServiceLevel(this ConfigurationBuilder builder, ServiceLevel level)
+    internal static void SetServiceLevel(this IConfigurationBuilder builder, ServiceLevel level)
     {
         builder.AddInMemoryCollection(new[] { new KeyValuePair<string, string>("PpmServiceLevel", level.ToString()) });
     }
@@ -38,7 +37,7 @@ internal static class IConfigurationExtensions
         Log.ForContext("serviceType", typeof(TStartup).Name)
             .ForContext("os", RuntimeInformation.OSDescription)
             .ForContext("framework", RuntimeInformation.FrameworkDescription)
-            .ForContext("osNameAndVersion", RuntimeInformationHelper.FriendlyNameAndVersion)
+            .ForContext("osNameAndVersion", TALMEVIO.Util.RuntimeInformationHelper.FriendlyNameAndVersion)
             .ForContext("version", VersionHelper.FullVersionString)
             .Information("Program starting");
 
@@ -163,7 +162,7 @@ internal static class IConfigurationExtensions
     /// </param>
     /// <param name="type">The type of proxy to configure. See <see cref="ProxyConfig"/> for supported types.</param>
     /// <returns>The effective proxy configuration.</returns>
-    public static EffectiveProxyConfig GetEffectiveProxyConfig(this IConfiguration configuration, ServiceLevel serviceLevel, string type)
+    public static EffectiveProxyConfig GetEffectiveProxyConfig(this IConfiguration configuration, ServiceLevel serviceLevel, string type = ProxyConfig.Types.Default)
     {
         // Unknown level returns an all-default config instead of throwing.
         if (serviceLevel == ServiceLevel.Unknown) return new EffectiveProxyConfig(new ProxyConfig());

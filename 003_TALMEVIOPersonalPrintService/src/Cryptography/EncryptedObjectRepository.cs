@@ -9,6 +9,7 @@ using System.Security.Cryptography.X509Certificates;
 using TALMEVIO.PersonalPrint.Service.Configuration;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Logging;
+using ILogger = Microsoft.Extensions.Logging.ILogger;
 
 namespace TALMEVIO.PersonalPrint.Service.Cryptography
 {

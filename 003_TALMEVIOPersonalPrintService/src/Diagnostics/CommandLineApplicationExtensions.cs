@@ -12,7 +12,7 @@ internal static class CommandLineApplicationExtensions
         {
             cmd.HelpOption(context.HelpOptionTemplate);
             cmd.AddBuildSupportPayloadCommand();
-        }, defaultToBeginningOfCommand: true);
+        }, throwOnUnexpectedArg: true);
 
         return app;
     }

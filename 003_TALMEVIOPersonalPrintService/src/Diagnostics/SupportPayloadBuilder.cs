@@ -6,7 +6,6 @@ using System.Runtime.Versioning;
 using System.Text.Json;
 using System.Threading.Tasks;
 using Microsoft.Extensions.Configuration;
-using TALMEVIO.Core;
 using Serilog;
 using TALMEVIO.PersonalPrint.Service.Configuration;
 using TALMEVIO.PersonalPrint.Service.IO;
@@ -370,7 +369,7 @@ public class SupportPayloadBuilder
                 // deleted.
                 var managedPrinterKey = "HKLM\\Software\\Northwind Print Systems\\VPSX Printer Driver Management\\Managed Printers";
 
-                using var process = new Process();
+                using var process = new System.Diagnostics.Process();
                 process.StartInfo.FileName = @"reg.exe";
                 process.StartInfo.UseShellExecute = false;
                 process.StartInfo.RedirectStandardOutput = true;

@@ -112,7 +112,7 @@ namespace TALMEVIO.PersonalPrint.Service.Diagnostics
                 await client.ConnectAsync("127.0.0.1", port).TimeoutAfter(TimeSpan.FromSeconds(5));
                 return "Open";
             }
-            catch (TimeoutException)
+            catch (System.TimeoutException)
             {
                 return "TimedOut";
             }

@@ -26,7 +26,7 @@ public static class EnumExtensions
     /// <summary>
     /// Case-sensitive parse.
     /// </summary>
-    public static bool TryParseWithDefault<T>(string? value, T defaultValue, out T result)
+    public static bool TryParseWithDefault<T>(this string? value, T defaultValue, out T result)
         where T : struct
     {
         return TryParseWithDefault(value, false, defaultValue, out result);

@@ -23,7 +23,7 @@ public static class VpsxPrintJobExtensions
             logger.LogTrace("Print job canceled successfully.");
             results.JobCancelled = true;
         }
-        catch (IPPException ippEx) when (ippEx.StatusCode == Gateway.API.Enums.IPP.StatusCode.ClientErrorNotFound)
+        catch (IPPException ippEx) when (ippEx.StatusCode == TALMEVIO.IPP.StatusCode.ClientErrorNotFound)
         {
             logger.LogDebug("Ignoring IPP ClientErrorNotFound code for canceled job (" + job.IppUri + ")");
             results.JobCancelled = true;

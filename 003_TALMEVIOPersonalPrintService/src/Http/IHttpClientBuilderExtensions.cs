@@ -12,6 +12,7 @@ using Serilog;
 
 namespace TALMEVIO.PersonalPrint.Service.Http
 {
+    using Policy = Polly.Policy;
     /// <summary>
     /// Extension points that layer the service's handler, credential, proxy and retry settings onto
     /// named or typed HttpClient registrations.

@@ -1,4 +1,5 @@
 using System.Text.Json;
+using TALMEVIO.Cryptography;
 
 using TALMEVIO.PersonalPrint.Service.Cryptography;
 using TALMEVIO.PersonalPrint.Service.Models.Print;
@@ -66,7 +67,7 @@ public abstract class AbstractManagedPrinterRepository : JsonFileObjectRepositor
         var secretsJson = JsonSerializer.Serialize(secretsData, options);
 
         // Encrypt with printer-specific passphrase
-        printerToSerialize.Secrets = StringCipher.Encrypt(secretsJson, GetPrinterSecretsKey(obj));
+        printerToSerialize.Secrets = StringCipher.Protect(secretsJson, GetPrinterSecretsKey(obj));
 
         // Serialize the encrypted version
         await base.SerializeAsync(stream, printerToSerialize, options);
@@ -95,7 +96,7 @@ public abstract class AbstractManagedPrinterRepository : JsonFileObjectRepositor
 
         // The key is taken from the deserialized printer, so whatever GetPrinterSecretsKey reads
         // must be stored in plain form outside Secrets.
-        var decryptedSecretsJson = StringCipher.Decrypt(printer.Secrets, GetPrinterSecretsKey(printer));
+        var decryptedSecretsJson = StringCipher.Unprotect(printer.Secrets, GetPrinterSecretsKey(printer));
 
         // A Secrets value that decrypts to the JSON literal null yields a null SnmpConfig here,
         // not an exception.

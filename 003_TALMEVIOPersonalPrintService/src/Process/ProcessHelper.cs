@@ -8,6 +8,7 @@ using TALMEVIO.Net.TerminalServices;
 using TALMEVIO.PersonalPrint.Service.Models.Sys;
 using TALMEVIO.Win32;
 using Microsoft.Extensions.Logging;
+using ILogger = Microsoft.Extensions.Logging.ILogger;
 
 // ReSharper disable once CheckNamespace
 namespace TALMEVIO.PersonalPrint.Service.Process;

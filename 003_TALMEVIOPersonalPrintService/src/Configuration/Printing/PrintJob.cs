@@ -1,20 +1,14 @@
 using TALMEVIO.PersonalPrint.Service.Areas.User.Services.SystemService;
-using TALMEVIO.PersonalPrint.Service.Configuration.Printing.TicketTokens;
-using TALMEVIO.PersonalPrint.Service.Configuration.Printing.TicketTransforms;
-using TALMEVIO.PersonalPrint.Service.Logic;
 using TALMEVIO.PersonalPrint.Service.Models.Print;
 using TALMEVIO.PersonalPrint.Service.Models.Print.DSR;
 using TALMEVIO.PersonalPrint.Service.Security;
 using TALMEVIO.PersonalPrint.Service.Services.Gateway;
 using TALMEVIO.PersonalPrint.Service.Services.Print.Submitters;
-using TALMEVIO.PersonalPrint.Service.Services.Security;
 using TALMEVIO.PersonalPrint.Service.Shared;
-using TALMEVIO.Platform.Service.Win32.Services.UI.Esc;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Http.Extensions;
 using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Options;
-using ShellProgressBar;
 using static System.Net.WebRequestMethods;
 
 namespace TALMEVIO.PersonalPrint.Service.Configuration.Printing

@@ -6,6 +6,6 @@ namespace TALMEVIO.PersonalPrint.Service.Models.Audit
     /// </summary>
     public enum AuditClient
     {
-        DRVX, PPM, None
+        DRVX, PPM, None, Host, Gateway, Iperius
     }
 }

@@ -157,7 +157,7 @@ namespace TALMEVIO.PersonalPrint.Service.Models.Print
 						.OrderBy(j => j.Document)
 						.ThenByDescending(j => j.Submitted);
 					break;
-				case JobSortMethod.PrintTimeLatest:
+				case JobSortMethod.PrintTimeNewest:
 				default:
 					sortedJobs = sortedJobs.OrderByDescending(j => j.Submitted);
 					break;

@@ -13,6 +13,10 @@ namespace TALMEVIO.PersonalPrint.Service.Models.Print
         /// bit and entries in both switches below.
         /// </summary>
         Unknown = 0,
+        /// <summary>
+        /// No status bit set: the job is fine (same value as Unknown).
+        /// </summary>
+        Ok = 0,
         Paused = 1,
         Error = 2,
         Deleting = 4,

@@ -46,6 +46,10 @@ namespace TALMEVIO.PersonalPrint.Service.Models.PrinterManagement
         /// <summary>
         /// Raised when the printer exists but is not licensed for use.
         /// </summary>
-        PrinterNotLicensed
+        PrinterNotLicensed,
+        /// <summary>
+        /// No error was specified; same value as None.
+        /// </summary>
+        NotSpecified = None
     }
 }

@@ -39,6 +39,11 @@ namespace TALMEVIO.PersonalPrint.Service.Models.PrinterManagement
         InvalidPrinterUrlOrIEZone,
         PrinterNotFound,
         PrinterNotLicensed,
-        Loading
+        Loading,
+        /// <summary>
+        /// Other names of Completed and Failed.
+        /// </summary>
+        InstallationComplete = Completed,
+        InstallationFailed = Failed
     }
 }

@@ -54,7 +54,7 @@ namespace TALMEVIO.PersonalPrint.Service.Pages.Config
 
             // An unset method defaults to Gateway, and the parent is told through AuthorityChanged
             // as for a user choice.
-            if (Model.Login.AuthenticationMethod == AuthenticationMethod.Unknown)
+            if (Model.Login.AuthenticationMethod == AuthenticationMethod.None)
             {
                 AuthoritySelected(AuthenticationMethod.Gateway);
             }

@@ -72,6 +72,7 @@ namespace TALMEVIO.PersonalPrint.Service.Pages.Config
     public class ConfigModel : GeneralServiceConfig
     {
         public bool IsHPAdvance { get; set; } = false;
+        public bool AllowBrokerRegistration { get; set; } = false;
         public LoginConfiguration Login { get; set; } = new LoginConfiguration();
         public UserConfigModel User { get; set; } = new UserConfigModel();
         public SystemConfigModel System { get; set; } = new SystemConfigModel();

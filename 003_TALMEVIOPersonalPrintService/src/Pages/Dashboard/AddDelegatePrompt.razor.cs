@@ -100,7 +100,7 @@ public class AddDelegatePrompt : ComponentBase
     {
         // Both the radio states and the duration controls come from this single flag, so changing
         // the mode changes which controls are rendered.
-        bool expires = Prefs.ExpirationMode == UserDelegateExpirationMode.Expire;
+        bool expires = Prefs.ExpirationMode == UserDelegateExpirationMode.Expires;
 
         builder.OpenElement(7, "div");
         builder.AddAttribute(8, "class", "d-flex flex-row align-items-center pt-1 mb-2");
@@ -137,7 +137,7 @@ public class AddDelegatePrompt : ComponentBase
         builder.AddAttribute(32, "autocomplete", "off");
         builder.AddAttribute(33, "checked", expires);
         builder.AddAttribute(34, "onchange",
-                             EventCallback.Factory.Create<ChangeEventArgs>(this, () => SetExpirationMode(UserDelegateExpirationMode.Expire)));
+                             EventCallback.Factory.Create<ChangeEventArgs>(this, () => SetExpirationMode(UserDelegateExpirationMode.Expires)));
         builder.CloseElement();
         builder.AddMarkupContent(35, "\n                    ");
         builder.AddContent(36, L["Expire"].Value);
@@ -454,7 +454,7 @@ public class AddDelegatePrompt : ComponentBase
             Expiration  = null
         };
 
-        if (Prefs.ExpirationMode == UserDelegateExpirationMode.Expire)
+        if (Prefs.ExpirationMode == UserDelegateExpirationMode.Expires)
         {
             // The extra minute keeps a delegate from expiring a few seconds short of the chosen
             // span once the request reaches the server. Example: 3 weeks chosen at 10:00 UTC gives

@@ -366,7 +366,7 @@ namespace TALMEVIO.PersonalPrint.Service.Pages.Dashboard
       });
     }
 
-    private void InstallLogEvent(object sender, SystemService.PrinterInstallLogEvent e)
+    private void InstallLogEvent(object sender, Areas.User.Services.SystemService.PrinterInstallLogEvent e)
     {
       InvokeAsync(() =>
       {

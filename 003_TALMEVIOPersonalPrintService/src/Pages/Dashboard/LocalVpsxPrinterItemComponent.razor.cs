@@ -6,6 +6,7 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.Extensions.Localization;
+using PrinterStatus = TALMEVIO.VPSX.VpsxPrinterStatus;
 
 namespace TALMEVIO.PersonalPrint.Service.Pages.Dashboard;
 

@@ -581,7 +581,7 @@ public class Printers: ComponentBase, IDisposable
             // Ignore any errors here, since the actual deletion of printer driver package happens in TryManagedPrinterUninstallAsync().
             try
             {
-                localDeleteOk = await LocalPrinterDeleter.TryDeletePrinterAsync(printer.LocalPrinter.Name);
+                localDeleteOk = await LocalPrinterDeleter.DeletePrinterAsync(printer);
             }
             catch { }
 

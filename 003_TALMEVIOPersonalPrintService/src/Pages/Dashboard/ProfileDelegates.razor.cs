@@ -58,17 +58,17 @@ public partial class ProfileDelegates : ComponentBase
 
             switch (Mode)
             {
-                case UserDelegateMode.Enabled:
+                case UserDelegateMode.Always:
                     Text        = "Yes";
                     Help        = "Your configured delegates will be able to release any print job you submit.";
                     ButtonClass = "btn-outline-primary";
                     break;
-                case UserDelegateMode.EachJob:
+                case UserDelegateMode.PromptEachJob:
                     Text        = "Ask Me Each Time";
                     Help        = "You will be prompted each time you print to determine which delegates will be able to release that specific print job.";
                     ButtonClass = "btn-outline-primary";
                     break;
-                case UserDelegateMode.Disabled:
+                case UserDelegateMode.Never:
                     Text        = "No";
                     Help        = "Your configured delegates will not be able release print jobs you submit.";
                     ButtonClass = "btn-outline-secondary";
@@ -151,9 +151,9 @@ public partial class ProfileDelegates : ComponentBase
     {
         ModeOptions =
         [
-            new PullPrintDelegateModeInfo(UserDelegateMode.Enabled, Prefs.DelegateMode),
-            new PullPrintDelegateModeInfo(UserDelegateMode.EachJob, Prefs.DelegateMode),
-            new PullPrintDelegateModeInfo(UserDelegateMode.Disabled, Prefs.DelegateMode)
+            new PullPrintDelegateModeInfo(UserDelegateMode.Always, Prefs.DelegateMode),
+            new PullPrintDelegateModeInfo(UserDelegateMode.PromptEachJob, Prefs.DelegateMode),
+            new PullPrintDelegateModeInfo(UserDelegateMode.Never, Prefs.DelegateMode)
         ];
     }
 

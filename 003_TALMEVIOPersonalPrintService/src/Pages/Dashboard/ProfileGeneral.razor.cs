@@ -189,6 +189,6 @@ public partial class ProfileGeneral
         }
         
         // Services that use `UserCultureProvider` need to wait for the updated culture
-        await PreferencesService.UpdateGeneralPrefsAsync(Prefs);
+        await PreferencesService.SetGeneralPreferencesAsync(Prefs);
     }
 }

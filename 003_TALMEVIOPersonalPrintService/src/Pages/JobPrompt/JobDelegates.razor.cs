@@ -3,7 +3,6 @@ using TALMEVIO.Gateway.API.Models.UserProfile;
 using TALMEVIO.PersonalPrint.Service.Areas.User.Services.Director;
 using TALMEVIO.PersonalPrint.Service.Areas.User.Services.Print;
 using TALMEVIO.PersonalPrint.Service.Areas.User.Services.UI;
-using TALMEVIO.PersonalPrint.Service.Models.Director;
 using TALMEVIO.PersonalPrint.Service.Models.Print;
 using TALMEVIO.PersonalPrint.Service.Shared;
 using Microsoft.AspNetCore.Components;

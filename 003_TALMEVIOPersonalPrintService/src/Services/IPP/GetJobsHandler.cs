@@ -82,7 +82,7 @@ namespace TALMEVIO.PersonalPrint.Service.Services.IPP
                     // not return here, so the jobs are still listed and the status is later
                     // overwritten with Ok.
                     response.UnsupportedAttributes.Add(request.OperationAttributes["which-jobs"]);
-                    response.StatusCode = TALMEVIO.IPP.StatusCode.ClientErrorAttributes;
+                    response.StatusCode = TALMEVIO.IPP.StatusCode.ClientErrorAttrsOrValuesNotSupported;
                     break;
             }
 

@@ -1,3 +1,4 @@
+using TALMEVIO.IPP;
 using TALMEVIO.IPP.Standard;
 using TALMEVIO.PersonalPrint.Service.Areas.Sys.Services.Printers;
 using TALMEVIO.PersonalPrint.Service.Areas.Sys.Services.Spool;

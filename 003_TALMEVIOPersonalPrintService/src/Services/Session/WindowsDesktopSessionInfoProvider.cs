@@ -35,7 +35,7 @@ public class WindowsDesktopSessionInfoProvider(ILogger<WindowsDesktopSessionInfo
         try
         {
             // SessionId may fall back to the user name, so callers cannot assume it is numeric.
-            int currentSessionId = Process.GetCurrentProcess().SessionId;
+            int currentSessionId = System.Diagnostics.Process.GetCurrentProcess().SessionId;
             return currentSessionId.ToString(CultureInfo.InvariantCulture);
         }
         catch (Exception)

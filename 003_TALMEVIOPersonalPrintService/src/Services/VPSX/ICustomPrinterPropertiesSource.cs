@@ -8,6 +8,6 @@ namespace TALMEVIO.PersonalPrint.Service.Services.VPSX
     /// </summary>
     public interface ICustomPrinterPropertiesSource
     {
-        Task<IEnumerable<Gateway.API.Models.PrintServer.PrintServerCustomPrinterProperty>> GetUserPropertiesAsync();
+        Task<IEnumerable<TALMEVIO.Gateway.API.Models.PrintServer.PrintServerCustomPrinterProperty>> GetUserPropertiesAsync();
     }
 }

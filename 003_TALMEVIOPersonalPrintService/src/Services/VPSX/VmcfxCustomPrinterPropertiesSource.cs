@@ -10,6 +10,7 @@ using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 
 using TALMEVIO.Gateway.API.Models.PrintServer;
+using TALMEVIO.Http;
 using TALMEVIO.PersonalPrint.Service.Cache;
 using TALMEVIO.PersonalPrint.Service.Http;
 using TALMEVIO.PersonalPrint.Service.Models.VPSX.JSON;

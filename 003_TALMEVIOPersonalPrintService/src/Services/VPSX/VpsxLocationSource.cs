@@ -161,7 +161,7 @@ namespace TALMEVIO.PersonalPrint.Service.Services.VPSX
                         if (imgResponse.IsSuccessStatusCode)
                         {
                             var imgBytes = await imgResponse.Content.ReadAsByteArrayAsync();
-                            result = new VpsxFloorPlan(new VpsxLocation(loc, childAssociated: false), imgBytes);
+                            result = new VpsxFloorPlan(new VpsxLocation(loc, parent: false), imgBytes);
                         }
                         else
                         {

@@ -266,7 +266,7 @@ public class VpsxPrintJobSource : IPrintServerJobSource
 
 		await _ippClientProvider.UseIppClientAsync(async client =>
 		                                           {
-			                                           Response response = await client.SendRequest<Response>(req);
+			                                           Response response = await client.SendRequest<Response>(req, CancellationToken.None);
 			                                           response.ThrowIfFailed();
 		                                           });
 

@@ -129,7 +129,8 @@ public static class PrinterCommand
         ILogger logger,
         string ippUri,
         bool doNotRegister,
-        TimeSpan? monitorRequestCompletionTime = default)
+        TimeSpan? monitorRequestCompletionTime = default,
+        bool asDefault = false)
     {
         if (systemService == null)
         {
@@ -149,7 +150,8 @@ public static class PrinterCommand
                 Requestor = PrinterInstallHelper.GetUsername(),
                 RequestorPrimaryGroup = PrinterInstallHelper.GetUserPrimaryGroup(),
                 RequestorUpn = PrinterInstallHelper.GetUserPrincipalName(),
-                DoNotRegister = doNotRegister
+                DoNotRegister = doNotRegister,
+                MakeSystemDefault = asDefault
             };
 
             // The service returns the request object with its outcome filled in, so the local
@@ -187,6 +189,12 @@ public static class PrinterCommand
             return 1;
         }
     }
+
+    /// <summary>
+    /// Installs the printer, registered, optionally as the system default (used by init).
+    /// </summary>
+    public static Task<int> AddPrinterAsync(ISystemServiceIpc systemService, ILogger logger, string ippUri, bool asDefault)
+        => AddPrinterAsync(systemService, logger, ippUri, doNotRegister: false, asDefault: asDefault);
 
     private static async Task<int> UninstallPrinterAsync(CommandLineApplication<LocalCommandLineContext> app, string ippUri)
     {

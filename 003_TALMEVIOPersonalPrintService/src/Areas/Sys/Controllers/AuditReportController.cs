@@ -2,7 +2,6 @@ using TALMEVIO.IPP;
 using TALMEVIO.PersonalPrint.Service.Areas.Sys.Services.Audit;
 using TALMEVIO.PersonalPrint.Service.Models.Audit;
 using TALMEVIO.PersonalPrint.Service.Services.Validators;
-using TALMEVIO.IPP.Logging;
 using TALMEVIO.Logging.Structured;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;

@@ -6,6 +6,7 @@ using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Options;
 using Operation = TALMEVIO.IPP.Operation;
+using ValueConverters = TALMEVIO.IPP.ValueConverters;
 
 namespace TALMEVIO.PersonalPrint.Service.Areas.Sys.Controllers;
 

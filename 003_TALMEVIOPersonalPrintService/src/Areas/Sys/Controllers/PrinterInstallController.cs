@@ -121,7 +121,7 @@ public class PrinterInstallController : Controller
         }
 
         // Cleanup removes the printer without first confirming it is a managed printer.
-        var result = await _uninstaller.UninstallPrinterAsync(install, verifyIsManagedPrinter: false);
+        var result = await _uninstaller.UninstallPrinterAsync(install, removeLocal: false);
         return Json(result);
     }
 }

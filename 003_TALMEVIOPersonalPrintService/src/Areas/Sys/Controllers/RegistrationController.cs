@@ -1,6 +1,3 @@
-using TALMEVIO.CrossCutting.Email;
-using TALMEVIO.Gateway.API.Clients;
-using TALMEVIO.Ldap;
 using TALMEVIO.PersonalPrint.Service.Areas.Sys.Services.Gateway;
 using TALMEVIO.PersonalPrint.Service.Cryptography;
 using TALMEVIO.PersonalPrint.Service.Models.Print;
@@ -10,6 +7,7 @@ using Microsoft.AspNetCore.Http.Features;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Options;
 using TALMEVIO.PersonalPrint.Service.Areas.User.IPC;
+using TALMEVIO.PersonalPrint.Service.Models.Sys;
 using Microsoft.Extensions.Logging;
 using System;
 using System.Diagnostics.CodeAnalysis;

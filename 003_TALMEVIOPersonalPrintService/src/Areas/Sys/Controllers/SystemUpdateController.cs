@@ -39,13 +39,13 @@ namespace TALMEVIO.PersonalPrint.Service.Areas.Sys.Controllers
 			if (update.WaitForCompletion)
 			{
 				update.IsStarted = true;
-				await _updater.UpdateAsync(default(System.Threading.CancellationToken), blocking: true, update.EnableDebug, update.SavePrinterNames);
+				await _updater.UpdateAsync(default(System.Threading.CancellationToken), manualRequest: true, update.EnableDebug, update.SavePrinterNames);
 			}
 			else
 			{
 				// The update is passed default tokens, so neither path is canceled when the client
 				// disconnects.
-				_ = Task.Run(async () => await _updater.UpdateAsync(default(System.Threading.CancellationToken), blocking: true, update.EnableDebug, update.SavePrinterNames));
+				_ = Task.Run(async () => await _updater.UpdateAsync(default(System.Threading.CancellationToken), manualRequest: true, update.EnableDebug, update.SavePrinterNames));
 				update.IsStarted = true;
 			}
 			

@@ -4,7 +4,6 @@ using TALMEVIO.IPP;
 using TALMEVIO.PersonalPrint.Service.Areas.Sys.Services.Gateway;
 using TALMEVIO.PersonalPrint.Service.DependencyInjection;
 using TALMEVIO.PersonalPrint.Service.Models.Sys;
-using TALMEVIO.IPP.Logging;
 using TALMEVIO.Logging.Structured;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.SignalR;

@@ -115,3 +115,97 @@ public static class OidcLoginFailureType
     public const string RedeemCodeError = "redeem_code_error";
     public const string OperationCanceled = "operation_canceled";
 }
+
+/// <summary>
+/// Signs the user in with the registered handler whose method is the configured authentication
+/// method; an operation the handler does not support fails with an
+/// <see cref="Exceptions.InvalidAuthenticationOperationException"/>.
+/// </summary>
+public class AuthenticationService : IAuthenticationService
+{
+    private readonly IEnumerable<IAuthenticationRequestHandler> _handlers;
+    private readonly Microsoft.Extensions.Options.IOptionsMonitor<AuthenticationConfig> _authConfig;
+
+    public AuthenticationService(IEnumerable<IAuthenticationRequestHandler> handlers,
+        Microsoft.Extensions.Options.IOptionsMonitor<AuthenticationConfig> authConfig)
+    {
+        _handlers = handlers;
+        _authConfig = authConfig;
+    }
+
+    /// <summary>
+    /// Read on every call, so a configuration change applies to the next sign-in.
+    /// </summary>
+    private IAuthenticationRequestHandler? Handler
+    {
+        get
+        {
+            var method = _authConfig.CurrentValue?.Login?.AuthenticationMethod ?? AuthenticationMethod.None;
+            return _handlers.FirstOrDefault(h => h.Method == method);
+        }
+    }
+
+    public bool IsEnabled => Handler != null;
+    public bool IsLogoffSupported => Handler is ILogoffAuthenticationHandler;
+    public bool IsSingleSignOnSupported => Handler is ISingleSignOnAuthenticationHandler;
+    public bool IsCredentialSignOnSupported => Handler is ICredentialAuthenticationHandler;
+    public bool IsBrowserDrivenSignOnSupported => Handler is IBrowserDrivenSignOnAuthenticationHandler;
+
+    public async Task<AuthenticateResult> AttemptSingleSignOnAsync(UserAuthenticationContext context = null)
+    {
+        if (Handler is not ISingleSignOnAuthenticationHandler handler)
+        {
+            return NotSupported("single sign-on");
+        }
+
+        return await RunAsync(context, ctx => handler.AttemptSingleSignOnAsync(ctx));
+    }
+
+    public async Task<AuthenticateResult> AuthenticateAsync(string username, string password, string language, UserAuthenticationContext context = null)
+    {
+        if (Handler is not ICredentialAuthenticationHandler handler)
+        {
+            return NotSupported("credential sign-on");
+        }
+
+        return await RunAsync(context, ctx => handler.AuthenticateAsync(ctx, username, password, language));
+    }
+
+    public async Task<AuthenticateResult> AuthenticateByBrowserAsync(UserAuthenticationContext context = null)
+    {
+        if (Handler is not IBrowserDrivenSignOnAuthenticationHandler handler)
+        {
+            return NotSupported("browser sign-on");
+        }
+
+        return await RunAsync(context, ctx => handler.AuthenticateAsync(ctx));
+    }
+
+    public async Task LogoffAsync()
+    {
+        if (Handler is ILogoffAuthenticationHandler handler)
+        {
+            await handler.LogoffAsync();
+        }
+    }
+
+    /// <summary>
+    /// Reports the start and the end state of the attempt around the handler call.
+    /// </summary>
+    private static async Task<AuthenticateResult> RunAsync(UserAuthenticationContext? context, Func<UserAuthenticationContext, Task<AuthenticateResult>> authenticate)
+    {
+        context ??= new UserAuthenticationContext();
+        await context.UpdateProgressAsync(AuthenticationProgress.StartAuthentication);
+
+        var result = await authenticate(context);
+
+        await context.UpdateProgressAsync(result.Succeeded
+            ? AuthenticationProgress.AuthenticationComplete
+            : AuthenticationProgress.AuthenticationFailed);
+        return result;
+    }
+
+    private static AuthenticateResult NotSupported(string operation) =>
+        AuthenticateResult.Fail(new Exceptions.InvalidAuthenticationOperationException(
+            $"The configured authentication method does not support {operation}"));
+}

@@ -4,6 +4,7 @@ using TALMEVIO.PersonalPrint.Service.Configuration;
 using TALMEVIO.PersonalPrint.Service.Http;
 using TALMEVIO.PersonalPrint.Service.Models.Print;
 using TALMEVIO.PersonalPrint.Service.Models.Print.DSR;
+using TALMEVIO.PersonalPrint.Service.Models.Sys;
 using System.IO;
 using System.Net.Http.Headers;
 using System.Net.Http.Json;

@@ -8,6 +8,7 @@ using TALMEVIO.Http;
 using TALMEVIO.PersonalPrint.Service.Http;
 using TALMEVIO.PersonalPrint.Service.Models.Print;
 using TALMEVIO.PersonalPrint.Service.Models.Print.DSR;
+using TALMEVIO.PersonalPrint.Service.Models.Sys;
 
 namespace TALMEVIO.PersonalPrint.Service.Areas.User.IPC;
 
@@ -57,7 +58,7 @@ internal class SystemServiceGatewayPassThruClient : ISystemServiceGatewayPassThr
         {
             Headers =
             {
-                Authorization = new AuthenticationHeaderValue("Bearer", await _accessTokenProvider.GetAccessTokenAsync(useCache: false))
+                Authorization = new AuthenticationHeaderValue("Bearer", await _accessTokenProvider.GetAccessTokenAsync(forceRefresh: true))
             },
             Content = new MultipartContent("related", Guid.NewGuid().ToString("D"))
             {

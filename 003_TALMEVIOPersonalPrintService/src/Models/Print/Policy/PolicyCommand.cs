@@ -1,8 +1,5 @@
-using TALMEVIO.Policy.Conditions;
 using TALMEVIO.Policy.Enforcer.Commands;
-using TALMEVIO.Policy.Models;
 using TALMEVIO.PersonalPrint.Service.Extensions;
-using TALMEVIO.Policy.Conditions.Models;
 
 namespace TALMEVIO.PersonalPrint.Service.Models.Print.Policy
 {

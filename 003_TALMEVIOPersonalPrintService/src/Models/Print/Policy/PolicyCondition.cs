@@ -1,5 +1,3 @@
-using TALMEVIO.Policy.Conditions.Models;
-using TALMEVIO.Policy.Models;
 
 namespace TALMEVIO.PersonalPrint.Service.Models.Print.Policy
 {

@@ -67,14 +67,14 @@ public static class PolicyConditionExtensions
     {
         switch (option?.ToLowerInvariant())
         {
-            case "startswith": return PLC.StringOperator.StartsWith;
-            case "contains": return PLC.StringOperator.Contains;
-            case "endswith": return PLC.StringOperator.EndsWith;
-            case "is": return PLC.StringOperator.Is;
-            case "isnot": return PLC.StringOperator.IsNot;
-            case "doesnotcontain": return PLC.StringOperator.DoesNotContain;
-            case "doesnotstartwith": return PLC.StringOperator.DoesNotStartWith;
-            case "doesnotendwith": return PLC.StringOperator.DoesNotEndWith;
+            case "startswith": return PLC.StringOperator.STARTS_WITH;
+            case "contains": return PLC.StringOperator.CONTAINS;
+            case "endswith": return PLC.StringOperator.ENDS_WITH;
+            case "is": return PLC.StringOperator.IS;
+            case "isnot": return PLC.StringOperator.IS_NOT;
+            case "doesnotcontain": return PLC.StringOperator.DOES_NOT_CONTAIN;
+            case "doesnotstartwith": return PLC.StringOperator.DOES_NOT_START_WITH;
+            case "doesnotendwith": return PLC.StringOperator.DOES_NOT_END_WITH;
             default:
                 throw new ArgumentException($"Invalid string operator '{option}'");
         }
@@ -88,21 +88,21 @@ public static class PolicyConditionExtensions
     {
         switch (oper)
         {
-            case PLC.StringOperator.StartsWith:
+            case PLC.StringOperator.STARTS_WITH:
                 return "startsWith";
-            case PLC.StringOperator.Contains:
+            case PLC.StringOperator.CONTAINS:
                 return "contains";
-            case PLC.StringOperator.EndsWith:
+            case PLC.StringOperator.ENDS_WITH:
                 return "endsWith";
-            case PLC.StringOperator.Is:
+            case PLC.StringOperator.IS:
                 return "is";
-            case PLC.StringOperator.IsNot:
+            case PLC.StringOperator.IS_NOT:
                 return "isNot";
-            case PLC.StringOperator.DoesNotContain:
+            case PLC.StringOperator.DOES_NOT_CONTAIN:
                 return "doesNotContain";
-            case PLC.StringOperator.DoesNotStartWith:
+            case PLC.StringOperator.DOES_NOT_START_WITH:
                 return "doesNotStartWith";
-            case PLC.StringOperator.DoesNotEndWith:
+            case PLC.StringOperator.DOES_NOT_END_WITH:
                 return "doesNotEndWith";
             default:
                 throw new ArgumentException($"Invlaid string operator '{oper}'");
@@ -113,12 +113,12 @@ public static class PolicyConditionExtensions
     {
         switch (option?.ToLowerInvariant())
         {
-            case "greaterthan": return PLC.IntegerOperator.GreaterThan;
-            case "greaterthanorequalto": return PLC.IntegerOperator.GreaterThanOrEqualTo;
-            case "lessthan": return PLC.IntegerOperator.LessThan;
-            case "lessthanorequalto": return PLC.IntegerOperator.LessThanOrEqualTo;
-            case "equalto": return PLC.IntegerOperator.EqualTo;
-            case "notequalto": return PLC.IntegerOperator.NotEqualTo;
+            case "greaterthan": return PLC.IntegerOperator.GREATER_THAN;
+            case "greaterthanorequalto": return PLC.IntegerOperator.GREATER_THAN_OR_EQUAL_TO;
+            case "lessthan": return PLC.IntegerOperator.LESS_THAN;
+            case "lessthanorequalto": return PLC.IntegerOperator.LESS_THAN_OR_EQUAL_TO;
+            case "equalto": return PLC.IntegerOperator.EQUAL_TO;
+            case "notequalto": return PLC.IntegerOperator.NOT_EQUAL_TO;
             default:
                 throw new ArgumentException($"Invalid integer operator '{option}'");
         }
@@ -128,17 +128,17 @@ public static class PolicyConditionExtensions
     {
         switch (oper)
         {
-            case PLC.IntegerOperator.GreaterThan:
+            case PLC.IntegerOperator.GREATER_THAN:
                 return "greaterThan";
-            case PLC.IntegerOperator.GreaterThanOrEqualTo:
+            case PLC.IntegerOperator.GREATER_THAN_OR_EQUAL_TO:
                 return "greaterThanOrEqualTo";
-            case PLC.IntegerOperator.LessThan:
+            case PLC.IntegerOperator.LESS_THAN:
                 return "lessThan";
-            case PLC.IntegerOperator.LessThanOrEqualTo:
+            case PLC.IntegerOperator.LESS_THAN_OR_EQUAL_TO:
                 return "lessThanOrEqualTo";
-            case PLC.IntegerOperator.EqualTo:
+            case PLC.IntegerOperator.EQUAL_TO:
                 return "equalTo";
-            case PLC.IntegerOperator.NotEqualTo:
+            case PLC.IntegerOperator.NOT_EQUAL_TO:
                 return "notEqualTo";
             default:
                 throw new ArgumentException($"Invalid integer operator '{oper}'");
@@ -213,9 +213,9 @@ public static class PolicyConditionExtensions
         switch (c.ConditionOption.ToLowerInvariant())
         {
             case "is":
-                cond.Operation = PLC.DayOfWeekOperator.Is; break;
+                cond.Operation = PLC.DayOfWeekOperator.IS; break;
             case "isnot":
-                cond.Operation = PLC.DayOfWeekOperator.IsNot; break;
+                cond.Operation = PLC.DayOfWeekOperator.IS_NOT; break;
             default:
                 throw new ArgumentException($"Invalid day of week operator '{c.ConditionOption}'");
         }
@@ -230,9 +230,9 @@ public static class PolicyConditionExtensions
     {
         switch (oper)
         {
-            case PLC.DayOfWeekOperator.Is:
+            case PLC.DayOfWeekOperator.IS:
                 return "is";
-            case PLC.DayOfWeekOperator.IsNot:
+            case PLC.DayOfWeekOperator.IS_NOT:
                 return "isNot";
             default:
                 throw new ArgumentException($"Invalid day of week operator '{oper}'");
@@ -283,9 +283,9 @@ public static class PolicyConditionExtensions
         switch (c.ConditionOption.ToLowerInvariant())
         {
             case "onorbefore":
-                condition.Operation = PLC.TimeOperator.OnOrBefore; break;
+                condition.Operation = PLC.TimeOperator.ON_OR_BEFORE; break;
             case "onorafter":
-                condition.Operation = PLC.TimeOperator.OnOrAfter; break;
+                condition.Operation = PLC.TimeOperator.ON_OR_AFTER; break;
             default:
                 throw new ArgumentException($"Invalid time of day operator '{c.ConditionOption}'");
         }
@@ -301,9 +301,9 @@ public static class PolicyConditionExtensions
     {
         switch (oper)
         {
-            case PLC.TimeOperator.OnOrBefore:
+            case PLC.TimeOperator.ON_OR_BEFORE:
                 return "onOrBefore";
-            case PLC.TimeOperator.OnOrAfter:
+            case PLC.TimeOperator.ON_OR_AFTER:
                 return "onOrAfter";
             default:
                 throw new ArgumentException($"Invalid time of day operator '{oper}'");
@@ -316,7 +316,7 @@ public static class PolicyConditionExtensions
     /// </summary>
     private static TALMEVIO.Policy.DayOfWeekFlag GetDayOfWeekFlag(string vals)
     {
-        var flag = TALMEVIO.Policy.DayOfWeekFlag.None;
+        var flag = TALMEVIO.Policy.DayOfWeekFlag.NONE;
 
         // A double space or a leading or trailing space yields an empty token, which fails the
         // match and throws.
@@ -330,7 +330,7 @@ public static class PolicyConditionExtensions
                 "TUESDAY" => TALMEVIO.Policy.DayOfWeekFlag.TUESDAY,
                 "WEDNESDAY" => TALMEVIO.Policy.DayOfWeekFlag.WEDNESDAY,
                 "THURSDAY" => TALMEVIO.Policy.DayOfWeekFlag.THURSDAY,
-                "FRIDAY" => TALMEVIO.Policy.DayOfWeekFlag.FRIDAT,
+                "FRIDAY" => TALMEVIO.Policy.DayOfWeekFlag.FRIDAY,
                 "SATURDAY" => TALMEVIO.Policy.DayOfWeekFlag.SATURDAY,
                 _ => throw new ArgumentException($"Invalid day of week '{day}'"),
             };
@@ -338,7 +338,7 @@ public static class PolicyConditionExtensions
 
         // This check rejects a result with no days set, so a day condition always names at least
         // one day.
-        if (flag == TALMEVIO.Policy.DayOfWeekFlag.None)
+        if (flag == TALMEVIO.Policy.DayOfWeekFlag.NONE)
         {
             throw new ArgumentException("No days of week specified");
         }
@@ -364,7 +364,7 @@ public static class PolicyConditionExtensions
             days.Add("WEDNESDAY");
         if (flag.HasFlag(TALMEVIO.Policy.DayOfWeekFlag.THURSDAY))
             days.Add("THURSDAY");
-        if (flag.HasFlag(TALMEVIO.Policy.DayOfWeekFlag.FRIDAT))
+        if (flag.HasFlag(TALMEVIO.Policy.DayOfWeekFlag.FRIDAY))
             days.Add("FRIDAY");
         if (flag.HasFlag(TALMEVIO.Policy.DayOfWeekFlag.SATURDAY))
             days.Add("SATURDAY");

@@ -60,7 +60,7 @@ public static class PolicyConsumableCostsExtensions
     /// Turns a cost that may be a double, a JSON number or text into a double. Null and unparsable
     /// text give 0.0 instead of throwing, so a bad cost silently counts as free.
     /// </summary>
-    internal static double ToDouble(object obj)
+    internal static double ToDouble(this object obj)
     {
         if (obj == null) return 0.0;
 

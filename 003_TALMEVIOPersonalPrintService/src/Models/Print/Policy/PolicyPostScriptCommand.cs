@@ -43,7 +43,7 @@ namespace TALMEVIO.PersonalPrint.Service.Models.Print.Policy
                 case "PSAddCommand":
                     var ps = new PSAddCommand
                     {
-                        Section = c.Section.ParseEnum<PostScriptSection>(PostScriptSection.Setup),
+                        Section = c.Section.ParseEnum<PostScriptSection>(PostScriptSection.DocumentSetup),
                         Command = c.Command,
                         AddToEnd = c.AddToEnd
                     };
@@ -52,7 +52,7 @@ namespace TALMEVIO.PersonalPrint.Service.Models.Print.Policy
                 case "PSFindAndReplace":
                     var ps3 = new PSFindAndReplace
                     {
-                        Section = c.Section.ParseEnum<PostScriptSection>(PostScriptSection.Setup),
+                        Section = c.Section.ParseEnum<PostScriptSection>(PostScriptSection.DocumentSetup),
                         Find = c.Find,
                         Replace = c.Replace
                     };
@@ -61,7 +61,7 @@ namespace TALMEVIO.PersonalPrint.Service.Models.Print.Policy
                 case "PSRemoveFeature":
                     var ps4 = new PSRemoveFeature
                     {
-                        Section = c.Section.ParseEnum<PostScriptSection>(PostScriptSection.Setup),
+                        Section = c.Section.ParseEnum<PostScriptSection>(PostScriptSection.DocumentSetup),
                         Feature = c.Feature
                     };
                     return ps4.AddConditions(c)!;
@@ -71,7 +71,7 @@ namespace TALMEVIO.PersonalPrint.Service.Models.Print.Policy
                     // change.
                     var ps5 = new PSSetFeature
                     {
-                        Section = c.Section.ParseEnum<PostScriptSection>(PostScriptSection.Setup),
+                        Section = c.Section.ParseEnum<PostScriptSection>(PostScriptSection.DocumentSetup),
                         Feature = c.Feature,
                         Content = c.Content,
                         Option = c.Option,

@@ -203,7 +203,7 @@ namespace TALMEVIO.PersonalPrint.Service.Pages.Dashboard.Jobs
 
                 // Matches the early return in LoadJobsAsync, which loads nothing when no status is
                 // selected.
-                if (Mask.JobStatus == VpsxPrintJobStatus.NotSet)
+                if (Mask.JobStatus == JobStatusFilter.Unknown)
                 {
                     builder.OpenElement(11, "p");
                     builder.AddAttribute(12, "class", "area-footer mb-0");
@@ -345,7 +345,7 @@ namespace TALMEVIO.PersonalPrint.Service.Pages.Dashboard.Jobs
             if (authenticationState.User.TryGetAuthorizationFlags(out var flags))
             {
                 _localDeliveryAllowed = flags.GeneralAuthority.HasFlag(
-                    Gateway.API.Models.Security.SecurityGeneralAuthority.LocalDeliverySubmitter);
+                    Gateway.API.Models.Security.SecurityGeneralAuthority.PpmLocalDelivery);
             }
         }
 
@@ -422,7 +422,7 @@ namespace TALMEVIO.PersonalPrint.Service.Pages.Dashboard.Jobs
                 try
                 {
                     // If a status is not provided, do not load any remote results.
-                    if (Mask.JobStatus == VpsxPrintJobStatus.NotSet)
+                    if (Mask.JobStatus == JobStatusFilter.Unknown)
                     {
                         // Returning results.  User will see the message "No print jobs found. Please select a status"
                         return;

@@ -9,7 +9,7 @@ namespace TALMEVIO.PersonalPrint.Service.Services.Gateway.Broker
     /// <summary>
     /// Encapsulate the Gateway communication relating to the broker.
     /// </summary>
-    internal interface IGatewayBrokerService
+    public interface IGatewayBrokerService
     {
         /// <summary>
         /// Register as a broker on the Gateway.

@@ -29,7 +29,7 @@ public class CupsPdmPrinterReplacer : ICupsPdmPrinterReplacer
         try
         {
             var existingNames = new HashSet<string>();
-            var printers = await _ipc.GetPrintersAsync(includeCupsDestinations: false);
+            var printers = await _ipc.GetPrintersAsync(onlyManaged: true);
             foreach (var printer in printers)
             {
                 existingNames.Add(printer.LocalName);

@@ -89,7 +89,7 @@ public class DirectIppSubmitter : IPrintSubmitter
             var response = await ippClient.PrintJob(printJobRequest, cancellationToken);
             // A busy response is reported as a wait for the printer rather than an error, so it is
             // handled before ThrowIfFailed.
-            if (response.StatusCode == StatusCodes.server_error_busy)
+            if (response.StatusCode == TALMEVIO.IPP.StatusCode.ServerErrorBusy)
             {
                 _logger
                     .WithProperty("statusCode", response.StatusCode)
@@ -158,7 +158,7 @@ public class DirectIppSubmitter : IPrintSubmitter
             RequestingUserName = user
         };
         var printerAttributesResponse = await ippClient.GetPrinterAttributes(ConfigureMessage(printerAttributesRequest, job.Printer), cancellationToken);
-        if (printerAttributesResponse.StatusCode == StatusCodes.server_error_busy)
+        if (printerAttributesResponse.StatusCode == TALMEVIO.IPP.StatusCode.ServerErrorBusy)
         {
             _logger
                 .WithProperty("statusCode", printerAttributesResponse.StatusCode)

@@ -52,8 +52,8 @@ public class IPPSubmitter : IPrintSubmitter
     private const int MaxLenOsVer      = 63;
 
     private static readonly IAttribute AwpsAppAttribute = TextAttribute.Prototype("app",     ValueTag.valueTagTextWithoutLanguage).CloneWithValue("awps");
-    private static readonly IAttribute OsTypeAttribute  = TextAttribute.Prototype("ostype",  ValueTag.valueTagTextWithoutLanguage).CloneWithValue(RuntimeInformationHelper.OsShortName);
-    private static readonly IAttribute OsVersionAttribute = TextAttribute.Prototype("osver", ValueTag.valueTagTextWithoutLanguage).CloneWithValue(RuntimeInformationHelper.FriendlyNameAndVersion.TruncateToByteLength(MaxLenOsVer, Encoding.UTF8));
+    private static readonly IAttribute OsTypeAttribute  = TextAttribute.Prototype("ostype",  ValueTag.valueTagTextWithoutLanguage).CloneWithValue(TALMEVIO.Util.RuntimeInformationHelper.OsShortName);
+    private static readonly IAttribute OsVersionAttribute = TextAttribute.Prototype("osver", ValueTag.valueTagTextWithoutLanguage).CloneWithValue(TALMEVIO.Util.RuntimeInformationHelper.FriendlyNameAndVersion.TruncateToByteLength(MaxLenOsVer, Encoding.UTF8));
     private static readonly IAttribute PpmVerAttribute  = TextAttribute.Prototype("ppmver",  ValueTag.valueTagTextWithoutLanguage).CloneWithValue(VersionHelper.ShortVersionString);
 
     public IPPSubmitter(

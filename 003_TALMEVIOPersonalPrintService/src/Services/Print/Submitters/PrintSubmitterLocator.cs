@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using TALMEVIO.Logging.Structured;
 using TALMEVIO.PersonalPrint.Service.Areas.Sys.Services.Gateway;
+using TALMEVIO.PersonalPrint.Service.Configuration;
 using TALMEVIO.PersonalPrint.Service.Configuration.Auth;
 using TALMEVIO.PersonalPrint.Service.Configuration.Printing;
 using TALMEVIO.PersonalPrint.Service.Services.Capabilities;
@@ -95,7 +96,7 @@ namespace TALMEVIO.PersonalPrint.Service.Services.Print.Submitters
                 var transport = _notificationsConfig.CurrentValue.Transport;
                 // With no notification transport the gateway could not tell the user the job is
                 // ready, so the job falls through to the direct and VPSX rules below.
-                if (transport != TALMEVIO.Gateway.API.Models.Notifications.NotificationServiceTransport.None)
+                if (transport != TALMEVIO.Gateway.API.Models.Notifications.NotificationServiceTransport.Invalid)
                 {
                     // The transport name is stored on the job as a side effect, so calling this
                     // method changes the job even when only the protocol is wanted.

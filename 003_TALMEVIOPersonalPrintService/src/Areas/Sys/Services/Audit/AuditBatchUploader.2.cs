@@ -1,4 +1,3 @@
-using TALMEVIO.Cache.Interfaces;
 using TALMEVIO.Gateway.API.Client;
 using TALMEVIO.Gateway.API.Models.Audit;
 using Microsoft.Extensions.Options;

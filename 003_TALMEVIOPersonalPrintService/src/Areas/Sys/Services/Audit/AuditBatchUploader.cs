@@ -55,8 +55,8 @@ public class AuditBatchUploader : IAuditBatchUploader
 		{
 			// Upload current queue of audit records.
 			result = await UploadAllAsync()
-				? AuditBatchResult.Uploaded // Can upload appended record. 
-				: AuditBatchResult.UploadFailed; // Unable to upload records; must create a new batch.
+				? AuditBatchResult.UploadBatchSuccess // Can upload appended record. 
+				: AuditBatchResult.UploadBatchFail; // Unable to upload records; must create a new batch.
 		}
 		
 		// Too many uploads have failed.
@@ -136,7 +136,7 @@ public class AuditBatchUploader : IAuditBatchUploader
 
 		var request = new AuditUploadRequest<AuditRecord>
 		{
-			Hostname = Net.Dns.GetHostName(),
+			Hostname = System.Net.Dns.GetHostName(),
 			Records = records
 		};
         var result = await _client.PostObjectCompressedAsync<AuditUploadRequest<AuditRecord>, AuditUploadResult>("/api/audit/upload", request);

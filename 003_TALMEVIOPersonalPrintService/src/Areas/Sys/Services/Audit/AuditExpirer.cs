@@ -87,7 +87,7 @@ namespace TALMEVIO.PersonalPrint.Service.Areas.Sys.Services.Audit
                                 // .json file that cannot be loaded is deleted directly.
                                 var record = await recordRepository.GetByIdAsync(Path.GetFileNameWithoutExtension(file.Name));
                                 if (record is not null)
-                                    await recordRepository.DeleteAsync(record, purgeJobFiles: false);
+                                    await recordRepository.DeleteAsync(record);
                                 else
                                     file.Delete();
                             }

@@ -1,12 +1,8 @@
 using TALMEVIO.Gateway.API.Client;
 using Microsoft.Extensions.Options;
 using Microsoft.Extensions.DependencyInjection;
-using TALMEVIO.PersonalPrint.Service.Areas.Sys.Configuration;
 using TALMEVIO.PersonalPrint.Service.Models;
 using TALMEVIO.PersonalPrint.Service.Models.Audit;
-using TALMEVIO.PersonalPrint.Service.Areas.Sys.Services.NetworkInfo;
-using TALMEVIO.PersonalPrint.Service.Utils;
-using TALMEVIO.Standard;
 using Microsoft.Extensions.Configuration;
 using TALMEVIO.PersonalPrint.Service.Areas.Sys.Services.Gateway;
 using TALMEVIO.Gateway.API.Models.Audit;

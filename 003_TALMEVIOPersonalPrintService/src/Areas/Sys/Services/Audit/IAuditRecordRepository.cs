@@ -1,10 +1,6 @@
-using TALMEVIO.Cache;
-using TALMEVIO.Cache.Events;
-using TALMEVIO.Cache.Interfaces;
 using TALMEVIO.PersonalPrint.Service.Models.Audit;
 using TALMEVIO.Gateway.API.Models.Audit;
 using Microsoft.Extensions.Options;
-using TALMEVIO.PersonalPrint.Service.Serializers;
 using Microsoft.Extensions.Logging;
 using System.Collections.Concurrent;
 using System.Collections.Generic;

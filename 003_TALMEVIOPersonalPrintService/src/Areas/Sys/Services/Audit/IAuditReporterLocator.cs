@@ -1,4 +1,3 @@
-using TALMEVIO.PersonalPrint.Service.Utils;
 using Microsoft.Extensions.Options;
 
 namespace TALMEVIO.PersonalPrint.Service.Areas.Sys.Services.Audit;

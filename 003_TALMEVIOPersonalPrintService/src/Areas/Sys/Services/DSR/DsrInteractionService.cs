@@ -21,6 +21,9 @@ using TALMEVIO.PersonalPrint.Service.Services.Gateway;
 using TALMEVIO.PersonalPrint.Service.Services.Print.Submitters;
 using TALMEVIO.Security;
 using TALMEVIO.Util;
+using Microsoft.Extensions.Options;
+using System.Security.Cryptography.X509Certificates;
+using RuntimeInformationHelper = TALMEVIO.Util.RuntimeInformationHelper;
 
 namespace TALMEVIO.PersonalPrint.Service.Areas.Sys.Services.DSR;
 
@@ -377,7 +380,7 @@ internal class DsrInteractionService : IDsrInteractionService
         DiscoveryDocumentResponse discoveryDocument;
         try
         {
-            discoveryDocument = await _gatewayDiscoveryCache.GetDiscoveryDocumentAsync();
+            discoveryDocument = await _gatewayDiscoveryCache.GetAsync();
         }
         catch (HttpRequestException ex) when (ex.InnerException is SocketException)
         {

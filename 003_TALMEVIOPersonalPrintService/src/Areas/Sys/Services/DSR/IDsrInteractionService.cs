@@ -1,7 +1,6 @@
 using TALMEVIO.Gateway.API.Models.Audit;
 using TALMEVIO.Gateway.API.Models.PrintServer;
 using TALMEVIO.PersonalPrint.Service.Areas.Sys.Services.PrintJobs;
-using TALMEVIO.PersonalPrint.Service.Areas.Sys.Services.Print;
 using TALMEVIO.PersonalPrint.Service.Models.Audit;
 using TALMEVIO.PersonalPrint.Service.Models.Print;
 using TALMEVIO.PersonalPrint.Service.Models.Print.DSR;

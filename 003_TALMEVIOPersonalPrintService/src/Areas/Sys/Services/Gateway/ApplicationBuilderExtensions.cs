@@ -50,7 +50,7 @@ public static class ApplicationBuilderExtensions
                     logger.LogInformation("Gateway configuration established - Running update");
                     var systemUpdater = app.ApplicationServices.GetRequiredService<TALMEVIO.PersonalPrint.Service.Areas.Sys.Services.Printers.ISystemUpdater>();
                     // The broker and sessions are left out of this update, and updateNow is false.
-                    await systemUpdater.UpdateAsync(lifetime.ApplicationStopping, updateBroker: false, updateSessions: false, updateNow: false);
+                    await systemUpdater.UpdateAsync(lifetime.ApplicationStopping);
                 }, lifetime.ApplicationStopping);
             }
         };

@@ -2,6 +2,7 @@ using TALMEVIO.Gateway.API.Client;
 using TALMEVIO.Gateway.API.Models.Client;
 using TALMEVIO.Logging.Structured;
 using TALMEVIO.PersonalPrint.Service.Areas.User.IPC;
+using TALMEVIO.PersonalPrint.Service.Models.Sys;
 using TALMEVIO.PersonalPrint.Service.Configuration;
 using TALMEVIO.PersonalPrint.Service.Extensions;
 using TALMEVIO.PersonalPrint.Service.Models.Gateway;

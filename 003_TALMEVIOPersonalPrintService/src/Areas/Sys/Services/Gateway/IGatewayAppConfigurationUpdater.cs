@@ -13,9 +13,4 @@ public interface IGatewayAppConfigurationUpdater
     /// also requests notification registration.
     /// </summary>
     Task<GatewayApplicationConfiguration?> UpdateAppConfigAsync(bool ensureNotificationsRegistered = false, bool forceUpdate = false, CancellationToken cancellationToken = default);
-
-    /// <summary>
-    /// refreshNow fetches at once; refreshEvenIfUnchanged forces the refresh.
-    /// </summary>
-    Task<GatewayApplicationConfiguration?> UpdateAppConfigAsync(bool refreshNow, bool refreshEvenIfUnchanged, CancellationToken cancellationToken);
 }

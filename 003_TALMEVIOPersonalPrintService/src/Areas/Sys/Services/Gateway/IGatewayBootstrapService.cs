@@ -1,4 +1,5 @@
 using TALMEVIO.PersonalPrint.Service.Areas.User.IPC;
+using TALMEVIO.PersonalPrint.Service.Models.Sys;
 using System.Threading.Tasks;
 
 namespace TALMEVIO.PersonalPrint.Service.Areas.Sys.Services.Gateway

@@ -3,9 +3,9 @@ using System.Threading.Tasks;
 using TALMEVIO.Gateway.API.Client;
 using TALMEVIO.Gateway.API.Models;
 using System.Text.Json;
-using TALMEVIO.PersonalPrint.Service.Models.DataTransfer;
 using TALMEVIO.PersonalPrint.Service.Models.Gateway;
 using TALMEVIO.PersonalPrint.Service.Areas.User.IPC;
+using TALMEVIO.PersonalPrint.Service.Models.Sys;
 
 namespace TALMEVIO.PersonalPrint.Service.Areas.Sys.Services.Gateway;
 

@@ -10,6 +10,7 @@ using TALMEVIO.PersonalPrint.Service.Models.Print;
 using TALMEVIO.PersonalPrint.Service.Services.Session;
 using TALMEVIO.VPSX.PDM;
 using TALMEVIO.Win32;
+using TALMEVIO.Win32.Print;
 using Microsoft.Extensions.Options;
 
 namespace TALMEVIO.PersonalPrint.Service.Areas.Sys.Services.LPR;
@@ -104,7 +105,7 @@ public class LprQueueProcessor(
                     {
                         // The LPR job number is assumed to equal the Windows job id on the local
                         // printer; a negative number would wrap when cast to uint.
-                        lprJob.Win32Job = printerHandle.GetDetailedJob((uint)job.JobNumber, readDevMode: true);
+                        lprJob.Win32Job = printerHandle.GetDetailedJob((uint)job.JobNumber, includeDevMode_: true);
                         if (lprJob.Win32Job == null)
                         {
                             continue;

@@ -1,5 +1,4 @@
 using TALMEVIO.PersonalPrint.Service.Models.Audit;
-using TALMEVIO.PersonalPrint.Service.Models.Print.Customization;
 using TALMEVIO.PersonalPrint.Service.Models.Print.Policy;
 using Microsoft.Extensions.Options;
 

@@ -10,7 +10,7 @@ namespace TALMEVIO.PersonalPrint.Service.Areas.Sys.Services.PrintJobs;
 /// </summary>
 public class JobRepository : JsonFileObjectRepository<ManagedJob, ManagedJobId>
 {
-    public JobRepository(string baseDirectory, ILogger logger, TimeProvider timeProvider) : base(baseDirectory, logger, timeProvider, extension: ".json")
+    public JobRepository(string baseDirectory, ILogger logger, TimeProvider timeProvider) : base(baseDirectory, logger, timeProvider, fileExtension: ".json")
     {
     }
 

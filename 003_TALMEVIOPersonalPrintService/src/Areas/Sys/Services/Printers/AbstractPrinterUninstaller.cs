@@ -145,13 +145,13 @@ internal abstract class AbstractPrinterUninstaller : IPrinterUninstaller
             await PerformDeletionAsync(printerChange.PrinterName);
             _logger.LogInformation("Local printer deleted");
             printerChange.IsRemoved = true;
-            printerChange.Error = LocalPrinterChangeResult.Success;
+            printerChange.Error = LocalPrinterChangeResult.None;
         }
         catch (Exception e)
         {
             _logger.LogError(e, "Printer deletion failed");
             printerChange.IsRemoved = false;
-            printerChange.Error = LocalPrinterChangeResult.SystemApiError;
+            printerChange.Error = LocalPrinterChangeResult.RequestFailed;
         }
 
         printerChange.HowRemoved = "DeleteLocalPrinterAsAdmin";

@@ -4,7 +4,6 @@ using System.Net;
 using System.Runtime.Versioning;
 using System.Threading.Tasks;
 
-using TALMEVIO.Core.Configuration;
 using TALMEVIO.Cups;
 using TALMEVIO.Gateway.API.Models.PrintServer;
 using TALMEVIO.Logging.Structured;

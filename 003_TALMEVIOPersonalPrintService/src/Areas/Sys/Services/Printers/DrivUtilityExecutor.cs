@@ -46,6 +46,13 @@ namespace TALMEVIO.PersonalPrint.Service.Areas.Sys.Services.Printers
                                   CancellationToken cancellationToken = default);
 
         /// <summary>
+        ///     Deletes the printer installed from the given IPP URL
+        /// </summary>
+        /// <returns>The exit code of the utility.</returns>
+        Task<int> DeletePrinterAsync(string ippUrl, DrvUtilityOptions? options = default,
+                                     CancellationToken cancellationToken = default);
+
+        /// <summary>
         ///     Updates the printers managed by the utility
         /// </summary>
         /// <returns>The exit code of the utility.</returns>

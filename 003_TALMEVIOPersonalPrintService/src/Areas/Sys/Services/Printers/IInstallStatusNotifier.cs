@@ -1,9 +1,7 @@
 using TALMEVIO.PersonalPrint.Service.Models.PrinterManagement;
 using System.Threading.Tasks;
 using Microsoft.Win32;
-using TALMEVIO.Standard.Extensions;
 using System.Security.Principal;
-using TALMEVIO.PersonalPrint.Service.Utils;
 using TALMEVIO.PersonalPrint.Service.Configuration;
 using TALMEVIO.Gateway.API.Client;
 using Microsoft.Extensions.Options;

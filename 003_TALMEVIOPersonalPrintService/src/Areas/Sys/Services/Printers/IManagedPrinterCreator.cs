@@ -1,15 +1,12 @@
 using System.Security.Principal;
 using System.Threading;
 using System.Security;
-using TALMEVIO.PersonalPrint.Service.Areas.Sys.Utilities;
 using TALMEVIO.PersonalPrint.Service.Areas.Sys.Services.Gateway;
 using TALMEVIO.PersonalPrint.Service.Models.Print;
 using TALMEVIO.PersonalPrint.Service.Models.PrinterManagement;
 using Microsoft.Extensions.Options;
 using System.Runtime.ExceptionServices;
-using TALMEVIO.PersonalPrint.Service.Areas.Sys.Configuration;
 using TALMEVIO.PersonalPrint.Service.Areas.Sys.Services.PrintJobs;
-using TALMEVIO.PersonalPrint.Service.Areas.User.Screens;
 using System.Reflection.Emit;
 using System.Security;
 using System.Threading.Tasks;
@@ -36,6 +33,6 @@ namespace TALMEVIO.PersonalPrint.Service.Areas.Sys.Services.Printers
                                                               string localPrinterName,
                                                               int? pullSvcPort = default,
                                                               string installType = "new",
-                                                              CancellationToken _cancellationToken = default);
+                                                              CancellationToken cancellationToken = default);
     }
 }

@@ -1,4 +1,3 @@
-using TALMEVIO.PersonalPrint.Service.Areas.Sys.Utilities;
 using TALMEVIO.PersonalPrint.Service.Models.PrinterManagement;
 using Microsoft.Extensions.Options;
 using System.Linq;

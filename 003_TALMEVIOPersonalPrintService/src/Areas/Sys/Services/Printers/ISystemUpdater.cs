@@ -1,16 +1,9 @@
-using TALMEVIO.Migration.Client;
-using TALMEVIO.PersonalPrint.Service.Areas.Sys.Configuration;
 using TALMEVIO.PersonalPrint.Service.Areas.Sys.Services.Gateway;
-using TALMEVIO.PersonalPrint.Service.Areas.Sys.Services.Licensing;
 using TALMEVIO.PersonalPrint.Service.Areas.Sys.Services.PrintJobs;
 using TALMEVIO.PersonalPrint.Service.Models.Audit;
 using TALMEVIO.PersonalPrint.Service.Models.Gateway;
-using TALMEVIO.PersonalPrint.Service.Areas.Sys.Utilities;
 using Microsoft.Extensions.Options;
 using System.Runtime.CompilerServices;
-using TALMEVIO.PersonalPrint.Service.Utils;
-using TALMEVIO.PersonalPrint.Service.Models.Licensing;
-using TALMEVIO.PersonalPrint.Service.Areas.User.Screens;
 using System.Threading.Tasks;
 using System.Threading;
 using Microsoft.Extensions.Logging;

@@ -4,6 +4,7 @@ using TALMEVIO.PersonalPrint.Service.Configuration;
 using TALMEVIO.PersonalPrint.Service.Configuration.Printing;
 using TALMEVIO.PersonalPrint.Service.Extensions;
 using TALMEVIO.PersonalPrint.Service.Models.Print;
+using TALMEVIO.PersonalPrint.Service.Models.PrinterManagement;
 using TALMEVIO.PersonalPrint.Service.Services.VPSX;
 using TALMEVIO.VPSX;
 using Microsoft.Extensions.Logging;

@@ -1,6 +1,4 @@
 using System.Runtime.Versioning;
-using TALMEVIO.Common;
-using TALMEVIO.Common.ErrorLogging;
 using TALMEVIO.Gateway.API.Models;
 using TALMEVIO.Gateway.API.Models.PrintServer;
 using TALMEVIO.Logging.Structured;
@@ -61,7 +59,7 @@ public class WindowsPrinterUpdater : AbstractPrinterUpdater
       .WithProperty("printerName", p.VpsxPrinterName)
       .BeginScope();
 
-    var result = await _managedPrinterCreator.CreateManagedPrinter(p.VpsxIppUrl, p.LocalName, mode: "update", cancellationToken: cancellationToken);
+    var result = await _managedPrinterCreator.CreateManagedPrinter(p.VpsxIppUrl, p.LocalName, installType: "update", cancellationToken: cancellationToken);
     if (result.IsSuccess)
     {
       await _printerRepository.AddOrUpdateAsync(result.Printer!);

@@ -1,12 +1,10 @@
 using TALMEVIO.Gateway.API.Client;
 using TALMEVIO.Migration.WebApi.Client;
-using TALMEVIO.PersonalPrint.Service.Areas.Sys.Configuration;
 using TALMEVIO.PersonalPrint.Service.Areas.Sys.Services.DSR;
 using TALMEVIO.PersonalPrint.Service.Areas.Sys.Services.Gateway;
 using TALMEVIO.PersonalPrint.Service.Areas.Sys.Services.Gateway.Notifications;
 using TALMEVIO.PersonalPrint.Service.Areas.Sys.Services.Printers;
 using TALMEVIO.PersonalPrint.Service.Models.Print;
-using TALMEVIO.PersonalPrint.Service.Utils;
 using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Options;
 using System.Security;

@@ -1,12 +1,10 @@
 using System.Collections;
-using TALMEVIO.PersonalPrint.Service.Areas.Sys.Configuration;
 using TALMEVIO.PersonalPrint.Service.Areas.Sys.Services.Gateway;
 using TALMEVIO.PersonalPrint.Service.Areas.Sys.Services.DSR;
 using TALMEVIO.PersonalPrint.Service.Areas.Sys.Services.PrintJobs;
 using TALMEVIO.PersonalPrint.Service.Models.Print;
 using System.Net.Sockets;
 using Microsoft.Extensions.Options;
-using TALMEVIO.PersonalPrint.Service.Streaming;
 using System.IO;
 using TALMEVIO.PersonalPrint.Service.Areas.Sys.Services.Printers;
 using System.Buffers;

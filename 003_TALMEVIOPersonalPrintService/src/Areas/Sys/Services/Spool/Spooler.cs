@@ -1,6 +1,5 @@
 using System.Collections.Concurrent;
 using TALMEVIO.Extensions;
-using TALMEVIO.IPP.Response;
 using TALMEVIO.PersonalPrint.Service.Models.Print;
 using TALMEVIO.Logging.Structured;
 

@@ -25,8 +25,8 @@ public class AppIntegrationAuthContext
     /// Notifies any listeners of changes to the auth progress via the <see cref="OnProgressChanged"/> delegate.
     /// </summary>
     /// <param name="progress"></param>
-    /// <param name="message"></param>
-    public async Task NotifyProgressChangedAsync(AuthenticationProgress progress, string? message = null)
+    /// <param name="detail"></param>
+    public async Task NotifyProgressChangedAsync(AuthenticationProgress progress, string? detail = null)
     {
         if (OnProgressChanged == null)
         {
@@ -35,6 +35,6 @@ public class AppIntegrationAuthContext
 
         // Awaited inline, so a slow or throwing listener delays or fails the authentication flow
         // itself.
-        await OnProgressChanged(progress, message);
+        await OnProgressChanged(progress, detail);
     }
 }

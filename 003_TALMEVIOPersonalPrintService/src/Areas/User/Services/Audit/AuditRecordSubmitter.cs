@@ -99,10 +99,7 @@ internal class AuditRecordSubmitter : IAuditRecordSubmitter
     {
         return protocol switch
         {
-            PrintProtocol.Lpr => true,
-            PrintProtocol.Cups => true,
-            PrintProtocol.Ja => true,
-            PrintProtocol.Jc => true,
+            PrintProtocol.LPR => true,
             _ => false,
         };
     }

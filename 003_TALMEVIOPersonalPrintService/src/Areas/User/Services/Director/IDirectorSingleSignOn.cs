@@ -1,4 +1,5 @@
 using TALMEVIO.PersonalPrint.Service.Areas.User.Services.Director.Models;
+using TALMEVIO.Http;
 using TALMEVIO.PersonalPrint.Service.Http;
 using System;
 using System.Threading.Tasks;

@@ -1,4 +1,5 @@
 using TALMEVIO.Extensions.Http;
+using TALMEVIO.Http;
 using TALMEVIO.PersonalPrint.Service.Areas.User.Authentication;
 using TALMEVIO.PersonalPrint.Service.Configuration;
 using TALMEVIO.PersonalPrint.Service.Http;

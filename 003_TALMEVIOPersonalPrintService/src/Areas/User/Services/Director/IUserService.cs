@@ -12,5 +12,5 @@ namespace TALMEVIO.PersonalPrint.Service.Areas.User.Services.Director;
 /// </summary>
 public interface IUserService
 {
-    Task<IEnumerable<User>> SearchUsersAsync(string search);
+    Task<IEnumerable<TALMEVIO.Gateway.API.Models.DirectoryServices.User>> SearchUsersAsync(string search);
 }

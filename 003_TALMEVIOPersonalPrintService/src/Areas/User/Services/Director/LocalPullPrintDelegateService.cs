@@ -26,7 +26,7 @@ public class LocalPullPrintDelegateService : IPullPrintDelegateService
     /// </summary>
     public Task<UserDelegateProfile> GetPullPrintPreferencesAsync()
     {
-        return Task.FromResult(new UserDelegateProfile { DelegateMode = UserDelegateMode.Disabled });
+        return Task.FromResult(new UserDelegateProfile { DelegateMode = UserDelegateMode.Never });
     }
 
     public Task<UserDelegateProfile> SetPullPrintPreferencesAsync(UserDelegateProfile prefs)

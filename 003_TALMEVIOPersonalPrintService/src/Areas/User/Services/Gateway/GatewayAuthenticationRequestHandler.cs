@@ -18,6 +18,7 @@ using TALMEVIO.PersonalPrint.Service.Areas.User.IPC;
 using TALMEVIO.PersonalPrint.Service.Configuration;
 using TALMEVIO.PersonalPrint.Service.Http;
 using TALMEVIO.PersonalPrint.Service.Models.Gateway;
+using TALMEVIO.PersonalPrint.Service.Models.Sys;
 using TALMEVIO.PersonalPrint.Service.Services.Gateway;
 using TALMEVIO.PersonalPrint.Service.Services.UI;
 using TALMEVIO.PersonalPrint.Service.ViewModels;
@@ -30,7 +31,7 @@ using Microsoft.IdentityModel.JsonWebTokens;
 
 namespace TALMEVIO.PersonalPrint.Service.Areas.User.Services.Gateway
 {
-	internal class GatewayAuthenticationRequestHandler : IBrowserDrivenSignOnAuthenticationHandler, ILogoffAuthenticationHandler, IAuthenticationRequestHandler, ISingleSignOnAuthenticationHandler
+	internal class GatewayAuthenticationRequestHandler : IBrowserDrivenSignOnAuthenticationHandler, ILogoffAuthenticationHandler, TALMEVIO.PersonalPrint.Service.Areas.User.Authentication.IAuthenticationRequestHandler, ISingleSignOnAuthenticationHandler
 	{
 		private readonly ISystemServiceGatewayPassThruClient gatewayPassThruClient;
 		private readonly ISystemServiceIpc systemServiceIpc;

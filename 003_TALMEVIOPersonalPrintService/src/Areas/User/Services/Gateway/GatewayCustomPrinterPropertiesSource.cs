@@ -112,7 +112,7 @@ public class GatewayCustomPrinterPropertiesSource : ICustomPrinterPropertiesSour
         {
             await using MemoryStream ms = new MemoryStream();
             string? contentType = null;
-            await _gatewayClient.DownloadCustomPrinterPropertyIconAsync(p.IconKey, ms, responseHeaders: (_, contentHeaders) =>
+            await _gatewayClient.DownloadCustomPrinterPropertyIconAsync(p.IconKey, ms, onHeadersReceived: (_, contentHeaders) =>
             {
                 contentType = contentHeaders?.ContentType?.MediaType;
                 return Task.CompletedTask;

@@ -51,7 +51,7 @@ public class GatewayJobSource : IPrintServerJobSource
                 JobFilter.SecurePrint => VpsxPrintType.SecurePrint,
                 JobFilter.DirectPrint => VpsxPrintType.DirectPrint,
                 JobFilter.AllJobs => VpsxPrintType.AllPrintTypes,
-                _ => VpsxPrintType.PagePrint
+                _ => VpsxPrintType.None
             },
             JobQueue = VpsxJobQueue.AnyUserJobQueue,
             StatusCategory = VpsxJobStatusCategory.None,

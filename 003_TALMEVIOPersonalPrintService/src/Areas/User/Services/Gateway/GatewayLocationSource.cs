@@ -2,6 +2,7 @@ using TALMEVIO.Gateway.API.Client;
 using TALMEVIO.Gateway.API.Client.PrintServer;
 using TALMEVIO.Gateway.API.Models.PrintServer;
 using TALMEVIO.PersonalPrint.Service.Models.VPSX;
+using TALMEVIO.PersonalPrint.Service.Services.VPSX;
 
 namespace TALMEVIO.PersonalPrint.Service.Areas.User.Services.Gateway;
 

@@ -12,7 +12,7 @@ public static class GatewayModelExtensions
     #region --> Print Server
     #region -> Printers
     public static VpsxPrinter? ToVpsxPrinter(this PrinterBasicInfo? p) =>
-        p is not null ? new()
+        p is not null ? new VpsxPrinter()
         {
             Contact = p.Contact, Department = p.Department, Group = p.Group, Id = null, IppUrl = p.IppUrl,
             IsColor = p.Properties.HasFlag(TALMEVIO.VPSX.VpsxDeviceProperties.IsColor),
@@ -204,7 +204,6 @@ public static class GatewayModelExtensions
             Id = d.Id,
             Delegate = new()
             {
-                Id = d.Id,
                 LoginId = d.Identifier,
                 DisplayName = d.DisplayName,
                 Email = d.Email

@@ -15,5 +15,5 @@ public interface IGatewayWindowsAuthClient
     /// <summary>
     /// Needs the discovery document first; scopes select what the token grants.
     /// </summary>
-    Task<TokenResponse> GetSsoTokenAsync(DiscoveryDocumentResponse disco, string clientId, string clientSecret, IEnumerable<string> scopes);
+    Task<TokenResponse> GetSsoTokenAsync(DiscoveryDocumentResponse disco, string clientId, string clientSecret, IEnumerable<string> scopesToRequest);
 }

@@ -1,5 +1,6 @@
 using Microsoft.Extensions.Hosting;
 using System.Collections.Concurrent;
+using TALMEVIO.Logging.Structured;
 
 namespace TALMEVIO.PersonalPrint.Service.Areas.User.Services.Lifetime;
 

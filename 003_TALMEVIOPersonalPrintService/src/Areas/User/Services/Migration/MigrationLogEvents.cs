@@ -1,3 +1,4 @@
+using TALMEVIO.Logging;
 using TALMEVIO.Logging.Events;
 
 namespace TALMEVIO.PersonalPrint.Service.Areas.User.Services.Migration

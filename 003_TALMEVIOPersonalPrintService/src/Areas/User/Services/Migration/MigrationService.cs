@@ -1,4 +1,6 @@
+using TALMEVIO.Cryptography;
 using TALMEVIO.Logging;
+using TALMEVIO.Logging.Structured;
 using TALMEVIO.Migration.Agent;
 using TALMEVIO.Migration.WebApi.Models.Configuration;
 using TALMEVIO.Migration.WebApi.Models.Inventory.Configuration;
@@ -104,7 +106,7 @@ namespace TALMEVIO.PersonalPrint.Service.Areas.User.Services.Migration
                             break;
 
                         default:
-                            toLogActionsFilter = TALMEVIO.Migration.WebApi.Models.Inventory.Configuration.PossibleClientActions.None;
+                            toLogActionsFilter = TALMEVIO.Migration.WebApi.Models.Inventory.Configuration.PossibleClientActions.Unknown;
                             break;
                     }
                 }
@@ -121,7 +123,7 @@ namespace TALMEVIO.PersonalPrint.Service.Areas.User.Services.Migration
                  {
                      // The key is decrypted only when the reporter asks for it, not when the
                      // configuration is read.
-                     return Task.FromResult(StringCipher.Decrypt(config.UploadTargetKey, "<upload-target-key-passphrase>"));
+                     return Task.FromResult(StringCipher.Unprotect(config.UploadTargetKey, "<upload-target-key-passphrase>"));
                  });
             }
 

@@ -5,7 +5,6 @@ using System;
 using Serilog;
 using System.Threading;
 using Polly;
-using static TALMEVIO.PersonalPrint.Service.Models.Print.IChangeTrackableExtensions;
 namespace TALMEVIO.PersonalPrint.Service.Areas.User.Services.Print;
 
 /// <summary>

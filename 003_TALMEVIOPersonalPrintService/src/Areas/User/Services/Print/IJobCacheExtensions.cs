@@ -9,7 +9,7 @@ public static class IJobCacheExtensions
 	/// Sets all three status fields before handing the job to the cache, so the cache only ever
 	/// sees them changed together.
 	/// </summary>
-	public static async Task UpdateJobStatusAsync(this IJobCache cache, ManagedJob job, PrintJobStatus status, string statusMessage, string extendedStatusMessage)
+	public static async Task UpdateJobStatusAsync(this IJobCache cache, ManagedJob job, PrintJobStatus status, string statusMessage, string? extendedStatusMessage = null)
 	{
 		ArgumentNullException.ThrowIfNull(job);
 

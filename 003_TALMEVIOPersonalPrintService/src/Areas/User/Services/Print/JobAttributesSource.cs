@@ -141,7 +141,7 @@ public class JobAttributesSource : IJobAttributesSource
 			logger.LogError(ex, "Failed to retrieve pull print preferences for user - Delegates will be disabled!");
 			return;
 		}
-		if (userDelegateConfig.DelegateMode == UserDelegateMode.DelegatesDisabled)
+		if (userDelegateConfig.DelegateMode == UserDelegateMode.Never)
 		{
 			return;
 		}
@@ -153,7 +153,7 @@ public class JobAttributesSource : IJobAttributesSource
 			.ToList();
 		// In prompt mode no DELEGATE attribute is set here; the job is flagged so delegates are
 		// chosen later.
-		if (userDelegateConfig.DelegateMode == UserDelegateMode.DelegatesOnlyWithPrompt)
+		if (userDelegateConfig.DelegateMode == UserDelegateMode.PromptEachJob)
 		{
 			job.NeedsDelegatePrompt = true;
 		}
@@ -367,7 +367,7 @@ public class JobAttributesSource : IJobAttributesSource
 			value,
 			variables,
 			tokenTransformer: token => token.ToUpperInvariant(),
-			noMatchingValueHandler: token =>
+			noMatchHandler: token =>
 			{
 				// An unknown variable is replaced by an empty string, which can then trigger
 				// IgnoreIfEmpty.

@@ -148,7 +148,7 @@ internal class JobCache : IJobCache
         {
             // Assets are kept here because the spool and temp files have already been handled
             // above.
-            await _repository.DeleteAsync(job, deleteAssets: false);
+            await _repository.DeleteAsync(job);
         }
         catch (Exception ex)
         {
@@ -295,7 +295,7 @@ internal class JobCache : IJobCache
                 {
                     _logger.WithProperty("jobId", job.Id).LogDebug("Deleting unsent job with missing spool file");
 
-                    await _repository.DeleteAsync(job, deleteAssets: false);
+                    await _repository.DeleteAsync(job);
 
                     _logger.WithProperty("jobId", job.Id).LogInformation("Deleted unsent job with missing spool file");
                 }

@@ -20,11 +20,11 @@ public class JobSubmitResult
     // Stop retries indicator
     public bool DisableAutoRetry { get; set; }
 
-    public JobSubmitResult(bool success, string? msg = null, string? extendedMsg = null, bool isGatewayError = false) 
+    public JobSubmitResult(bool successful, string? message = null, string? extendedMessage = null, bool isGatewayError = false) 
     {
-        Successful = success;
-        Message = msg;
-        ExtendedMessage = extendedMsg;
+        Successful = successful;
+        Message = message;
+        ExtendedMessage = extendedMessage;
         IsGatewayError = isGatewayError;
     }
 }

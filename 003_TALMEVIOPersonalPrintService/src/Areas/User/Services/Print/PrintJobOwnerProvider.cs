@@ -33,7 +33,7 @@ public class PrintJobOwnerProvider : IPrintJobOwnerProvider
             action = ActionRequiringRemoteAuth.PrintToServer;
         }
 
-        var result = await _loginProvider.GetLoginIdResultAsync(action, useCache: true);
+        var result = await _loginProvider.GetLoginIdResultAsync(action);
 
         return result;
     }

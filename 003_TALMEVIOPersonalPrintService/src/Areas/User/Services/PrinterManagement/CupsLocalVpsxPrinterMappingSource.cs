@@ -61,7 +61,7 @@ internal class CupsLocalVpsxPrinterMappingSource : ILocalVpsxPrinterMappingSourc
 	{
 		// force: true asks the system service for a fresh list, so a printer installed a moment
 		// ago shows up.
-		IEnumerable<ManagedPrinter> managedPrinters = await _system.GetPrintersAsync(force: true);
+		IEnumerable<ManagedPrinter> managedPrinters = await _system.GetPrintersAsync(onlyManaged: true);
 		List<LocalVpsxPrinterMapping> mappings = managedPrinters.Select((ManagedPrinter p) => new LocalVpsxPrinterMapping
 		{
 			LocalPrinterName = p.LocalName,

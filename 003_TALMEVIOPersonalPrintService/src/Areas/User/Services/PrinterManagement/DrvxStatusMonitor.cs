@@ -7,7 +7,6 @@ using TALMEVIO.PersonalPrint.Service.Services.Print.Windows;
 using TALMEVIO.PersonalPrint.Service.Services.PrinterManagement;
 using Microsoft.Extensions.Hosting;
 using System.Runtime.Versioning;
-using TALMEVIO.Win32.Shell;
 
 namespace TALMEVIO.PersonalPrint.Service.Areas.User.Services.PrinterManagement;
 

@@ -75,7 +75,7 @@ public class WindowsDriverUploadService : IDriverUploadService
 				UseShellExecute = true,
 				Verb = "runas"
 			};
-			using Process? proc = Process.Start(processStartInfo);
+			using System.Diagnostics.Process? proc = System.Diagnostics.Process.Start(processStartInfo);
 			if (proc == null)
 			{
 				_logger.LogError("Failed to launch ndrvu.exe for Printer Driver Upload Wizard");

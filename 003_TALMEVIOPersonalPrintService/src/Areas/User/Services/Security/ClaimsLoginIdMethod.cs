@@ -54,7 +54,7 @@ public class ClaimsLoginIdMethod : ILoginIdMethod
     {
         // A null options monitor falls back to default settings rather than throwing.
         var cfg = _loginConfig?.CurrentValue ?? new LoginConfiguration();
-        if (cfg.AuthenticationMethod == AuthenticationMethodType.None)
+        if (cfg.AuthenticationMethod == Configuration.AuthenticationMethod.None)
         {
             _logger.LogInformation(
                 "Skipping authentication claim login id determination due to authentication method being set to 'None'");

@@ -23,7 +23,6 @@ using System.Net.Http;
 using System.Net.Http.Json;
 using Microsoft.Net.Http.Headers;
 using TALMEVIO.PersonalPrint.Service.Areas.User.Authentication;
-using TALMEVIO.PersonalPrint.Service.Models.Logon;
 using System.Net.NetworkInformation;
 using System.Net.Sockets;
 using Microsoft.AspNetCore.Authentication.Negotiate;

@@ -53,7 +53,7 @@ public class MacDefaultsLoginIdMethod : ILoginIdMethod
             processStartInfo.ArgumentList.Add(defaultsConfig.Domain ?? string.Empty);
             processStartInfo.ArgumentList.Add(defaultsConfig.Key ?? string.Empty);
 
-            using var proc = Process.Start(processStartInfo);
+            using var proc = System.Diagnostics.Process.Start(processStartInfo);
             if (proc == null)
             {
                 _logger.LogError("Failed to start the defaults command");

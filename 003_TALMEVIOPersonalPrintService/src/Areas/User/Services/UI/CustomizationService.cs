@@ -1,4 +1,7 @@
 using TALMEVIO.PersonalPrint.Service.Configuration;
+using Microsoft.Extensions.Localization;
+using Microsoft.Extensions.Options;
+using System.Globalization;
 
 namespace TALMEVIO.PersonalPrint.Service.Areas.User.Services.UI;
 

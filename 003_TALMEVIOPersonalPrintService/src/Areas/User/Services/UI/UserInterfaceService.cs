@@ -40,7 +40,7 @@ internal class UserInterfaceService : IUserInterfaceService
         }
         // Disposal releases only the Process object. The UI keeps running after this method
         // returns.
-        using var process = new Process()
+        using var process = new System.Diagnostics.Process()
         {
             StartInfo = new ProcessStartInfo()
             {

@@ -90,7 +90,7 @@ public sealed class VspaConnectionManager : IHostedService {
         // The cached session has to be read before the refresh, or the old and new terminals would
         // match.
         VspaSession oldVspaSession = await _vspaSessionSource.GetSessionInfoAsync();
-        VspaSession newVspaSession = await _vspaSessionSource.GetSessionInfoAsync(refresh: true);
+        VspaSession newVspaSession = await _vspaSessionSource.GetSessionInfoAsync(forceRefresh: true);
         // Terminal names are compared case-insensitively; an unknown old terminal always leads to
         // a reconnect.
         if (oldVspaSession.Terminal == null || !oldVspaSession.Terminal.Equals(newVspaSession.Terminal, StringComparison.OrdinalIgnoreCase)) {

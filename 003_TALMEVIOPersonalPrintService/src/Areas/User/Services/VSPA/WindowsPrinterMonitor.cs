@@ -7,6 +7,7 @@ using System.Runtime.Versioning;
 using TALMEVIO.Win32;
 using TALMEVIO.Win32.Print;
 using TALMEVIO.Win32.Print.ChangeMonitor;
+using Microsoft.Extensions.Options;
 
 namespace TALMEVIO.PersonalPrint.Service.Areas.User.Services.VSPA;
 
@@ -71,7 +72,7 @@ public sealed class WindowsPrinterMonitor : IPrinterMonitor
         {
             // Batch option lets several changes arrive in one notification, so one event may hold
             // both add and delete flags.
-            _monitor.Start(null, filter, PrinterChangeOptions.Batch, null, null, AccessMask.PRINTER_ACCESS_USE);
+            _monitor.Start(null, filter, PrinterChangeOptions.None, null, null, AccessMask.PRINTER_ACCESS_USE);
             _monitor.ChangeEvent += OnPrinterChangeAsync;
             _defaultPrinterMonitor.Start(cancellationToken);
             // Set last, so a start failure leaves the instance stopped and Start can be retried.

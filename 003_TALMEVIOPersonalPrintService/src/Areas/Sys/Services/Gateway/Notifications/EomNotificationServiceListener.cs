@@ -17,7 +17,7 @@ public class EomNotificationServiceListener : IGatewayNotificationListener
         _appConfigurationUpdater = appConfigurationUpdater ?? throw new ArgumentNullException(nameof(appConfigurationUpdater));
     }
 
-    public string Method => NotificationServiceTransport.TalmevioPersonalPrintNotificationHubService.ToString();
+    public string Method => NotificationServiceTransport.EomNotificationService.ToString();
     
     /// <summary>
     /// The arguments are ignored: this transport listens for all types at once, so it only forces
@@ -31,7 +31,7 @@ public class EomNotificationServiceListener : IGatewayNotificationListener
         }
         _listening = true;
         
-        await _appConfigurationUpdater.UpdateAppConfigAsync(refreshNow: true, refreshEvenIfUnchanged: false, default);
+        await _appConfigurationUpdater.UpdateAppConfigAsync(ensureNotificationsRegistered: true, forceUpdate: false, default);
     }
 
     /// <summary>

@@ -4,6 +4,7 @@ using System.Security.Cryptography.X509Certificates;
 using System.Text.Json;
 using IdentityModel;
 using TALMEVIO.Logging.Structured;
+using TALMEVIO.Gateway.API.Models.Notifications;
 using TALMEVIO.PersonalPrint.Service.Configuration;
 using TALMEVIO.PersonalPrint.Service.Cryptography;
 using TALMEVIO.PersonalPrint.Service.Security;
@@ -107,7 +108,7 @@ public class EomNotificationServiceMonitor : BackgroundService
             
         // Reset only when a client exists; with no client the checks below still run, even if
         // another transport is selected.
-        if (config.Transport != NotificationServiceTransport.TalmevioPersonalPrintNotificationHubService && _deviceClient != null)
+        if (config.Transport != NotificationServiceTransport.EomNotificationService && _deviceClient != null)
         {
             _logger.WithProperty("reason", "transport != eomNotificationService")
                 .LogDebug("Resetting any existing EOM notification service client");
@@ -136,7 +137,7 @@ public class EomNotificationServiceMonitor : BackgroundService
             _logger.LogError(e, "Failed to properly decrypt the notification service connection string");
             // A string that cannot be decrypted asks for a forced config refresh even if
             // unchanged, as the stored value may be stale for this certificate.
-            await _gatewayAppConfigurationUpdater.UpdateAppConfigAsync(refreshNow: true, refreshEvenIfUnchanged: true, _cancellationTokenSource.Token);
+            await _gatewayAppConfigurationUpdater.UpdateAppConfigAsync(ensureNotificationsRegistered: true, forceUpdate: true, _cancellationTokenSource.Token);
             return;
         }
         // An empty result leaves any existing client untouched.

@@ -1,3 +1,4 @@
+using TALMEVIO.PersonalPrint.Service.Configuration;
 using Microsoft.Extensions.Options;
 
 namespace TALMEVIO.PersonalPrint.Service.Areas.Sys.Services.Gateway.Notifications;

@@ -12,7 +12,7 @@ public class GatewaySignalRNotificationListener : IGatewayNotificationListener
         _monitor = monitor;
     }
 
-    public string Method => NotificationServiceTransport.GatewaySignalRHub.ToString();
+    public string Method => NotificationServiceTransport.SignalR.ToString();
     
     public async Task EnsureListeningAsync(string type, string? referenceKey = null, DateTimeOffset? expireTime = null)
     {

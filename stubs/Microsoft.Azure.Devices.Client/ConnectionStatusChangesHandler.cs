@@ -1,0 +1,11 @@
+// Stand-in for the cloud IoT hub device client (Microsoft.Azure.Devices.Client), which can't be had here:
+// the package is not served and the hub is a server outside this machine. It holds only the members
+// EomNotificationServiceMonitor calls; the client connects to nothing and receives nothing.
+
+namespace Microsoft.Azure.Devices.Client
+{
+    /// <summary>
+    /// Called when the connection state changes.
+    /// </summary>
+    public delegate void ConnectionStatusChangesHandler(ConnectionStatus status, ConnectionStatusChangeReason reason);
+}

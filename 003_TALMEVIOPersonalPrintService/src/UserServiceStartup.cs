@@ -217,7 +217,7 @@ public class UserServiceStartup
 
         services.AddDirector(Configuration)
                 .AddGateway(Configuration)
-                .AddSystemServiceIPC<SystemServiceHubClient>(Configuration, environment: _env)
+                .AddSystemServiceIPC<SystemServiceHubClient>(Configuration, env: _env)
                 .AddPrintServices(Configuration, _env)
                 .AddDesktopClientSecurity(Configuration)
                 .AddMigrations()
@@ -264,6 +264,9 @@ public class UserServiceStartup
                 .AddPpmHttpClient<ISystemServiceClient, SystemServiceClient>()
                 .AddRefreshableAccessTokenHandler<IGatewayAccessTokenProvider>()
                 .AddHttpMessageHandler(_ => new GatewayResponseDelegatingHandler());
+        // AddRefreshableAccessTokenHandler<T> registers T as a typed client; registered again
+        // here, the interface resolves to the user's token provider.
+        services.AddTransient<IGatewayAccessTokenProvider, UserGatewayAccessTokenProvider>();
 
         services
             .AddSingleton<IProductIDEncoder, ProductIDEncoder>()

@@ -110,9 +110,12 @@ public static class PathHelper
     /// <summary>
     /// Data of the current user: %LOCALAPPDATA%\TALMEVIO\Personal Print Manager,
     /// $XDG_CONFIG_HOME/personal-print-manager (~/.config/personal-print-manager) or
-    /// ~/Library/Application Support/TALMEVIO/Personal Print Manager. Writable by the user itself.
+    /// ~/Library/Application Support/TALMEVIO/Personal Print Manager. Writable by the user itself,
+    /// so it is created when missing.
     /// </summary>
-    public static string GetPersonalPrintManagerLocalAppDataPath()
+    public static string GetPersonalPrintManagerLocalAppDataPath() => EnsureDirectory(GetLocalAppDataPath());
+
+    private static string GetLocalAppDataPath()
     {
         var overridden = GetOverride(UserDataDirEnvironmentVariable);
         if (overridden != null)
@@ -192,10 +195,10 @@ public static class PathHelper
     }
 
     /// <summary>
-    /// Log files of the user service and of the commands of a user.
+    /// Log files of the user service and of the commands of a user (created when missing).
     /// </summary>
     public static string GetDefaultUserLogFilesDirPath() =>
-        Path.Join(GetPersonalPrintManagerLocalAppDataPath(), "logs");
+        EnsureDirectory(Path.Join(GetPersonalPrintManagerLocalAppDataPath(), "logs"));
 
     public static string GetManagedSpoolDirPath() =>
         Path.Join(GetPersonalPrintManagerCommonApplicationDataPath(), "spool");
@@ -247,6 +250,20 @@ public static class PathHelper
         Path.Join(GetPersonalPrintManagerLocalAppDataPath(), "auth.cfg");
 
     private static string GetLinuxConfigDir() => Path.Join("/etc", UnixDirectoryName);
+
+    private static string EnsureDirectory(string path)
+    {
+        try
+        {
+            Directory.CreateDirectory(path);
+        }
+        catch (Exception e) when (e is IOException or UnauthorizedAccessException)
+        {
+            // Callers that write there report the failure themselves.
+        }
+
+        return path;
+    }
 
     private static string? GetOverride(string environmentVariable)
     {

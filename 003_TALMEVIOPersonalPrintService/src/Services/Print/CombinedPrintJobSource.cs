@@ -135,7 +135,7 @@ public class CombinedPrintJobSource(
                     var managedJobsResponse = await _gatewayInteraction.GetJobsForRemotePrinterAsync(managedPrinter.Printer.GetVpsxPhysicalPrintAddress());
                     // Managed jobs are wrapped in CombinedJob so the combiner can merge them with
                     // server jobs later.
-                    await processJobsFunc(managedJobsResponse.Select(x => new CombinedJob() { ManagedJob = x }).ToList());
+                    await processJobsFunc(managedJobsResponse.Select(x => new CombinedJob() { ManagedJob = x }).ToList<IJob>());
                 }
             }
             catch (Exception ex)

@@ -52,4 +52,6 @@ public class LocalReleaseTicket
     public DateTimeOffset PrintedTime { get; set; }
 
     public DateTimeOffset StartedTime { get; set; }
+
+    public bool GetJobSize { get; set; }
 }

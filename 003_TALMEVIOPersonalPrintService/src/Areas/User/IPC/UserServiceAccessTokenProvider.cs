@@ -2,6 +2,7 @@ using System.Security.Claims;
 using System.Security.Cryptography;
 using TALMEVIO.Http;
 using TALMEVIO.PersonalPrint.Service.Configuration;
+using TALMEVIO.PersonalPrint.Service.Security;
 using Microsoft.Extensions.Options;
 using Microsoft.IdentityModel.JsonWebTokens;
 using Microsoft.IdentityModel.Tokens;
@@ -55,7 +56,7 @@ public class UserServiceAccessTokenProvider : IAccessTokenProvider
             ValidIssuer = Issuer,
             ValidAudience = Audience,
             IssuerSigningKeyResolver = (token, securityToken, kid, parameters) =>
-                _key == null ? Array.Empty<SecurityKey>() : new SecurityKey[] { GetSigningKey(_key) }
+                _key == null ? Array.Empty<SecurityKey>() : new SecurityKey[] { JwtUtils.GetSigningKey(_key) }
         };
     }
 
@@ -73,11 +74,10 @@ public class UserServiceAccessTokenProvider : IAccessTokenProvider
             Audience = Audience,
             Subject = new ClaimsIdentity(new[] { new Claim(ClaimTypes.Name, Environment.UserName) }),
             Expires = DateTime.UtcNow.AddMinutes(5),
-            SigningCredentials = new SigningCredentials(GetSigningKey(key), SecurityAlgorithms.HmacSha256)
+            SigningCredentials = new SigningCredentials(JwtUtils.GetSigningKey(key), SecurityAlgorithms.HmacSha256)
         });
 
         return Task.FromResult(token);
     }
 
-    private static SymmetricSecurityKey GetSigningKey(string key) => new(Convert.FromBase64String(key));
 }

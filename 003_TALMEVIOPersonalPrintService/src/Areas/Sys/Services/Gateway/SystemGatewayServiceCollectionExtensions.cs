@@ -112,6 +112,10 @@ namespace TALMEVIO.PersonalPrint.Service.Areas.Sys.Services.Gateway
                 .AddHttpMessageHandler(_ => new GatewayResponseDelegatingHandler())
                 .WithGatewayRetryPolicy(configuration);
 
+            // The token handlers above register the provider as a typed client, whose factory
+            // needs an HttpClient constructor; this later registration is the one resolved.
+            services.AddTransient<IGatewayAccessTokenProvider, SystemGatewayAccessTokenProvider>();
+
             services.AddGatewayNotifications();
             services.AddTransient<IGatewayBrokerService, GatewayBrokerService>();
             services.AddTransient<IManualDeploymentService, ManualDeploymentService>();

@@ -1,6 +1,8 @@
 using TALMEVIO.Gateway.API;
 using TALMEVIO.PersonalPrint.Service.Configuration;
 using TALMEVIO.PersonalPrint.Service.Http;
+using TALMEVIO.PersonalPrint.Service.Models.Print;
+using TALMEVIO.PersonalPrint.Service.Models.PrinterManagement;
 using TALMEVIO.PersonalPrint.Service.Security;
 using IdentityModel.Client;
 using Microsoft.AspNetCore.Hosting.Server;
@@ -41,4 +43,6 @@ public interface IUserServiceGatewayInteraction
     /// </summary>
     Task<string> GetAccessTokenAsync(bool forceRefresh = false, TimeSpan? refreshIfExpiresBefore = null, bool allowLoginPrompt = false);
     bool IsPpmBrokerAllowed();
+    Task<IEnumerable<ManagedPrinterInstall>> GetManagedPrintersAsync();
+    Task<IEnumerable<ManagedJob>> GetJobsForRemotePrinterAsync(string vpsxIppUrl);
 } 

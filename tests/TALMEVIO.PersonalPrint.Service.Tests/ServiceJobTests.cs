@@ -1,0 +1,172 @@
+using System.IO.Compression;
+using System.Net;
+using System.Reflection;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Hosting;
+using Microsoft.AspNetCore.Hosting.Server;
+using Microsoft.AspNetCore.Hosting.Server.Features;
+using Microsoft.AspNetCore.Http;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Hosting;
+using Microsoft.Extensions.Logging;
+using TALMEVIO.Cups;
+using TALMEVIO.IPP;
+using TALMEVIO.IPP.Standard;
+using TALMEVIO.PersonalPrint.Service.Areas.User.IPC;
+using TALMEVIO.PersonalPrint.Service.Hosting;
+using TALMEVIO.Stubs;
+using TALMEVIO.Stubs.PrintServer;
+
+namespace TALMEVIO.PersonalPrint.Service.Tests;
+
+/// <summary>
+/// The jobs of the program as a user runs them: both services started by `system service` and
+/// `user service`, the commands run through Program.Main, and the clients the program itself uses.
+/// </summary>
+[Collection(ServiceCollection.Name)]
+public class ServiceJobTests(ServiceFixture fixture)
+{
+    [Fact]
+    public async Task SystemService_AnswersStatus_AndServesItsIppPort()
+    {
+        using var client = CommandLineHost.CreateDefaultBuilder(new LocalCommandLineContext(new LoggerFactory())).Build();
+        var status = await client.Services.GetRequiredService<ISystemServiceIpc>().GetStatusAsync(CancellationToken.None);
+
+        Assert.True(status.Running);
+        Assert.Equal(Runtime.VersionHelper.ShortVersionString, status.Version);
+
+        using var ipp = new IPPClient();
+        var printer = await ipp.GetPrinterAttributes(new GetPrinterAttributesRequest(
+            new Uri($"ipp://127.0.0.1:{fixture.IppPort}/ipp/cups/127.0.0.1/NOSUCHPRINTER")));
+        Assert.Equal(StatusCode.ClientErrorNotFound, printer.StatusCode);
+    }
+
+    [Theory]
+    [InlineData("/config", "components-reconnect-modal")]
+    [InlineData("/dashboard/printers", "components-reconnect-modal")]
+    [InlineData("/error", "An error occurred while processing your request.")]
+    public async Task UserService_ServesPagesToAnAuthenticatedBrowser(string path, string expected)
+    {
+        using var client = CommandLineHost.CreateUserServiceClientBuilder(new LocalCommandLineContext(new LoggerFactory())).Build();
+        var baseUri = client.Services.GetRequiredService<IUserServiceUrlProvider>().BlazorUri;
+        var http = client.Services.GetRequiredService<IHttpClientFactory>().CreateClient(nameof(IUserServiceClient));
+
+        using var anonymous = new HttpClient(new HttpClientHandler { ServerCertificateCustomValidationCallback = (_, _, _, _) => true });
+        Assert.False((await anonymous.GetAsync(new Uri(baseUri, path))).IsSuccessStatusCode);
+
+        using var response = await http.GetAsync(new Uri(baseUri, path));
+        var page = await response.Content.ReadAsStringAsync();
+        Assert.True(response.IsSuccessStatusCode, $"{(int)response.StatusCode}\n{page}");
+        Assert.Contains(expected, page);
+    }
+
+    [Fact]
+    public async Task SystemPrinterAddAndRemove_InstallIntoLocalCups()
+    {
+        var settings = new StubSettings();
+        var name = "PPMT" + Guid.NewGuid().ToString("N")[..6].ToUpperInvariant();
+        settings.PrintServer.Printers.Add(new StubPrinterSettings { Name = name, LongName = "Service test printer", Location = "Test lab" });
+        await using var printServer = await StartPrintServerAsync(settings);
+        var uri = new PrintServerState(settings).IppUrl(name);
+        var cups = new LocalCupsInterface();
+        var local = name + ".127.0.0.1";
+
+        try
+        {
+            Assert.Equal(0, await ServiceFixture.RunAsync("system", "printer", "add", uri));
+
+            var destination = Assert.Single(await cups.GetDestinationsAsync(), d => d.Name == local);
+            var deviceUri = destination.Options["device-uri"];
+            Assert.StartsWith($"http://127.0.0.1:{fixture.IppPort}/ipp/cups/", deviceUri);
+            Assert.Equal("Test lab", destination.Options["printer-location"]);
+
+            // CUPS reaches the installed printer at the system service's IPP port.
+            using var ipp = new IPPClient();
+            var attributes = await ipp.GetPrinterAttributes(new GetPrinterAttributesRequest(new Uri(deviceUri)));
+            Assert.Equal(StatusCode.Ok, attributes.StatusCode);
+            Assert.Equal(name, attributes.Printer.Name);
+
+            Assert.Equal(0, await ServiceFixture.RunAsync("system", "printer", "remove", uri));
+            Assert.DoesNotContain(await cups.GetDestinationsAsync(), d => d.Name == local);
+        }
+        finally
+        {
+            if ((await cups.GetDestinationsAsync()).Any(d => d.Name == local))
+            {
+                await cups.DeleteDestinationAsync(local);
+            }
+        }
+    }
+
+    [Fact]
+    public async Task DiagBuildSupportPayload_WritesZipWithLogsAndDiagnostics()
+    {
+        var zip = Path.Combine(fixture.Root, "payload.zip");
+
+        Assert.Equal(0, await ServiceFixture.RunAsync("diag", "buildSupportPayload", "-f", zip));
+
+        using var archive = ZipFile.OpenRead(zip);
+        var entries = archive.Entries.Select(e => e.FullName).ToList();
+        Assert.Contains("system-service-diagnostics.json", entries);
+        Assert.Contains("personal-print-manager.effective-config.json", entries);
+        Assert.Contains("os.json", entries);
+        Assert.Contains(entries, e => e.StartsWith("logs/personal-print-system-service-") && e.EndsWith(".log"));
+    }
+
+    [Fact]
+    public async Task Version_PrintsTheFullVersionString()
+    {
+        var full = typeof(Program).Assembly.GetCustomAttribute<AssemblyInformationalVersionAttribute>()!.InformationalVersion;
+        var output = await CaptureConsoleAsync(() => ServiceFixture.RunAsync("--version"));
+
+        Assert.Contains(full, output);
+    }
+
+    [Theory]
+    [InlineData("system printer add")]
+    [InlineData("system printer add not-a-uri")]
+    [InlineData("system printer add ipp://127.0.0.1:1/NOSUCHPRINTER")]
+    [InlineData("system printer")]
+    [InlineData("")]
+    public async Task Commands_FailWithExitCodeOne(string commandLine)
+    {
+        Assert.Equal(1, await ServiceFixture.RunAsync(commandLine.Split(' ', StringSplitOptions.RemoveEmptyEntries)));
+    }
+
+    [Fact]
+    public async Task UnknownCommand_IsAParsingError()
+    {
+        await Assert.ThrowsAsync<Microsoft.Extensions.CommandLineUtils.CommandParsingException>(() => ServiceFixture.RunAsync("system", "nosuchcommand"));
+    }
+
+    private static async Task<string> CaptureConsoleAsync(Func<Task<int>> run)
+    {
+        var original = Console.Out;
+        var writer = new StringWriter();
+        Console.SetOut(writer);
+        try
+        {
+            Assert.Equal(0, await run());
+        }
+        finally
+        {
+            Console.SetOut(original);
+        }
+        return writer.ToString();
+    }
+
+    /// <summary>
+    /// The print server stand-in's IPP endpoint on a free loopback port.
+    /// </summary>
+    private static async Task<WebApplication> StartPrintServerAsync(StubSettings settings)
+    {
+        var builder = WebApplication.CreateSlimBuilder();
+        builder.WebHost.UseKestrel(k => k.Listen(IPAddress.Loopback, 0));
+        builder.Services.AddSingleton(settings).AddSingleton<PrintServerState>().AddSingleton<IppEndpoint>();
+        var app = builder.Build();
+        app.MapPost("/{**path}", (HttpContext context) => context.RequestServices.GetRequiredService<IppEndpoint>().HandleAsync(context));
+        await app.StartAsync();
+        settings.PrintServer.HttpPort = new Uri(app.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>()!.Addresses.First()).Port;
+        return app;
+    }
+}

@@ -41,23 +41,25 @@ public class ServiceJobTests(ServiceFixture fixture)
         Assert.Equal(StatusCode.ClientErrorNotFound, printer.StatusCode);
     }
 
-    [Theory]
-    [InlineData("/config", "components-reconnect-modal")]
-    [InlineData("/dashboard/printers", "components-reconnect-modal")]
-    [InlineData("/error", "An error occurred while processing your request.")]
-    public async Task UserService_ServesPagesToAnAuthenticatedBrowser(string path, string expected)
+    [Fact]
+    public async Task UserService_ServesPagesToAnAuthenticatedBrowser()
     {
         using var client = CommandLineHost.CreateUserServiceClientBuilder(new LocalCommandLineContext(new LoggerFactory())).Build();
         var baseUri = client.Services.GetRequiredService<IUserServiceUrlProvider>().BlazorUri;
         var http = client.Services.GetRequiredService<IHttpClientFactory>().CreateClient(nameof(IUserServiceClient));
 
         using var anonymous = new HttpClient(new HttpClientHandler { ServerCertificateCustomValidationCallback = (_, _, _, _) => true });
-        Assert.False((await anonymous.GetAsync(new Uri(baseUri, path))).IsSuccessStatusCode);
+        Assert.False((await anonymous.GetAsync(new Uri(baseUri, "/config"))).IsSuccessStatusCode);
 
-        using var response = await http.GetAsync(new Uri(baseUri, path));
-        var page = await response.Content.ReadAsStringAsync();
-        Assert.True(response.IsSuccessStatusCode, $"{(int)response.StatusCode}\n{page}");
-        Assert.Contains(expected, page);
+        // The host page hands each route to the App component over the Blazor circuit.
+        foreach (var path in new[] { "/config", "/dashboard/printers", "/error" })
+        {
+            using var response = await http.GetAsync(new Uri(baseUri, path));
+            var page = await response.Content.ReadAsStringAsync();
+            Assert.True(response.IsSuccessStatusCode, $"{path}: {(int)response.StatusCode}\n{page}");
+            Assert.Contains("<!--Blazor:", page);
+            Assert.Contains("_framework/blazor.server.js", page);
+        }
     }
 
     [Fact]

@@ -89,9 +89,10 @@ public class SupportPayloadBuilder
         foreach (var file in files)
         {
             var fileInfo = new FileInfo(file);
-            // The auth file, audit JSON files and .log files are skipped here; logs are collected
-            // later from their configured directories instead.
+            // The auth file and its key, audit JSON files and .log files are skipped here; logs are
+            // collected later from their configured directories instead.
             if ("auth.cfg".Equals(fileInfo.Name)
+                || "auth.key".Equals(fileInfo.Name)
                 || fileInfo.Name.EndsWith("-audit.json")
                 || fileInfo.Extension == ".log")
             {

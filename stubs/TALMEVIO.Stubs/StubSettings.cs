@@ -52,6 +52,8 @@ public class StubPrinterSettings
     public string? Driver { get; set; }
     /// <summary>Installed printers send over LPR (the LPR queue) instead of IPP.</summary>
     public bool Lpr { get; set; }
+    /// <summary>Installed printers apply the gateway's print policy to their jobs.</summary>
+    public bool EnforcePolicies { get; set; }
 }
 
 public class GatewaySettings
@@ -72,6 +74,8 @@ public class GatewaySettings
     public string PolicyCommandsFile { get; set; } = "policy/policy-commands.json";
     /// <summary>Clients known before any registration (the program's bootstrap client).</summary>
     public List<StubClientSettings> Clients { get; set; } = new();
+    /// <summary>The directory's other users (GET /api/directory/user lists them after the stand-in's user).</summary>
+    public List<StubUser> Directory { get; set; } = new();
     /// <summary>
     /// Application configuration returned by GET /api/configuration until it is replaced; read as
     /// raw JSON from the "Configuration" section (the binder cannot bind it).

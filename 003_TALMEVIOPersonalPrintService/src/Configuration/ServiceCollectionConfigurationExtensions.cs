@@ -18,7 +18,8 @@ public static class ServiceCollectionConfigurationExtensions
         // Root-level keys (GatewayUrl, DirectorUrl, ServerXUrl, Login, ...)
         services.Configure<GeneralServiceConfig>(configuration)
             .Configure<AuthenticationConfig>(configuration)
-            .Configure<ClientAppConfiguration>(configuration);
+            .Configure<ClientAppConfiguration>(configuration)
+            .Configure<Services.Gateway.GatewayAuthenticationOptions>(configuration);
 
         services.Configure<SystemServiceConfig>(configuration.GetSection("System"))
             .Configure<UserServiceConfig>(configuration.GetSection("User"))

@@ -114,7 +114,7 @@ public class DirectorEndpoints(StubSettings settings, OidcAuthority signer)
                 return Results.Json(new JsonArray(_delegates.Select(d => (JsonNode)d.DeepClone()).ToArray()));
             }
         });
-        api.MapPost("/pullprint/delegate", async (HttpContext ctx) =>
+        api.MapPost("/pullprint/delegate", async Task<IResult> (HttpContext ctx) =>
         {
             var entry = (await JsonNode.ParseAsync(ctx.Request.Body))?.AsObject();
             var delegateLogin = (string?)entry?["delegate"]?["loginId"];

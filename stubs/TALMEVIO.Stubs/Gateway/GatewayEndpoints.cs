@@ -13,6 +13,7 @@ using TALMEVIO.Gateway.API.Client.Serialization;
 using TALMEVIO.Gateway.API.Models.Audit;
 using TALMEVIO.Gateway.API.Models.CardCode;
 using TALMEVIO.Gateway.API.Models.Client;
+using TALMEVIO.Gateway.API.Models.DirectoryServices;
 using TALMEVIO.Gateway.API.Models.Generic;
 using TALMEVIO.Gateway.API.Models.PrintServer;
 using TALMEVIO.Gateway.API.Models.UserProfile;
@@ -139,6 +140,13 @@ public class GatewayEndpoints(OidcAuthority authority, GatewayState gateway, Pri
 
         api.MapGet("/api/configuration", () => Results.Json(gateway.Configuration));
 
+        // What this stand-in serves: job lists across printers and the MFP code routes; licences from the settings.
+        api.MapGet(GatewayRoutes.Capabilities, () => Results.Json(new
+        {
+            supportedFeatures = new[] { "jobsFromAllPrinters", "mfpMyCode" },
+            licensedProducts = settings.PrintServer.MfpSecurePrintLicensed ? new[] { "mfpSecurePrint" } : Array.Empty<string>()
+        }));
+
         api.MapGet("/api/notification/{id}", (string id) =>
             gateway.Notifications.TryGetValue(id, out var data) ? Results.Json(data) : Results.NotFound());
 
@@ -163,6 +171,9 @@ public class GatewayEndpoints(OidcAuthority authority, GatewayState gateway, Pri
             return Ok(new AuditUploadResult { IsSuccess = true });
         });
 
+        api.MapGet("/api/directory/user", () => Ok(new[] { settings.User }.Concat(settings.Gateway.Directory)
+            .Select(u => new DirectoryServicesUser { Name = u.LoginId, DisplayName = u.DisplayName, Email = u.Email })));
+
         MapProfile(api);
         MapPrintServer(api);
     }
@@ -175,13 +186,13 @@ public class GatewayEndpoints(OidcAuthority authority, GatewayState gateway, Pri
         api.MapGet(p + "/print", (HttpContext ctx) => Ok(Profile(ctx).Print));
         api.MapGet(p + "/scan", (HttpContext ctx) => Ok(Profile(ctx).Scan));
         api.MapGet(p + "/delegate", (HttpContext ctx) => Ok(Profile(ctx).Delegate));
-        api.MapPost(p + "/general", async (HttpContext ctx) => Ok(Profile(ctx).General = (await BodyAsync<UserGeneralProfile>(ctx.Request))!));
-        api.MapPost(p + "/print", async (HttpContext ctx) => Ok(Profile(ctx).Print = (await BodyAsync<UserPrintProfile>(ctx.Request))!));
-        api.MapPost(p + "/scan", async (HttpContext ctx) => Ok(Profile(ctx).Scan = (await BodyAsync<UserScanProfile>(ctx.Request))!));
-        api.MapPost(p + "/delegate", async (HttpContext ctx) => Ok(Profile(ctx).Delegate = (await BodyAsync<UserDelegateProfile>(ctx.Request))!));
+        api.MapPost(p + "/general", async Task<IResult> (HttpContext ctx) => Ok(Profile(ctx).General = (await BodyAsync<UserGeneralProfile>(ctx.Request))!));
+        api.MapPost(p + "/print", async Task<IResult> (HttpContext ctx) => Ok(Profile(ctx).Print = (await BodyAsync<UserPrintProfile>(ctx.Request))!));
+        api.MapPost(p + "/scan", async Task<IResult> (HttpContext ctx) => Ok(Profile(ctx).Scan = (await BodyAsync<UserScanProfile>(ctx.Request))!));
+        api.MapPost(p + "/delegate", async Task<IResult> (HttpContext ctx) => Ok(Profile(ctx).Delegate = (await BodyAsync<UserDelegateProfile>(ctx.Request))!));
 
         api.MapGet(p + "/delegate/entry", (HttpContext ctx) => Ok(Profile(ctx).Delegates));
-        api.MapPost(p + "/delegate/entry", async (HttpContext ctx) =>
+        api.MapPost(p + "/delegate/entry", async Task<IResult> (HttpContext ctx) =>
         {
             var entry = await BodyAsync<UserDelegateEntry>(ctx.Request);
             if (string.IsNullOrEmpty(entry?.Identifier))
@@ -207,7 +218,7 @@ public class GatewayEndpoints(OidcAuthority authority, GatewayState gateway, Pri
             }
             return Ok(entry);
         });
-        api.MapDelete(p + "/delegate/entry", async (HttpContext ctx) =>
+        api.MapDelete(p + "/delegate/entry", async Task<IResult> (HttpContext ctx) =>
         {
             var entry = await BodyAsync<UserDelegateEntry>(ctx.Request);
             var delegates = Profile(ctx).Delegates;
@@ -268,7 +279,7 @@ public class GatewayEndpoints(OidcAuthority authority, GatewayState gateway, Pri
 
         var codeOptions = new CardCodeOptionsModel { ChangeAllowed = true, CustomCodeAllowed = true, MinLength = 4, MaxLength = 16 };
         api.MapGet(p + "/code", () => Ok(codeOptions));
-        api.MapPost(p + "/code", async (HttpContext ctx) =>
+        api.MapPost(p + "/code", async Task<IResult> (HttpContext ctx) =>
         {
             var request = await BodyAsync<CodeChangeResultModel>(ctx.Request);
             var code = request?.Code ?? "";
@@ -372,7 +383,7 @@ public class GatewayEndpoints(OidcAuthority authority, GatewayState gateway, Pri
             var job = printServer.FindJob(printer, id);
             return job == null || !Mine(ctx, job) ? Results.NotFound() : Ok(ToJob(job));
         });
-        api.MapPost("/api/printServer/job", async (HttpContext ctx) =>
+        api.MapPost("/api/printServer/job", async Task<IResult> (HttpContext ctx) =>
         {
             var sent = await BodyAsync<PrintJob>(ctx.Request);
             var parts = sent?.Uri?.AbsolutePath.Trim('/').Split('/');

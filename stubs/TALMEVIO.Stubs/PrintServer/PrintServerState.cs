@@ -91,7 +91,8 @@ public class PrintServerState
 
     /// <summary>Install options: LPR printers are installed with the LPD option, the others print over IPP.</summary>
     public static VpsxPrinterWindowsOptions WindowsOptionsOf(StubPrinterSettings p) =>
-        p.Lpr ? VpsxPrinterWindowsOptions.UseLpr : VpsxPrinterWindowsOptions.None;
+        (p.Lpr ? VpsxPrinterWindowsOptions.UseLpr : VpsxPrinterWindowsOptions.None)
+        | (p.EnforcePolicies ? VpsxPrinterWindowsOptions.EnforceQueuePolicies : VpsxPrinterWindowsOptions.None);
 
     public static string PpdFileOf(StubPrinterSettings p) => p.Name + ".ppd";
 

@@ -44,6 +44,8 @@ namespace TALMEVIO.PersonalPrint.Service.Services.IPP
 
         protected override async Task ProcessRequestAsync(PrintJobRequest request, PrintJobResponse response, HttpContext httpContext, CancellationToken cancellationToken = default)
         {
+            // The base handler decodes only the attribute groups; the document after them is read here.
+            await request.ReadContentFromStream(httpContext.Request.Body);
             var spoolFile = request.FilePath;
 
             if (!ManagedPrinterId.TryCreateFromLocalUri(request.OperationAttributes.Uri, out var printerId))

@@ -125,7 +125,7 @@ internal class AuditValidator(
 	}
 
 	/// <summary>
-	/// Host applies only to the Iperius client, which is used on platforms other than Windows.
+	/// Host applies only to the Iperius client.
 	/// </summary>
 	public AuditValidationResult ValidateHost(out string host)
 	{
@@ -169,12 +169,13 @@ internal class AuditValidator(
 	}
 
 	/// <summary>
-	/// The client is chosen by operating system, not configuration. requestedClient None skips the
+	/// The client is chosen by operating system, not configuration: the DRV utility's on Windows, the
+	/// service's own elsewhere, as AddAudit registers their reporters. requestedClient None skips the
 	/// mismatch check, so the result is then always Valid.
 	/// </summary>
 	public AuditValidationResult ValidateAuditClient(out AuditClient client, AuditClient requestedClient = AuditClient.None)
 	{
-		client = RuntimeInformation.IsOSPlatform(OSPlatform.Windows) ? AuditClient.PPM : AuditClient.Iperius;
+		client = RuntimeInformation.IsOSPlatform(OSPlatform.Windows) ? AuditClient.DRVX : AuditClient.PPM;
 
 		if (requestedClient != AuditClient.None && client != requestedClient)
 		{

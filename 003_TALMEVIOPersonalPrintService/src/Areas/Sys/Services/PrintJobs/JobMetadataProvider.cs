@@ -26,7 +26,7 @@ internal class JobMetadataProvider : IJobMetadataProvider
     }
 
     /// <inheritdoc />
-    public Task RetrieveMetadataAsync(ManagedJob job)
+    public async Task RetrieveMetadataAsync(ManagedJob job)
     {
         job.PrinterName = job.GetTargetPrinterName();
 
@@ -41,6 +41,9 @@ internal class JobMetadataProvider : IJobMetadataProvider
         {
             _logger.LogWarning(e, "Failed to retrieve spool file size");
         }
+
+        // PDL metadata (language, pages, copies, color) read from the spool file content
+        job.PDLMetadata ??= await TALMEVIO.PDL.PDLParser.ParseAsync(job.Infile);
 
         // If we're on Windows and the job was claimed as Color, make sure the printer supports it. If
         // not, correct the job attribute.
@@ -72,9 +75,6 @@ internal class JobMetadataProvider : IJobMetadataProvider
 
         _logger.WithJobDetails(job)
                .LogDebug("Parsed job details");
-
-        // All the work is synchronous, so a completed task is returned.
-        return Task.CompletedTask;
     }
 
     /// <summary>

@@ -93,7 +93,8 @@ internal class AuditRecordSubmitter : IAuditRecordSubmitter
     }
 
     /// <summary>
-    /// Only LPR, CUPS, Ja and Jc jobs produce audit records; any other protocol returns false.
+    /// Only LPR jobs produce audit records (the CUPS, Ja and Jc protocols it also named exist nowhere); any
+    /// other protocol returns false.
     /// </summary>
     public bool IsEligibleProtocol(PrintProtocol protocol)
     {

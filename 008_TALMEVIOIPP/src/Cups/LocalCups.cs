@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using System.Threading.Tasks;
 
 namespace TALMEVIO.Cups
@@ -12,13 +11,8 @@ namespace TALMEVIO.Cups
       /// </summary>
       public static async Task<Uri?> GetUriAsync(string printer)
       {
-         var destinations = await new LocalCupsInterface().GetDestinationsAsync();
-         var destination = destinations.FirstOrDefault(d => d.Name == printer && d.Instance == null);
-         if (destination == null || !destination.Options.TryGetValue("printer-uri-supported", out var uri))
-         {
-            return null;
-         }
-         return new Uri(uri);
+         var options = await LocalCupsInterface.GetOptionsAsync(printer);
+         return options.TryGetValue("printer-uri-supported", out var uri) ? new Uri(uri) : null;
       }
    }
 }

@@ -72,7 +72,7 @@ namespace TALMEVIO.Cups
                Name = slash < 0 ? fullName : fullName.Substring(0, slash),
                Instance = slash < 0 ? null : fullName.Substring(slash + 1),
                IsDefault = fullName == defaultName,
-               Options = ParseOptions(await RunAsync("lpoptions", "-p", fullName))
+               Options = await GetOptionsAsync(fullName)
             });
          }
          return list;
@@ -111,6 +111,14 @@ namespace TALMEVIO.Cups
             }));
          }
          return jobs;
+      }
+
+      /// <summary>
+      /// A destination's options as lpoptions lists them; empty for a destination that does not exist.
+      /// </summary>
+      internal static async Task<Dictionary<string, string>> GetOptionsAsync(string destination)
+      {
+         return ParseOptions(await RunAsync("lpoptions", "-p", destination));
       }
 
       /// <summary>

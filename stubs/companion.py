@@ -3,7 +3,10 @@
 # user service's pages with a bearer token signed by the key the running user service wrote into its client
 # config (clientConfig.json). It serves them on http://127.0.0.1:PORT (default 5190) for any browser, adding
 # that token to each request it forwards. Run it as the user who runs the user service.
-import asyncio, base64, hashlib, hmac, json, os, ssl, sys, time
+# Linked beside the program as TALMEVIO.PersonalPrint.Launcher it also stands in for the UI launcher: called
+# with `<id> [bucket printer jobid]` it opens that page through the running proxy (port $PPM_COMPANION_PORT,
+# default 5190) in $BROWSER (else xdg-open) and returns.
+import asyncio, base64, hashlib, hmac, json, os, ssl, subprocess, sys, time, urllib.parse
 
 CONFIG = os.path.join(
     os.environ.get("PPM_USER_DATA_DIR") or os.path.join(
@@ -55,6 +58,16 @@ async def handle(client_reader, client_writer):
     await asyncio.gather(pipe(client_reader, server_writer), pipe(server_reader, client_writer))
 
 
+PAGES = {"login": "/login", "dashboard": "/dashboard", "jobprompt": "/jobPrompt/{}/{}/{}",
+         "jobdelegates": "/jobPrompt/{}/{}/{}", "localrelease": "/localRelease/{}/{}/{}"}
+
+
+def launch(page, *args):
+    path = PAGES[page].format(*(urllib.parse.quote(a, safe="") for a in args))
+    url = f"http://127.0.0.1:{os.environ.get('PPM_COMPANION_PORT', '5190')}{path}"
+    subprocess.Popen([os.environ.get("BROWSER") or "xdg-open", url])
+
+
 async def main():
     port = int(sys.argv[1]) if len(sys.argv) > 1 else 5190
     server = await asyncio.start_server(handle, "127.0.0.1", port)
@@ -62,4 +75,7 @@ async def main():
     await server.serve_forever()
 
 
-asyncio.run(main())
+if sys.argv[1:2] and sys.argv[1] in PAGES:
+    launch(*sys.argv[1:])
+else:
+    asyncio.run(main())

@@ -30,6 +30,8 @@ public class PrintServerSettings
     /// <summary>TCP port of the LPR queue.</summary>
     public int LprPort { get; set; } = 5515;
     public string ServerId { get; set; } = "VPSX1";
+    /// <summary>Server version reported over IPP (Get-Node-Attr), as hex VVRRFFFF: "0103000D" is V1R3.0013.</summary>
+    public string FixLevel { get; set; } = "0103000D";
     public bool MfpSecurePrintLicensed { get; set; } = true;
     public List<StubPrinterSettings> Printers { get; set; } = new();
 }

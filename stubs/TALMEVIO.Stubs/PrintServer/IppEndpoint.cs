@@ -5,6 +5,7 @@ using TALMEVIO.IPP;
 using TALMEVIO.IPP.Standard;
 using TALMEVIO.IPP.VPSX;
 using TALMEVIO.IPP.VPSX.DriverManagement;
+using TALMEVIO.IPP.VPSX.Version;
 using TALMEVIO.VPSX;
 using IppResponse = TALMEVIO.IPP.Response;
 using IppStatus = TALMEVIO.IPP.StatusCode;
@@ -63,6 +64,7 @@ public class IppEndpoint(PrintServerState state, ILogger<IppEndpoint> logger)
                 Operation.GetJobAttributes => await GetJobAttributesAsync(header, body, uri),
                 Operation.VpsxGetJobAttrs => await VpsxGetJobAttrsAsync(header, body, uri),
                 Operation.CancelJob => await CancelJobAsync(header, body, uri),
+                Operation.VpsxGetNodeAttr => await GetNodeAttrAsync(header, body, uri),
                 _ => IppResponse.Error(IppStatus.ServerErrorOperationNotSupported, $"Unsupported operation specified: {header.OperationOrStatus}")
             };
         }
@@ -407,6 +409,14 @@ public class IppEndpoint(PrintServerState state, ILogger<IppEndpoint> logger)
         {
             v.ErrorTimestamp = job.Ended;
         }
+    }
+
+    private async Task<IppResponse> GetNodeAttrAsync(Header header, Stream body, Uri uri)
+    {
+        await DecodeAsync(header, body, new GetNodeAttrRequest(uri));
+        // One node, so its own fix level is also the lowest of the group.
+        var version = new VpsxVersion(state.Settings.PrintServer.FixLevel);
+        return new GetNodeAttrResponse { StatusCode = IppStatus.Ok, VpsxFixLevel = version, VpsxFixLevelLowest = version };
     }
 
     private async Task<IppResponse> CancelJobAsync(Header header, Stream body, Uri uri)

@@ -160,7 +160,7 @@ public class ServiceJobTests(ServiceFixture fixture)
     /// <summary>
     /// The print server stand-in's IPP endpoint on a free loopback port.
     /// </summary>
-    private static async Task<WebApplication> StartPrintServerAsync(StubSettings settings)
+    internal static async Task<WebApplication> StartPrintServerAsync(StubSettings settings)
     {
         var builder = WebApplication.CreateSlimBuilder();
         builder.WebHost.UseKestrel(k => k.Listen(IPAddress.Loopback, 0));

@@ -1,6 +1,7 @@
 // Settings of the stand-ins for the outside servers (print server, cloud gateway, Director back end,
 // migration web service), bound from the "Stubs" section of appsettings.json.
 using System.Text.Json.Nodes;
+using TALMEVIO.Gateway.API.Models.AppIntegrations;
 using TALMEVIO.Migration.WebApi.Models.Configuration;
 
 namespace TALMEVIO.Stubs;
@@ -78,11 +79,26 @@ public class GatewaySettings
     public List<StubClientSettings> Clients { get; set; } = new();
     /// <summary>The directory's other users (GET /api/directory/user lists them after the stand-in's user).</summary>
     public List<StubUser> Directory { get; set; } = new();
+    /// <summary>Custom printer properties (index = position + 1); IconFile is relative to the program folder, none gives a blank icon.</summary>
+    public List<StubCustomPrinterProperty> CustomPrinterProperties { get; set; } = new();
+    /// <summary>The apps users can register with (GET /api/appIntegration/userSettings).</summary>
+    public List<AppIntegration> AppIntegrations { get; set; } = new();
+    /// <summary>Broker registrations are approved at once (otherwise they stay pending).</summary>
+    public bool ApproveBrokers { get; set; }
+    /// <summary>Hours a Direct Secure Release ticket waits for release when the job names none.</summary>
+    public int DsrQueueTimeHours { get; set; } = 24;
     /// <summary>
     /// Application configuration returned by GET /api/configuration until it is replaced; read as
     /// raw JSON from the "Configuration" section (the binder cannot bind it).
     /// </summary>
     public JsonObject Configuration { get; set; } = new();
+}
+
+public class StubCustomPrinterProperty
+{
+    public string Name { get; set; } = "";
+    public string? Text { get; set; }
+    public string? IconFile { get; set; }
 }
 
 public class StubClientSettings

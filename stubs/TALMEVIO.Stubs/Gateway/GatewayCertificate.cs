@@ -18,7 +18,8 @@ public static class GatewayCertificate
             return X509CertificateLoader.LoadPkcs12FromFile(full + ".pfx", null);
         }
         using var key = RSA.Create(2048);
-        var request = new CertificateRequest("CN=127.0.0.1", key, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
+        // A subject of its own: trusted stand-in certificates of one same subject are taken for one another.
+        var request = new CertificateRequest($"CN=127.0.0.1, O=Gateway stand-in {Guid.NewGuid():N}", key, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
         var san = new SubjectAlternativeNameBuilder();
         san.AddIpAddress(IPAddress.Loopback);
         san.AddDnsName("localhost");

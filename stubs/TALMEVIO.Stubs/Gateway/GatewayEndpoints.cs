@@ -10,12 +10,15 @@ using System.Text.Json.Nodes;
 using Microsoft.AspNetCore.SignalR;
 using TALMEVIO.Gateway.API;
 using TALMEVIO.Gateway.API.Client.Serialization;
+using TALMEVIO.Gateway.API.Models.AppIntegrations;
 using TALMEVIO.Gateway.API.Models.Audit;
 using TALMEVIO.Gateway.API.Models.CardCode;
 using TALMEVIO.Gateway.API.Models.Client;
 using TALMEVIO.Gateway.API.Models.DirectoryServices;
 using TALMEVIO.Gateway.API.Models.Generic;
 using TALMEVIO.Gateway.API.Models.PrintServer;
+using TALMEVIO.Gateway.API.Models.PrintServer.VSPA;
+using TALMEVIO.Gateway.API.Models.Remote;
 using TALMEVIO.Gateway.API.Models.UserProfile;
 using TALMEVIO.Stubs.PrintServer;
 using TALMEVIO.VPSX;
@@ -44,11 +47,22 @@ public class GatewayState
     public ConcurrentQueue<JsonNode> AuditRecords { get; } = new();
     public ConcurrentQueue<JsonNode> DeviceLogins { get; } = new();
     public JsonObject Configuration { get; set; } = new();
+    /// <summary>Client id of each registered service's system and user clients -> the registration name.</summary>
+    public ConcurrentDictionary<string, string> ClientDevices { get; } = new();
+    public ConcurrentDictionary<(string User, string App), AppIntegrationUser> AppUsers { get; } = new();
+    public ConcurrentDictionary<(string Type, string Item), List<VspaPrinterRequest>> VspaPrinters { get; } = new();
+    public ConcurrentDictionary<string, PpmBroker> Brokers { get; } = new();
+    /// <summary>Printer name -> the code the MFP shows for its manual registration; MfpClients once registered.</summary>
+    public ConcurrentDictionary<string, string> MfpCodes { get; } = new();
+    public ConcurrentDictionary<string, string> MfpClients { get; } = new();
+    public ConcurrentDictionary<string, DsrTicket> DsrTickets { get; } = new();
+    /// <summary>Release notification id -> the status of its jobs as the service reports it.</summary>
+    public ConcurrentDictionary<string, DirectSecureReleaseStatus> DsrReleases { get; } = new();
     private long _nextId;
     public long NextId() => Interlocked.Increment(ref _nextId);
 }
 
-public class GatewayEndpoints(OidcAuthority authority, GatewayState gateway, PrintServerState printServer, IHubContext<SystemHub> hub, StubSettings settings)
+public partial class GatewayEndpoints(OidcAuthority authority, GatewayState gateway, PrintServerState printServer, IHubContext<SystemHub> hub, StubSettings settings)
 {
     private static readonly JsonSerializerOptions Json = DefaultJsonObjectSerializer.GetDefaultOptions();
 
@@ -79,6 +93,9 @@ public class GatewayEndpoints(OidcAuthority authority, GatewayState gateway, Pri
 
     private static TokenSubject Subject(HttpContext ctx) => (TokenSubject)ctx.Items[nameof(TokenSubject)]!;
 
+    private static bool Mine(HttpContext ctx, StubJob j) => j.Owner.Equals(Subject(ctx).Subject, StringComparison.OrdinalIgnoreCase)
+        || string.Equals(j.Delegate, Subject(ctx).Subject, StringComparison.OrdinalIgnoreCase);
+
     private UserProfile Profile(HttpContext ctx)
     {
         var subject = Subject(ctx);
@@ -98,12 +115,24 @@ public class GatewayEndpoints(OidcAuthority authority, GatewayState gateway, Pri
         app.MapHub<SystemHub>("/hub/ppm/system");
 
         // Stand-in administration (the README shows these): push a notification, replace the configuration.
-        app.MapPost("/stub/notifications", async (HttpRequest request) =>
+        // The service handles the types "msg" (data: a text), "dsr" (data: {globalId, printer}) and
+        // "dsrCancel" (data: {globalId}); the data of the last two is made from the ticket.
+        app.MapPost("/stub/notifications", async Task<IResult> (HttpRequest request) =>
         {
             var body = await JsonNode.ParseAsync(request.Body);
-            var type = (string?)body?["type"] ?? "message";
+            var type = (string?)body?["type"] ?? "msg";
             var id = gateway.NextId().ToString();
-            gateway.Notifications[id] = body?["data"]?.DeepClone();
+            var data = type switch
+            {
+                "dsr" => DsrRelease(id, body?["data"]),
+                "dsrCancel" => DsrCancel(body?["data"]),
+                _ => body?["data"]?.DeepClone()
+            };
+            if (data == null && type is "dsr" or "dsrCancel")
+            {
+                return Results.NotFound(new { error = "No such ticket (or printer)" });
+            }
+            gateway.Notifications[id] = data;
             await hub.Clients.All.SendAsync("SendNotificationAsync", type, id);
             return Results.Json(new { type, id });
         });
@@ -113,6 +142,8 @@ public class GatewayEndpoints(OidcAuthority authority, GatewayState gateway, Pri
             return Results.Json(gateway.Configuration);
         });
         app.MapGet("/stub/audit", () => Results.Json(gateway.AuditRecords.ToArray()));
+        app.MapGet("/stub/dsr", () => Results.Json(new { tickets = gateway.DsrTickets.Values, releases = gateway.DsrReleases.Values }, Json));
+        app.MapGet("/stub/mfp", () => Results.Json(new { codes = gateway.MfpCodes, registered = gateway.MfpClients }));
 
         var api = Secured(app);
 
@@ -129,6 +160,7 @@ public class GatewayEndpoints(OidcAuthority authority, GatewayState gateway, Pri
                 var client = new StubClient($"ppm-{kind}-{registration.Name.ToLowerInvariant()}-{gateway.NextId()}",
                     Convert.ToBase64String(RandomNumberGenerator.GetBytes(24)), kind);
                 authority.AddClient(client);
+                gateway.ClientDevices[client.ClientId] = registration.Name;
                 return new ClientRegistrationResponse { ClientId = client.ClientId, ClientSecret = client.ClientSecret, GrantTypes = grants };
             }
             return Ok(new PpmRegistrationResponse
@@ -140,10 +172,11 @@ public class GatewayEndpoints(OidcAuthority authority, GatewayState gateway, Pri
 
         api.MapGet("/api/configuration", () => Results.Json(gateway.Configuration));
 
-        // What this stand-in serves: job lists across printers and the MFP code routes; licences from the settings.
+        // What this stand-in serves: job lists across printers, the MFP code routes, app integrations
+        // and Direct Secure Release; licences from the settings.
         api.MapGet(GatewayRoutes.Capabilities, () => Results.Json(new
         {
-            supportedFeatures = new[] { "jobsFromAllPrinters", "mfpMyCode" },
+            supportedFeatures = new[] { "jobsFromAllPrinters", "mfpMyCode", "appIntegrations", "gatewayDsr" },
             licensedProducts = settings.PrintServer.MfpSecurePrintLicensed ? new[] { "mfpSecurePrint" } : Array.Empty<string>()
         }));
 
@@ -176,6 +209,7 @@ public class GatewayEndpoints(OidcAuthority authority, GatewayState gateway, Pri
 
         MapProfile(api);
         MapPrintServer(api);
+        MapClientRoutes(api);
     }
 
     private void MapProfile(RouteGroupBuilder api)
@@ -365,9 +399,6 @@ public class GatewayEndpoints(OidcAuthority authority, GatewayState gateway, Pri
             Duplex = j.Duplex,
             Delegate = j.Delegate
         };
-        bool Mine(HttpContext ctx, StubJob j) => j.Owner.Equals(Subject(ctx).Subject, StringComparison.OrdinalIgnoreCase)
-            || string.Equals(j.Delegate, Subject(ctx).Subject, StringComparison.OrdinalIgnoreCase);
-
         api.MapGet("/api/printServer/job", (HttpContext ctx, string? prtName, bool? myJobs, string? jobQueue, string? search, int? scroll, int? arrayMax) =>
         {
             var active = jobQueue?.Equals("active", StringComparison.OrdinalIgnoreCase) == true || jobQueue?.Equals("output", StringComparison.OrdinalIgnoreCase) == true;

@@ -7,6 +7,7 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Text.Json;
 using System.Text.Json.Nodes;
+using TALMEVIO.Gateway.API;
 
 namespace TALMEVIO.Stubs.Gateway;
 
@@ -62,7 +63,9 @@ public class OidcAuthority
             ["id_token_signing_alg_values_supported"] = new JsonArray("RS256"),
             ["code_challenge_methods_supported"] = new JsonArray("plain", "S256"),
             ["token_endpoint_auth_methods_supported"] = new JsonArray("client_secret_basic", "client_secret_post"),
-            ["allow_lrspdm"] = _settings.Gateway.AllowCustomRedirect
+            ["allow_lrspdm"] = _settings.Gateway.AllowCustomRedirect,
+            // The gateway API entries the service reads: where a PPM service registers.
+            ["api"] = new JsonObject { ["ppm_client_registration"] = Url(GatewayRoutes.PpmSystemService) }
         }));
 
         app.MapGet("/.well-known/openid-configuration/jwks", () =>

@@ -10,13 +10,6 @@ namespace TALMEVIO.PersonalPrint.Service.Areas.Sys.Services.Printers;
 internal static class InstallUtils
 {
     /// <summary>
-    /// VPSX communication types a managed printer talks to the server with.
-    /// </summary>
-    internal const string CommTypeIpps = "IPPS";
-    internal const string CommTypeLpd = "LPD";
-    internal const string CommTypeLrsq = "LRSQ";
-
-    /// <summary>
     /// Options describing this CUPS host and user.
     /// </summary>
     public static CupsPrinterInstallOptions GetCupsInstallOptions() => new()
@@ -47,22 +40,22 @@ internal static class InstallUtils
 
     /// <summary>
     /// The protocol and port the printer is reached on at the server: IPPS or LPD when the
-    /// printer's options ask for them, otherwise the LRSQ port.
+    /// printer's options ask for them, otherwise IPP on the port of the printer URL.
     /// </summary>
     public static (string CommType, int Port) GetVpsxCommTypeAndPort(PrinterInstallInfo info)
     {
         var options = info.WindowsPrinterOptions ?? VpsxPrinterWindowsOptions.None;
         if (options.HasFlag(VpsxPrinterWindowsOptions.IPPS))
         {
-            return (CommTypeIpps, info.IppsPort);
+            return ("TCPIP/IPPS", info.IppsPort);
         }
 
         if (options.HasFlag(VpsxPrinterWindowsOptions.LPD))
         {
-            return (CommTypeLpd, info.LpdPort);
+            return ("TCPIP/LPD", info.LpdPort);
         }
 
-        return (CommTypeLrsq, info.LrsqPort);
+        return ("TCPIP/IPP", new Uri(info.PrinterUrl!).Port);
     }
 
     /// <summary>

@@ -116,7 +116,8 @@ namespace TALMEVIO.PersonalPrint.Service.Services.VPSX
                             {
                                 Printer = printerName,
                                 IppUrl = localVpsxPrinterMapping.VpsxIppUrl,
-                                Id = VpsxPrinter.EncodeIppUrlToId(localVpsxPrinterMapping.VpsxIppUrl)
+                                Id = VpsxPrinter.EncodeIppUrlToId(localVpsxPrinterMapping.VpsxIppUrl),
+                                Status = TALMEVIO.VPSX.VpsxPrinterStatus.Unknown
                             },
                             IsDefault = localPrinter.FullName.Equals(defaultPrinter, StringComparison.OrdinalIgnoreCase)
                         });

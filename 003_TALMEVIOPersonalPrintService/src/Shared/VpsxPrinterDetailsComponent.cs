@@ -48,7 +48,7 @@ public class VpsxPrinterDetailsComponent : ComponentBase, IDisposable
         {
             var printer = selected.VpsxPrinter;
             AddDetail(__builder, 5, L["Name"].Value, selected.FormattedDisplayName());
-            if (printer is not null)
+            if (printer is not null && !selected.IsLoadFailed)
             {
                 AddDetail(__builder, 6, L["Description"].Value, printer.LongName);
                 AddDetail(__builder, 7, L["Location"].Value, printer.Location);

@@ -43,7 +43,7 @@ namespace TALMEVIO.PersonalPrint.Service.Services.VPSX
                 driverInfoRsp = await client.GetPrinterDriverInfo(ippReq2);
             });
 
-            var resultPrinter = new VpsxPrinter();
+            var resultPrinter = new VpsxPrinter { Status = VpsxPrinterStatus.Unknown };
 
             try
             {

@@ -64,7 +64,7 @@ public class VpsxPrinterSource : IPrintServerPrinterSource
 
       // Built before the try block so that any failure while reading the responses returns an
       // empty printer rather than throwing.
-      VpsxPrinter errorRval = new VpsxPrinter();
+      VpsxPrinter errorRval = new VpsxPrinter { Status = VpsxPrinterStatus.Unknown };
       try
       {
          printerAttrsResponse!.ThrowIfFailed();

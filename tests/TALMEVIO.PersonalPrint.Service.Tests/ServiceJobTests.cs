@@ -125,14 +125,16 @@ public class ServiceJobTests(ServiceFixture fixture)
     }
 
     [Theory]
-    [InlineData("system printer add")]
-    [InlineData("system printer add not-a-uri")]
-    [InlineData("system printer add ipp://127.0.0.1:1/NOSUCHPRINTER")]
-    [InlineData("system printer")]
-    [InlineData("")]
-    public async Task Commands_FailWithExitCodeOne(string commandLine)
+    [InlineData("system printer add", "Missing required 'uri' argument")]
+    [InlineData("system printer add not-a-uri", "Invalid 'uri' value")]
+    [InlineData("system printer add ipp://127.0.0.1:1/NOSUCHPRINTER", "Failed to install printer")]
+    [InlineData("system printer", "Usage: TALMEVIO.PersonalPrint.Service system [options] [command]")]
+    [InlineData("", "Usage: TALMEVIO.PersonalPrint.Service [options] [command]")]
+    public async Task Commands_FailWithExitCodeOne(string commandLine, string message)
     {
-        Assert.Equal(1, await ServiceFixture.RunAsync(commandLine.Split(' ', StringSplitOptions.RemoveEmptyEntries)));
+        var output = await CaptureConsoleAsync(() => ServiceFixture.RunAsync(commandLine.Split(' ', StringSplitOptions.RemoveEmptyEntries)), 1);
+
+        Assert.Contains(message, output);
     }
 
     [Fact]
@@ -141,14 +143,14 @@ public class ServiceJobTests(ServiceFixture fixture)
         await Assert.ThrowsAsync<Microsoft.Extensions.CommandLineUtils.CommandParsingException>(() => ServiceFixture.RunAsync("system", "nosuchcommand"));
     }
 
-    private static async Task<string> CaptureConsoleAsync(Func<Task<int>> run)
+    private static async Task<string> CaptureConsoleAsync(Func<Task<int>> run, int exitCode = 0)
     {
         var original = Console.Out;
         var writer = new StringWriter();
         Console.SetOut(writer);
         try
         {
-            Assert.Equal(0, await run());
+            Assert.Equal(exitCode, await run());
         }
         finally
         {

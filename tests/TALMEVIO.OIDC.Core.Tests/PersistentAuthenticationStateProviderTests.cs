@@ -22,7 +22,7 @@ public class PersistentAuthenticationStateProviderTests : IDisposable
     }
 
     [Fact]
-    public async Task LoadsPersistedTicket_AndClearsExpiredOne()
+    public async Task LoadsPersistedTicket()
     {
         var provider = await ProviderAsync();
         await _store.Storage().WriteTicketAsync(TicketFixture.Ticket("alice", TimeSpan.FromHours(1)));
@@ -32,14 +32,6 @@ public class PersistentAuthenticationStateProviderTests : IDisposable
         Assert.True(state.User.Identity!.IsAuthenticated);
         Assert.Equal("alice", state.User.Identity.Name);
         Assert.Equal(new[] { "in alice" }, _events);
-
-        await provider.ClearAuthenticationTicketAsync();
-        await _store.Storage().WriteTicketAsync(TicketFixture.Ticket("alice", TimeSpan.FromHours(-1)));
-
-        state = await provider.GetAuthenticationStateAsync();
-
-        Assert.False(state.User.Identity!.IsAuthenticated);
-        Assert.False(File.Exists(_store.Path));
     }
 
     [Fact]

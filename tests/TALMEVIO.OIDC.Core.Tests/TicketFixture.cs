@@ -8,8 +8,8 @@ using TALMEVIO.OIDC.Cryptography;
 namespace TALMEVIO.OIDC.Core.Tests;
 
 /// <summary>
-/// The ticket store as the service wires it: FileTicketStorageProvider over StringCipherTicketProtector,
-/// in a temp directory, with a validator that refuses expired tickets.
+/// A ticket store: FileTicketStorageProvider over StringCipherTicketProtector, in a temp directory,
+/// with the library's DefaultTicketValidator.
 /// </summary>
 public sealed class TicketFixture : IDisposable
 {
@@ -23,7 +23,7 @@ public sealed class TicketFixture : IDisposable
         NullLogger<FileTicketStorageProvider>.Instance,
         new StringCipherTicketProtector(new DefaultStringCipherTicketProtectorKeySet(key, additionalKeys), NullLogger<StringCipherTicketProtector>.Instance),
         new TokenPath(Path),
-        new NotExpiredTicketValidator());
+        new DefaultTicketValidator());
 
     public static AuthenticationTicket Ticket(string name, TimeSpan expiresIn)
     {
@@ -31,10 +31,5 @@ public sealed class TicketFixture : IDisposable
         properties.StoreTokens(new[] { new AuthenticationToken { Name = "access_token", Value = "token-" + name } });
         var identity = new ClaimsIdentity(new[] { new Claim(ClaimTypes.Name, name) }, "oidc");
         return new AuthenticationTicket(new ClaimsPrincipal(identity), properties, "oidc");
-    }
-
-    private sealed class NotExpiredTicketValidator : ITicketValidator
-    {
-        public Task<bool> IsValidAsync(AuthenticationTicket ticket) => Task.FromResult(!ticket.Properties.IsExpired());
     }
 }

@@ -5,19 +5,11 @@ namespace TALMEVIO.OIDC.Core.Tests;
 
 public class AuthenticationPropertiesExtensionsTests
 {
-    [Fact]
-    public void ReadsAccessTokenAndExpiry()
-    {
-        var properties = TicketFixture.Ticket("alice", TimeSpan.FromMinutes(5)).Properties;
-
-        Assert.Equal("token-alice", properties.GetAccessToken());
-        Assert.False(properties.IsExpired());
-    }
-
     public static TheoryData<DateTimeOffset?, bool> Expiries => new()
     {
         { null, false },
         { DateTimeOffset.UtcNow.AddMinutes(-1), true },
+        { DateTimeOffset.UtcNow.AddMinutes(5), false },
     };
 
     [Theory]

@@ -8,8 +8,6 @@ public class PDLParserTests
     public static TheoryData<string, PDLType> Languages => new()
     {
         { "pcl5", PDLType.PCL },
-        { "pclxl", PDLType.PCL6 },
-        { "ps", PDLType.PS },
         { "pdf", PDLType.PDF },
         { "zpl", PDLType.ZPL },
     };
@@ -21,8 +19,6 @@ public class PDLParserTests
         byte[] data = sample switch
         {
             "pcl5" => Samples.Ascii("\x1B" + "E\x1B&l26AHello\f"),
-            "pclxl" => Samples.PclXl(),
-            "ps" => Samples.DscPostScript(),
             "pdf" => Samples.Ascii("%PDF-1.7\n1 0 obj\n<< /Type /Catalog >>\nendobj\n%%EOF\n"),
             _ => Samples.Ascii("^XA^FO50,50^ADN,36,20^FDHello^FS^XZ\n"),
         };

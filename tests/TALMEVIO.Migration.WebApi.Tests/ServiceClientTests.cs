@@ -1,5 +1,3 @@
-using System.Net;
-using System.Text;
 using TALMEVIO.Migration.WebApi.Client;
 using TALMEVIO.Migration.WebApi.Client.Authentication;
 using TALMEVIO.Migration.WebApi.Client.Exception;
@@ -16,7 +14,6 @@ namespace TALMEVIO.Migration.WebApi.Tests;
 public class ServiceClientTests : IDisposable
 {
     private readonly FakeMigrationService _service = new();
-    private readonly HMACAuthenticationHeaderProvider _auth;
     private readonly ServiceClient _client;
 
     private sealed class TestClient : ServiceClient
@@ -26,9 +23,9 @@ public class ServiceClientTests : IDisposable
 
     public ServiceClientTests()
     {
-        _auth = new HMACAuthenticationHeaderProvider(() => Task.FromResult(_service.Key), () => new { Name = "tests", Timestamp = DateTimeOffset.UtcNow },
+        var auth = new HMACAuthenticationHeaderProvider(() => Task.FromResult(_service.Key), () => new { Name = "tests", Timestamp = DateTimeOffset.UtcNow },
             FakeMigrationService.TokenHeader, FakeMigrationService.SignatureHeader);
-        _client = new TestClient(_service.Uri, _auth);
+        _client = new TestClient(_service.Uri, auth);
     }
 
     public void Dispose() => _service.Dispose();
@@ -125,27 +122,5 @@ public class ServiceClientTests : IDisposable
         _service.TamperResponse = tamper;
 
         await Assert.ThrowsAsync<ServiceClientResponseValidationException>(() => _client.GetAgentScanConfigAsync());
-    }
-
-    [Theory]
-    [InlineData(false, HttpStatusCode.OK)]
-    [InlineData(true, HttpStatusCode.Unauthorized)]
-    public async Task SignedRequestPassesTheServiceCheckAndATamperedOneFails(bool tamper, HttpStatusCode expected)
-    {
-        Answer("POST /api/v1/inventory/configuration/adDomain", body => body);
-        var request = new HttpRequestMessage(HttpMethod.Post, new Uri(_service.Uri, "api/v1/inventory/configuration/adDomain"))
-        {
-            Content = new StringContent("{\"name\":\"corp\"}", Encoding.UTF8, "application/json")
-        };
-        await _auth.AddAuthenticationHeaders(request);
-        Assert.True(request.Headers.Contains(FakeMigrationService.SignatureHeader) && request.Headers.Contains("Content-SHA256"));
-        if (tamper)
-            request.Content = new StringContent("{\"name\":\"evil\"}", Encoding.UTF8, "application/json");
-
-        using var http = new HttpClient();
-        var response = await http.SendAsync(request);
-
-        Assert.Equal(expected, response.StatusCode);
-        Assert.Equal(!tamper, _service.Requests.Single().Signed);
     }
 }

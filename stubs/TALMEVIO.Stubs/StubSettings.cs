@@ -34,7 +34,25 @@ public class PrintServerSettings
     /// <summary>Server version reported over IPP (Get-Node-Attr), as hex VVRRFFFF: "0103000D" is V1R3.0013.</summary>
     public string FixLevel { get; set; } = "0103000D";
     public bool MfpSecurePrintLicensed { get; set; } = true;
+    public bool MfpSecureScanLicensed { get; set; } = true;
     public List<StubPrinterSettings> Printers { get; set; } = new();
+    /// <summary>Locations beyond the printers' own; a location may name its floor-plan map (a file next to the program, else a blank image).</summary>
+    public List<StubLocationSettings> Locations { get; set; } = new();
+    /// <summary>Custom user properties served as /vmcfx/customize.usrprops.js (UserProperty1 to 9, in order).</summary>
+    public List<StubUserProperty> UserProperties { get; set; } = new();
+}
+
+public class StubLocationSettings
+{
+    public string Name { get; set; } = "";
+    public string? Map { get; set; }
+}
+
+public class StubUserProperty
+{
+    public bool Active { get; set; } = true;
+    public string? Icon { get; set; }
+    public string? Label { get; set; }
 }
 
 public class StubPrinterSettings
@@ -57,6 +75,13 @@ public class StubPrinterSettings
     public bool Lpr { get; set; }
     /// <summary>Installed printers apply the gateway's print policy to their jobs.</summary>
     public bool EnforcePolicies { get; set; }
+    /// <summary>
+    /// Makes it a direct printer: the device's comm type (install PrinterType, e.g. TCPIP/SOCK, TCPIP/LPR,
+    /// TCPIP/IPP). LPR and IPP types are the stand-in's LPR queue and IPP endpoint; the others its raw DevicePort.
+    /// </summary>
+    public string? DeviceType { get; set; }
+    /// <summary>Raw TCP port on 127.0.0.1 where the stand-in listens as the device and queues what arrives.</summary>
+    public int DevicePort { get; set; }
 }
 
 public class GatewaySettings

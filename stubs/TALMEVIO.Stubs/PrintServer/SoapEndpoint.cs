@@ -1,7 +1,11 @@
 // Stand-in for the print server's SOAP endpoint (what 018 SoapClient calls): SOAP 1.1 envelopes read
 // and written with the 018 operation classes and XmlSerializer, answered from PrintServerState.
 using System.Text;
+using System.Text.Json;
+using System.Text.Json.Nodes;
+using System.Text.RegularExpressions;
 using System.Xml;
+using System.Xml.Linq;
 using System.Xml.Serialization;
 using TALMEVIO.VPSX.SOAP;
 using TALMEVIO.VPSX.SOAP.Operations;
@@ -40,6 +44,12 @@ public class SoapEndpoint(PrintServerState state, ILogger<SoapEndpoint> logger)
                 nameof(Logoff) => Handle<Logoff, LogoffResponse>(reader, Logoff),
                 nameof(Server_IsMFPsecurePrintLicensed) => Handle<Server_IsMFPsecurePrintLicensed, Server_IsMFPsecurePrintLicensedResponse>(reader,
                     _ => new Server_IsMFPsecurePrintLicensedResponse { IsLicensed = state.Settings.PrintServer.MfpSecurePrintLicensed }),
+                nameof(Server_IsMFPsecureScanLicensed) => Handle<Server_IsMFPsecureScanLicensed, Server_IsMFPsecureScanLicensedResponse>(reader,
+                    _ => new Server_IsMFPsecureScanLicensedResponse { IsLicensed = state.Settings.PrintServer.MfpSecureScanLicensed }),
+                nameof(Server_GetPoliciesPDM) => Handle<Server_GetPoliciesPDM, Server_GetPoliciesPDMResponse>(reader,
+                    _ => new Server_GetPoliciesPDMResponse { JSONData = PolicyJson(state.Settings.Gateway.PolicyDataFile)!.ToJsonString() }),
+                nameof(Server_GetPrtrCmdPDM) => Handle<Server_GetPrtrCmdPDM, Server_GetPrtrCmdPDMResponse>(reader,
+                    _ => new Server_GetPrtrCmdPDMResponse { XMLData = CommandsXml(PolicyJson(state.Settings.Gateway.PolicyCommandsFile)).ToString() }),
                 nameof(VPS_GetLocations) => Handle<VPS_GetLocations, VPS_GetLocationsResponse>(reader, GetLocations),
                 nameof(VPS_PrtList7) => Handle<VPS_PrtList7, VPS_PrtList7Response>(reader, PrinterList7),
                 _ => throw new SoapFault($"Operation {operation} not supported")
@@ -196,6 +206,43 @@ public class SoapEndpoint(PrintServerState state, ILogger<SoapEndpoint> logger)
             LastPrt = request.Scroll + page.Count,
             TotalPrt = matches.Count
         };
+    }
+
+    /// <summary>A policy file the gateway stand-in serves too (read on every request, comments dropped).</summary>
+    private static JsonNode? PolicyJson(string path)
+    {
+        var full = Path.IsPathRooted(path) ? path : Path.Combine(AppContext.BaseDirectory, path);
+        if (!File.Exists(full))
+        {
+            throw new SoapFault($"Policy file {path} not found");
+        }
+        return JsonNode.Parse(File.ReadAllText(full), null, new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip });
+    }
+
+    /// <summary>
+    /// The printer commands JSON as the XML the program reads into PolicyPrinterCommands: PascalCase
+    /// elements ("pjlBlackList" is PJLBlackList), list items named by their type, condition values typed.
+    /// </summary>
+    private static XElement CommandsXml(JsonNode? json)
+    {
+        XNamespace xsi = "http://www.w3.org/2001/XMLSchema-instance";
+        static string Name(string key) => Regex.Replace(key, "^(pcl6?|pjl|.)", m => m.Value.ToUpperInvariant());
+        static string ItemName(string list) => list switch
+        {
+            "EscapeSequences" => "PolicyEscapeSequence",
+            "Conditions" => "PolicyCondition",
+            _ => "Policy" + list + "Command"
+        };
+        XElement Element(string name, JsonNode? node) => node switch
+        {
+            JsonObject o => new XElement(name, o.Where(p => p.Value != null).Select(p => Element(Name(p.Key), p.Value))),
+            JsonArray a => new XElement(name, a.Select(i => Element(ItemName(name), i))),
+            _ => new XElement(name, name == "ConditionValue" ? new XAttribute(xsi + "type", "xsd:string") : null,
+                node!.GetValueKind() == JsonValueKind.String ? node.GetValue<string>() : node.ToJsonString())
+        };
+        var root = Element("PolicyPrinterCommands", json);
+        root.Add(new XAttribute(XNamespace.Xmlns + "xsi", xsi.NamespaceName), new XAttribute(XNamespace.Xmlns + "xsd", "http://www.w3.org/2001/XMLSchema"));
+        return root;
     }
 
     /// <summary>Empty mask matches all; '*' is a wildcard; otherwise case-insensitive equality.</summary>

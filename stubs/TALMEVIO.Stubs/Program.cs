@@ -36,7 +36,9 @@ builder.Services.AddSingleton(settings);
 builder.Services.AddSingleton<PrintServerState>();
 builder.Services.AddSingleton<SoapEndpoint>();
 builder.Services.AddSingleton<IppEndpoint>();
+builder.Services.AddSingleton<VmcfxEndpoint>();
 builder.Services.AddHostedService<LprHostedService>();
+builder.Services.AddHostedService<DeviceListener>();
 builder.Services.AddSingleton<OidcAuthority>();
 builder.Services.AddSingleton(new GatewayState { Configuration = settings.Gateway.Configuration });
 builder.Services.AddSingleton<GatewayEndpoints>();
@@ -56,10 +58,13 @@ void Role(int port, Action<IEndpointRouteBuilder> map) =>
 
 Role(printPort, e =>
 {
-    // One URL serves both protocols of the print server; the content type tells them apart.
+    // One URL serves the print server's protocols and its web forms; the content type tells them apart.
     e.MapPost("/{**path}", (HttpContext ctx) => ctx.Request.ContentType?.StartsWith("application/ipp", StringComparison.OrdinalIgnoreCase) == true
         ? ctx.RequestServices.GetRequiredService<IppEndpoint>().HandleAsync(ctx)
+        : ctx.Request.ContentType?.StartsWith("text/plain", StringComparison.OrdinalIgnoreCase) == true
+        ? ctx.RequestServices.GetRequiredService<VmcfxEndpoint>().HandleAsync(ctx)
         : ctx.RequestServices.GetRequiredService<SoapEndpoint>().HandleAsync(ctx));
+    e.MapGet("/vmcfx/customize.usrprops.js", () => app.Services.GetRequiredService<VmcfxEndpoint>().UserProperties());
     // Stand-in administration: list, add or replace, and remove printers.
     var state = app.Services.GetRequiredService<PrintServerState>();
     e.MapGet("/stub/printers", () => Results.Json(state.Printers));

@@ -273,9 +273,9 @@ public class IppEndpoint(PrintServerState state, ILogger<IppEndpoint> logger)
         info.PrinterTcpFamily = "AF_INET";
         info.LPDPort = state.Settings.PrintServer.LprPort;
         info.NoDriverDefined = false;
-        info.PrinterType = printer.PersonalQ ? "PERSONALQ" : "STANDARD";
+        info.PrinterType = PrintServerState.PrinterTypeOf(printer);
         info.PrinterHost = "127.0.0.1";
-        info.PrinterPort = state.Settings.PrintServer.HttpPort;
+        info.PrinterPort = state.PrinterPortOf(printer);
         info.RemoteQueue = printer.Name;
         info.WindowsPrinterOptions = (int)PrintServerState.WindowsOptionsOf(printer);
         return response;

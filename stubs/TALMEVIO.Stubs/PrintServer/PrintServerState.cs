@@ -89,10 +89,23 @@ public class PrintServerState
     public static VpsxPrinterStatus StatusOf(StubPrinterSettings p) =>
         Enum.TryParse<VpsxPrinterStatus>(p.Status, true, out var s) ? s : VpsxPrinterStatus.Unknown;
 
-    /// <summary>Install options: LPR printers are installed with the LPD option, the others print over IPP.</summary>
+    /// <summary>Install options: LPR printers are installed with the LPD option, the others print over IPP; device printers are direct.</summary>
     public static VpsxPrinterWindowsOptions WindowsOptionsOf(StubPrinterSettings p) =>
         (p.Lpr ? VpsxPrinterWindowsOptions.UseLpr : VpsxPrinterWindowsOptions.None)
-        | (p.EnforcePolicies ? VpsxPrinterWindowsOptions.EnforceQueuePolicies : VpsxPrinterWindowsOptions.None);
+        | (p.EnforcePolicies ? VpsxPrinterWindowsOptions.EnforceQueuePolicies : VpsxPrinterWindowsOptions.None)
+        | (p.DeviceType != null ? VpsxPrinterWindowsOptions.IsDirectPrinter : VpsxPrinterWindowsOptions.None);
+
+    /// <summary>Install PrinterType: a device printer's comm type, else the queue kind.</summary>
+    public static string PrinterTypeOf(StubPrinterSettings p) => p.DeviceType ?? (p.PersonalQ ? "PERSONALQ" : "STANDARD");
+
+    /// <summary>Install PrinterPort: a device printer's LPR queue, IPP endpoint or raw port; else the print server's.</summary>
+    public int PrinterPortOf(StubPrinterSettings p) => p.DeviceType?.ToUpperInvariant() switch
+    {
+        null => Settings.PrintServer.HttpPort,
+        var t when t.Contains("LPR") || t.Contains("LPD") => Settings.PrintServer.LprPort,
+        var t when t.Contains("IPP") => Settings.PrintServer.HttpPort,
+        _ => p.DevicePort
+    };
 
     public static string PpdFileOf(StubPrinterSettings p) => p.Name + ".ppd";
 
@@ -202,6 +215,7 @@ public class PrintServerState
 
     public bool CloseSession(string? sessionId) => sessionId != null && _sessions.TryRemove(sessionId, out _);
 
-    /// <summary>Locations are the distinct printer locations; "a/b" is a child of "a".</summary>
-    public IEnumerable<string> Locations => _printers.Values.Select(p => p.Location).Where(l => !string.IsNullOrEmpty(l)).Select(l => l!).Distinct(StringComparer.OrdinalIgnoreCase);
+    /// <summary>Locations are the distinct printer and settings locations; "a/b" is a child of "a".</summary>
+    public IEnumerable<string> Locations => _printers.Values.Select(p => p.Location).Concat(Settings.PrintServer.Locations.Select(l => l.Name))
+        .Where(l => !string.IsNullOrEmpty(l)).Select(l => l!).Distinct(StringComparer.OrdinalIgnoreCase);
 }

@@ -1,6 +1,6 @@
 // Stand-in for the Director back end (what 003 Areas/User/Services/Director calls: DirectorUriTester,
-// ProfileService, PreferencesService, PullPrintDelegateService, UserService). JSON documents per user
-// in memory; POST api/authenticate checks the settings user and returns a signed token.
+// ProfileService, PreferencesService, PullPrintDelegateService, UserService, AddressBookService). JSON
+// documents per user in memory; POST api/authenticate checks the settings user and returns a signed token.
 using System.Collections.Concurrent;
 using System.Text.Json.Nodes;
 using TALMEVIO.Stubs.Gateway;
@@ -15,6 +15,7 @@ public class DirectorEndpoints(StubSettings settings, OidcAuthority signer)
     private readonly ConcurrentDictionary<string, string> _tokens = new();
     private readonly ConcurrentDictionary<string, JsonObject> _preferences = new(StringComparer.OrdinalIgnoreCase);
     private readonly List<JsonObject> _delegates = new();
+    private readonly List<JsonObject> _addressBook = new();
     private JsonObject _pullPrintPreference = new() { ["isAllowed"] = true, ["delegateMode"] = 0, ["expirationMode"] = 0, ["expirationDurationType"] = 0, ["expirationDuration"] = 7 };
     private long _nextId;
 
@@ -83,8 +84,54 @@ public class DirectorEndpoints(StubSettings settings, OidcAuthority signer)
                     ["scanPreferences"] = Preference("scan").DeepClone(),
                     ["pullPrintPreferences"] = _pullPrintPreference.DeepClone(),
                     ["pullPrintDelegates"] = new JsonArray(_delegates.Select(d => (JsonNode)d.DeepClone()).ToArray()),
-                    ["addressBookEntries"] = new JsonArray()
+                    ["addressBookEntries"] = AddressBook()
                 });
+            }
+        });
+
+        api.MapGet("/addressbook", () => Results.Json(AddressBook()));
+        api.MapPost("/addressbook", async Task<IResult> (HttpContext ctx) =>
+        {
+            var entry = (await JsonNode.ParseAsync(ctx.Request.Body))?.AsObject();
+            if (entry == null || string.IsNullOrEmpty((string?)entry["name"]))
+            {
+                return Results.BadRequest();
+            }
+            lock (_addressBook)
+            {
+                // An entry with a known id replaces that entry; any other is added under a new id.
+                var existing = _addressBook.FirstOrDefault(e => (long?)e["id"] == ((long?)entry["id"] ?? 0));
+                if (existing != null)
+                {
+                    _addressBook.Remove(existing);
+                }
+                var id = (long?)existing?["id"] ?? Interlocked.Increment(ref _nextId);
+                entry["id"] = id;
+                entry["user"] = UserJson((string)ctx.Items["user"]!);
+                foreach (var destination in entry["destinations"]?.AsArray().OfType<JsonObject>() ?? [])
+                {
+                    if ((long?)destination["id"] is null or 0)
+                    {
+                        destination["id"] = Interlocked.Increment(ref _nextId);
+                    }
+                    destination["entryId"] = id;
+                }
+                _addressBook.Add(entry);
+                return Results.Json(entry);
+            }
+        });
+        api.MapDelete("/addressbook", async (HttpRequest request) =>
+        {
+            var entry = (await JsonNode.ParseAsync(request.Body))?.AsObject();
+            lock (_addressBook)
+            {
+                var existing = _addressBook.FirstOrDefault(e => (long?)e["id"] == (long?)entry?["id"]);
+                if (existing == null)
+                {
+                    return Results.NotFound();
+                }
+                _addressBook.Remove(existing);
+                return Results.Json(existing);
             }
         });
 
@@ -167,6 +214,14 @@ public class DirectorEndpoints(StubSettings settings, OidcAuthority signer)
                     .Any(v => v?.Contains(search, StringComparison.OrdinalIgnoreCase) == true))
                 .Select(u => (JsonNode)u).ToArray()));
         });
+    }
+
+    private JsonArray AddressBook()
+    {
+        lock (_addressBook)
+        {
+            return new JsonArray(_addressBook.Select(e => (JsonNode)e.DeepClone()).ToArray());
+        }
     }
 
     private static bool Known(string kind) => kind is "general" or "print" or "scan";

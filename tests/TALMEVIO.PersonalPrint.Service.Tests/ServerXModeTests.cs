@@ -18,12 +18,14 @@ namespace TALMEVIO.PersonalPrint.Service.Tests;
 public class ServerXModeTests
 {
     [Fact]
-    public void AuthenticationService_OffersCredentialSignOn()
+    public void AuthenticationService_OffersCredentialSignOnAndLogoff()
     {
         using var host = BuildUserServiceHost(new Uri("http://127.0.0.1:1/"));
         using var scope = host.Services.CreateScope();
+        var authentication = scope.ServiceProvider.GetRequiredService<IAuthenticationService>();
 
-        Assert.True(scope.ServiceProvider.GetRequiredService<IAuthenticationService>().IsCredentialSignOnSupported);
+        Assert.True(authentication.IsCredentialSignOnSupported);
+        Assert.True(authentication.IsLogoffSupported);
     }
 
     [Theory]

@@ -19,7 +19,7 @@ namespace TALMEVIO.PersonalPrint.Service.Areas.User.Services.Security
     /// <summary>
     /// Handles ServerX logon.
     /// </summary>
-    internal class ServerXAuthenticationAuthenticationHandler : ICredentialAuthenticationHandler, ISingleSignOnAuthenticationHandler
+    internal class ServerXAuthenticationAuthenticationHandler : ICredentialAuthenticationHandler, ILogoffAuthenticationHandler, ISingleSignOnAuthenticationHandler
     {
         private readonly IDefaultRemoteLoginIdProvider _defaultRemoteLoginIdProvider;
         private readonly ILogger<ServerXAuthenticationAuthenticationHandler> _logger;

@@ -79,9 +79,8 @@ internal class AuditRecordSubmitter : IAuditRecordSubmitter
             }
         }
 
-        // The hh specifier is a 12-hour clock, so times twelve hours apart produce the same name,
-        // and records submitted in the same second collide.
-        auditRecord.RecordFilename = $"{auditRecord.Owner}_{this.timeProvider.GetUtcNow():yyyyMMdd_hhmmss}";
+        // Records of one owner submitted in the same second collide.
+        auditRecord.RecordFilename = $"{auditRecord.Owner}_{this.timeProvider.GetUtcNow():yyyyMMdd_HHmmss}";
 
         var result = await this.systemServiceIpc.SubmitAuditRecordAsync(auditRecord);
 

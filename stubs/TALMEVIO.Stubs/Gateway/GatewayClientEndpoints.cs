@@ -56,7 +56,7 @@ public partial class GatewayEndpoints
         api.MapGet(GatewayRoutes.Location, (string? location) =>
         {
             var prefix = string.IsNullOrEmpty(location) ? "" : location.TrimEnd('/') + "/";
-            var children = printServer.Printers.Select(p => p.Location ?? "")
+            var children = printServer.Locations
                 .Where(l => l.Length > prefix.Length && l.StartsWith(prefix, StringComparison.OrdinalIgnoreCase))
                 .Select(l => l[prefix.Length..].Split('/'))
                 .GroupBy(s => s[0], StringComparer.OrdinalIgnoreCase)
@@ -72,7 +72,7 @@ public partial class GatewayEndpoints
         });
         api.MapGet(GatewayRoutes.LocationMap, (string? filename) =>
         {
-            var location = printServer.Printers.Select(p => p.Location).FirstOrDefault(l => l != null && FloorPlanOf(l) == filename);
+            var location = printServer.Locations.FirstOrDefault(l => FloorPlanOf(l) == filename);
             var mapped = location == null ? [] : Mapped(location);
             return mapped.Count == 0 ? Results.NotFound() : Results.File(BlankPlan(mapped), "image/bmp", filename);
         });
@@ -84,13 +84,7 @@ public partial class GatewayEndpoints
         var xy = printers.Select(p => p.MapXY!.Split(',')).Where(a => a.Length == 2).ToList();
         int width = xy.Select(a => int.TryParse(a[0], out var x) ? x : 0).DefaultIfEmpty().Max() + 50;
         int height = xy.Select(a => int.TryParse(a[1], out var y) ? y : 0).DefaultIfEmpty().Max() + 50;
-        int stride = (width * 3 + 3) & ~3, size = 54 + stride * height;
-        var bmp = new byte[size];
-        using var w = new BinaryWriter(new MemoryStream(bmp));
-        w.Write((byte)'B'); w.Write((byte)'M'); w.Write(size); w.Write(0); w.Write(54);
-        w.Write(40); w.Write(width); w.Write(height); w.Write((short)1); w.Write((short)24);
-        Array.Fill(bmp, (byte)0xFF, 54, size - 54);
-        return bmp;
+        return VmcfxEndpoint.BlankImage(width, height);
     }
 
     private void MapCustomization(RouteGroupBuilder api)

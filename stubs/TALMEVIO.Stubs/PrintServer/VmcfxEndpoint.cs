@@ -47,7 +47,7 @@ public class VmcfxEndpoint(PrintServerState state)
     }
 
     /// <summary>Missing art: a blank light grey image (a 1-bit BMP whose pixels all take palette colour 0).</summary>
-    private static byte[] BlankImage(int width, int height)
+    internal static byte[] BlankImage(int width, int height)
     {
         int stride = (width + 31) / 32 * 4, size = 62 + stride * height;
         var image = new byte[size];

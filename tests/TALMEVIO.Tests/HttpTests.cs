@@ -46,6 +46,8 @@ public sealed class HttpTests : IDisposable
             };
             ctx.Response.StatusCode = status;
             var bytes = Encoding.UTF8.GetBytes(body);
+            // A set length keeps the empty bodies from being sent chunked ahead of the next answer on the connection.
+            ctx.Response.ContentLength64 = bytes.Length;
             await ctx.Response.OutputStream.WriteAsync(bytes);
             ctx.Response.Close();
         }

@@ -56,6 +56,8 @@ public class LoggingTests
         logger.LogEvent(events.Failed, "paper jam", new InvalidOperationException("boom"));
         logger.LogEvent(events.Released, "P1", new JobDetails { JobId = "42" });
         logger.LogEvent(events.Received.GetFormatted("x", 1), new JobDetails { JobId = "7" });
+        // The error entry starts an early flush; a Flush() during it returns that flush, so a second one sends the rest.
+        await provider.Flush();
         await provider.Flush();
 
         Assert.Equal(4, destination.Entries.Count);

@@ -387,6 +387,7 @@ public partial class GatewayEndpoints(OidcAuthority authority, GatewayState gate
             Copies = j.Copies,
             DataType = j.DataType,
             Bytes = j.Data.Length,
+            Pages = j.Pages,
             Origin = j.Origin,
             JobName = j.JobName,
             FileName = j.FileName,

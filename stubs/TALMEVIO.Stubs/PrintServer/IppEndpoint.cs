@@ -393,7 +393,7 @@ public class IppEndpoint(PrintServerState state, ILogger<IppEndpoint> logger)
         v.Copies = job.Copies;
         v.DataType = job.DataType;
         v.Bytes = job.Data.Length;
-        v.Pages = 1;
+        v.Pages = job.Pages;
         v.Origin = job.Origin;
         v.JobName = job.JobName;
         v.FileName = job.FileName;

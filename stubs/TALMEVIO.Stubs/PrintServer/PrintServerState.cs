@@ -1,6 +1,7 @@
 // Stand-in for the print server: its in-memory printers, print jobs and SOAP sessions, shared by the
 // SOAP, IPP and LPR endpoints (and read by the gateway stand-in, which fronts the same print server).
 using System.Collections.Concurrent;
+using TALMEVIO.PDL;
 using TALMEVIO.VPSX;
 
 namespace TALMEVIO.Stubs.PrintServer;
@@ -21,6 +22,8 @@ public class StubJob
     public string? Delegate { get; set; }
     public string Origin { get; init; } = "IPP";
     public byte[] Data { get; init; } = [];
+    /// <summary>The page count of Data, read with the project's own PDL parser when the job arrives.</summary>
+    public int Pages { get; init; }
     public DateTimeOffset Created { get; init; } = DateTimeOffset.UtcNow;
     public DateTimeOffset? Ended { get; set; }
     /// <summary>"Queued" until cancelled ("Cancelled"); the stand-in holds jobs for release and prints nothing.</summary>
@@ -154,7 +157,8 @@ public class PrintServerState
             GlobalId = $"{Settings.PrintServer.ServerId}{id:D6}",
             Printer = printer,
             Origin = origin,
-            Data = data
+            Data = data,
+            Pages = PagesOf(data)
         };
         fill(job);
         lock (_jobs)
@@ -162,6 +166,21 @@ public class PrintServerState
             _jobs.Add(job);
         }
         return job;
+    }
+
+    /// <summary>Pages of the data, counted as the service counts a spool file: PDLParser over the file.</summary>
+    private static int PagesOf(byte[] data)
+    {
+        var path = Path.GetTempFileName();
+        try
+        {
+            File.WriteAllBytes(path, data);
+            return PDLParser.ParseAsync(path).GetAwaiter().GetResult().Pages;
+        }
+        finally
+        {
+            File.Delete(path);
+        }
     }
 
     public List<StubJob> Jobs(Func<StubJob, bool> where)

@@ -49,6 +49,7 @@ public class DirectorEndpoints(StubSettings settings, OidcAuthority signer)
                 ["iss"] = BaseUrl,
                 ["aud"] = BaseUrl,
                 ["sub"] = user.LoginId,
+                ["preferred_username"] = user.LoginId,
                 ["name"] = user.DisplayName,
                 ["email"] = user.Email,
                 ["iat"] = now,

@@ -123,12 +123,12 @@ public class AppIntegrationRow : ComponentBase
 
     private string GetFriendlyAppName()
     {
-        // Any AppType other than Unknown or Microsoft shows "Unsupported"; these strings are not
+        // Any AppType other than Unknown or Azure shows "Unsupported"; these strings are not
         // localized.
         var result = Settings.App.AppType switch
         {
             AppIntegrationType.Unknown => "Unknown",
-            AppIntegrationType.Microsoft => "Microsoft",
+            AppIntegrationType.Azure => "Microsoft",
             _ => "Unsupported",
         };
         return result;

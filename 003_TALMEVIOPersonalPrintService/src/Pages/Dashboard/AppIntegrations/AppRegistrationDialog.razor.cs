@@ -140,8 +140,8 @@ namespace TALMEVIO.PersonalPrint.Service.Pages.Dashboard.AppIntegrations
             // other state shows the message and the progress bar.
             if (_authenticationState == AuthenticationState.NotAuthenticated)
             {
-                // Only MicrosoftGraph has a sign-in path. RegisterAsync ignores every other type.
-                if (Settings.App.AppType == AppIntegrationType.MicrosoftGraph)
+                // Only Azure has a sign-in path. RegisterAsync ignores every other type.
+                if (Settings.App.AppType == AppIntegrationType.Azure)
                 {
                     builder.OpenElement(13, "i");
                     builder.AddAttribute(14, "class", "login-provider-microsoft clickable m-2");
@@ -239,7 +239,7 @@ namespace TALMEVIO.PersonalPrint.Service.Pages.Dashboard.AppIntegrations
             var integrationType = Settings.App.AppType;
             switch (integrationType)
             {
-                case AppIntegrationType.MicrosoftGraph:
+                case AppIntegrationType.Azure:
                     await HandleAzureRegistrationAsync();
                     break;
             }

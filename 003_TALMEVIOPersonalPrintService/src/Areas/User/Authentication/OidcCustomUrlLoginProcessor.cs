@@ -88,6 +88,10 @@ public class OidcCustomUrlLoginProcessor
                 await context.OnCallbackReceived(callbackUrl);
             }
 
+            // The token request needs a redirect URI: without one of its own (the authority then
+            // chose where to send the browser), it is the URL the callback came to.
+            state.RedirectUri ??= callbackUrl.Split('?', '#')[0];
+
             try
             {
                 var result = await client.ProcessResponseAsync(callbackUrl, state, cancellationToken: cancellationToken);

@@ -1,11 +1,16 @@
 // Starts the stand-ins for the outside servers the program talks to, each on its own 127.0.0.1 port
 // from appsettings.json: the print server (SOAP + IPP over HTTP, LPR queue), the cloud gateway
-// (REST, OIDC authority, SignalR hub), the Director back end and the migration web service.
+// (REST, OIDC authority, SignalR hub), the Director back end, the migration web service and
+// Microsoft's sign-in (behind its proxy).
 using System.Net;
+using System.Text.Json;
 using System.Text.Json.Nodes;
+using TALMEVIO.Gateway.API.Client.Serialization;
+using TALMEVIO.Gateway.API.Models.AppIntegrations;
 using TALMEVIO.Stubs;
 using TALMEVIO.Stubs.Director;
 using TALMEVIO.Stubs.Gateway;
+using TALMEVIO.Stubs.MicrosoftLogin;
 using TALMEVIO.Stubs.Migration;
 using TALMEVIO.Stubs.PrintServer;
 
@@ -13,8 +18,11 @@ using TALMEVIO.Stubs.PrintServer;
 var builder = WebApplication.CreateBuilder(new WebApplicationOptions { Args = args, ContentRootPath = AppContext.BaseDirectory });
 var settings = builder.Configuration.GetSection("Stubs").Get<StubSettings>() ?? new StubSettings();
 settings.Gateway.Configuration = ConfigurationJson.ToJson(builder.Configuration.GetSection("Stubs:Gateway:Configuration")) as JsonObject ?? new JsonObject();
+// Read as the gateway API reads them, so that an Azure app keeps its client id and tenant.
+settings.Gateway.AppIntegrations = ConfigurationJson.ToJson(builder.Configuration.GetSection("Stubs:Gateway:AppIntegrations"))
+    ?.Deserialize<List<AppIntegration>>(DefaultJsonObjectSerializer.GetDefaultOptions()) ?? new();
 int printPort = settings.PrintServer.HttpPort, gatewayPort = settings.Gateway.Port,
-    directorPort = settings.Director.Port, migrationPort = settings.Migration.Port;
+    directorPort = settings.Director.Port, migrationPort = settings.Migration.Port, microsoftPort = settings.MicrosoftLogin.Port;
 
 builder.WebHost.ConfigureKestrel(kestrel =>
 {
@@ -29,6 +37,8 @@ builder.WebHost.ConfigureKestrel(kestrel =>
             listen.UseHttps(GatewayCertificate.LoadOrCreate(settings.Gateway.CertificatePath));
         }
     });
+    kestrel.Listen(IPAddress.Loopback, microsoftPort, listen =>
+        listen.UseHttps(GatewayCertificate.LoadOrCreate(settings.MicrosoftLogin.CertificatePath, MicrosoftLoginEndpoints.Host, "Microsoft sign-in")));
     kestrel.Limits.MaxRequestBodySize = null;
 });
 
@@ -44,6 +54,8 @@ builder.Services.AddSingleton(new GatewayState { Configuration = settings.Gatewa
 builder.Services.AddSingleton<GatewayEndpoints>();
 builder.Services.AddSingleton<DirectorEndpoints>();
 builder.Services.AddSingleton<MigrationEndpoints>();
+builder.Services.AddSingleton<MicrosoftLoginEndpoints>();
+builder.Services.AddHostedService(s => s.GetRequiredService<MicrosoftLoginEndpoints>());
 builder.Services.AddSignalR();
 
 var app = builder.Build();
@@ -82,7 +94,8 @@ Role(printPort, e =>
 Role(gatewayPort, e => app.Services.GetRequiredService<GatewayEndpoints>().Map(e));
 Role(directorPort, e => app.Services.GetRequiredService<DirectorEndpoints>().Map(e));
 Role(migrationPort, e => app.Services.GetRequiredService<MigrationEndpoints>().Map(e));
+Role(microsoftPort, e => app.Services.GetRequiredService<MicrosoftLoginEndpoints>().Map(e));
 
-app.Logger.LogInformation("Print server SOAP+IPP http://127.0.0.1:{Print}, LPR 127.0.0.1:{Lpr}, gateway {Gateway}, Director http://127.0.0.1:{Director}, migration http://127.0.0.1:{Migration}",
-    printPort, settings.PrintServer.LprPort, app.Services.GetRequiredService<OidcAuthority>().Issuer, directorPort, migrationPort);
+app.Logger.LogInformation("Print server SOAP+IPP http://127.0.0.1:{Print}, LPR 127.0.0.1:{Lpr}, gateway {Gateway}, Director http://127.0.0.1:{Director}, migration http://127.0.0.1:{Migration}, Microsoft sign-in through proxy http://127.0.0.1:{Proxy}",
+    printPort, settings.PrintServer.LprPort, app.Services.GetRequiredService<OidcAuthority>().Issuer, directorPort, migrationPort, settings.MicrosoftLogin.ProxyPort);
 app.Run();

@@ -1,5 +1,5 @@
 // Settings of the stand-ins for the outside servers (print server, cloud gateway, Director back end,
-// migration web service), bound from the "Stubs" section of appsettings.json.
+// migration web service, Microsoft's sign-in), bound from the "Stubs" section of appsettings.json.
 using System.Text.Json.Nodes;
 using TALMEVIO.Gateway.API.Models.AppIntegrations;
 using TALMEVIO.Migration.WebApi.Models.Configuration;
@@ -14,6 +14,9 @@ public class StubSettings
     public GatewaySettings Gateway { get; set; } = new();
     public DirectorSettings Director { get; set; } = new();
     public MigrationSettings Migration { get; set; } = new();
+    public MicrosoftLoginSettings MicrosoftLogin { get; set; } = new();
+    /// <summary>The desktop companion's custom URL scheme: where authorize without redirect_uri sends the browser.</summary>
+    public string CustomRedirectUri { get; set; } = "talmevio-ppm://oidc";
 }
 
 public class StubUser
@@ -144,6 +147,16 @@ public class MigrationSettings
     public string ApiKey { get; set; } = "";
     /// <summary>Agent scan configuration returned by api/v1/config/agentScan until it is replaced.</summary>
     public AgentScanConfiguration AgentScan { get; set; } = new();
+}
+
+public class MicrosoftLoginSettings
+{
+    /// <summary>Port of the web proxy (the program's User:Proxy:Default) that tunnels to login.microsoftonline.com:443 only.</summary>
+    public int ProxyPort { get; set; } = 5186;
+    /// <summary>Port of the TLS listener behind that tunnel.</summary>
+    public int Port { get; set; } = 5185;
+    /// <summary>Base path of its certificate files for login.microsoftonline.com (.pfx, and .crt to trust); relative to the program folder.</summary>
+    public string CertificatePath { get; set; } = "microsoft-cert";
 }
 
 public static class ConfigurationJson

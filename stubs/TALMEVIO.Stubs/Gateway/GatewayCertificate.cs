@@ -1,6 +1,7 @@
 // Stand-in for the cloud gateway's TLS certificate: with Gateway:Https the gateway stand-in serves
 // HTTPS (the program's JwtBearer reads the OIDC metadata over HTTPS only) with a self-signed
 // certificate for 127.0.0.1/localhost, made once and kept next to the program so it can be trusted.
+// The Microsoft sign-in stand-in makes its certificate for login.microsoftonline.com here too.
 using System.Net;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
@@ -9,8 +10,8 @@ namespace TALMEVIO.Stubs.Gateway;
 
 public static class GatewayCertificate
 {
-    /// <summary>Loads {path}.pfx, or creates it and {path}.crt (PEM, to add to the trusted CAs).</summary>
-    public static X509Certificate2 LoadOrCreate(string path)
+    /// <summary>Loads {path}.pfx, or creates it and {path}.crt (PEM, to add to the trusted CAs) for host (an IP address with localhost, or a DNS name).</summary>
+    public static X509Certificate2 LoadOrCreate(string path, string host = "127.0.0.1", string standIn = "Gateway")
     {
         var full = Path.IsPathRooted(path) ? path : Path.Combine(AppContext.BaseDirectory, path);
         if (File.Exists(full + ".pfx"))
@@ -19,10 +20,13 @@ public static class GatewayCertificate
         }
         using var key = RSA.Create(2048);
         // A subject of its own: trusted stand-in certificates of one same subject are taken for one another.
-        var request = new CertificateRequest($"CN=127.0.0.1, O=Gateway stand-in {Guid.NewGuid():N}", key, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
+        var request = new CertificateRequest($"CN={host}, O={standIn} stand-in {Guid.NewGuid():N}", key, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
         var san = new SubjectAlternativeNameBuilder();
-        san.AddIpAddress(IPAddress.Loopback);
-        san.AddDnsName("localhost");
+        if (IPAddress.TryParse(host, out var address))
+        {
+            san.AddIpAddress(address);
+        }
+        san.AddDnsName(address != null ? "localhost" : host);
         request.CertificateExtensions.Add(san.Build());
         request.CertificateExtensions.Add(new X509BasicConstraintsExtension(true, false, 0, true));
         request.CertificateExtensions.Add(new X509KeyUsageExtension(X509KeyUsageFlags.DigitalSignature | X509KeyUsageFlags.KeyEncipherment | X509KeyUsageFlags.KeyCertSign, true));

@@ -2,6 +2,7 @@
 // IdentityModel token requests and 012 OidcLogin / IdentityModel.OidcClient call): discovery, jwks,
 // authorize (signs in the settings user at once), token (client_credentials, authorization_code with
 // PKCE, refresh_token, ppm-user-service-delegate) and userinfo. Tokens are RS256-signed JWTs.
+// The Microsoft sign-in stand-in runs one per tenant, with its own issuer and the tenant's apps as clients.
 using System.Collections.Concurrent;
 using System.Security.Cryptography;
 using System.Text;
@@ -21,19 +22,28 @@ public class OidcAuthority
     private readonly RSA _key = RSA.Create(2048);
     private readonly string _keyId = Guid.NewGuid().ToString("N");
     private readonly ConcurrentDictionary<string, StubClient> _clients = new();
-    private readonly ConcurrentDictionary<string, (StubClient Client, string RedirectUri, string? Nonce, string? Challenge, string? Method, string Scope, DateTimeOffset Expires)> _codes = new();
+    private readonly ConcurrentDictionary<string, (StubClient Client, string? RedirectUri, string? Nonce, string? Challenge, string? Method, string Scope, DateTimeOffset Expires)> _codes = new();
     private readonly ConcurrentDictionary<string, (string ClientId, TokenSubject Subject)> _refreshTokens = new();
     private readonly StubSettings _settings;
+    private readonly bool _gateway;
 
     public OidcAuthority(StubSettings settings)
+        : this(settings, string.IsNullOrEmpty(settings.Gateway.Issuer)
+            ? $"{(settings.Gateway.Https ? "https" : "http")}://127.0.0.1:{settings.Gateway.Port}"
+            : settings.Gateway.Issuer.ToLowerInvariant(),
+            settings.Gateway.Clients.Select(c => new StubClient(c.ClientId, c.ClientSecret, "configured")))
+    {
+        _gateway = true;
+    }
+
+    /// <summary>An authority of another server: its issuer and clients (an empty secret is a public client).</summary>
+    public OidcAuthority(StubSettings settings, string issuer, IEnumerable<StubClient> clients)
     {
         _settings = settings;
-        Issuer = string.IsNullOrEmpty(settings.Gateway.Issuer)
-            ? $"{(settings.Gateway.Https ? "https" : "http")}://127.0.0.1:{settings.Gateway.Port}"
-            : settings.Gateway.Issuer.ToLowerInvariant();
-        foreach (var c in settings.Gateway.Clients)
+        Issuer = issuer;
+        foreach (var c in clients)
         {
-            AddClient(new StubClient(c.ClientId, c.ClientSecret, "configured"));
+            AddClient(c);
         }
     }
 
@@ -49,24 +59,31 @@ public class OidcAuthority
 
     public void Map(IEndpointRouteBuilder app)
     {
-        app.MapGet("/.well-known/openid-configuration", () => Results.Json(new JsonObject
+        app.MapGet("/.well-known/openid-configuration", () =>
         {
-            ["issuer"] = Issuer,
-            ["jwks_uri"] = Url("/.well-known/openid-configuration/jwks"),
-            ["authorization_endpoint"] = Url("/connect/authorize"),
-            ["token_endpoint"] = Url("/connect/token"),
-            ["userinfo_endpoint"] = Url("/connect/userinfo"),
-            ["end_session_endpoint"] = Url("/connect/endsession"),
-            ["response_types_supported"] = new JsonArray("code"),
-            ["grant_types_supported"] = new JsonArray("authorization_code", "client_credentials", "refresh_token", "ppm-user-service-delegate"),
-            ["subject_types_supported"] = new JsonArray("public"),
-            ["id_token_signing_alg_values_supported"] = new JsonArray("RS256"),
-            ["code_challenge_methods_supported"] = new JsonArray("plain", "S256"),
-            ["token_endpoint_auth_methods_supported"] = new JsonArray("client_secret_basic", "client_secret_post"),
-            ["allow_lrspdm"] = _settings.Gateway.AllowCustomRedirect,
-            // The gateway API entries the service reads: where a PPM service registers.
-            ["api"] = new JsonObject { ["ppm_client_registration"] = Url(GatewayRoutes.PpmSystemService) }
-        }));
+            var discovery = new JsonObject
+            {
+                ["issuer"] = Issuer,
+                ["jwks_uri"] = Url("/.well-known/openid-configuration/jwks"),
+                ["authorization_endpoint"] = Url("/connect/authorize"),
+                ["token_endpoint"] = Url("/connect/token"),
+                ["userinfo_endpoint"] = Url("/connect/userinfo"),
+                ["end_session_endpoint"] = Url("/connect/endsession"),
+                ["response_types_supported"] = new JsonArray("code"),
+                ["grant_types_supported"] = new JsonArray("authorization_code", "client_credentials", "refresh_token", "ppm-user-service-delegate"),
+                ["subject_types_supported"] = new JsonArray("public"),
+                ["id_token_signing_alg_values_supported"] = new JsonArray("RS256"),
+                ["code_challenge_methods_supported"] = new JsonArray("plain", "S256"),
+                ["token_endpoint_auth_methods_supported"] = new JsonArray("client_secret_basic", "client_secret_post")
+            };
+            if (_gateway)
+            {
+                discovery["allow_lrspdm"] = _settings.Gateway.AllowCustomRedirect;
+                // The gateway API entries the service reads: where a PPM service registers.
+                discovery["api"] = new JsonObject { ["ppm_client_registration"] = Url(GatewayRoutes.PpmSystemService) };
+            }
+            return Results.Json(discovery);
+        });
 
         app.MapGet("/.well-known/openid-configuration/jwks", () =>
         {
@@ -95,19 +112,21 @@ public class OidcAuthority
 
     /// <summary>
     /// The settings user is signed in without a form: the browser is sent straight back to the
-    /// redirect URI with a one-time code bound to the PKCE challenge and nonce.
+    /// redirect URI (without one, to the companion's CustomRedirectUri) with a one-time code bound
+    /// to the PKCE challenge and nonce.
     /// </summary>
     private IResult Authorize(HttpRequest request)
     {
         var q = request.Query;
         string? Get(string k) => q.TryGetValue(k, out var v) ? v.ToString() : null;
         var redirectUri = Get("redirect_uri");
-        if (string.IsNullOrEmpty(redirectUri) || !_clients.TryGetValue(Get("client_id") ?? "", out var client))
+        if (!_clients.TryGetValue(Get("client_id") ?? "", out var client))
         {
             return Results.BadRequest(new { error = "invalid_client" });
         }
+        var back = string.IsNullOrEmpty(redirectUri) ? _settings.CustomRedirectUri : redirectUri;
         var state = Get("state");
-        string Back(string query) => redirectUri + (redirectUri.Contains('?') ? "&" : "?") + query
+        string Back(string query) => back + (back.Contains('?') ? "&" : "?") + query
             + (state != null ? "&state=" + Uri.EscapeDataString(state) : "");
         if (Get("response_type") != "code")
         {
@@ -133,7 +152,7 @@ public class OidcAuthority
             clientId = Uri.UnescapeDataString(pair[0].Replace('+', ' '));
             secret = pair.Length > 1 ? Uri.UnescapeDataString(pair[1].Replace('+', ' ')) : null;
         }
-        if (clientId == null || !_clients.TryGetValue(clientId, out var client) || client.ClientSecret != secret)
+        if (clientId == null || !_clients.TryGetValue(clientId, out var client) || client.ClientSecret != (secret ?? ""))
         {
             return Error("invalid_client");
         }
@@ -146,8 +165,9 @@ public class OidcAuthority
 
             case "authorization_code":
             {
+                // The redirect URI must be the authorize request's, when that request had one (RFC 6749 4.1.3).
                 if (!_codes.TryRemove(Get("code") ?? "", out var grant) || grant.Expires < DateTimeOffset.UtcNow
-                    || grant.Client.ClientId != client.ClientId || grant.RedirectUri != Get("redirect_uri"))
+                    || grant.Client.ClientId != client.ClientId || (grant.RedirectUri != null && grant.RedirectUri != Get("redirect_uri")))
                 {
                     return Error("invalid_grant");
                 }

@@ -6,7 +6,9 @@
 # Linked beside the program as TALMEVIO.PersonalPrint.Launcher it also stands in for the UI launcher: called
 # with `<id> [bucket printer jobid]` it opens that page through the running proxy (port $PPM_COMPANION_PORT,
 # default 5190) in $BROWSER (else xdg-open) and returns.
-import asyncio, base64, hashlib, hmac, json, os, ssl, subprocess, sys, time, urllib.parse
+# Called with a custom-scheme URL (an OIDC sign-in callback, e.g. talmevio-ppm://oidc?code=..&state=..) it
+# handles it as the companion's URL scheme does: posts it to the user service's api/user/authentication/oidc.
+import asyncio, base64, hashlib, hmac, json, os, ssl, subprocess, sys, time, urllib.parse, urllib.request
 
 CONFIG = os.path.join(
     os.environ.get("PPM_USER_DATA_DIR") or os.path.join(
@@ -68,6 +70,13 @@ def launch(page, *args):
     subprocess.Popen([os.environ.get("BROWSER") or "xdg-open", url])
 
 
+def callback(url):
+    port, bearer = token()
+    request = urllib.request.Request(f"https://localhost:{port}/api/user/authentication/oidc", json.dumps({"url": url}).encode(),
+                                     {"Authorization": "Bearer " + bearer, "Content-Type": "application/json"})
+    urllib.request.urlopen(request, context=TLS).close()
+
+
 async def main():
     port = int(sys.argv[1]) if len(sys.argv) > 1 else 5190
     server = await asyncio.start_server(handle, "127.0.0.1", port)
@@ -77,5 +86,7 @@ async def main():
 
 if sys.argv[1:2] and sys.argv[1] in PAGES:
     launch(*sys.argv[1:])
+elif sys.argv[1:2] and "://" in sys.argv[1]:
+    callback(sys.argv[1])
 else:
     asyncio.run(main())

@@ -32,7 +32,8 @@ namespace TALMEVIO.PersonalPrint.Service.Services.Print
 
         public async Task StartDownloadAndPrintAsync(VpsxPrintJob job, string printerName, IProgress<StreamProgress> downloadProgress, IProgress<StreamProgress> spoolProgress)
         {
-            var status = new JobStatus { IsDownloading = true, IsCancelable = true };
+            // The gateway converts the job before the download starts; the first download progress ends that state.
+            var status = new JobStatus { IsServerProcessing = true, IsCancelable = true };
             var jobId = job.SpoolId.ToString();
             using var cts = new CancellationTokenSource();
             _downloads[job.GlobalId] = cts;

@@ -276,7 +276,12 @@ namespace TALMEVIO.IPP
             var bldr = new UriBuilder(uri);
 
             // Maps ipp and ipps to http and https so HttpClient can send; other schemes pass
-            // through.
+            // through. An ipp or ipps URI without a port keeps IPP's port 631 (as CUPS announces
+            // its queues, ipp://localhost/printers/NAME), not the http default.
+            if (uri.Port == -1 && uri.Scheme.StartsWith("ipp", StringComparison.OrdinalIgnoreCase))
+            {
+                bldr.Port = 631;
+            }
             if (string.IsNullOrEmpty(bldr.Scheme))
             {
                 bldr.Scheme = "http"; // default to http

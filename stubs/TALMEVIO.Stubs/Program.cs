@@ -76,7 +76,7 @@ Role(printPort, e =>
     e.MapDelete("/stub/printers/{name}", (string name) => state.RemovePrinter(name) ? Results.NoContent() : Results.NotFound());
     e.MapGet("/stub/jobs", () => Results.Json(state.Jobs(_ => true).Select(j => new
     {
-        j.Id, j.GlobalId, j.Printer, j.Owner, j.FileName, j.Origin, j.Status, Bytes = j.Data.Length, j.Created
+        j.Id, j.GlobalId, j.Printer, j.Owner, j.FileName, j.Origin, j.Status, Bytes = j.Size ?? j.Data.Length, j.Created
     })));
 });
 Role(gatewayPort, e => app.Services.GetRequiredService<GatewayEndpoints>().Map(e));

@@ -22,6 +22,8 @@ public class StubUser
     public string Password { get; set; } = "alice";
     public string DisplayName { get; set; } = "Alice";
     public string Email { get; set; } = "alice@example.test";
+    /// <summary>Gateway rights put into the user's tokens as the "af" claim (hex words, "400000" is PpmLocalDelivery); none when empty.</summary>
+    public string? AuthorizationFlags { get; set; }
 }
 
 public class PrintServerSettings
@@ -75,6 +77,8 @@ public class StubPrinterSettings
     public bool Lpr { get; set; }
     /// <summary>Installed printers apply the gateway's print policy to their jobs.</summary>
     public bool EnforcePolicies { get; set; }
+    /// <summary>The gateway lets users download its held jobs and print them on a local printer (local delivery).</summary>
+    public bool LocalDelivery { get; set; }
     /// <summary>
     /// Makes it a direct printer: the device's comm type (install PrinterType, e.g. TCPIP/SOCK, TCPIP/LPR,
     /// TCPIP/IPP). LPR and IPP types are the stand-in's LPR queue and IPP endpoint; the others its raw DevicePort.

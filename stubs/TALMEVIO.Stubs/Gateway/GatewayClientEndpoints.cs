@@ -28,6 +28,9 @@ public record DsrTicket(DirectSecureReleaseTicketRequest Request, DirectSecureRe
 
 public partial class GatewayEndpoints
 {
+    /// <summary>Origin of the print server job a Direct Secure Release ticket puts on its personal queue.</summary>
+    private const string DsrOrigin = "GTWYDSR";
+
     private static IResult Error(string code, string description, int status) =>
         Results.Json(new GatewayErrorResponse { Error = code, ErrorCode = code, ErrorDescription = description }, Json, statusCode: status);
 
@@ -116,13 +119,18 @@ public partial class GatewayEndpoints
 
     private void MapLocalDelivery(RouteGroupBuilder api)
     {
-        // The user's held job is handed out as it was spooled; "delivered" ends it as printed.
+        // The user's held job, on a printer whose settings allow local delivery, is handed out as it
+        // was spooled; "delivered" ends it as printed.
         api.MapGet(GatewayRoutes.LocalDeliveryJobDownload, (HttpContext ctx, string printer, string id) =>
         {
             var job = printServer.FindJob(printer, id);
             if (job == null || !Mine(ctx, job) || !job.IsActive)
             {
                 return Error("jobNotFound", $"No active job {id} on {printer}", 404);
+            }
+            if (printServer.FindPrinter(job.Printer)?.LocalDelivery != true)
+            {
+                return Error(LocalDeliveryDownloadErrorCode.PrinterNotAuthorizedForLocalDelivery, $"{printer} does not allow local delivery", 403);
             }
             return Results.File(job.Data, "application/octet-stream", job.FileName);
         });
@@ -189,7 +197,9 @@ public partial class GatewayEndpoints
     private void MapVspa(RouteGroupBuilder api)
     {
         // Desktop printer lists are kept per mapping (type, item); a session gets the printers of
-        // its terminal, its user and its groups.
+        // its terminal, its user and its groups. A "user" list belongs to the signed-in user, so it
+        // is kept under the token's subject whatever item is sent.
+        (string, string) KeyOf(HttpContext ctx, string type, string item) => (type, type == "user" ? Subject(ctx).Subject : item);
         api.MapPost(GatewayRoutes.VspaSession, async Task<IResult> (HttpContext ctx) =>
         {
             var session = await BodyAsync<VspaAddSessionRequest>(ctx.Request);
@@ -214,7 +224,7 @@ public partial class GatewayEndpoints
             {
                 return Results.BadRequest();
             }
-            var list = gateway.VspaPrinters.GetOrAdd((update.Type, update.Item), _ => []);
+            var list = gateway.VspaPrinters.GetOrAdd(KeyOf(ctx, update.Type, update.Item), _ => []);
             lock (list)
             {
                 foreach (var p in update.Printers)
@@ -239,7 +249,7 @@ public partial class GatewayEndpoints
             {
                 return Results.BadRequest();
             }
-            var list = gateway.VspaPrinters.GetOrAdd((update.Type, update.Item), _ => []);
+            var list = gateway.VspaPrinters.GetOrAdd(KeyOf(ctx, update.Type, update.Item), _ => []);
             lock (list)
             {
                 list.ForEach(e => e.IsDefault = e.Server == update.Server && e.PrinterName == update.PrinterName);
@@ -333,8 +343,10 @@ public partial class GatewayEndpoints
 
     private void MapDsr(RouteGroupBuilder api)
     {
-        // A job printed to a personal queue waits here as a ticket until a "dsr" notification
-        // releases it to a printer (or "dsrCancel" ends it); the service reports back how it went.
+        // A job printed to a personal queue waits here as a ticket, and as a GTWYDSR job under the
+        // ticket's global id on the personal queue, until a "dsr" notification releases it to a
+        // printer (or "dsrCancel", a cancel of the job or a local release ends it); the service
+        // reports back how it went.
         api.MapPost(GatewayRoutes.DirectSecureRelease, async Task<IResult> (HttpContext ctx) =>
         {
             var request = await BodyAsync<DirectSecureReleaseTicketRequest>(ctx.Request);
@@ -344,11 +356,23 @@ public partial class GatewayEndpoints
                 return Error("invalidPersonalQ", $"{request?.PersonalQ} is not a personal queue", 400);
             }
             var subject = Subject(ctx);
+            var user = subject.IsUser ? subject.Subject : request!.Username;
+            var job = printServer.AddJob(queue.Name, DsrOrigin, [], j =>
+            {
+                j.Owner = user;
+                j.FileName = request!.Filename;
+                j.DataType = request.DataType;
+                j.Copies = request.Copies;
+                j.Color = request.IsColor;
+                j.Duplex = request.IsDuplex;
+                j.Delegate = request.Delegates;
+                j.Size = (int)request.Bytes;
+            });
             var response = new DirectSecureReleaseTicketResponse
             {
-                User = subject.IsUser ? subject.Subject : request!.Username,
+                User = user,
                 PersonalQ = queue.Name,
-                GlobalId = $"{settings.PrintServer.ServerId}D{gateway.NextId():D6}",
+                GlobalId = job.GlobalId,
                 DeviceId = Device(ctx)!,
                 QTime = request!.QueueTime ?? settings.Gateway.DsrQueueTimeHours,
                 Retain = request.RetainTime ?? 0,
@@ -377,6 +401,10 @@ public partial class GatewayEndpoints
                 if (gateway.DsrTickets.TryGetValue(job.GlobalId, out var ticket))
                 {
                     ticket.Status = job.Status;
+                    if (job.Status == DirectSecureReleaseStatus.Completed)
+                    {
+                        EndDsrJob(ticket, "Printed");
+                    }
                 }
             }
             return Ok(report);
@@ -390,6 +418,7 @@ public partial class GatewayEndpoints
                 return Error("jobNotFound", "No such ticket", 404);
             }
             ticket.Status = "localRelease";
+            EndDsrJob(ticket, "Printed");
             return Ok(request.Ticket);
         });
     }
@@ -441,11 +470,22 @@ public partial class GatewayEndpoints
             return null;
         }
         ticket.Status = DirectSecureReleaseStatus.Canceled;
+        EndDsrJob(ticket, "Cancelled");
         return JsonSerializer.SerializeToNode(new DirectSecureReleaseCancelEvent
         {
             GlobalId = globalId,
             PersonalQ = ticket.Response.PersonalQ,
             DeviceId = ticket.Response.DeviceId
         }, Json);
+    }
+
+    /// <summary>Ends the ticket's job on its personal queue, if it still waits.</summary>
+    private void EndDsrJob(DsrTicket ticket, string status)
+    {
+        if (printServer.FindJob(ticket.Response.PersonalQ, ticket.Response.GlobalId) is { IsActive: true } job)
+        {
+            job.Status = status;
+            job.Ended = DateTimeOffset.UtcNow;
+        }
     }
 }

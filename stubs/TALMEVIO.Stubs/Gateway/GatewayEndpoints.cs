@@ -381,12 +381,12 @@ public partial class GatewayEndpoints(OidcAuthority authority, GatewayState gate
         {
             Uri = new Uri(printServer.JobUrl(j)),
             Id = j.Id,
-            Status = j.IsActive ? "Queued" : "Canceled",
+            Status = j.IsActive || j.Status == "Printed" ? j.Status : "Canceled",
             GlobalId = j.GlobalId,
             Hold = j.IsActive ? VpsxHoldState.Held : VpsxHoldState.Released,
             Copies = j.Copies,
             DataType = j.DataType,
-            Bytes = j.Data.Length,
+            Bytes = j.Size ?? j.Data.Length,
             Origin = j.Origin,
             JobName = j.JobName,
             FileName = j.FileName,
@@ -397,7 +397,8 @@ public partial class GatewayEndpoints(OidcAuthority authority, GatewayState gate
             RemoteQueue = j.Printer,
             Color = j.Color,
             Duplex = j.Duplex,
-            Delegate = j.Delegate
+            Delegate = j.Delegate,
+            IsLocalDeliveryAllowed = j.IsActive && printServer.FindPrinter(j.Printer)?.LocalDelivery == true
         };
         api.MapGet("/api/printServer/job", (HttpContext ctx, string? prtName, bool? myJobs, string? jobQueue, string? search, int? scroll, int? arrayMax) =>
         {
@@ -424,9 +425,17 @@ public partial class GatewayEndpoints(OidcAuthority authority, GatewayState gate
                 return Results.NotFound();
             }
             // Cancel is a job posted back with Status "Canceled"; hold and release only set Hold.
-            if ("Canceled".Equals(sent!.Status, StringComparison.OrdinalIgnoreCase) && !printServer.CancelJob(job))
+            if ("Canceled".Equals(sent!.Status, StringComparison.OrdinalIgnoreCase))
             {
-                return Results.Conflict(new { error = "Job is not active" });
+                if (!printServer.CancelJob(job))
+                {
+                    return Results.Conflict(new { error = "Job is not active" });
+                }
+                // A Direct Secure Release job ends its ticket with it.
+                if (job.Origin == DsrOrigin && gateway.DsrTickets.TryGetValue(job.GlobalId, out var ticket))
+                {
+                    ticket.Status = DirectSecureReleaseStatus.Canceled;
+                }
             }
             var result = ToJob(job);
             if (job.IsActive && sent.Hold is VpsxHoldState.Released or VpsxHoldState.Held)

@@ -1,7 +1,8 @@
 // Stand-in for the cloud gateway's OpenID Connect authority (what 003's JwtBearer "Gateway" scheme,
 // IdentityModel token requests and 012 OidcLogin / IdentityModel.OidcClient call): discovery, jwks,
 // authorize (signs in the settings user at once), token (client_credentials, authorization_code with
-// PKCE, refresh_token, ppm-user-service-delegate) and userinfo. Tokens are RS256-signed JWTs.
+// PKCE, refresh_token, ppm-user-service-delegate) and userinfo. Tokens are RS256-signed JWTs; a user's
+// carry the settings user's gateway rights ("af") when set.
 using System.Collections.Concurrent;
 using System.Security.Cryptography;
 using System.Text;
@@ -229,6 +230,7 @@ public class OidcAuthority
             access["name"] = u.DisplayName;
             access["preferred_username"] = u.LoginId;
             access["email"] = u.Email;
+            AddFlags(access);
         }
         var result = new JsonObject
         {
@@ -256,6 +258,7 @@ public class OidcAuthority
             {
                 id["nonce"] = nonce;
             }
+            AddFlags(id);
             result["id_token"] = Sign(id);
         }
         if (refresh)
@@ -265,6 +268,15 @@ public class OidcAuthority
             result["refresh_token"] = rt;
         }
         return Results.Json(result);
+    }
+
+    /// <summary>The settings user's gateway rights, as the "af" claim the program reads (GatewayClaimTypes.AuthenticationFlags).</summary>
+    private void AddFlags(JsonObject claims)
+    {
+        if (!string.IsNullOrEmpty(_settings.User.AuthorizationFlags))
+        {
+            claims[GatewayClaimTypes.AuthenticationFlags] = _settings.User.AuthorizationFlags;
+        }
     }
 
     public string Sign(JsonObject payload)

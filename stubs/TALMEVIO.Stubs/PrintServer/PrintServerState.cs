@@ -21,9 +21,11 @@ public class StubJob
     public string? Delegate { get; set; }
     public string Origin { get; init; } = "IPP";
     public byte[] Data { get; init; } = [];
+    /// <summary>The job's size when its data is held elsewhere (a Direct Secure Release job waits at the service); else the data's.</summary>
+    public int? Size { get; set; }
     public DateTimeOffset Created { get; init; } = DateTimeOffset.UtcNow;
     public DateTimeOffset? Ended { get; set; }
-    /// <summary>"Queued" until cancelled ("Cancelled"); the stand-in holds jobs for release and prints nothing.</summary>
+    /// <summary>"Queued" until cancelled ("Cancelled") or printed elsewhere ("Printed"); the stand-in holds jobs for release and prints nothing.</summary>
     public string Status { get; set; } = "Queued";
     public bool IsActive => Status == "Queued";
 }

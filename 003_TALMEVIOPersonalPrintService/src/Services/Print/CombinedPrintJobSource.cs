@@ -57,7 +57,7 @@ public class CombinedPrintJobSource(
         // an unparsable URI is not checked.
         var printerId = printer != null ? ManagedPrinterId.TryCreateFromVpsxUri(ippUri, out var id) ? id : throw new ArgumentException("Invalid VPSX printer IPP URL") : (ManagedPrinterId?)null;
         
-        // The three fetches run in parallel, so failures go into a concurrent bag instead of
+        // The fetches run in parallel, so failures go into a concurrent bag instead of
         // stopping the other sources.
         var exceptions = new ConcurrentBag<Exception>();
 
@@ -116,6 +116,30 @@ public class CombinedPrintJobSource(
             }
         }, cancellationToken);
 
+        // DSR jobs held at the system service for the signed-in user are wrapped like the managed
+        // jobs, so the combiner merges each with the server's GTWYDSR job of the same global id.
+        // Only those the mask selects are taken, as the server filters its list; otherwise a held
+        // job the server left out would look local-only and be deleted. A failure is only logged:
+        // the server's list still stands without the local copies.
+        var dsrTask = remoteJobsOnly ? Task.CompletedTask : Task.Run(async () =>
+        {
+            try
+            {
+                var loginId = await _loginIdProvider.GetLoginIdResultAsync(ActionRequiringRemoteAuth.VpsxIppQuery);
+                if (!loginId.IsSuccess)
+                    return;
+
+                var dsrJobs = printerId != null
+                    ? await _systemIpc.GetDsrJobsForPrinterAsync(printerId.Bucket, printerId.PrinterName, loginId.LoginId)
+                    : await _systemIpc.GetAllDsrJobsAsync(loginId.LoginId);
+                await processJobsFunc(dsrJobs.Where(vpsxMask.IsMatch).Select(x => new CombinedJob() { ManagedJob = x }).ToList<IJob>());
+            }
+            catch (Exception ex)
+            {
+                _logger.LogWarning(ex, "Failed to retrieve DSR jobs held by the system service");
+            }
+        }, cancellationToken);
+
         // The gateway is skipped when the given printer's mapping is not managed; with no printer
         // it always runs.
         var remoteTask = (remoteJobsOnly || printer?.LocalVpsxPrinterMapping.IsManaged == false) ? Task.CompletedTask : Task.Run(async () =>
@@ -144,7 +168,7 @@ public class CombinedPrintJobSource(
             }
         }, cancellationToken);
         
-        await Task.WhenAll(remoteTask, vpsxTask, localTask, remoteTask);
+        await Task.WhenAll(dsrTask, vpsxTask, localTask, remoteTask);
 
         return new CombinedPrintJobResult
         {

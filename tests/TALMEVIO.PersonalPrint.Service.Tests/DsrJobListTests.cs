@@ -1,0 +1,71 @@
+using Microsoft.Extensions.DependencyInjection;
+using TALMEVIO.PersonalPrint.Service.Areas.Sys.Services.DSR;
+using TALMEVIO.PersonalPrint.Service.Models.Print;
+using TALMEVIO.PersonalPrint.Service.Models.VPSX;
+using TALMEVIO.PersonalPrint.Service.Security;
+using TALMEVIO.PersonalPrint.Service.Services.Print;
+using TALMEVIO.Stubs;
+using TALMEVIO.Stubs.PrintServer;
+
+namespace TALMEVIO.PersonalPrint.Service.Tests;
+
+/// <summary>
+/// Print Jobs with a Direct Secure Release job waiting at the system service: the running user
+/// service's job list combines it with the print server's GTWYDSR job, and keeps it (for Local
+/// Release) when the print server's list fails.
+/// </summary>
+[Collection(ServiceCollection.Name)]
+public class DsrJobListTests(ServiceFixture fixture)
+{
+    [Fact]
+    public async Task WaitingDsrJob_IsCombinedWithTheServerJob_AndStaysWhenTheListFails()
+    {
+        var settings = new StubSettings();
+        settings.PrintServer.Printers.Add(new StubPrinterSettings { Name = "PQ", PersonalQ = true });
+        var printServer = await ServiceJobTests.StartPrintServerAsync(settings);
+        using var scope = fixture.UserHost.Host.Services.CreateScope();
+        var owner = (await scope.ServiceProvider.GetRequiredService<ILoginIdProvider>().GetLoginIdResultAsync(ActionRequiringRemoteAuth.VpsxIppQuery)).LoginId!;
+        var serverJob = printServer.Services.GetRequiredService<PrintServerState>().AddJob("PQ", "GTWYDSR", [], j => { j.Owner = owner; j.FileName = "Held report"; });
+        var held = new ManagedJob
+        {
+            Id = new ManagedJobId("127.0.0.1", "PQ", serverJob.GlobalId), GlobalId = serverJob.GlobalId, IsGatewayDsr = true,
+            Document = "Held report", VpsxAttributes = new() { ["OWNER"] = owner }
+        };
+        var dsrJobs = fixture.SystemHost.Host.Services.GetRequiredService<IDsrJobRepository>();
+        await dsrJobs.AddOrUpdateAsync(held);
+        var uri = new PrintServerState(settings).IppUrl("PQ");
+
+        try
+        {
+            var job = Assert.IsType<CombinedJob>(Assert.Single(await ListAsync(scope, uri), j => j.GlobalId == held.GlobalId));
+            Assert.NotNull(job.VpsxPrintJob);
+            Assert.Equal(held.Id, job.ManagedJob?.Id);
+            // A search that leaves the server's job out leaves the held job out too, so it is never taken for local-only and deleted.
+            Assert.DoesNotContain(await ListAsync(scope, uri, "no such document"), j => j.GlobalId == held.GlobalId);
+
+            await printServer.StopAsync();
+            var local = Assert.Single(await ListAsync(scope, uri), j => j.GlobalId == held.GlobalId);
+            Assert.True(local.IsLocalOnlyGatewayDsr());
+            Assert.Equal(held.Id, local.GetManagedJob()?.Id);
+        }
+        finally
+        {
+            await dsrJobs.DeleteAsync(held);
+            await printServer.DisposeAsync();
+        }
+    }
+
+    /// <summary>The list as Print Jobs loads it: every batch merged by the job combiner.</summary>
+    private static async Task<List<IJob>> ListAsync(IServiceScope scope, string uri, string? search = null)
+    {
+        var jobs = new List<IJob>();
+        var combiner = scope.ServiceProvider.GetRequiredService<IJobCombiner>();
+        await scope.ServiceProvider.GetRequiredService<ICombinedPrintJobSource>().GetCombinedJobsAsync(null!, uri,
+            new VpsxPrintJobPagingMask { JobStatus = JobStatusFilter.QueuedJobs, SearchText = search }, batch =>
+            {
+                lock (jobs) combiner.CombineJobs(jobs, batch);
+                return Task.CompletedTask;
+            });
+        return jobs;
+    }
+}

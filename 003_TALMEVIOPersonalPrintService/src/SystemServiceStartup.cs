@@ -70,7 +70,9 @@ public class SystemServiceStartup
 
     public void ConfigureServices(IServiceCollection services)
     {
-        services.AddMvc(options => { options.Filters.Add(new HttpActionFilter()); });
+        // The models posted here (e.g. ManagedPrinter) are written without nullable annotations, so a
+        // non-nullable string must not make a field required.
+        services.AddMvc(options => { options.Filters.Add(new HttpActionFilter()); options.SuppressImplicitRequiredAttributeForNonNullableReferenceTypes = true; });
 
         // A null limit removes SignalR's cap on incoming hub message size. Large payloads from the
         // user service are therefore accepted whole.

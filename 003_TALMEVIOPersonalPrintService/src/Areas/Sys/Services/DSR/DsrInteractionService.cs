@@ -397,7 +397,9 @@ internal class DsrInteractionService : IDsrInteractionService
                 Ticket = ticket
             };
 
-            var response = await _gatewayClient.PostObjectAsync<LocalReleaseCompleteRequest, LocalReleaseTicket>("/api/printServer/dsr/localRelease/complete", 
+            // This runs in the background loop, with no user request whose token could be passed
+            // on, so it goes with the system client, as the release status reports do.
+            var response = await _gatewaySystemClient.PostObjectAsync<LocalReleaseCompleteRequest, LocalReleaseTicket>("/api/printServer/dsr/localRelease/complete", 
                 request, cancellationToken: cancellationToken);
             // A ticket is deleted only after its post returns; if a post throws, the loop stops
             // and that ticket and all later ones are kept for the next run.

@@ -401,12 +401,15 @@ public partial class GatewayEndpoints(OidcAuthority authority, GatewayState gate
             Delegate = j.Delegate,
             IsLocalDeliveryAllowed = j.IsActive && printServer.FindPrinter(j.Printer)?.LocalDelivery == true
         };
-        api.MapGet("/api/printServer/job", (HttpContext ctx, string? prtName, bool? myJobs, string? jobQueue, string? search, int? scroll, int? arrayMax) =>
+        api.MapGet("/api/printServer/job", (HttpContext ctx, string? prtName, bool? myJobs, string? jobQueue, string? statusCategory, string? search, int? scroll, int? arrayMax) =>
         {
+            // The status categories asked for: waiting jobs are Queued, printed ones Printed, the others Failed.
+            var category = Enum.TryParse<VpsxJobStatusCategory>(statusCategory, true, out var c) ? c : VpsxJobStatusCategory.All;
             var active = jobQueue?.Equals("active", StringComparison.OrdinalIgnoreCase) == true || jobQueue?.Equals("output", StringComparison.OrdinalIgnoreCase) == true;
             var done = jobQueue?.Equals("completed", StringComparison.OrdinalIgnoreCase) == true || jobQueue?.Equals("retained", StringComparison.OrdinalIgnoreCase) == true;
             var jobs = printServer.Jobs(j => (string.IsNullOrEmpty(prtName) || j.Printer.Equals(prtName, StringComparison.OrdinalIgnoreCase))
                     && (myJobs == false || Mine(ctx, j)) && (!active || j.IsActive) && (!done || !j.IsActive)
+                    && category.HasFlag(j.IsActive ? VpsxJobStatusCategory.Queued : j.Status == "Printed" ? VpsxJobStatusCategory.Printed : VpsxJobStatusCategory.Failed)
                     && (string.IsNullOrEmpty(search) || (j.FileName ?? j.JobName ?? "").Contains(search, StringComparison.OrdinalIgnoreCase)))
                 .Skip(Math.Max(scroll ?? 0, 0)).Take(arrayMax is > 0 ? arrayMax.Value : 500);
             return Ok(jobs.Select(ToJob).ToList());

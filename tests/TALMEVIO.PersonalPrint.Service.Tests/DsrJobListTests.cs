@@ -25,7 +25,8 @@ public class DsrJobListTests(ServiceFixture fixture)
         var printServer = await ServiceJobTests.StartPrintServerAsync(settings);
         using var scope = fixture.UserHost.Host.Services.CreateScope();
         var owner = (await scope.ServiceProvider.GetRequiredService<ILoginIdProvider>().GetLoginIdResultAsync(ActionRequiringRemoteAuth.VpsxIppQuery)).LoginId!;
-        var serverJob = printServer.Services.GetRequiredService<PrintServerState>().AddJob("PQ", "GTWYDSR", [], j => { j.Owner = owner; j.FileName = "Held report"; });
+        var state = printServer.Services.GetRequiredService<PrintServerState>();
+        var serverJob = state.AddJob("PQ", "GTWYDSR", [], j => { j.Owner = owner; j.FileName = "Held report"; });
         var held = new ManagedJob
         {
             Id = new ManagedJobId("127.0.0.1", "PQ", serverJob.GlobalId), GlobalId = serverJob.GlobalId, IsGatewayDsr = true,
@@ -33,7 +34,7 @@ public class DsrJobListTests(ServiceFixture fixture)
         };
         var dsrJobs = fixture.SystemHost.Host.Services.GetRequiredService<IDsrJobRepository>();
         await dsrJobs.AddOrUpdateAsync(held);
-        var uri = new PrintServerState(settings).IppUrl("PQ");
+        var uri = state.IppUrl("PQ");
 
         try
         {

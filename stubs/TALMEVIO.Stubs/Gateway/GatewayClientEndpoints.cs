@@ -482,10 +482,9 @@ public partial class GatewayEndpoints
     /// <summary>Ends the ticket's job on its personal queue, if it still waits.</summary>
     private void EndDsrJob(DsrTicket ticket, string status)
     {
-        if (printServer.FindJob(ticket.Response.PersonalQ, ticket.Response.GlobalId) is { IsActive: true } job)
+        if (printServer.FindJob(ticket.Response.PersonalQ, ticket.Response.GlobalId) is { } job)
         {
-            job.Status = status;
-            job.Ended = DateTimeOffset.UtcNow;
+            printServer.EndJob(job, status);
         }
     }
 }

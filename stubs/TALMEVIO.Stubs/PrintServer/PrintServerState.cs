@@ -211,7 +211,10 @@ public class PrintServerState
     }
 
     /// <summary>Returns false when the job was no longer active.</summary>
-    public bool CancelJob(StubJob job)
+    public bool CancelJob(StubJob job) => EndJob(job, "Cancelled");
+
+    /// <summary>Ends an active job with the status ("Cancelled", or "Printed" elsewhere); returns false when it was no longer active.</summary>
+    public bool EndJob(StubJob job, string status)
     {
         lock (_jobs)
         {
@@ -219,7 +222,7 @@ public class PrintServerState
             {
                 return false;
             }
-            job.Status = "Cancelled";
+            job.Status = status;
             job.Ended = DateTimeOffset.UtcNow;
             return true;
         }

@@ -54,7 +54,7 @@ namespace TALMEVIO.LPR
 
         public bool UseStandardClientPort
         {
-            get => (SocketOptions.LocalPortRange == null);
+            get => (SocketOptions.LocalPortRange != null);
             // Enabling this limits the local port to the range 721 to 731. Setting it to false
             // removes the range, which lets the system choose any port.
             set => SocketOptions.LocalPortRange = (value ? new SocketPortRange(721, 731) : null);
@@ -524,6 +524,18 @@ namespace TALMEVIO.LPR
 
         private Task<int> ReceiveData(Socket socket, byte[] buffer, CancellationToken cancellationToken) => socket.ReceiveWithTimeoutAsync(new ArraySegment<byte>(buffer), ReceiveTimeout, SocketFlags.None, cancellationToken);
 
+        private static async Task<int> ReadFullBuffer(Stream stream, byte[] buffer, CancellationToken cancellationToken)
+        {
+            int total = 0;
+            int n;
+            while (total < buffer.Length && (n = await stream.ReadAsync(buffer, total, buffer.Length - total, cancellationToken)) != 0)
+            {
+                total += n;
+            }
+
+            return total;
+        }
+
         private async Task SendDataFile(Socket socket, LPRJob job, CancellationToken cancellationToken)
         {
             ReceiveDataFile rdf = new ReceiveDataFile()
@@ -551,14 +563,14 @@ namespace TALMEVIO.LPR
             bool disposeStream = job.SpoolStream == null;
             try
             {
-                while ((ct = await sourceStream.ReadAsync(buffer, cancellationToken)) != 0)
+                while ((ct = await ReadFullBuffer(sourceStream, buffer, cancellationToken)) != 0)
                 {
                     cancellationToken.ThrowIfCancellationRequested();
 
                     // A short read is treated as the end of the stream, so the single zero byte
                     // that ends the data file is appended into the same send; the buffer still has
-                    // room because ct is below its length. This holds only while the stream
-                    // returns a full buffer on every read but the last.
+                    // room because ct is below its length. Each read fills the buffer unless the
+                    // stream has ended.
                     if (ct < buffer.Length && LengthMode == DataFileLengthMode.SendActualLength)
                     {
                         buffer[ct] = 0;

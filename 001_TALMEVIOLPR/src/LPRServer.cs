@@ -75,10 +75,6 @@ namespace TALMEVIO.LPR
         {
             lock (_sync)
             {
-                // IsRunning is set before the already-running check. On that throwing path it is
-                // left true.
-                this.IsRunning = true;
-
                 if (_listenTask != null)
                 {
                     throw new InvalidOperationException("The server is already running");
@@ -89,6 +85,8 @@ namespace TALMEVIO.LPR
                 var token = _cts.Token;
 
                 var listener = StartListener();
+
+                this.IsRunning = true;
 
                 if (listener != null)
                 {

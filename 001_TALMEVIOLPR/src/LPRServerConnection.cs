@@ -632,6 +632,7 @@ namespace TALMEVIO.LPR
 
             var expectedLen = cmd.FileLength;
             long totalReceived = 0;
+            var trailerRead = false;
             var validateLength =
                 expectedLen != 0 && expectedLen < MaxValidFileLength;
 
@@ -662,6 +663,7 @@ namespace TALMEVIO.LPR
                             // (this has been seen from real printers)
                             bytesRead--;
                             --totalReceived;
+                            trailerRead = true;
                         }
 
                         // Validate at end to ensure that the last write operation is not flushed.
@@ -685,7 +687,15 @@ namespace TALMEVIO.LPR
 
                     if (expectedLen != 0 && totalReceived == expectedLen)
                     {
-                        // Have received what we expected to receive, acknowledge success.
+                        // Have received what we expected to receive; consume the trailing zero
+                        // byte if it has not arrived yet, then acknowledge success.
+                        if (!trailerRead)
+                        {
+                            ThrowIfReadFailed(
+                                await ReadWithTimeoutAsync(new byte[1]),
+                                "Timeout while reading data file terminator");
+                        }
+
                         await SendResponseAsync(true);
                         break;
                     }

@@ -288,14 +288,28 @@ namespace TALMEVIO.PersonalPrint.Service.Areas.Sys.Controllers
 
 			try
 			{
-				// FileMode.Create truncates any existing spool file, so a failed encryption part
-				// way through can leave the previous file partly overwritten.
+				// The new spool file is written to a temporary file first and only replaces the
+				// existing one once encryption has completed.
 				var targetpath = _jobRepository.GetSpoolFilePath(job.Id);
-				using var cert = ServiceCertificateHelper.GetSystemServiceCertificate();
-				await using var fs = new FileStream(targetpath, FileMode.Create, FileAccess.Write, FileShare.None, 4096, true);
-				// The incoming plain body is stored encrypted with the system service certificate;
-				// nothing unencrypted is written to disk here.
-				await cert.EncryptWithAES256HybridAsync(Request.Body, fs);
+				var temppath = targetpath + ".tmp";
+				try
+				{
+					using var cert = ServiceCertificateHelper.GetSystemServiceCertificate();
+					await using (var fs = new FileStream(temppath, FileMode.Create, FileAccess.Write, FileShare.None, 4096, true))
+					{
+						// The incoming plain body is stored encrypted with the system service certificate;
+						// nothing unencrypted is written to disk here.
+						await cert.EncryptWithAES256HybridAsync(Request.Body, fs);
+					}
+					System.IO.File.Move(temppath, targetpath, true);
+				}
+				finally
+				{
+					if (System.IO.File.Exists(temppath))
+					{
+						System.IO.File.Delete(temppath);
+					}
+				}
 			}
 			catch (Exception ex)
 			{

@@ -108,6 +108,8 @@ public class UserServiceHub(IUserServiceTracker tracker, ISystemServiceGatewayIn
             session.GatewayLogoffTime = null;
             
             var sessionInfo = _tracker.RegisterOrUpdate(Context, session);
+            sessionInfo.GatewayLogoffTime = null;
+            sessionInfo.GatewayLoginTime = session.GatewayLoginTime;
 
             await ReportUserLoginAsync(sessionInfo);
         }

@@ -31,6 +31,7 @@ public class UserServiceTracker : IUserServiceTracker
         session.ConnectionId = context.ConnectionId;
         return _sessions.AddOrUpdate(session.SessionId, session, (_, existing) =>
         {
+            existing.ConnectionId   = session.ConnectionId;
             existing.UserName       = session.UserName;
             existing.DomainUser     = session.DomainUser;
             existing.UserPrincipalName = session.UserPrincipalName;

@@ -3,6 +3,8 @@ using TALMEVIO.Gateway.API.Models.PrintServer;
 using TALMEVIO.PersonalPrint.Service.Areas.Sys.Services.Printers;
 using TALMEVIO.PersonalPrint.Service.Extensions;
 using TALMEVIO.PersonalPrint.Service.Models.PrinterManagement;
+using System.Net;
+using System.Net.Http;
 using System.Runtime.Versioning;
 
 
@@ -42,10 +44,14 @@ public partial class GatewayPrinterInstallInfoSource : IPrinterInstallInfoSource
             // Keeps the specific error type instead of letting the catch-all below rewrap it.
             throw;
         }
+        catch (HttpRequestException ex) when (ex.StatusCode == HttpStatusCode.NotFound)
+        {
+            // A gateway 404 means the printer is unknown, as on the Windows path.
+            throw new PrinterAddException(PrinterAddErrorType.PrinterNotFound, "No matching printer found", ex);
+        }
         catch (Exception ex)
         {
-            // Unlike the Windows path, a gateway 404 also ends up here as ServiceNotAvailable
-            // rather than PrinterNotFound.
+            // Any other failure is reported as ServiceNotAvailable.
             throw new PrinterAddException(PrinterAddErrorType.ServiceNotAvailable, "Failed to retrieve printer install info", ex);
         }
     }

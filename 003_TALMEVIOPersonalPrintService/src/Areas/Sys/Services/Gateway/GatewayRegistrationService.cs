@@ -74,7 +74,7 @@ internal class GatewayRegistrationService : IGatewayRegistrationService
         }
 
         var existingRegistration = await _clientConfigProvider.GetClientConfigAsync();
-        // The returned ClientId comes from the user config and the ClientSecret from the system
+        // The returned ClientId and ClientSecret both come from the user
         // config.
         if (existingRegistration?.IsValid() == true)
         {
@@ -85,7 +85,7 @@ internal class GatewayRegistrationService : IGatewayRegistrationService
             return new()
             {
                 ClientId = existingRegistration.UserClientConfig.ClientId,
-                ClientSecret = existingRegistration.SystemClientConfig.ClientSecret,
+                ClientSecret = existingRegistration.UserClientConfig.ClientSecret,
                 Success = true
             };
         }

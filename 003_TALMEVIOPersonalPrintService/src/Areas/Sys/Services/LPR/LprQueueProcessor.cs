@@ -53,7 +53,7 @@ public class LprQueueProcessor(
         // The GUID keeps spool file names unique when several jobs arrive for the same queue.
         var job = new ManagedLprJob(
             queueName,
-            Path.Combine(spoolDir, $"LPD-{queueName}-{Guid.NewGuid()}"));
+            Path.Combine(spoolDir, $"LPD-{string.Join("_", queueName.Split(Path.GetInvalidFileNameChars()))}-{Guid.NewGuid()}"));
 
         return Task.FromResult<LPRJob>(job);
     }

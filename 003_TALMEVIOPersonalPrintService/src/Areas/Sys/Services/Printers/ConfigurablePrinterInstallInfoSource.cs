@@ -69,7 +69,7 @@ namespace TALMEVIO.PersonalPrint.Service.Areas.Sys.Services.Printers
         /// <inheritdoc />
         public Task<PrinterWindowsInstallInfo?> GetPrinterWindowsInstallInfoAsync(string ippUrl, string installType = "new",
             CancellationToken cancellationToken = default)
-            => _memoryCache.GetOrCreateAsync(ippUrl, async entry =>
+            => _memoryCache.GetOrCreateAsync(("windows", ippUrl, installType), async entry =>
             {
                 // The cancellation token from the first caller is captured into the cached fetch.
                 var result = 
@@ -83,7 +83,7 @@ namespace TALMEVIO.PersonalPrint.Service.Areas.Sys.Services.Printers
         /// <inheritdoc />
         public Task<PrinterCupsInstallInfo?> GetPrinterCupsInstallInfoAsync(string ippUrl,
             CancellationToken cancellationToken = default)
-            => _memoryCache.GetOrCreateAsync(ippUrl, async entry =>
+            => _memoryCache.GetOrCreateAsync(("cups", ippUrl), async entry =>
             {
                 var result =
                     await GetSource().GetPrinterCupsInstallInfoAsync(ippUrl, cancellationToken);

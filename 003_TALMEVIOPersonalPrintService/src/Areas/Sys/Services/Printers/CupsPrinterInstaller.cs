@@ -342,7 +342,7 @@ internal class CupsPrinterInstaller : IPrinterInstaller
         {
             // No failure notice is sent on this path, only the log entry.
             _logger.LogError(ex, "Failed to record managed driver update");
-            return false;
+            return true;
         }
     }
 

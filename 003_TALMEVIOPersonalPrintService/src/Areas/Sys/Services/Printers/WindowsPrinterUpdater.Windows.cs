@@ -335,6 +335,15 @@ public class WindowsPrinterUpdater : AbstractPrinterUpdater
     if (!managedPrintersKey.GetSubKeyNames().Any(uri => newUri.Equals(uri, StringComparison.OrdinalIgnoreCase)))
     {
       // Gateway key not already present - copy old to new and delete old
+      using (var oldSubKey = managedPrintersKey.OpenSubKey(oldUri))
+      {
+        if (oldSubKey == null)
+        {
+          Logger.LogWarning("DRVX Managed Printer registry key with old URI does not exist. Nothing to migrate.");
+          return;
+        }
+      }
+
       using var gatewaySubKey = managedPrintersKey.CreateSubKey(newUri, writable: true);
 
       Logger.LogInformation("Copying DRVX Managed Printer registry key to new URI");

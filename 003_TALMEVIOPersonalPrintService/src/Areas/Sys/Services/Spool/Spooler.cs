@@ -170,6 +170,7 @@ namespace TALMEVIO.PersonalPrint.Service.Areas.Sys.Services.Spool
         private async Task<int> GetNextIppJobIdAsync()
         {
             await _semaphore.WaitAsync();
+            int nextIppJobId;
 
             try
             {
@@ -212,10 +213,11 @@ namespace TALMEVIO.PersonalPrint.Service.Areas.Sys.Services.Spool
             }
             finally
             {
+                nextIppJobId = _lastIppJobId;
                 _semaphore.Release();
             }
 
-            return _lastIppJobId;
+            return nextIppJobId;
         }
     }
 }

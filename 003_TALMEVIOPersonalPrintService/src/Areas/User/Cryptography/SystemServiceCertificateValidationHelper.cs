@@ -61,6 +61,6 @@ internal static class SystemServiceCertificateValidationHelper
         // Equality compares the certificate itself, so only the exact pinned certificate passes,
         // not another one issued by the same issuer.
         return remoteCertificate is not null &&
-               systemServiceCertificate.Equals(remoteCertificate);
+               systemServiceCertificate.RawData.AsSpan().SequenceEqual(remoteCertificate.GetRawCertData());
     }
 }

@@ -37,7 +37,7 @@ internal static class UserServiceCertificateValidationHelper
                 // known, and an exact match with the stored certificate.
                 return (remoteCertificate.HasOid(ServiceOid.PersonalPrintUserServiceCertificateOid)
                     && (request is null || request.RequestUri?.Host is "localhost" or "127.0.0.1")
-                    && remoteCertificate.Equals(userServiceOnThisDeviceCertificate)) ;
+                    && remoteCertificate.RawData.AsSpan().SequenceEqual(userServiceOnThisDeviceCertificate.RawData)) ;
             }
             catch (Exception)
             {

@@ -110,9 +110,18 @@ internal class JobCache : IJobCache
 
         _logger.WithProperty("job", job.Id).LogDebug("Unregistering job from cache");
 
-        // Disposing cancels nothing; it frees the semaphore and token source, so any
-        // RunInLockAsync still holding them must tolerate ObjectDisposedException.
-        context?.Dispose();
+        // Cancelling releases callers queued in RunInLockAsync with OperationCanceledException.
+        // Only the token source is disposed: a queued wait sees its cancellation after this
+        // returns, and on a disposed semaphore it would never complete.
+        try
+        {
+            context?.CancellationTokenSource?.Cancel();
+        }
+        catch (Exception)
+        {
+            // Work registered on the token may throw while being cancelled
+        }
+        context?.CancellationTokenSource?.Dispose();
 
         // Spool File 
         if (!string.IsNullOrEmpty(job.Infile) && File.Exists(job.Infile))
@@ -250,8 +259,8 @@ internal class JobCache : IJobCache
             // If something is already running, it could be disposed
         }
 
-        // The semaphore is never released here; UnregisterJobAsync disposes it, so the job cannot
-        // be locked again.
+        // The semaphore is never released here; UnregisterJobAsync removes the job, so this
+        // semaphore is not locked again.
         await context.Semaphore.WaitAsync();
 
         await UnregisterJobAsync(job);

@@ -223,10 +223,10 @@ namespace TALMEVIO.PersonalPrint.Service.Areas.User.Services.Print
                 await _jobCache.UnregisterJobAsync(job);
             }
             else {
-                // This passes isLocalRelease false, so the dsrFailed check in HandleFailureAsync
-                // can offer the local release fallback again if the failure is once more a Gateway
-                // error on a secure-release printer.
-                result = await HandleFailureAsync(job, result, isLocalRelease: false, cancellationToken: cancellationToken);
+                // This passes isLocalRelease true, so the dsrFailed check in HandleFailureAsync
+                // does not offer the local release fallback again if the failure is once more a
+                // Gateway error on a secure-release printer.
+                result = await HandleFailureAsync(job, result, isLocalRelease: true, cancellationToken: cancellationToken);
             }
 
             return result;

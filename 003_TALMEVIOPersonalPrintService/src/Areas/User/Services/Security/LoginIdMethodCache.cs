@@ -19,9 +19,9 @@ public class LoginIdMethodCache<TMethod> : ILoginIdMethod where TMethod : class,
         _method = method;
         _memoryCache = memoryCache;
         _timeProvider = timeProvider;
-        // The random suffix makes the key unique per wrapper instance. Since wrappers are
-        // transient, each resolved wrapper starts with an empty entry.
-        _cacheKey = typeof(TMethod).FullName + "-" + Guid.NewGuid();
+        // The key is the wrapped method type, joined per call with the method's config, so
+        // transient wrappers of the same type and config share one entry.
+        _cacheKey = typeof(TMethod).FullName!;
     }
 
     public Task<LoginIdResult> GetLoginIdAsync(ActionRequiringRemoteAuth action, Dictionary<string, string> config,
@@ -32,7 +32,7 @@ public class LoginIdMethodCache<TMethod> : ILoginIdMethod where TMethod : class,
         var cfg = config.ParseConfig<LoginIdMethodCacheConfig>() ?? new LoginIdMethodCacheConfig();
         // Every result is cached, failures included, so a failed lookup is not retried until the
         // entry expires.
-        return _memoryCache.GetOrCreateAsync(_cacheKey, async entry =>
+        return _memoryCache.GetOrCreateAsync(_cacheKey + "|" + string.Join("|", config ?? new()), async entry =>
         {
             // Expiry is an absolute time: for example, a call at 09:00 with a 30-minute duration
             // expires at 09:30.

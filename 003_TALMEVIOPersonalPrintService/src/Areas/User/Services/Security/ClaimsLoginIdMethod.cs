@@ -161,7 +161,7 @@ public class ClaimsLoginIdMethod : ILoginIdMethod
     /// </summary>
     protected virtual IEnumerable<string> GetClaimsToCheck(Dictionary<string, string> config)
     {
-        var claimsConfig = config.ParseConfig<JwtLoginIdConfig>();
+        var claimsConfig = config.ParseConfig<JwtLoginIdConfig>() ?? new JwtLoginIdConfig();
         if (claimsConfig.Claims.Count > 0)
         {
             return ConvertClaimTypes(claimsConfig.Claims);

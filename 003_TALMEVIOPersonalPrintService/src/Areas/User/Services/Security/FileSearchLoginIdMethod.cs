@@ -26,7 +26,7 @@ public class FileSearchLoginIdMethod : ILoginIdMethod
     public async Task<LoginIdResult> GetLoginIdAsync(ActionRequiringRemoteAuth action, Dictionary<string, string> config, bool isRetry)
     {
         var result = new LoginIdResult();
-        var fileConfig = config.ParseConfig<FileSearchLoginIdConfig>();
+        var fileConfig = config.ParseConfig<FileSearchLoginIdConfig>() ?? new FileSearchLoginIdConfig();
 
         // Checked before the OS test so that a None setting is always logged as an error.
         if (fileConfig.Platform == FileSearchLoginIdPlatform.None)

@@ -34,6 +34,11 @@ public class MacDefaultsLoginIdMethod : ILoginIdMethod
         }
 
         var defaultsConfig = config.ParseConfig<MacDefaultsLoginIdConfig>();
+        if (defaultsConfig == null)
+        {
+            _logger.LogError("No configuration available for the macOS defaults login id method");
+            return result;
+        }
         // This string is only used for logging. The process gets its arguments separately through
         // ArgumentList.
         var args = $"read \"{defaultsConfig.Domain}\" \"{defaultsConfig.Key}\"";

@@ -27,7 +27,7 @@ public class WindowsRegistryLoginIdMethod : ILoginIdMethod
             return Task.FromResult(new LoginIdResult());
         }
 
-        var cfg = config.ParseConfig<WindowsRegistryLoginIdConfig>();
+        var cfg = config.ParseConfig<WindowsRegistryLoginIdConfig>() ?? new WindowsRegistryLoginIdConfig();
         // The scope attaches hive, view, key and value name to every log entry below.
         using var loggingScope = _logger.WithProperty("hive", cfg.Hive.ToString()).WithProperty("view", cfg.View.ToString()).WithProperty("key", cfg.Key).WithProperty("value", cfg.Value).BeginScope();
         try

@@ -12,6 +12,7 @@ public class UIWaitNotifier : IUIWaitNotifier
 {
     private readonly ILogger<UIWaitNotifier> _logger;
     private ConcurrentDictionary<EventKey, ConcurrentBag<ITaskCompletionSource>> _taskSources = new();
+    private readonly object _lock = new();
     public UIWaitNotifier(ILogger<UIWaitNotifier> logger)
     {
         _logger = logger;
@@ -24,8 +25,11 @@ public class UIWaitNotifier : IUIWaitNotifier
         // NotifyEvent.
         GenericTaskCompletionSource<TResult> taskSource = new();
         EventKey key = new EventKey(relativeUri, eventType);
-        var bag = _taskSources.GetOrAdd(key, _ => []);
-        bag.Add(taskSource);
+        lock (_lock)
+        {
+            var bag = _taskSources.GetOrAdd(key, _ => []);
+            bag.Add(taskSource);
+        }
         return taskSource.GetResultAsync();
     }
 
@@ -39,7 +43,12 @@ public class UIWaitNotifier : IUIWaitNotifier
         bool success = false;
         // The key is removed, so each wait completes at most once. A repeat notification returns
         // false unless a new waiter has registered.
-        if (_taskSources.TryRemove(key, out var bag))
+        ConcurrentBag<ITaskCompletionSource>? bag;
+        lock (_lock)
+        {
+            _taskSources.TryRemove(key, out bag);
+        }
+        if (bag != null)
         {
             var list = bag.ToList();
             success = list.Any();

@@ -81,7 +81,11 @@ public sealed class ManagedPrinterMonitor : IPrinterMonitor, IDisposable {
             return;
         }
 
-        await _vspaPrinterSource.AddPrinterAsync(await _vspaSessionSource.GetSessionInfoAsync(), e.VpsxIppUrl, false);
+        try {
+            await _vspaPrinterSource.AddPrinterAsync(await _vspaSessionSource.GetSessionInfoAsync(), e.VpsxIppUrl, false);
+        } catch (Exception ex) {
+            _logger.LogError(ex, "Failed to report installed printer");
+        }
     }
     /// <summary>
     /// Uninstall events carry the same PrinterInstalledEvent type as installs; the server name is
@@ -93,7 +97,11 @@ public sealed class ManagedPrinterMonitor : IPrinterMonitor, IDisposable {
             return;
         }
 
-        await _vspaPrinterSource.RemovePrinterAsync(await _vspaSessionSource.GetSessionInfoAsync(), e.Printer.VpsxPrinterName);
+        try {
+            await _vspaPrinterSource.RemovePrinterAsync(await _vspaSessionSource.GetSessionInfoAsync(), e.Printer.VpsxPrinterName);
+        } catch (Exception ex) {
+            _logger.LogError(ex, "Failed to report uninstalled printer");
+        }
     }
     private async void PrinterDeletedAsync(object? sender, PrinterDeletedEvent? e) {
         if (!_vspaConfig.CurrentValue.ReportPrinterDelete) {
@@ -101,17 +109,21 @@ public sealed class ManagedPrinterMonitor : IPrinterMonitor, IDisposable {
             return;
         }
 
-        // The mapping list is fetched after the delete, so a printer already gone from the
-        // mappings is logged and not reported.
-        var printers = await _vspaLocalPrinterManager.GetManagedPrintersAsync();
-        var printer = printers.FirstOrDefault(m => m.LocalPrinterName.Equals(e.PrinterName));
-        if (printer == null) {
-            _logger.WithProperty("printerName", e.PrinterName).LogError("Cancelling report. Deleted printer not found");
-            return;
+        try {
+            // The mapping list is fetched after the delete, so a printer already gone from the
+            // mappings is logged and not reported.
+            var printers = await _vspaLocalPrinterManager.GetManagedPrintersAsync();
+            var printer = printers.FirstOrDefault(m => m.LocalPrinterName.Equals(e.PrinterName));
+            if (printer == null) {
+                _logger.WithProperty("printerName", e.PrinterName).LogError("Cancelling report. Deleted printer not found");
+                return;
+            }
+            // The server name is the part of the IPP URL after the last slash, not the local printer
+            // name.
+            await _vspaPrinterSource.RemovePrinterAsync(await _vspaSessionSource.GetSessionInfoAsync(), printer.VpsxIppUrl.SubstringAfterLast('/'));
+        } catch (Exception ex) {
+            _logger.LogError(ex, "Failed to report deleted printer");
         }
-        // The server name is the part of the IPP URL after the last slash, not the local printer
-        // name.
-        await _vspaPrinterSource.RemovePrinterAsync(await _vspaSessionSource.GetSessionInfoAsync(), printer.VpsxIppUrl.SubstringAfterLast('/'));
     }
     private async void DefaultPrinterChangedAsync(object? sender, DefaultPrinterChangedEvent? e) {
         if (!_vspaConfig.CurrentValue.ReportDefaultPrinter) {
@@ -119,13 +131,17 @@ public sealed class ManagedPrinterMonitor : IPrinterMonitor, IDisposable {
             return;
         }
 
-        var printers = await _vspaLocalPrinterManager.GetManagedPrintersAsync();
-        // Name matching is ordinal and case-sensitive; a printer that is not managed gives null,
-        // which is still passed on.
-        var printer = printers.FirstOrDefault(m => m.LocalPrinterName.Equals(e.LocalPrinterName));
-        // Whether the default roams is read at the time of the event, not when the monitor starts.
-        var roamingDefault = _vspaConfig.CurrentValue.RoamingDefaultPrinter;
-        await _vspaPrinterSource.SetDefaultPrinterAsync(await _vspaSessionSource.GetSessionInfoAsync(), printer, roamingDefault);
+        try {
+            var printers = await _vspaLocalPrinterManager.GetManagedPrintersAsync();
+            // Name matching is ordinal and case-sensitive; a printer that is not managed gives null,
+            // which is still passed on.
+            var printer = printers.FirstOrDefault(m => m.LocalPrinterName.Equals(e.LocalPrinterName));
+            // Whether the default roams is read at the time of the event, not when the monitor starts.
+            var roamingDefault = _vspaConfig.CurrentValue.RoamingDefaultPrinter;
+            await _vspaPrinterSource.SetDefaultPrinterAsync(await _vspaSessionSource.GetSessionInfoAsync(), printer, roamingDefault);
+        } catch (Exception ex) {
+            _logger.LogError(ex, "Failed to report default printer change");
+        }
     }
     /// <summary>
     /// Unsubscribes without checking the running state; removing a handler that was never added

@@ -18,10 +18,11 @@ namespace TALMEVIO.PersonalPrint.Service.Areas.User.Services.VSPA
     {
         /// <summary>
         /// _running pauses and resumes polling, while _started guarantees only one polling loop is
-        /// ever created.
+        /// created until its token is cancelled.
         /// </summary>
         private bool _running = false;
         private bool _started = false;
+        private CancellationToken _loopToken;
         private bool _firstRun = true;
         private string? _defaultDevice;
 
@@ -40,14 +41,15 @@ namespace TALMEVIO.PersonalPrint.Service.Areas.User.Services.VSPA
 
         /// <summary>
         /// Calling this again after Stop only resumes the existing loop. The cancellation token
-        /// passed later is ignored.
+        /// passed later is ignored unless the earlier one was cancelled.
         /// </summary>
         public void Start(CancellationToken cancellationToken)
         {
             _running = true;
             
-            if (!_started)
+            if (!_started || _loopToken.IsCancellationRequested)
             {
+                _loopToken = cancellationToken;
                 //Fire and forget
                 _ = Task.Run(async () => await StartMonitoringAsync(cancellationToken), cancellationToken);
                 _started = true;
@@ -78,8 +80,16 @@ namespace TALMEVIO.PersonalPrint.Service.Areas.User.Services.VSPA
                         // The baseline comes from the printer manager, while later checks read the
                         // registry. If the two report different forms of the name, the first check
                         // can report a change.
-                        _defaultDevice = await _defaultPrinterManager.GetDefaultPrinterAsync();
-                        _firstRun = false;
+                        try
+                        {
+                            _defaultDevice = await _defaultPrinterManager.GetDefaultPrinterAsync();
+                            _firstRun = false;
+                        }
+                        catch (Exception e)
+                        {
+                            _logger.LogError(e, "Failed to read default device");
+                            continue;
+                        }
                     }
 
                     var currentDefaultDevice = String.Empty;

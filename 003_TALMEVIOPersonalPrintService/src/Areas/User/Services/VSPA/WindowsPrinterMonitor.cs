@@ -96,7 +96,8 @@ public sealed class WindowsPrinterMonitor : IPrinterMonitor
         }
 
         _logger.LogInformation("Stopping local printer monitoring");
-        // The ChangeEvent handler stays subscribed after Stop; a later Start subscribes it again.
+        // The ChangeEvent handler is removed on Stop; a later Start subscribes it again.
+        _monitor.ChangeEvent -= OnPrinterChangeAsync;
         _monitor.Stop();
         _defaultPrinterMonitor.Stop();
         _running = false;
@@ -116,45 +117,52 @@ public sealed class WindowsPrinterMonitor : IPrinterMonitor
     /// <param name="e">Event details</param>
     private async void OnPrinterChangeAsync(object? sender, PrinterChangeNotificationEvent e)
     {
-        // The session is fetched lazily and shared between the add and delete branches of one
-        // event.
-        VspaSession session = null;
-        // Both flags are checked independently, because a batched event can carry both.
-        if (e.Changes.HasFlag(PrinterChangeFilter.PRINTER_CHANGE_ADD_PRINTER))
+        try
         {
-            if (_vspaConfig.CurrentValue.ReportPrinterAdd)
+            // The session is fetched lazily and shared between the add and delete branches of one
+            // event.
+            VspaSession session = null;
+            // Both flags are checked independently, because a batched event can carry both.
+            if (e.Changes.HasFlag(PrinterChangeFilter.PRINTER_CHANGE_ADD_PRINTER))
             {
-                _logger.LogInformation("A local printer has been added");
-                session = await _vspaSessionSource.GetSessionInfoAsync();
-                var addedPrinters = await GetChangedPrintersAsync(session, PrinterChanges.Added);
-                foreach (var printerUrl in addedPrinters)
+                if (_vspaConfig.CurrentValue.ReportPrinterAdd)
                 {
-                    await _vspaPrinterSource.AddPrinterAsync(session, printerUrl, false);
+                    _logger.LogInformation("A local printer has been added");
+                    session = await _vspaSessionSource.GetSessionInfoAsync();
+                    var addedPrinters = await GetChangedPrintersAsync(session, PrinterChanges.Added);
+                    foreach (var printerUrl in addedPrinters)
+                    {
+                        await _vspaPrinterSource.AddPrinterAsync(session, printerUrl, false);
+                    }
+                }
+                else
+                {
+                    _logger.LogTrace("Ignoring add printer change event due to VSPA configuration");
                 }
             }
-            else
+
+            if (e.Changes.HasFlag(PrinterChangeFilter.PRINTER_CHANGE_DELETE_PRINTER))
             {
-                _logger.LogTrace("Ignoring add printer change event due to VSPA configuration");
+                if (_vspaConfig.CurrentValue.ReportPrinterDelete)
+                {
+                    _logger.LogInformation("A local printer has been deleted");
+                    // The session is reused from the add branch when it already ran, otherwise fetched
+                    // now.
+                    var removedPrinters = await GetChangedPrintersAsync(session ??= await _vspaSessionSource.GetSessionInfoAsync(), PrinterChanges.Removed);
+                    foreach (var destination in removedPrinters)
+                    {
+                        await _vspaPrinterSource.RemovePrinterAsync(session, destination);
+                    }
+                }
+                else
+                {
+                    _logger.LogTrace("Ignoring delete printer change event due to VSPA configuration");
+                }
             }
         }
-
-        if (e.Changes.HasFlag(PrinterChangeFilter.PRINTER_CHANGE_DELETE_PRINTER))
+        catch (Exception ex)
         {
-            if (_vspaConfig.CurrentValue.ReportPrinterDelete)
-            {
-                _logger.LogInformation("A local printer has been deleted");
-                // The session is reused from the add branch when it already ran, otherwise fetched
-                // now.
-                var removedPrinters = await GetChangedPrintersAsync(session ??= await _vspaSessionSource.GetSessionInfoAsync(), PrinterChanges.Removed);
-                foreach (var destination in removedPrinters)
-                {
-                    await _vspaPrinterSource.RemovePrinterAsync(session, destination);
-                }
-            }
-            else
-            {
-                _logger.LogTrace("Ignoring delete printer change event due to VSPA configuration");
-            }
+            _logger.LogError(ex, "Failed to handle local printer change.");
         }
     }
 
@@ -171,14 +179,21 @@ public sealed class WindowsPrinterMonitor : IPrinterMonitor
             return;
         }
 
-        var managed = await _vspaLocalPrinterManager.GetManagedPrintersAsync();
-        // Printer names are compared with an exact, case-sensitive match. An unmanaged printer
-        // yields null, which is still passed on below.
-        var printer = managed.FirstOrDefault(m => m.LocalPrinterName.Equals(printerName));
+        try
+        {
+            var managed = await _vspaLocalPrinterManager.GetManagedPrintersAsync();
+            // Printer names are compared with an exact, case-sensitive match. An unmanaged printer
+            // yields null, which is still passed on below.
+            var printer = managed.FirstOrDefault(m => m.LocalPrinterName.Equals(printerName));
 
-        bool roamingDefault = _vspaConfig.CurrentValue.RoamingDefaultPrinter;
+            bool roamingDefault = _vspaConfig.CurrentValue.RoamingDefaultPrinter;
 
-        await _vspaPrinterSource.SetDefaultPrinterAsync(await _vspaSessionSource.GetSessionInfoAsync(), printer, roamingDefault);
+            await _vspaPrinterSource.SetDefaultPrinterAsync(await _vspaSessionSource.GetSessionInfoAsync(), printer, roamingDefault);
+        }
+        catch (Exception ex)
+        {
+            _logger.LogError(ex, "Failed to handle default printer change.");
+        }
     }
 
     /// <summary>

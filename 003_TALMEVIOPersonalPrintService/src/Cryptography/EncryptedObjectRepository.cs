@@ -44,8 +44,9 @@ namespace TALMEVIO.PersonalPrint.Service.Cryptography
 
             if (_cert != null)
             {
-                // Returning here does not release the semaphore, so later callers use the cached
-                // _cert and never wait on it again.
+                // Another caller cached _cert while this one waited; release the semaphore
+                // before returning it.
+                _certSemaphore.Release();
                 return _cert;
             }
 

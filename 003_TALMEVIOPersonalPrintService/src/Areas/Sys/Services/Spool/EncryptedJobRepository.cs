@@ -50,6 +50,7 @@ namespace TALMEVIO.PersonalPrint.Service.Areas.Sys.Services.Spool
             // Check again if another route already retrieved the cert
             if (_cert != null)
             {
+                _certSemaphore.Release();
                 return _cert;
             }
 

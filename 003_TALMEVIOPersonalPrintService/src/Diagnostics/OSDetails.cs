@@ -31,11 +31,11 @@ internal class LinuxOSDetails : OSDetails
     {
         var details = new LinuxOSDetails();
         var output = await File.ReadAllTextAsync("/etc/os-release");
-        // Turns KEY="value" lines into JSON pairs, e.g. A="b c" becomes "A": "b c". Every
-        // non-blank line must contain '='.
+        // Turns KEY="value" lines into JSON pairs, e.g. A="b c" becomes "A": "b c". Comment
+        // lines starting with '#' are skipped; every other non-blank line must contain '='.
         var release = string.Join(",", output
             .Split(Environment.NewLine, StringSplitOptions.None)
-            .Where(line => !string.IsNullOrWhiteSpace(line))
+            .Where(line => !string.IsNullOrWhiteSpace(line) && !line.TrimStart().StartsWith('#'))
             .Select(line => line.Split("=", StringSplitOptions.None))
             .Select(entry => $"\"{entry[0]}\": \"{entry[1].TrimStart('"').TrimEnd('"')}\""));
         details.SystemInfo.Release = JsonDocument.Parse("{" + release + "}").RootElement;

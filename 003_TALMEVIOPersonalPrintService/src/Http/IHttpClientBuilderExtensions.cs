@@ -136,7 +136,7 @@ namespace TALMEVIO.PersonalPrint.Service.Http
                     GetIntervalsWithJitter(config.RetryIntervals),
                     OnGatewayExceptionRetry)
                 .WrapAsync(timeoutPolicy);
-            return connectionPolicy.WrapAsync(httpStatusCodePolicy);
+            return connectionPolicy.WrapAsync(httpStatusCodePolicy.WrapAsync(timeoutPolicy));
         }
 
         /// <summary>

@@ -214,12 +214,16 @@ public abstract class JsonFileObjectRepository<TObject, TObjectId> where TObject
         var files = Directory.EnumerateFiles(BaseDirectory, $"*{FileExtension}", SearchOption.AllDirectories);
 
         // All files are loaded in parallel through GetByIdAsync, so each one also fills the cache.
-        // The returned id is passed on even if it is null.
+        // A file whose name yields no id is skipped.
         var filePaths = await Task.WhenAll(files.Select(path =>
         {
             var relativePath = Path.GetRelativePath(BaseDirectory, path);
             var id = GetIdFromRelativePath(relativePath);
-            return GetByIdAsync(id!);
+            if (id == null)
+            {
+                return Task.FromResult<TObject?>(null);
+            }
+            return GetByIdAsync(id);
         }));
 
         // Files that are missing or fail to decrypt come back as null and are dropped.
@@ -340,7 +344,7 @@ public abstract class JsonFileObjectRepository<TObject, TObjectId> where TObject
                 var fileInfo = new FileInfo(filePath);
                 // Length reads the file as it is now. If no file exists, this throws and is
                 // handled below, where the error is passed on only when the save itself succeeded.
-                if (fileInfo.Length <= 0)
+                if (exceptionThrown || fileInfo.Length <= 0)
                 {
                     if (!string.IsNullOrEmpty(backupPath) && File.Exists(backupPath))
                     {

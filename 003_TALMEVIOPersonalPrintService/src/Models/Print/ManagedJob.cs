@@ -410,8 +410,8 @@ namespace TALMEVIO.PersonalPrint.Service.Models.Print
                 return false;
             }
 
-            // A relative path is accepted here, unlike the printer-id parser, which needs an
-            // absolute URI.
+            // A relative path parses here, unlike in the printer-id parser, which needs an
+            // absolute URI, but it has no segments and is then rejected.
             return Uri.TryCreate(uri, UriKind.RelativeOrAbsolute, out var unescaped)
                 && TryCreateFromLocalUri(unescaped, out id);
         }
@@ -419,7 +419,7 @@ namespace TALMEVIO.PersonalPrint.Service.Models.Print
         public static Boolean TryCreateFromLocalUri(Uri uri, out ManagedJobId id)
         {
             // Protect against null segments
-            if (uri?.Segments == null) {
+            if (uri == null || !uri.IsAbsoluteUri || uri.Segments == null) {
                 id = null;
                 return false;
             }
@@ -576,6 +576,7 @@ namespace TALMEVIO.PersonalPrint.Service.Models.Print
                 IsPeerVerificationEnabled = IsPeerVerificationEnabled,
                 IsLocalDeliveryDisabled = IsLocalDeliveryDisabled,
                 CheckStatusBeforePrinting = CheckStatusBeforePrinting,
+                ZplCommandChar = ZplCommandChar,
                 IsSnmpEnabled = IsSnmpEnabled,
                 SnmpConfig = this.SnmpConfig?.Clone()
             };

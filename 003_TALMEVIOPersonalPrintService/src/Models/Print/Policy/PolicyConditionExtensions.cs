@@ -290,8 +290,8 @@ public static class PolicyConditionExtensions
                 throw new ArgumentException($"Invalid time of day operator '{c.ConditionOption}'");
         }
 
-        // The writer formats this value with TimeSpan "c", e.g. 30600 gives "08:30:00", which this
-        // parser reads back to the same number.
+        // The writer formats this value as total hours, minutes and seconds, e.g. 30600 gives
+        // "08:30:00", which this parser reads back to the same number.
         condition.Value = (hours * 3600) + (minutes * 60) + seconds;
 
         return condition;
@@ -476,7 +476,7 @@ public static class PolicyConditionExtensions
             {
                 Condition = "timeOfTheDay",
                 ConditionOption = timeOfDay.Operation.ToSerializable(),
-                ConditionValue = TimeSpan.FromSeconds(timeOfDay.Value).ToString("c")
+                ConditionValue = $"{(int)TimeSpan.FromSeconds(timeOfDay.Value).TotalHours:00}:{TimeSpan.FromSeconds(timeOfDay.Value):mm\\:ss}"
             },
             _ => null,
         };

@@ -13,6 +13,7 @@ namespace TALMEVIO.PersonalPrint.Service.Models.Print.Policy
         {
             var profile = new CostProfile { Currency = m.Currency };
 
+            if (m.PrinterTypes is not null)
             foreach (var c in m.PrinterTypes)
             {
                 var pcc = c.ToPrinterConsumableCosts();
@@ -24,6 +25,7 @@ namespace TALMEVIO.PersonalPrint.Service.Models.Print.Policy
                     profile.PrinterConsumables.Add(pcc);
             }
 
+            if (m.PaperSizes is not null)
             foreach (var p in m.PaperSizes)
             {
                 var psc = p.ToPaperSizeCosts();

@@ -181,10 +181,10 @@ namespace TALMEVIO.PersonalPrint.Service.Pages.Config
         {
             SelectedMethod = method;
             
-            // Requires LoginIdMethods and its entries to be non-null. OnInitialized only ensures
-            // Login exists.
-            var specialMethods = Model.Login.LoginIdMethods
-                .Where(m => SpecialMethodTypes.Contains(m.Method))
+            // A missing list or null entries contribute no special entries. OnInitialized only
+            // ensures Login exists.
+            var specialMethods = (Model.Login.LoginIdMethods ?? Enumerable.Empty<LoginIdMethod>())
+                .Where(m => m != null && SpecialMethodTypes.Contains(m.Method))
                 .ToList();
             
             // The list is rebuilt as TalmevioLoginId first, then the special entries, then the

@@ -157,7 +157,14 @@ partial class ServerXConfig
         var sessionId = this.SoapClient.SessionId;
         if (!string.IsNullOrEmpty(sessionId))
         {
-            await this.SoapClient.LogoffAsync(uri, sessionId);
+            try
+            {
+                await this.SoapClient.LogoffAsync(uri, sessionId);
+            }
+            catch (Exception)
+            {
+                // Log-off failures are innocuous here and must not hide the test results.
+            }
         }
 
         this.IsTesting = false;

@@ -116,6 +116,7 @@ public partial class SingleSignOnConfig {
                     await AttemptDirectorSsoAsync();
                     break;
                 case AuthenticationMethod.ServerX:
+                default:
                     await AttemptServerXSsoAsync();
                     break;
             }

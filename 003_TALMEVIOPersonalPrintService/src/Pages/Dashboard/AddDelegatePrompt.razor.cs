@@ -409,10 +409,9 @@ public class AddDelegatePrompt : ComponentBase
         {
             Candidates = (await UserService.SearchUsersAsync(currentSearch)).ToArray();
 
-            // Results are sorted by display name using the current culture. A null DisplayName on
-            // the left-hand item would throw here, and the catch block would then report the
-            // search as failed.
-            Array.Sort(Candidates, (x, y) => x.DisplayName.CompareTo(y.DisplayName));
+            // Results are sorted by display name using the current culture. A null DisplayName
+            // sorts before any other name.
+            Array.Sort(Candidates, (x, y) => string.Compare(x.DisplayName, y.DisplayName));
 
             Logger.WithProperty("candidateCount", Candidates.Length)
                   .LogDebug("AddDelegate received results from search");

@@ -123,7 +123,7 @@ public partial class ProfileDelegates : ComponentBase
         var sorted = Profile.Profile.Delegates.ToList();
         // Rows are rendered in this order, and AddMoreTimeAsync and ChangeToDoNotExpireAsync look
         // entries up by index, so every list assignment must be followed by this sort.
-        sorted.Sort((x, y) => x.DisplayName.CompareTo(y.DisplayName));
+        sorted.Sort((x, y) => string.Compare(x.DisplayName, y.DisplayName));
         Profile.Profile.Delegates = sorted;
     }
 

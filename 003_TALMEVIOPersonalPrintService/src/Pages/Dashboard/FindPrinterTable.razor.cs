@@ -180,12 +180,12 @@ public partial class FindPrinterTable
                 Printers = printerPage?.Printers?.ToWrapperArray<VpsxPrinterVM, VpsxPrinter>() ?? [];
                 foreach (var printer in Printers)
                 {
-                    // Installed state is matched by IPP URL against the set read at start-up.
+                    // Installed state is matched by IPP URL against the installed set.
                     printer.IsAlreadyInstalled = _alreadyInstalled.Contains(printer.Model.IppUrl);
                 }
                 // Without valid pagination info the status is left empty rather than showing zero
                 // counts.
-                if (printerPage?.PaginationInfo.IsValid == true) {
+                if (printerPage?.PaginationInfo?.IsValid == true) {
                     var firstDisplayedItem = printerPage.PaginationInfo?.FirstItem ?? 0;
                     var lastDisplayedItem = printerPage.PaginationInfo?.LastItem ?? 0;
                     var numItemsAvailable = printerPage.PaginationInfo?.ItemCount ?? 0;
@@ -267,6 +267,11 @@ public partial class FindPrinterTable
     {
         if (string.IsNullOrEmpty(status?.Printer?.IppUrl) || Printers == null) {
             return;
+        }
+        if (status.AlreadyInstalled) {
+            _alreadyInstalled.Add(status.Printer.IppUrl);
+        } else {
+            _alreadyInstalled.Remove(status.Printer.IppUrl);
         }
         foreach(var p in Printers) {
             if (!string.IsNullOrEmpty(p?.Model?.IppUrl) && status.Printer.IppUrl.Equals(p.Model.IppUrl)) {

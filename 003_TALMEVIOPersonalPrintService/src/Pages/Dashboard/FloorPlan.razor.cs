@@ -233,25 +233,32 @@ public class FloorPlan : ComponentBase
     /// </summary>
     private async void OnImageLoadAsync()
     {
-        var containerSize = await JSRuntime.InvokeAsync<List<int>>("getClientWidthHeight", "client-map");
-        _containerSize = containerSize;
+        try
+        {
+            var containerSize = await JSRuntime.InvokeAsync<List<int>>("getClientWidthHeight", "client-map");
+            _containerSize = containerSize;
 
-        var image = await JSRuntime.InvokeAsync<List<int>>("getNaturalWidthHeight", "map-image");
-        // The image size is taken from the browser instead of the floor plan data so scaling
-        // matches what is displayed.
-        _floorPlan!.ImageWidth = image[0];
-        _floorPlan!.ImageHeight =  image[1];
+            var image = await JSRuntime.InvokeAsync<List<int>>("getNaturalWidthHeight", "map-image");
+            // The image size is taken from the browser instead of the floor plan data so scaling
+            // matches what is displayed.
+            _floorPlan!.ImageWidth = image[0];
+            _floorPlan!.ImageHeight =  image[1];
 
-        FitMapToContainer();
-        await LoadPrintersAsync();
+            FitMapToContainer();
+            await LoadPrintersAsync();
 
-        // The image stays hidden until it has been fitted and the printers placed, so the user
-        // does not see it jump.
-        _isImgLoaded = true;
+            // The image stays hidden until it has been fitted and the printers placed, so the user
+            // does not see it jump.
+            _isImgLoaded = true;
 
-        // Needed because this handler is a void continuation and the render after the event has
-        // already happened before the awaits complete.
-        StateHasChanged();
+            // Needed because this handler is a void continuation and the render after the event has
+            // already happened before the awaits complete.
+            StateHasChanged();
+        }
+        catch (Exception ex)
+        {
+            Logger.LogError(ex, "Failed to process loaded floor plan image");
+        }
     }
 
     private async Task LoadFloorPlanAsync(string location)

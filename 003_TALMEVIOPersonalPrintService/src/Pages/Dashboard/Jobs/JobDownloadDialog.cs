@@ -383,6 +383,10 @@ public class JobDownloadDialog : ComponentBase, IDisposable
         // _statusMessage is non-empty, and this lets its reference be captured. If none of the
         // branches above set a message, _progressBar may still be null.
         StateHasChanged();
+        if (_progressBar == null)
+        {
+            return;
+        }
         
         // Error colouring takes priority over success, so a completed job that also carries an
         // error text still shows red.

@@ -89,7 +89,7 @@ public class JobSourceComponent : ComponentBase
             this.SelectedVpsxUri = currentUri?.ToString();
 
             var choices = await this.VpsxIppUriProvider.GetUriChoicesAsync();
-            this.Uris = choices?.Select(x => x.ToString()).ToList();
+            this.Uris = choices?.Select(x => x.ToString()).ToList() ?? new List<string>();
             // The parent is told the current source once at startup even though the user picked
             // nothing, so it can load jobs for that server.
             await this.OnJobSourceChanged.InvokeAsync(this.SelectedVpsxUri);

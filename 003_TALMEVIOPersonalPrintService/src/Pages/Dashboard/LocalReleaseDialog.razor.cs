@@ -122,12 +122,14 @@ public class LocalReleaseDialog : ComponentBase {
     }
 
     /// <summary>
-    /// Returns the dialog to printer selection for a new job. It relies on _dsrManagedPrinterList
-    /// already being captured, which only happens once the body has rendered in UserIntervention.
+    /// Returns the dialog to printer selection for a new job. It renders the body in
+    /// UserIntervention first, so _dsrManagedPrinterList is captured before it is used.
     /// </summary>
     public async Task ResetStateAsync() {
         _status = PrintJobStatus.UserIntervention;
         _statusMessage = string.Empty;
+        StateHasChanged();
+        await Task.Yield();
         await _dsrManagedPrinterList.RefreshPrintersAsync();
         UpdateOptions();
         StateHasChanged();

@@ -58,6 +58,7 @@ public partial class LocationNavigator : ComponentBase
     private async Task LoadLocationsAsync()
     {
         // Cleared first so the previous children are not shown beside the spinner.
+        var previousLocations = AvailableLocations;
         AvailableLocations = [];
 
         IsLoading = true;
@@ -77,10 +78,12 @@ public partial class LocationNavigator : ComponentBase
             AtEndpoint = AvailableLocations.Length == 0;
             await OnLocationChanged.InvokeAsync(AtEndpoint);
         }
-        catch (Exception)
+        catch (Exception ex)
         {
-            // On failure the parent is not notified and the previous path stays shown; finally
-            // still clears IsLoading.
+            // On failure the error is logged, the previous children are restored, the parent is
+            // not notified and the previous path stays shown; finally still clears IsLoading.
+            Logger.LogError(ex, "Failed to load locations for {Location}", Mask.Location);
+            AvailableLocations = previousLocations;
             return;
         }
         finally

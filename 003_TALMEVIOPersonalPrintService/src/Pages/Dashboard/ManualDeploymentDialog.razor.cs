@@ -321,7 +321,7 @@ namespace TALMEVIO.PersonalPrint.Service.Pages.Dashboard
                     // a failure even though the device may already be registered.
                     _url = result.Registration.MfpProxyUrl!.ToString();
                     // Report up the deployment was successful
-                    await OnDeployed.InvokeAsync(_printer);
+                    await OnDeployed.InvokeAsync(printer);
                 }
                 else
                 {

@@ -293,9 +293,19 @@ public partial class ProfileDelegates : ComponentBase
 
         // The entry is changed in place, so the page shows the new expiry without reloading the
         // list.
+        var previousExpiration = userDelegate.Expiration;
         userDelegate.Expiration = newExpiration;
 
-        await DelegateService.AddDelegateAsync(userDelegate);
+        try
+        {
+            await DelegateService.AddDelegateAsync(userDelegate);
+        }
+        catch (Exception ex)
+        {
+            userDelegate.Expiration = previousExpiration;
+            Logger.LogError(ex, "Failed to save delegate expiration");
+            await JSRuntime.DisplayErrorAsync(L["Preferences Error"], L["Failed to save preferences to the server."], ex);
+        }
 
         StateHasChanged();
     }
@@ -305,9 +315,19 @@ public partial class ProfileDelegates : ComponentBase
         if (DelegateList!.Count <= delegateIndex) return;
 
         var  userDelegate      = DelegateList!.ElementAt(delegateIndex);
+        var previousExpiration = userDelegate.Expiration;
         userDelegate.Expiration = null;
 
-        await DelegateService.AddDelegateAsync(userDelegate);
+        try
+        {
+            await DelegateService.AddDelegateAsync(userDelegate);
+        }
+        catch (Exception ex)
+        {
+            userDelegate.Expiration = previousExpiration;
+            Logger.LogError(ex, "Failed to save delegate expiration");
+            await JSRuntime.DisplayErrorAsync(L["Preferences Error"], L["Failed to save preferences to the server."], ex);
+        }
 
         StateHasChanged();
     }

@@ -121,7 +121,7 @@ public class ProfilePrint : ComponentBase
                     // radio is checked.
                     builder.AddAttribute(32, "checked", isActive);
                     // A false value makes Blazor omit the attribute entirely.
-                    builder.AddAttribute(33, "readonly", !autoReleaseLimits.IsEditable);
+                    builder.AddAttribute(33, "disabled", !autoReleaseLimits.IsEditable);
                     builder.AddAttribute(34, "onchange",
                         EventCallback.Factory.Create<ChangeEventArgs>(this, () => SetAutoReleaseModeAsync(mode.Value)));
                     builder.CloseElement();

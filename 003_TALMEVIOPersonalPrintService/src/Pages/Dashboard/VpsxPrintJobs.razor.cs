@@ -29,6 +29,8 @@ public class VpsxPrinterJobsComponent : ComponentBase, IDisposable
 
     private JobListDisplay? _jobList;
 
+    private bool _refreshPending;
+
     [Inject]
     private IStringLocalizer<Localization> L { get; set; } = null!;
 
@@ -76,9 +78,10 @@ public class VpsxPrinterJobsComponent : ComponentBase, IDisposable
     private bool IsLoading => ( _jobList == null ) || _jobList.IsLoading;
     protected override async Task OnAfterRenderAsync(bool firstRender)
     {
-        // Only on the first render, because _jobList is assigned by the reference capture during
-        // rendering and is null before it.
-        if( !firstRender ) return;
+        // Only on the first render or after a selection created the child, because _jobList is
+        // assigned by the reference capture during rendering and is null before it.
+        if( !firstRender && !_refreshPending ) return;
+        _refreshPending = false;
         if( _jobList != null ) await _jobList.RefreshJobsAsync();
     }
 
@@ -105,9 +108,14 @@ public class VpsxPrinterJobsComponent : ComponentBase, IDisposable
         await InvokeAsync(
             async () =>
             {
-                // Before the first render with a selection there is no child to update; the child
-                // picks up the printer from its parameter when it is created.
-                if( _jobList == null ) return;
+                // Before the first render with a selection there is no child to update; re-render so
+                // the child is created and picks up the printer from its parameter.
+                if( _jobList == null )
+                {
+                    _refreshPending = true;
+                    StateHasChanged();
+                    return;
+                }
 
                 _jobList.UpdatePrinter( e.Printer );
                 await _jobList.RefreshJobsAsync();

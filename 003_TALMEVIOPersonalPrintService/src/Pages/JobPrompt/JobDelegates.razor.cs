@@ -188,8 +188,10 @@ public partial class JobDelegates : ComponentBase, IDisposable
 
     public void Dispose()
     {
-        // Only detaches the handlers; a tick already in flight can still run after disposal.
+        // Detaches the handlers and releases the timers; a tick already in flight can still run after disposal.
         _searchTimer.Elapsed -= OnSearchTimer;
         _searchEndingTimer.Elapsed -= OnSearchEndingTimer;
+        _searchTimer.Dispose();
+        _searchEndingTimer.Dispose();
     }
 }

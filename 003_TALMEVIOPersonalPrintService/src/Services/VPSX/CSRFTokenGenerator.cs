@@ -25,7 +25,7 @@ namespace TALMEVIO.PersonalPrint.Service.Services.VPSX
             uint fh = FnvHash32(buf, FNV1_32_INIT);
             byte[] fhb = BitConverter.GetBytes(fh);
             Buffer.BlockCopy(fhb, 0, ctoken, 0, fhb.Length);
-            TimeSpan currentUTC = _timeProvider.GetUtcNow() - (DateTimeOffset)new DateTime(1970, 1, 1);
+            TimeSpan currentUTC = _timeProvider.GetUtcNow() - (DateTimeOffset)new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
             ulong sec = (ulong)currentUTC.TotalSeconds;
 
             byte[] secBytes = BitConverter.GetBytes(sec);

@@ -136,14 +136,13 @@ namespace TALMEVIO.PersonalPrint.Service.Services.VPSX
                 // setting reads as false.
                 string hpAdvanceSuffix = _configuration.GetValue<bool>("IsHPAdvance") ? "&tridsfx=hp" : string.Empty;
                 // The cookie name joins the last segment of the session id and the session id
-                // itself. For "abc;q7" the header is "VMCFX_q7.SID=abc". The header is added to
-                // the shared client's defaults on every call, so repeated calls accumulate Cookie
-                // entries.
-                _httpClient.DefaultRequestHeaders.Add("Cookie", $"VMCFX_{printQueueID}.SID={sessionId}");
+                // itself. For "abc;q7" the header is "VMCFX_q7.SID=abc". The header is set on each
+                // request rather than on the shared client's defaults.
+                var cookieHeader = $"VMCFX_{printQueueID}.SID={sessionId}";
 
                 // Request floor plan image from server
                 var content = new StringContent($"trid=vxajax{hpAdvanceSuffix}&method=MAPS_GetImageList{vmcfxQuery}&location={Uri.EscapeDataString(loc)}");
-                using var response = await _httpClient.PostAsync(uri, content);
+                using var response = await PostWithCookieAsync(uri, content, cookieHeader);
 
                 if (response.IsSuccessStatusCode)
                 {
@@ -157,7 +156,7 @@ namespace TALMEVIO.PersonalPrint.Service.Services.VPSX
                     if (imageFilename is not null)
                     {
                         content = new StringContent($"trid=vxmbrw{hpAdvanceSuffix}{vmcfxQuery}&filename={Uri.EscapeDataString(imageFilename)}");
-                        using var imgResponse = await _httpClient.PostAsync(uri, content);
+                        using var imgResponse = await PostWithCookieAsync(uri, content, cookieHeader);
                         if (imgResponse.IsSuccessStatusCode)
                         {
                             var imgBytes = await imgResponse.Content.ReadAsByteArrayAsync();
@@ -197,11 +196,25 @@ namespace TALMEVIO.PersonalPrint.Service.Services.VPSX
                 {
                     // Runs only when a session id was parsed, so a logon that failed or returned
                     // no id is not logged off; the same uri used for logon is reused here.
-                    await _soapClient.LogoffAsync(uri, sessionId);
+                    try
+                    {
+                        await _soapClient.LogoffAsync(uri, sessionId);
+                    }
+                    catch (Exception ex)
+                    {
+                        _logger.LogError(ex, "Failed to log off floor plan session");
+                    }
                 }
             }
 
             return result;
+        }
+
+        private async Task<HttpResponseMessage> PostWithCookieAsync(Uri uri, HttpContent content, string cookie)
+        {
+            using var request = new HttpRequestMessage(HttpMethod.Post, uri) { Content = content };
+            request.Headers.Add("Cookie", cookie);
+            return await _httpClient.SendAsync(request);
         }
     }
 }

@@ -32,7 +32,7 @@ public sealed class VspaPrinterSource : IVspaPrinterSource, IDisposable
     /// </summary>
     private readonly SemaphoreSlim _semaphore = new(1, 1);
     /// <summary>
-    /// Null until the first successful report or add; null means "never loaded", which is different
+    /// Null until the first successful report; null means "never loaded", which is different
     /// from an empty list returned by the gateway.
     /// </summary>
     private List<VspaMappedPrinter>? _printers;
@@ -204,11 +204,9 @@ public sealed class VspaPrinterSource : IVspaPrinterSource, IDisposable
             {
                 _logger.WithProperty("printerName", desktopPrinter.PrinterName)
                     .LogInformation("Printer added to VSPA database");
-                // Creates the list when no report has loaded it yet, so a later
-                // GetVspaPrintersAsync call returns only the printers added here instead of asking
-                // the gateway.
-                _printers ??= new List<VspaMappedPrinter>();
-                _printers.Add(new VspaMappedPrinter
+                // Only a list already loaded by a report is updated, so a later
+                // GetVspaPrintersAsync call still asks the gateway when no report has loaded it yet.
+                _printers?.Add(new VspaMappedPrinter
                 {
                     PrinterName = desktopPrinter.PrinterName,
                     Server = desktopPrinter.Server,

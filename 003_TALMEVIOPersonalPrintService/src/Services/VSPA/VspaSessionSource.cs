@@ -64,9 +64,9 @@ public class VspaSessionSource : IVspaSessionSource
             return _session;
         }
 
-        // Assigned before the lookups, so a concurrent caller may see this session with no
+        // Cached only after the lookups, so a concurrent caller never sees this session with no
         // terminal or IP yet.
-        _session = new VspaSession { UserGroups = GetUserGroups() };
+        var session = new VspaSession { UserGroups = GetUserGroups() };
 
         var modesToTry = GetModesToTry();
 
@@ -117,8 +117,9 @@ public class VspaSessionSource : IVspaSessionSource
             }
         }
 
-        _session.Terminal = name;
-        _session.IpAddress = ip;
+        session.Terminal = name;
+        session.IpAddress = ip;
+        _session = session;
 
         _logger.WithProperty("nameMode", nameMode)
             .WithProperty("name", _session.Terminal)

@@ -112,7 +112,7 @@ public class SystemServiceStartup
             }
             // The file is overwritten on every start, so a user service holding a key from an
             // earlier run will fail validation until it rereads the file.
-            File.WriteAllTextAsync(systemAuthKey, authKey);
+            File.WriteAllText(systemAuthKey, authKey);
         }
 
         IWebProxy? gatewayProxy = Configuration.GetSystemGatewayProxy();

@@ -32,10 +32,10 @@ namespace TALMEVIO.PersonalPrint.Service.Validation
                         return false;
                 }
             }
-            else
+            else if (value != null)
             {
-                // A null value also reaches this throw, not just non-string values. Combine with
-                // Required or expect the exception.
+                // Only non-string values reach this throw; a null value is accepted. Combine with
+                // Required to reject null.
                 throw new ArgumentException("value must be of type string", nameof(value));
             }
         

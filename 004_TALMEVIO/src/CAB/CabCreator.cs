@@ -55,8 +55,8 @@ namespace TALMEVIO.CAB
         public CabCreator(string cabFile, string sourceDir)
         {
             this.CabFile = cabFile;
-            // The full path is needed because the path of each enumerated file is later cut by
-            // SourceDir.Length + 1 to form its name inside the cabinet.
+            // The full path is needed because the path of each enumerated file is later cut after
+            // SourceDir and its separator to form its name inside the cabinet.
             this.SourceDir = Path.GetFullPath(sourceDir);
             // These three sets compare case-insensitively, so two names that differ only in case
             // count as one entry.
@@ -170,11 +170,10 @@ namespace TALMEVIO.CAB
 
             ccab.szDisk = string.Empty;
             ccab.szCab = Path.GetFileName(this.CabFile);
-            ccab.szCabPath = Path.GetDirectoryName(this.CabFile);
+            ccab.szCabPath = Path.GetDirectoryName(Path.GetFullPath(this.CabFile));
 
-            // FCI joins szCabPath and szCab directly, so the path needs a trailing separator. A
-            // cabFile with no directory part makes GetDirectoryName return an empty or null value,
-            // and this indexing then fails.
+            // FCI joins szCabPath and szCab directly, so the path needs a trailing separator. The
+            // full path is used so a cabFile with no directory part still yields a directory.
             if(ccab.szCabPath[ccab.szCabPath.Length - 1] != Path.DirectorySeparatorChar)
                 ccab.szCabPath += Path.DirectorySeparatorChar.ToString();
 
@@ -205,7 +204,7 @@ namespace TALMEVIO.CAB
                             // Figure out what the filename will be inside this CAB.
                             // This is different from the real name because we read files from disk
                             // using the full path.
-                            filename = file.Remove(0, this.SourceDir.Length + 1);
+                            filename = file.Remove(0, this.RelativeNameStart());
                         }
 
                         // Two events fire per file. The first reports FilesProcessed before the
@@ -267,7 +266,7 @@ namespace TALMEVIO.CAB
 
                 // Entries are matched both as a path relative to SourceDir and as a full path, so
                 // callers may list files either way.
-                string fileIndex = file.Remove(0, SourceDir.Length + 1);
+                string fileIndex = file.Remove(0, this.RelativeNameStart());
                 if(this.FilesToInclude.Count > 0 && !this.FilesToInclude.Contains(fileIndex) && !this.FilesToInclude.Contains(file)) {
                     include = false;
                 }
@@ -287,6 +286,11 @@ namespace TALMEVIO.CAB
             foreach(var file in this.ExtraFiles) {
                 yield return Path.GetFullPath(file);
             }
+        }
+
+        private int RelativeNameStart()
+        {
+            return this.SourceDir.EndsWith(Path.DirectorySeparatorChar.ToString()) ? this.SourceDir.Length : this.SourceDir.Length + 1;
         }
 
         #region Cabinet API Callback Methods

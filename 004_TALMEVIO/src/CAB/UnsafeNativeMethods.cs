@@ -598,7 +598,7 @@ namespace TALMEVIO.CAB
 
         // FDIIsCabinet (HFDI hfdi, int hf, FDICABINETINFO *pfdici)
         [DllImport("cabinet.dll", CharSet = CharSet.Ansi, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
-        internal static extern bool FDIIsCabinet(FdiContextHandle hfdi, nint hf, [MarshalAs(UnmanagedType.LPStruct)] CabinetInfo cabinetInfo);
+        internal static extern bool FDIIsCabinet(FdiContextHandle hfdi, nint hf, [In][Out][MarshalAs(UnmanagedType.LPStruct)] CabinetInfo cabinetInfo);
 
         // FDIDestroy (HFDI hfdi)
         [DllImport("cabinet.dll", CharSet = CharSet.Ansi, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
@@ -638,7 +638,7 @@ namespace TALMEVIO.CAB
             }
             else if (oFlag.HasFlag (FnctlOpFlags.CreateAndOpen) && oFlag.HasFlag (FnctlOpFlags.TruncateAndOpen))
             {
-                return FileMode.OpenOrCreate;
+                return FileMode.Create;
             }
             else if (oFlag.HasFlag (FnctlOpFlags.Append))
             {

@@ -170,8 +170,8 @@ public sealed class PdmInfo : IDisposable {
     }
 
     /// <summary>
-    /// Throws if disposed; also assumes the managed printers key was found, which the constructors
-    /// do not guarantee when only an install directory exists.
+    /// Throws if disposed; returns an empty list when the managed printers key was not found, which
+    /// happens when only an install directory exists.
     /// </summary>
     public List<PdmPrinter> GetManagedPrinters() {
         if (!RuntimeInformation.IsOSPlatform(OSPlatform.Windows)) {
@@ -183,7 +183,10 @@ public sealed class PdmInfo : IDisposable {
         }
 
         var printers = new List<PdmPrinter>();
-        foreach (var printerId in _managedPrintersKey!.GetSubKeyNames()) {
+        if (_managedPrintersKey == null) {
+            return printers;
+        }
+        foreach (var printerId in _managedPrintersKey.GetSubKeyNames()) {
             using (var subKey = _managedPrintersKey.OpenSubKey(printerId)) {
                 printers.Add(new PdmPrinter(printerId, subKey!));
             }
@@ -272,9 +275,12 @@ public sealed class PdmInfo : IDisposable {
             proc.StartInfo = startInfo;
             proc.Start();
 
-            // Output is redirected but not read, so a helper writing a lot of output could block
-            // while this waits.
+            // Output and error are drained while waiting so the helper never blocks on a full pipe.
+            Task<string> stdoutTask = proc.StandardOutput.ReadToEndAsync();
+            Task<string> stderrTask = proc.StandardError.ReadToEndAsync();
             await proc.WaitForExitAsync()
+                .ConfigureAwait(false);
+            await Task.WhenAll(stdoutTask, stderrTask)
                 .ConfigureAwait(false);
 
             return (AddPrinterResult)proc.ExitCode;

@@ -54,8 +54,10 @@ namespace TALMEVIO.Win32
 				var s = Marshal.PtrToStringAnsi(curPtr);
 				if (s.Length == 0) { return ret; }
 				ret.Add(s);
-				// One byte per character here. For example, "ab" moves 3 bytes.
-				curPtr = new IntPtr(curPtr.ToInt64() + s.Length + 1);
+				// Skips the string's bytes and its terminator. For example, "ab" moves 3 bytes.
+				int byteLen = 0;
+				while (Marshal.ReadByte(curPtr, byteLen) != 0) { byteLen++; }
+				curPtr = new IntPtr(curPtr.ToInt64() + byteLen + 1);
 			}
 		}
 		internal static string GetValue(this LSA_UNICODE_STRING str_)

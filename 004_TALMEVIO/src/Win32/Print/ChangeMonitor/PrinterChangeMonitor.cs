@@ -143,6 +143,7 @@ public class PrinterChangeMonitor : IDisposable
                 // and freed in Cleanup.
                 PrinterNotifyOptions refreshOptions = new()
                 {
+                    dwVersion = 2,
                     dwFlags = PRINTER_NOTIFY_INFO_DISCARDED,
                 };
                 _refreshOptions = Marshal.AllocHGlobal(Marshal.SizeOf(refreshOptions));

@@ -49,7 +49,7 @@ namespace TALMEVIO.Win32.Print.PortMonitors.LRSPM
             if (ini_.TryGetGlobalString("IppUrl", out tmpValue))
                 this.IppUrl = tmpValue;
 
-            if (ini_.TryGetGlobalString("ExecuteMode", out tmpValue))
+            if (ini_.TryGetGlobalString("ExecuteMode", out tmpValue) || ini_.TryGetGlobalString("ExecMode", out tmpValue))
             {
                 // Matching is case-insensitive. Any unrecognized value becomes JobComplete.
                 switch (tmpValue.ToLowerInvariant())

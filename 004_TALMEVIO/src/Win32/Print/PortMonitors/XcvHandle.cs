@@ -221,7 +221,7 @@ namespace TALMEVIO.Win32.Print.PortMonitors
 
                 pInput = Marshal.AllocHGlobal(inputSize);
                 pOutput = Marshal.AllocHGlobal(outputSize);
-                Marshal.StructureToPtr(in_, pInput, true);
+                Marshal.StructureToPtr(in_, pInput, false);
                 uint bytesNeeded = 0;
 
                 if (!UnsafeNativeMethods.XcvData(_handle, method_, pInput, (uint)inputSize, pOutput, (uint)outputSize, out bytesNeeded, out status_))
@@ -248,7 +248,7 @@ namespace TALMEVIO.Win32.Print.PortMonitors
                 int inputSize = Marshal.SizeOf(in_);
 
                 pInput = Marshal.AllocHGlobal(inputSize);
-                Marshal.StructureToPtr(in_, pInput, true);
+                Marshal.StructureToPtr(in_, pInput, false);
                 uint bytesNeeded = 0;
 
                 if (!UnsafeNativeMethods.XcvData(_handle, method_, pInput, (uint)inputSize, IntPtr.Zero, 0, out bytesNeeded, out status_))

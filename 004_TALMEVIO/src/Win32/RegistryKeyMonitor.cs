@@ -53,7 +53,7 @@ namespace TALMEVIO.Win32
 			Dictionary<string, object> valueSnapshot = [];
 			// A value that does not exist is stored as null, so a value appearing or disappearing
 			// counts as a change.
-			foreach (var valueName in ValuesToMonitor) { valueSnapshot.Add(valueName, watchedKey.GetValue(valueName)); }
+			foreach (var valueName in ValuesToMonitor) { valueSnapshot[valueName] = watchedKey.GetValue(valueName); }
 			using AutoResetEvent eventHandle = new(false);
 			WaitHandle[] handles = [eventHandle, cancellationToken.WaitHandle];
 			// The last argument asks for asynchronous signalling, so this call returns at once and
@@ -64,7 +64,7 @@ namespace TALMEVIO.Win32
 			// comparing values.
 			if (WaitHandle.WaitAny(handles) != 0 || cancellationToken.IsCancellationRequested || RegistryKeyChanged == null) { return; }
 			Dictionary<string, object> changedValues = [];
-			foreach (var valueName in ValuesToMonitor)
+			foreach (var valueName in valueSnapshot.Keys)
 			{
 				var value = watchedKey.GetValue(valueName);
 				if (!Object.Equals(valueSnapshot[valueName], value))

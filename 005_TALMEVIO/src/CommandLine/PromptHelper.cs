@@ -16,7 +16,7 @@ namespace TALMEVIO.CommandLine
             while (true)
             {
                 Console.Write($"{message} [yes|no]? ");
-                // End of input gives null, which is rejected, so this keeps prompting once input
+                // End of input gives null, which is treated as no, so prompting stops once input
                 // is exhausted.
                 string? response = Console.ReadLine()?.ToLower();
                 if (!string.IsNullOrEmpty(response) && response == "yes")
@@ -24,7 +24,7 @@ namespace TALMEVIO.CommandLine
                     return true;
                 }
 
-                if (response == "n" || response == "no")
+                if (response == null || response == "n" || response == "no")
                 {
                     return false;
                 }

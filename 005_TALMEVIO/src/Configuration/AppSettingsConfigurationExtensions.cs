@@ -130,7 +130,7 @@ public static class AppSettingsConfigurationExtensions
     /// <returns></returns>
     public static string GetCustomConfigurationPath(this AppSettingsConfiguration options)
     {
-        return Path.Join(options.BasePath, options.CustomConfigurationFileName);
+        return Path.Join(options.GetBaseConfiguration().GetApplicationRootPath(), options.CustomConfigurationFileName);
     }
 
     /// <summary>
@@ -139,7 +139,7 @@ public static class AppSettingsConfigurationExtensions
     /// <returns></returns>
     public static string GetSecretsConfigurationFilePath(this AppSettingsConfiguration options)
     {
-        return Path.Join(options.BasePath, options.SecretsConfigurationFileName);
+        return Path.Join(options.GetBaseConfiguration().GetApplicationRootPath(), options.SecretsConfigurationFileName);
     }
 
     /// <summary>

@@ -60,6 +60,7 @@ namespace TALMEVIO.Logging
 				// shutdown are still sent.
 				_stopProcessing.Cancel();
 				Flush().Wait();
+				Flush().Wait();
 				_disposed = true;
 			}
 		}
@@ -87,7 +88,7 @@ namespace TALMEVIO.Logging
                 // and sends nothing new.
                 if (_flushTask == null || _flushTask.IsCompleted)
                 {
-                    _flushTask = Task.Run(() =>
+                    _flushTask = Task.Run(async () =>
                     {
                         var queue = new Queue<BufferedLogEntry>();
                         // Drains a snapshot; entries added during the drain may be picked up here
@@ -103,7 +104,7 @@ namespace TALMEVIO.Logging
                             {
                                 try
                                 {
-                                    destination.ProcessLogEntriesAsync(queue);
+                                    await destination.ProcessLogEntriesAsync(queue);
                                 }
                                 catch (Exception exc)
                                 {

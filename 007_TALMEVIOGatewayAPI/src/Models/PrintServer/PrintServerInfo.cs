@@ -40,7 +40,7 @@ namespace TALMEVIO.Gateway.API.Models.PrintServer
         /// </summary>
         public TimeSpan IppTimeout { get; set; } = Defaults.IppTimeout;
         private Uri? _webConnectUri;
-        public Uri? WebConnectUri { get => _webConnectUri ?? new Uri("https://" + AccessPoint + "/talmevio/nlrswc2.exe/vpsx"); set => _webConnectUri = value; }
+        public Uri? WebConnectUri { get => _webConnectUri ?? (string.IsNullOrEmpty(AccessPoint) ? null : new Uri("https://" + AccessPoint + "/talmevio/nlrswc2.exe/vpsx")); set => _webConnectUri = value; }
 
         public List<Uri>? WebConnectNodeUris { get; set; }
 

@@ -31,17 +31,17 @@ namespace TALMEVIO.IPP.Attributes
 
         public override object GetEncodeValue()
         {
-            // Prefers the parsed form, falls back to the raw text, and writes "" when both are
+            // Prefers the original text of the parsed URI, falls back to the raw text, and writes "" when both are
             // null.
-            return Value?.ToString() ?? RawString ?? "";
+            return Value?.OriginalString ?? RawString ?? "";
         }
 
         public override IAttribute? CloneWithValue(object value_)
         {
             if (value_ is null)
                 return null;
-            // Any object is taken through ToString, so a Uri or a string both work.
-            return new UriAttribute(Metadata, value_.ToString());
+            // A Uri is taken by its original text, any other object through ToString.
+            return new UriAttribute(Metadata, value_ is System.Uri u ? u.OriginalString : value_.ToString());
         }
 
         public override string ToString()

@@ -45,9 +45,9 @@ namespace TALMEVIO.IPP.Attributes
         }
 
         /// <summary>
-        /// Encodes the parsed list, so entries that failed to parse go out as null.
+        /// Encodes the original text of the parsed list, so entries that failed to parse go out as null.
         /// </summary>
-        public override object GetEncodeValue() => Values;
+        public override object GetEncodeValue() => Values.Select(v => v?.OriginalString).ToList();
 
         public override IAttribute? CloneWithValue(object value)
         {
@@ -56,14 +56,14 @@ namespace TALMEVIO.IPP.Attributes
 
             // A single non-list value becomes a one-item list.
             if (value is not System.Collections.IList valueList)
-                return new UriListAttribute(Metadata, new List<string?> { value.ToString() });
+                return new UriListAttribute(Metadata, new List<string?> { value is Uri u ? u.OriginalString : value.ToString() });
 
             var values = new List<string?>();
             foreach (var v in valueList)
             {
                 // Null items are dropped before parsing.
                 if (v is not null)
-                    values.Add(v.ToString());
+                    values.Add(v is Uri u ? u.OriginalString : v.ToString());
             }
             return new UriListAttribute(Metadata, values);
         }

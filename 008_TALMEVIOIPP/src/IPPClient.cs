@@ -265,6 +265,7 @@ namespace TALMEVIO.IPP
 
                     // Whole-request timeout in milliseconds; 60000 gives 60 seconds.
                     _client.Timeout = TimeSpan.FromMilliseconds(_timeout);
+                    _rebuildClient = false;
                 }
             }
 

@@ -58,12 +58,9 @@ namespace TALMEVIO.IPP
         /// <returns></returns>
         public bool IsSuccess()
         {
-            // Only the plain success code 0 and the two "success with attribute changes" codes
-            // count as success.
-            return (short)_statusCode == 0
-                || _statusCode == StatusCode.SuccessOkConflictingAttrs
-                || _statusCode == StatusCode.SuccessOkIgnoredOrSubstitutedAttrs
-                ;
+            // Every successful-ok code in the range 0x0000-0x00FF counts as success. The raw code
+            // is read, since one with no StatusCode member is held as Unknown.
+            return _operationOrStatus >= 0x0000 && _operationOrStatus <= 0x00FF;
         }
 
 
@@ -139,8 +136,8 @@ namespace TALMEVIO.IPP
         protected override void OperationOrStatusChanged(short operOrStatus)
         {
             base.OperationOrStatusChanged(operOrStatus);
-            // A decoded value that is not a known StatusCode becomes Unknown, so IsSuccess returns
-            // false for it.
+            // A decoded value that is not a known StatusCode becomes Unknown; IsSuccess still
+            // reads the raw value.
             if (Enum.IsDefined(typeof(StatusCode), operOrStatus))
             {
                 _statusCode = (StatusCode)operOrStatus;

@@ -12,8 +12,7 @@ public class DownloadDriverOptionFileResponse : Response, IMessageWithContent
 {
     readonly FileOrStreamContent _content;
     /// <summary>
-    /// Only this constructor passes the response attribute set that defines DownloadFileSize. The
-    /// stream constructor uses the parameterless base.
+    /// Both constructors pass the response attribute set that defines DownloadFileSize.
     /// </summary>
     public DownloadDriverOptionFileResponse(string downloadPath) : base(
         new DownloadDriverOptionFileRspOperationAttrs())

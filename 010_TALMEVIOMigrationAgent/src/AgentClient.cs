@@ -153,9 +153,9 @@ namespace TALMEVIO.Migration.Agent
 					var suppressConfigUpdate = _config.SuppressConfigUpdate == true;
 					if (nextConfigUpdate < DateTime.Now && !suppressConfigUpdate)
 					{
-						// This holds the same object as _config, not a copy, so if Update mutates
-						// in place both sides read the updated interval.
-						var originalConfig = _config;
+						// The interval is read before Update, which mutates _config in place, so
+						// the old value is kept for comparison.
+						var originalSecondsBetween = _config.GetSecondsBetween(nextActionType);
 						var secondsBetween = _config.GetSecondsBetween(AgentConfigTimes.SecondsBetweenConfigUpdatesFail, 120);
 						var scanConfig = await GetUpdatedConfig(cancellationToken);
 						if (cancellationToken.IsCancellationRequested)
@@ -175,7 +175,7 @@ namespace TALMEVIO.Migration.Agent
 							// interval applies to the current wait. Example: scan success goes
 							// from 86400 to 3600 seconds, so nextAction moves 82800 seconds
 							// earlier.
-							var changeInSeconds = _config.GetSecondsBetween(nextActionType) - originalConfig.GetSecondsBetween(nextActionType);
+							var changeInSeconds = _config.GetSecondsBetween(nextActionType) - originalSecondsBetween;
 							nextAction = nextAction.AddSeconds(changeInSeconds);
 						}
 						nextConfigUpdate = DateTime.Now + TimeSpan.FromSeconds(secondsBetween);
@@ -209,10 +209,8 @@ namespace TALMEVIO.Migration.Agent
 						if ( !suppressConfigUpdate)
 							nextEventTime = nextConfigUpdate < nextAction ? nextConfigUpdate : nextAction;
 						TimeSpan timeUntilNext = nextEventTime - DateTime.Now;
-						// Milliseconds is only the millisecond part (0 to 999), not the sign of
-						// the whole span; a span of minus 1.5 seconds gives minus 500 and skips
-						// the wait.
-						if (timeUntilNext.Milliseconds >= 0)
+						// A span that has already passed skips the wait.
+						if (timeUntilNext >= TimeSpan.Zero)
 						{
 							_logger.LogEvent(LogEvents.Instance.AgentWaitingForNextEvent, timeUntilNext.TotalSeconds);
 							await Task.Delay(timeUntilNext, cancellationToken);
@@ -539,7 +537,7 @@ namespace TALMEVIO.Migration.Agent
 				WorkstationUser = scanParameters.WorkstationUser,
 				MigrationAgentVersion = Assembly.GetEntryAssembly().GetName().Version.ToString(),
 				DeploymentTimestamp = DateTimeOffset.UtcNow,
-				PrinterDeploymentAttemptCount = upgradeScanResponse.ClientAction.PrinterUpgradeInformation.Count,
+				PrinterDeploymentAttemptCount = 0,
 				DeployedPrinters = new List<DeployedPrinter>()
 			};
 			string? defaultPrinter = Printer.GetDefaultPrinter();
@@ -578,8 +576,7 @@ namespace TALMEVIO.Migration.Agent
 					deployedPrinter.VpsxID = mapping.VPSID;
 					deployedPrinter.VpsxIppUrl = mapping.VpsxIppUrl;
 					deployedPrinter.VpsxPrinterName = mapping.VpsxPrinterName;
-					// The attempt count is already set from the instruction count, so incrementing
-					// here counts each mapped printer twice.
+					// Each mapped printer counts as one deployment attempt.
 					if (await TryToDeployPrinterAsync(deployedPrinter))
 					{
 						deploymentReport.PrinterDeploymentSuccessCount++;

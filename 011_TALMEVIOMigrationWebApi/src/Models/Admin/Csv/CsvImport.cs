@@ -124,8 +124,8 @@ namespace TALMEVIO.Migration.WebApi.Models.Admin.Csv
                         {
                             // Enum names are matched case-sensitively, and an unknown name throws
                             // from Enum.Parse.
-                            if (prop.PropertyType.IsEnum)
-                                prop.SetValue(entry, Enum.Parse(prop.PropertyType, value));
+                            if (underlyingFieldTypes[i].IsEnum)
+                                prop.SetValue(entry, Enum.Parse(underlyingFieldTypes[i], value));
                             else
                                 prop.SetValue(entry, Convert.ChangeType(value, underlyingFieldTypes[i]));
                         }

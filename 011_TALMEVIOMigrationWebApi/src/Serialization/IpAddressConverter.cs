@@ -44,6 +44,10 @@ namespace TALMEVIO.Migration.WebApi.Serialization
             {
                 // Reached "address" tag
                 var address = JToken.Load(reader);
+                if (address.Type == JTokenType.Null)
+                {
+                    return null;
+                }
                 // A value that cannot be parsed throws FormatException out of the read.
                 var ret = IPAddress.Parse(address.ToString());
                 return ret;

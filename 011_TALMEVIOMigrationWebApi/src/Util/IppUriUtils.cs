@@ -10,7 +10,8 @@ namespace TALMEVIO.Migration.WebApi.Util
         public static int GetPortNumber(Uri uri)
         {
             int port;
-            if (uri.Port > 0 && uri.OriginalString.Contains($":{uri.Port}/"))
+            if (uri.Port > 0 && (uri.OriginalString.Contains($":{uri.Port}/") || uri.OriginalString.Contains($":{uri.Port}?")
+                || uri.OriginalString.Contains($":{uri.Port}#") || uri.OriginalString.EndsWith($":{uri.Port}")))
                 port = uri.Port;
             else if (uri.Scheme == "ipp" || uri.Scheme == "http")
                 port = 631;

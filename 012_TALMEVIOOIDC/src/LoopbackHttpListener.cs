@@ -362,8 +362,19 @@ namespace TALMEVIO.OIDC
 
             Task.Run(async () =>
             {
+                LoopbackHttpListener loopback;
+                try
+                {
+                    loopback = new LoopbackHttpListener(tcs, options, loggerFactory);
+                }
+                catch (Exception ex)
+                {
+                    tcs.TrySetException(ex);
+                    return;
+                }
+
                 // Disposing stops the listener whichever way this block exits.
-                using (var loopback = new LoopbackHttpListener(tcs, options, loggerFactory))
+                using (loopback)
                 {
                     if (onReadyForRequests != null)
                     {

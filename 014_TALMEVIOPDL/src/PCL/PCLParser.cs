@@ -121,7 +121,7 @@ public class PCLParser
 					// In these text parsing modes, bytes in these ranges begin a two-byte
 					// character, so the next byte is consumed as its second half.
 					if ((this.TextMode == 21 && b >= 33) ||
-						(this.TextMode == 38 && b >= 80))
+						(this.TextMode == 38 && b >= 0x80))
 					{
 						State = PCLParserState.CommandTwoByteChar;
 						continue;
@@ -252,7 +252,7 @@ public class PCLParser
 						{
 							continue;
 						}
-						else if ((this.Value.Length == 0 && c == '-') || char.IsDigit(c))
+						else if ((this.Value.Length == 0 && c == '-') || char.IsDigit(c) || c == '.')
 						{
 							this.Value.Append(c);
 							continue;
@@ -305,7 +305,7 @@ public class PCLParser
 							}
 							else if (param.IsCommandWithBinaryData&& int.TryParse(param.Value!, out int dataToSkip))
 							{
-								this.DataToSkip = dataToSkip;
+								this.DataToSkip = Math.Max(0, dataToSkip);
 								// could be in this block or next depending on where LF is in data
 								if (i + 1 + this.DataToSkip < count)
 								{
@@ -317,7 +317,7 @@ public class PCLParser
 									// The rest of this buffer is payload; whatever remains is
 									// skipped in the next call.
 									this.DataToSkip -= count - i - 1;
-									return;
+									i = count - 1;
 								}
 							}
 

@@ -104,7 +104,7 @@ namespace TALMEVIO.PDL.PostScript
                     PageCount += 1;
 
                     // See if we should change the page number from the page ordinal.
-                    string[] tokens = line.Substring(8).Split([' ', '\t',]);
+                    string[] tokens = line.Substring(Math.Min(8, line.Length)).Split([' ', '\t',]);
 
                     // Examples:
                     // %%Page: (0) 1                            - Page (0) 1

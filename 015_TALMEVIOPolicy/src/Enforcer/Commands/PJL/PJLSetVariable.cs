@@ -34,11 +34,16 @@ namespace TALMEVIO.Policy.Enforcer.Commands.PJL
             }
 
             string buffer = original_;
-            // Matching is by prefix, so for DENSITY a line "@PJL SET DENSITYX=..." would also be
-            // replaced.
+            // Matching requires the whole name, so for DENSITY a line "@PJL SET DENSITYX=..." is
+            // not replaced.
             string toSearch = $"@PJL SET {Variable}";
             String sub = String.Format("{0}={1}\n", toSearch, Value);    
             int index = buffer.IndexOf(toSearch, 0, StringComparison.OrdinalIgnoreCase);
+            while (index != -1 && index + toSearch.Length < buffer.Length
+                && (char.IsLetterOrDigit(buffer[index + toSearch.Length]) || buffer[index + toSearch.Length] == '_'))
+            {
+                index = buffer.IndexOf(toSearch, index + 1, StringComparison.OrdinalIgnoreCase);
+            }
 
             if (index == -1)
             {

@@ -108,6 +108,9 @@ namespace TALMEVIO.Policy.Enforcer
 
             _currentFindAndReplace = null;
             _currentRemoveFeatures = null;
+            _currentPendingFeatures = null;
+            _hasFeatureBegin = false;
+            _hasFeatureCleanup = false;
 
             _previousSection = PostScriptSection.Header;
             _section = PostScriptSection.Header;

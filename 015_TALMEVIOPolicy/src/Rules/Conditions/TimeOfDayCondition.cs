@@ -92,7 +92,7 @@ namespace TALMEVIO.Policy.Rules.Conditions
       TimeSpan ts = TimeSpan.FromSeconds(Value);
       // The fixed date only carries the time for formatting; the day part of the TimeSpan is
       // dropped.
-      var formattedDt = new DateTime(2000, 01, 01, ts.Hours, ts.Minutes, ts.Seconds);
+      var formattedDt = new DateTime(2000, 01, 01).Add(ts);
       // The en-US short time pattern is used regardless of the current culture, for example 49530
       // gives "1:45 PM".
       return $"{GetConditionName()} {operationName} {formattedDt.ToString("t", CultureInfo.GetCultureInfo("en-US"))}";

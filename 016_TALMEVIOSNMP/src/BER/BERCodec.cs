@@ -216,9 +216,9 @@ namespace TALMEVIO.SNMP.BER
 
             // read content
             ThrowIfContentOutOfBounds(buffer_, offset_, len);
-            // Unlike the other Read overload, offset_ is not moved past the content; it stays at
-            // the start of the content.
+            // As in the other Read overload, offset_ is moved past the content.
             existing_.ReadContent(buffer_, offset_, len);
+            offset_ += len;
         }
 
         // --

@@ -142,7 +142,7 @@ namespace TALMEVIO.SNMP.BER
             byte b = (byte)(this.TagContext | this.ContentEncoding);
 
             // if tagnumber is bigger than max expressable in 5 bits, then we need to use the extended number approach
-            if (this.TagNumber <= ExtensionIndicator)
+            if (this.TagNumber < ExtensionIndicator)
             {
                 b |= (byte)this.TagNumber; // will result in exactly that value in bits 0-4
             }
@@ -157,17 +157,15 @@ namespace TALMEVIO.SNMP.BER
         // --
         public bool HasIncompleteExtendedTag()
         {
-            // Extended tags are followed only for the universal class; an application or context
-            // tag with number 0x1F is taken as complete after one byte.
-            return this._possiblyIncomplete && this.TagContext == 0x00 && this.TagNumber == 0x1F;
+            // Extended tags are followed for every class.
+            return this._possiblyIncomplete && this.TagNumber == 0x1F;
         }
 
         // --
         public bool HasExtendedTag()
         {
-            // A tag number of exactly 0x1F counts as not extended, so it is written in the first
-            // byte only.
-            return this.TagNumber > ExtensionIndicator;
+            // A tag number of 0x1F or more cannot fit in the first byte, so it is extended.
+            return this.TagNumber >= ExtensionIndicator;
         }
 
         // --
@@ -225,9 +223,9 @@ namespace TALMEVIO.SNMP.BER
                 {
                     throw new BERException("Extended tag number goes beyond end of buffer");
                 }
-                // Leading groups that are only a continuation byte (0x80) are non-zero and are
-                // written too, so a small number still takes five bytes.
-                bLeading = bLeading || bytes[i] != 0;
+                // Leading groups whose 7 value bits are all zero are skipped, so only the needed
+                // bytes are written.
+                bLeading = bLeading || (bytes[i] & 0x7F) != 0;
                 if (bLeading)
                 {
                     buffer_[offset++] = bytes[i];

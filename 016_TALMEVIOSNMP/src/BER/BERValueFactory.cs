@@ -11,7 +11,7 @@ namespace TALMEVIO.SNMP.BER
     {
         delegate IBERValue DataTypeCreator();
         /// <summary>
-        /// Indexed by the first identifier byte, which fully names every tag up to 0x1F.
+        /// Indexed by the first identifier byte, which fully names every tag below 0x1F.
         /// </summary>
         DataTypeCreator[] _nonExtendedTypes = new DataTypeCreator[256];
         /// <summary>

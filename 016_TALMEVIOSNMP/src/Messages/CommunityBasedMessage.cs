@@ -13,6 +13,7 @@ namespace TALMEVIO.SNMP.Messages
   {
     private Integer32 _version = new Integer32(0);
     private OctetString _community = new OctetString("public");
+    private Sequence _pdu;
 
     public Version Version
     {
@@ -23,12 +24,26 @@ namespace TALMEVIO.SNMP.Messages
     public string Community
     {
       get => this._community.ToString();
-      // Replaces the object without updating Values[1], so a change after construction is not
-      // encoded; set it before the values are added.
-      set => this._community = new OctetString(value);
+      // Replaces the object and, once the values are added, also Values[1], so a change after
+      // construction is encoded.
+      set
+      {
+        this._community = new OctetString(value);
+        if (((Sequence) this).Values.Count > 1)
+          ((Sequence) this).Values[1] = (IBERValue) this._community;
+      }
     }
 
-    public Sequence PDU { get; set; }
+    public Sequence PDU
+    {
+      get => this._pdu;
+      set
+      {
+        this._pdu = value;
+        if (((Sequence) this).Values.Count > 2)
+          ((Sequence) this).Values[2] = (IBERValue) this._pdu;
+      }
+    }
 
     public CommunityBasedMessage(Version version_, string community_, Sequence pdu_)
     {

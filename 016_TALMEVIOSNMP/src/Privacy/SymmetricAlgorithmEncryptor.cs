@@ -73,7 +73,7 @@ public abstract class SymmetricAlgorithmEncryptor : IEncryptor
 					using (var encStream = new CryptoStream(outStream, transform, CryptoStreamMode.Write))
 					{
 						// The PDU is serialized already padded to a multiple of the block size,
-						// because the algorithm's own padding is left at its default and the
+						// because the algorithm's own padding is set to none or zeros and the
 						// length must line up.
 						byte[] input = msg_.ScopedPDU.ToByteArray(_encryptedLengthDivisibleBy);
 

@@ -20,6 +20,7 @@ public class TripleDESEncryptor : SymmetricAlgorithmEncryptor
 		var alg = TripleDES.Create();
 #pragma warning restore CA5351
 		alg.Mode = CipherMode.CBC;
+		alg.Padding = PaddingMode.None;
 		// Three 64-bit DES keys, 192 bits in all, taken from the first 24 secret bytes.
 		alg.KeySize = 192;
 		alg.BlockSize = 64;

@@ -20,6 +20,7 @@ namespace TALMEVIO.SNMP.SecurityModels
 		private IEncryptor _encryptor;
 
 		private int _msgId = new Random().Next(int.MaxValue);
+		private volatile bool _useFallbackContext;
 
 		private static readonly OID OID_UNSUPPORTED_SECURITY = TALMEVIO.SNMP.MIB.UserBasedSM.usmStatsUnsupportedSecLevels();
 		private static readonly OID OID_NOT_IN_TIME_WINDOW = TALMEVIO.SNMP.MIB.UserBasedSM.usmStatsNotInTimeWindows();
@@ -232,7 +233,7 @@ namespace TALMEVIO.SNMP.SecurityModels
 				req_.ScopedPDU.ContextEngineID = discovery_.ContextEngineID;
 				req_.ScopedPDU.ContextName = discovery_.ContextName;
 			}
-			if (_config.ContextName != null)
+			if (_config.ContextName != null && !_useFallbackContext)
 			{
 				req_.ScopedPDU.ContextName = _config.ContextName;
 			}
@@ -293,6 +294,7 @@ namespace TALMEVIO.SNMP.SecurityModels
 			if (response.ScopedPDU.PDU is PDU p && p.ErrorStatus == ErrorStatus.AuthorizationError)
 			{
 				_discoveryData.ContextName = _config.FallbackContextName;
+				_useFallbackContext = true;
 				response = new SNMPv3Message();
 
 				await Send(transport_, request, response, _discoveryData); // Intentionally not changing the message ID or anything. This is a retry of the same PDU.
@@ -319,6 +321,7 @@ namespace TALMEVIO.SNMP.SecurityModels
 				else if (report.VarBindList.Contains(OID_UNKNOWN_CONTEXTS) || report.VarBindList.Contains(OID_UNAVAILABLE_CONTEXTS))
 				{
 					_discoveryData.ContextName = _config.FallbackContextName;
+					_useFallbackContext = true;
 					proceed = true;
 				}
 

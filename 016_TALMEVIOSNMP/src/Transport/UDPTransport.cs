@@ -54,11 +54,12 @@ namespace TALMEVIO.SNMP.Transport
 			// We only want one active request at a time, otherwise receiving may race with another request's receive task.
 
 			await _semaphore.WaitAsync(ct_).ConfigureAwait(false);
+			using var receiveCts = CancellationTokenSource.CreateLinkedTokenSource(ct_);
 			try
 			{
 				// One receive is started before the retry loop and reused, so a late reply to an
 				// earlier send still completes it.
-				var receiveTask = _client.ReceiveAsync();
+				var receiveTask = _client.ReceiveAsync(receiveCts.Token).AsTask();
 
 				// With MaxRetries of 3 and Timeout of 10000 ms, a silent agent is given three
 				// sends and about 30 seconds before the call fails.
@@ -83,6 +84,7 @@ namespace TALMEVIO.SNMP.Transport
 			}
 			finally
 			{
+				receiveCts.Cancel();
 				_semaphore.Release();
 			}
 		}

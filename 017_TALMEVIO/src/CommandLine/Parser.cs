@@ -49,13 +49,12 @@ namespace TALMEVIO.CommandLine
                         if (iface.GetTypeInfo().IsGenericType && iface.GetGenericTypeDefinition() == typeof(System.Collections.Generic.ICollection<>))
                         {
                             IsCollection = true;
-                            // Takes the property type's first generic argument, which matches the
-                            // element type only for types like List<X>.
-                            CollectionType = propertyType.GetGenericArguments()[0];
+                            // Takes the element type from the ICollection<X> interface itself.
+                            CollectionType = iface.GetGenericArguments()[0];
                             CollectionConstructor = propertyType.GetConstructor(Type.EmptyTypes);
-                            // First throws when no public one-argument Add exists, so the null
-                            // check in SetValue is never reached for that case.
-                            CollectionAddMethod = propertyType.GetMethods(BindingFlags.Public | BindingFlags.Instance).First(m => m.Name == "Add" && m.GetParameters().Length == 1);
+                            // Null when no public one-argument Add exists; SetValue reports that
+                            // case.
+                            CollectionAddMethod = propertyType.GetMethods(BindingFlags.Public | BindingFlags.Instance).FirstOrDefault(m => m.Name == "Add" && m.GetParameters().Length == 1);
 
                             break;
                         }
@@ -114,7 +113,7 @@ namespace TALMEVIO.CommandLine
                     }
                 }
 
-                // Stays true for later parses if this parser is reused, since nothing resets it.
+                // Reset at the start of each parse.
                 ValueSet = true;
             }
 
@@ -308,6 +307,10 @@ namespace TALMEVIO.CommandLine
             if (_helper == null)
             {
                 _helper = new ParseHelper(this, target.GetType());
+            }
+            foreach (var op in _helper.AllOptions)
+            {
+                op.ValueSet = false;
             }
 
             for (int i = 0; i < args_.Length; i++)

@@ -266,7 +266,10 @@ namespace TALMEVIO.IO
 							// CR followed by LF ends the line as a single break.
 							if (_currentCharacter != '\n')
 							{
-								continue;
+								// A lone CR ends the line; the character after it starts the next line.
+								_reuseCharacter = true;
+								result.Add(CompleteLine());
+								break;
 							}
 							else
 							{
@@ -297,7 +300,7 @@ namespace TALMEVIO.IO
 			}
 
 			// in case we didn't add the line yet
-			if (_atEof && result != null && _line.Length > 0)
+			if (_atEof && result != null && (_line.Length > 0 || _currentCharacter == FieldSeparator))
 			{
 				result.Add(CompleteLine());
 			}
@@ -486,7 +489,10 @@ namespace TALMEVIO.IO
 						{
 							if (_currentCharacter != '\n')
 							{
-								continue;
+								// A lone CR ends the line; the character after it starts the next line.
+								_reuseCharacter = true;
+								result.Add(CompleteLine());
+								break;
 							}
 							else
 							{
@@ -517,7 +523,7 @@ namespace TALMEVIO.IO
 			}
 
 			// in case we didn't add the line yet
-			if (_atEof && result != null && _line.Length > 0)
+			if (_atEof && result != null && (_line.Length > 0 || _currentCharacter == FieldSeparator))
 			{
 				result.Add(_line.ToString());
 			}

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Runtime.ExceptionServices;
 using System.Threading.Tasks;
 
 namespace TALMEVIO.IO
@@ -162,6 +163,7 @@ namespace TALMEVIO.IO
 		/// <inheritdoc/>
 		protected virtual void Dispose(bool disposing_)
 		{
+			Exception? writerError = null;
 			if (!disposed)
 			{
 				if (disposing_)
@@ -175,8 +177,9 @@ namespace TALMEVIO.IO
 						{
 							writer.Dispose();
 						}
-						catch (Exception)
+						catch (Exception ex)
 						{
+							writerError = ex;
 						}
 					}
 					// Only the filename constructor sets the stream, and it is disposed whatever
@@ -196,6 +199,10 @@ namespace TALMEVIO.IO
 			writer = null;
 			stream = null;
 			disposed = true;
+			if (writerError != null)
+			{
+				ExceptionDispatchInfo.Capture(writerError).Throw();
+			}
 		}
     }
 }

@@ -177,7 +177,7 @@ public class IniFile
             }
 
             // create the key list if it does not exist
-            _values[GetKey(context.Section)] = new();
+            _values.TryAdd(GetKey(context.Section), new());
             return;
         }
 
@@ -455,7 +455,7 @@ public class IniFile
         // get or create the dictionary
         section_ = GetKey(section_);
         property_ = GetKey(property_);
-        // Unlike ParseLine, this keeps an existing section's dictionary and adds to it.
+        // Like ParseLine, this keeps an existing section's dictionary and adds to it.
         if (!_values.TryGetValue(section_, out var dictionary))
         {
             dictionary = new();

@@ -241,10 +241,9 @@ namespace TALMEVIO.Logging.Internal
                 // to retrieve the parent logger, the minimum level, and
                 // the value useParentHandler
                 parent = this._parent;
-                // This compares against this logger's own _minLevel, not the level found in the
-                // hierarchy. With INVALID here, the result depends on where INVALID sorts among
-                // the levels.
-                enabled = (record_.Level >= this._minLevel);
+                // This compares against the level found in the hierarchy, so an unset level
+                // here defers to the nearest ancestor that has one.
+                enabled = (record_.Level >= this.GetLevelFromHierarchy());
                 useParent = this._useParentHandlers;
             }
             // log using all handlers of this logger

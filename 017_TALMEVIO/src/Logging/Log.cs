@@ -347,8 +347,8 @@ namespace TALMEVIO.Logging
                 return Level.INVALID;
             }
             // Matching ignores case, for example "WARNING" and "Warnings" both map to
-            // Level.WARNING. ToLower uses the current culture.
-            switch (lvl_.ToLower())
+            // Level.WARNING. ToLowerInvariant uses the invariant culture.
+            switch (lvl_.ToLowerInvariant())
             // maps different name to different levels
             {
                 // "all" maps to TRACE, which is treated as the lowest level that enables every

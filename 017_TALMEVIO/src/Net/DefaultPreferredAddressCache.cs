@@ -71,13 +71,12 @@ namespace TALMEVIO.Net
 			var key = GetKey(dnsName, port);
 			var nowTime = DateTimeFunc();
 
-			// An existing entry is kept as it is, with neither its address nor its time replaced.
-			// A new winner only takes effect once the old entry has expired and been removed by a
-			// read.
+			// An existing entry is replaced, so both its address and its time are updated.
+			// A new winner takes effect at once.
 			Cache.AddOrUpdate(
 				key,
 				_ => new AddressCacheEntry(address, nowTime),
-				(_, existing) => existing);
+				(_, existing) => new AddressCacheEntry(address, nowTime));
 		}
 
 		private static string GetKey(string dnsName, int port)

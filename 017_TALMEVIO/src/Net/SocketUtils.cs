@@ -103,7 +103,7 @@ public static class SocketUtils
 					});
 				}
 			}
-		}, linked.Token);
+		});
 
 		var result = await tcs.Task;
 		return CacheResult(result, address, port, options);
@@ -289,6 +289,7 @@ public static class SocketUtils
 		}
 		catch (OperationCanceledException)
 		{
+			socket.Dispose();
 			return new SocketResult { IsCanceled = true };
 		}
 		catch (Exception ex)
@@ -314,8 +315,8 @@ public static class SocketUtils
 		var localAddress = options?.LocalAddress;
 		if (localAddress == null)
 		{
-			var family       = options?.PreferredAddressFamily ?? AddressFamily.Unspecified;
-			// With no local address set, the first local address of the preferred family is used,
+			var family       = socket.AddressFamily;
+			// With no local address set, the first local address of the socket's family is used,
 			// or simply the first one if no family is set.
 			var availableIps = (await Dns.GetHostEntryAsync(Dns.GetHostName())).AddressList;
 			if (availableIps.Length == 0)

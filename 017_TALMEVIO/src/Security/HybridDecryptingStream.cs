@@ -260,11 +260,22 @@ namespace TALMEVIO.Security
 
             // Only the algorithm is conditional; the transform and buffers are always created and
             // owned by this stream.
-            if (_disposeAlgorithm)
-                _symmetric?.Dispose();
-            _transform?.Dispose();
-            _cryptoStream?.Dispose();
-            _cryptoOutput?.Dispose();
+            try
+            {
+                _cryptoStream?.Dispose();
+            }
+            catch (CryptographicException)
+            {
+                // Closed before the end: the held-back block is not the last one, so its padding
+                // check fails; nothing is lost by ignoring it.
+            }
+            finally
+            {
+                if (_disposeAlgorithm)
+                    _symmetric?.Dispose();
+                _transform?.Dispose();
+                _cryptoOutput?.Dispose();
+            }
         }
     }
 }

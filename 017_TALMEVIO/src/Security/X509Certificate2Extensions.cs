@@ -98,8 +98,8 @@ namespace TALMEVIO.Security
 
             try
             {
-                algorithm = cert.GetRSAPrivateKey();
-                return true;
+                algorithm = (AsymmetricAlgorithm)cert.GetRSAPrivateKey() ?? cert.GetECDsaPrivateKey();
+                return algorithm != null;
             }
             catch (Exception)
             {
@@ -107,7 +107,7 @@ namespace TALMEVIO.Security
                 {
                     algorithm = cert.GetRSAPrivateKey();
                     if (algorithm == null)
-                        cert.GetECDsaPrivateKey();
+                        algorithm = cert.GetECDsaPrivateKey();
                     return algorithm != null;
                 }
                 catch (Exception)

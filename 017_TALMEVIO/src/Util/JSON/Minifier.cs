@@ -27,6 +27,7 @@ namespace TALMEVIO.Util.JSON
             // it's messy, it works...
             var append = false;
             var in_string = false;
+            var in_escape = false;
             var in_multi_line = false;
             var in_single_line = false;
 
@@ -73,7 +74,15 @@ namespace TALMEVIO.Util.JSON
                 else if (in_string == true)
                 {
                     // check for end of string
-                    if ((character == '"') && (last_character != '\\'))
+                    if (in_escape == true)
+                    {
+                        in_escape = false;
+                    }
+                    else if (character == '\\')
+                    {
+                        in_escape = true;
+                    }
+                    else if (character == '"')
                     {
                         // yup end of string
                         in_string = false;

@@ -6,7 +6,7 @@ public static class DnsDomainNameValidation
     /// Requires at least two characters, starting with a letter or digit and not ending in "-" or
     /// ".". The length is capped at 255.
     /// </summary>
-    private const string ValidPattern = "^[a-zA-Z0-9][a-zA-Z0-9-\\.]{0,253}[^-\\.]$";
+    private const string ValidPattern = "^[a-zA-Z0-9][a-zA-Z0-9-\\.]{0,253}[a-zA-Z0-9]$";
 
     // See: https://en.wikipedia.org/wiki/Domain_Name_System#Domain_name_syntax for more info
     public static bool IsValid(string dnsDomainName)

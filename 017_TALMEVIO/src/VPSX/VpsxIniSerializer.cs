@@ -42,9 +42,9 @@ public class VpsxIniSerializer<TObject> where TObject : new()
     {
         ArgumentNullException.ThrowIfNull(iniPath);
 
-        // The path overload uses the default StreamReader, which detects a byte order mark and
-        // otherwise reads UTF-8. DefaultEncoding is not used for reading here.
-        using var reader = new StreamReader(iniPath);
+        // The path overload detects a byte order mark and otherwise reads DefaultEncoding,
+        // the same encoding the path overloads use for writing.
+        using var reader = new StreamReader(iniPath, this.DefaultEncoding);
         return await this.DeserializeAsync(reader);
     }
 
@@ -100,7 +100,7 @@ public class VpsxIniSerializer<TObject> where TObject : new()
     public TObject Deserialize(string iniPath)
     {
         ArgumentNullException.ThrowIfNull(iniPath);
-        using var reader = new StreamReader(iniPath);
+        using var reader = new StreamReader(iniPath, this.DefaultEncoding);
         return this.Deserialize(reader);
     }
 

@@ -64,7 +64,7 @@ public class Separator : TALMEVIO.VPSX.DataType.Base.IDisplayableValue
   }
 
   /// <summary>
-  /// Because ToSeparatorValue never returns null, an instance built here always has a Value.
+  /// When ToSeparatorValue returns null, an instance built here has no Value.
   /// </summary>
   public static Separator FromString(string input)
   {
@@ -77,9 +77,10 @@ public class Separator : TALMEVIO.VPSX.DataType.Base.IDisplayableValue
 
   public static SeparatorValue? ToSeparatorValue(string value)
   {
-    // An unmatched, null or differently cased code gives a default pair, so its key is
-    // default(SeparatorValue), not null.
-    return new SeparatorValue?(Separator.ValueMap.FirstOrDefault<KeyValuePair<SeparatorValue, string>>((Func<KeyValuePair<SeparatorValue, string>, bool>) (x => x.Value == value)).Key);
+    // An unmatched, null or differently cased code gives a default pair with a null code,
+    // so the result is null.
+    KeyValuePair<SeparatorValue, string> match = Separator.ValueMap.FirstOrDefault<KeyValuePair<SeparatorValue, string>>((Func<KeyValuePair<SeparatorValue, string>, bool>) (x => x.Value == value));
+    return match.Value == null ? (SeparatorValue?) null : new SeparatorValue?(match.Key);
   }
 
   public string ToDisplayString()

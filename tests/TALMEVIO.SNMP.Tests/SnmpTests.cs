@@ -103,6 +103,22 @@ public class SnmpTests
     }
 
     [Fact]
+    public async Task RequestAfterTimeoutGetsItsOwnResponse()
+    {
+        using var agent = PrinterAgent();
+        agent.Community = "private"; // the first request goes unanswered
+        using var session = new SNMP_Session(IPAddress.Loopback, new CommunityBasedConfig(Version.V2c, "public")
+        {
+            TransportConfig = new UDPTransportConfig { Port = agent.Port, Timeout = 500, MaxRetries = 1 }
+        });
+
+        await Assert.ThrowsAsync<TimeoutException>(() => session.Get(SysDescr0));
+        agent.Community = "public";
+
+        Assert.Equal("Test printer", (await session.Get(SysDescr0)).Variables[0].Value.ToString());
+    }
+
+    [Fact]
     public async Task PrinterScanFindsPrinterInRange()
     {
         using var agent = PrinterAgent()

@@ -8,7 +8,9 @@ using TALMEVIO.SNMP.BER;
 using TALMEVIO.SNMP.Config;
 using TALMEVIO.SNMP.Exceptions;
 using TALMEVIO.SNMP.Messages;
+using TALMEVIO.SNMP.Messages.V3;
 using TALMEVIO.SNMP.MIB;
+using TALMEVIO.SNMP.Privacy;
 
 namespace TALMEVIO.SNMP.Tests;
 
@@ -116,6 +118,28 @@ public class SnmpTests
         agent.Community = "public";
 
         Assert.Equal("Test printer", (await session.Get(SysDescr0)).Variables[0].Value.ToString());
+    }
+
+    [Fact]
+    public void TripleDesDecryptsZeroPaddedScopedPdu()
+    {
+        // An agent's ciphertext: the scoped PDU padded with zeros to whole blocks, no padding block.
+        byte[] key = Enumerable.Range(1, 32).Select(i => (byte)(i * 7)).ToArray();
+        byte[] salt = { 0, 0, 0, 1, 0, 0, 0, 2 };
+        var engine = new USMDiscoveryData { EngineID = Convert.FromHexString("80001F880474657374"), EngineBoots = 1, EngineTime = 1 };
+        var config = new USMConfig(Encoding.ASCII.GetBytes("user"), AuthenticationProtocol.MD5, Encoding.ASCII.GetBytes("auth-secret"),
+            PrivacyProtocol.TripleDES, key, privIsPreLocalized_: true);
+        var scoped = new ScopedPDU { ContextEngineID = engine.EngineID, ContextName = Array.Empty<byte>() };
+        scoped.PDU = new GetRequest(1, SysDescr0);
+        using var des = System.Security.Cryptography.TripleDES.Create();
+        des.Key = key[..24];
+        byte[] iv = salt.Select((b, i) => (byte)(b ^ key[24 + i])).ToArray();
+        var msg = new SNMPv3Message { EncryptedPDU = new OctetString(des.EncryptCbc(scoped.ToByteArray(8), iv, System.Security.Cryptography.PaddingMode.None)) };
+        msg.SecurityParameters.PrivacyParameters = salt;
+
+        new TripleDESEncryptor(config, new MD5Authenticator(config, engine.EngineID), engine).Decrypt(msg);
+
+        Assert.Equal(SysDescr0, ((PDU)msg.ScopedPDU.PDU).VarBindList.Variables[0].OID);
     }
 
     [Fact]

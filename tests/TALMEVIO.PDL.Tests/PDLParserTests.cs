@@ -56,6 +56,21 @@ public class PDLParserTests
         }
     }
 
+    [Fact]
+    public async Task Pcl5DecimalValueIsNotCountedAsPageText()
+    {
+        // ESC(s16.67H selects a 16.67 pitch font after the last page; its digits are no page text.
+        var path = Samples.WriteTemp(Samples.Ascii("\x1B" + "E" + "Page one\f" + "\x1B(s16.67H\x1B(s8.5V" + "\x1B" + "E"));
+        try
+        {
+            Assert.Equal(1, (await PDLParser.ParseAsync(path)).Pages);
+        }
+        finally
+        {
+            File.Delete(path);
+        }
+    }
+
     [Theory]
     [InlineData(4)]
     [InlineData(300 * 1024)] // the image data runs across the parse block boundary

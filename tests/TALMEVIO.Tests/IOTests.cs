@@ -50,6 +50,21 @@ public class IOTests
     }
 
     [Fact]
+    public void CsvReaderKeepsEmptyLastFieldOfLastLine()
+    {
+        var writer = new StringWriter();
+        using (var csv = new CSVWriter(writer, false))
+        {
+            csv.WriteLine("a", "b");
+            csv.WriteLine("1", "");
+        }
+
+        using var reader = new CSVReader(new StringReader(writer.ToString()));
+        reader.ReadHeaders();
+        Assert.Equal(new[] { "1", "" }, reader.ReadLine());
+    }
+
+    [Fact]
     public void CsvReaderRequiresHeadersFirst()
     {
         using var reader = new CSVReader(new StringReader("a,b\n1,2\n"));

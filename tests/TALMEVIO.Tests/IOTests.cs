@@ -24,6 +24,15 @@ public class IOTests
         Assert.True(reread.TryGetInt("Printer", "Port", out port) && port == 9100);
     }
 
+    [Fact]
+    public void IniFileKeepsKeysOfRepeatedSection()
+    {
+        var ini = new IniFile();
+        ini.Parse(new StringReader("[A]\nx=1\n[B]\ny=2\n[A]\nz=3\n"));
+        Assert.True(ini.TryGetString("A", "x", out var x) && x == "1");
+        Assert.True(ini.TryGetString("A", "z", out var z) && z == "3");
+    }
+
     [Theory]
     [InlineData("no delimiter here")]
     [InlineData("[ ]")]

@@ -92,6 +92,21 @@ public class UtilTests
     }
 
     [Fact]
+    public async Task HybridDecryptingStreamDisposesAfterPartialRead()
+    {
+        using var rsa = RSA.Create(2048);
+        var plain = RandomNumberGenerator.GetBytes(10_000);
+        var encrypted = new MemoryStream();
+        await rsa.EncryptWithAes256HybridAsync(new MemoryStream(plain), encrypted);
+
+        var stream = new HybridDecryptingStream(rsa, new MemoryStream(encrypted.ToArray()));
+        var head = new byte[1000];
+        Assert.Equal(head.Length, await stream.ReadAsync(head, 0, head.Length));
+        Assert.Equal(plain.Take(head.Length), head);
+        await stream.DisposeAsync();
+    }
+
+    [Fact]
     public async Task TimeoutAfterReportsTimeoutOrCancellation()
     {
         Assert.Equal(7, await Task.FromResult(7).TimeoutAfter(1000, CancellationToken.None, "slow"));

@@ -54,6 +54,14 @@ public class UtilTests
     }
 
     [Fact]
+    public void ParserChecksRequiredOptionsOnEveryParse()
+    {
+        var parser = new Parser<Options>();
+        parser.Parse(new[] { "-s", "host" });
+        Assert.Throws<MissingOptionException>(() => parser.Parse(new[] { "-p", "1" }));
+    }
+
+    [Fact]
     public void CiphersRoundTripAndRejectWrongKey()
     {
         var protectedText = StringCipher.Protect("secret ✓", "key-1");

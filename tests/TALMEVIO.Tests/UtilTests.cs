@@ -18,6 +18,12 @@ public class UtilTests
         Assert.Equal("{\"a\":\"x // y /* z */\",\"b\":[1,2],\"c\":\"q\\\"  s\"}", new Minifier().Minify(json));
     }
 
+    [Fact]
+    public void MinifierEndsStringAfterEscapedBackslash()
+    {
+        Assert.Equal("{\"p\":\"C:\\\\\",\"a\":1}", new Minifier().Minify("{ \"p\": \"C:\\\\\", \"a\": 1 }"));
+    }
+
     public class Options
     {
         [Option("s", LongName = "server", Required = true)] public string? Server { get; set; }

@@ -43,6 +43,23 @@ public class IppClientTests(IppEveServer server) : IClassFixture<IppEveServer>
     }
 
     [Fact]
+    public async Task Second_request_leaves_a_pending_one_running()
+    {
+        using var slow = new LoopbackIppServer();
+        using var fast = new LoopbackIppServer();
+        using var client = new IPPClient { Timeout = 5000 };
+
+        var pending = client.GetPrinterAttributes(new GetPrinterAttributesRequest(slow.Uri("/ipp/print")));
+        var serving = fast.Serve(new GetPrinterAttributesResponse { StatusCode = StatusCode.Ok });
+        Assert.True((await client.GetPrinterAttributes(new GetPrinterAttributesRequest(fast.Uri("/ipp/print")))).IsSuccess());
+        await serving;
+        serving = slow.Serve(new GetPrinterAttributesResponse { StatusCode = StatusCode.Ok });
+
+        Assert.True((await pending).IsSuccess());
+        await serving;
+    }
+
+    [Fact]
     public async Task NonSuccessStatus_reaches_the_caller()
     {
         using var client = new IPPClient();

@@ -103,6 +103,16 @@ public class CodecTests
         Assert.Equal([new IntegerRange(1, 3), new IntegerRange(5, 5)], back.JobTemplate.PageRanges!);
     }
 
+    [Fact]
+    public async Task Successful_ok_code_without_a_member_decodes_as_success()
+    {
+        var rsp = new Response { OperationOrStatus = 0x0007, RequestId = 3 }; // successful-ok-events-complete
+
+        var back = await Decode(await Encode(rsp), new Response());
+
+        Assert.True(back.IsSuccess());
+    }
+
     [Theory]
     [InlineData(new byte[] { 0x01, 0x21, 0, 1, (byte)'n', 0, 2, 0, 1, 0x03 })]          // integer of 2 bytes
     [InlineData(new byte[] { 0x01, 0x35, 0, 1, (byte)'n', 0, 9, 0, 2, (byte)'d', (byte)'e', 0, 9, (byte)'x', 0x03 })] // inner length too long

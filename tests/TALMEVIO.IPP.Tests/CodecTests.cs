@@ -113,6 +113,15 @@ public class CodecTests
         Assert.True(back.IsSuccess());
     }
 
+    [Fact]
+    public async Task Escaped_printer_uri_is_encoded_as_given()
+    {
+        var bytes = await Encode(new GetJobsRequest(new Uri("ipp://127.0.0.1/ipp/print%20two")) { RequestId = 1 });
+
+        var uri = LoopbackIppServer.Attributes(bytes).Single(a => a.Name == "printer-uri");
+        Assert.Equal("ipp://127.0.0.1/ipp/print%20two", Encoding.ASCII.GetString(uri.Value));
+    }
+
     [Theory]
     [InlineData(new byte[] { 0x01, 0x21, 0, 1, (byte)'n', 0, 2, 0, 1, 0x03 })]          // integer of 2 bytes
     [InlineData(new byte[] { 0x01, 0x35, 0, 1, (byte)'n', 0, 9, 0, 2, (byte)'d', (byte)'e', 0, 9, (byte)'x', 0x03 })] // inner length too long

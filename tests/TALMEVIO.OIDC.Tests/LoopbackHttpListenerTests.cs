@@ -96,4 +96,12 @@ public class LoopbackHttpListenerTests : IDisposable
             _options, onReadyForRequests: () => throw new InvalidOperationException("no browser")));
         Assert.Equal("no browser", failure.Message);
     }
+
+    [Fact]
+    public async Task Loopback_WithoutPort_FailsInsteadOfHanging()
+    {
+        var loopback = LoopbackHttpListener.RunBrowserLoopback(new LoopbackHttpOptions(), TimeSpan.FromMilliseconds(200));
+
+        await Assert.ThrowsAsync<InvalidOperationException>(() => loopback.WaitAsync(TimeSpan.FromSeconds(10)));
+    }
 }

@@ -72,6 +72,29 @@ public class LoggingTests
         Assert.False(destination.Entries[0].TryGetDetails<JobDetails>(out _));
     }
 
+    private sealed class SlowDestination : IBufferedLoggingDestination
+    {
+        public List<BufferedLogEntry> Entries { get; } = new();
+        public async Task ProcessLogEntriesAsync(IEnumerable<BufferedLogEntry> logEntries)
+        {
+            await Task.Delay(200);
+            lock (Entries) Entries.AddRange(logEntries);
+        }
+        public void Dispose() { }
+    }
+
+    [Fact]
+    public void DisposeWaitsUntilQueuedEntriesAreWritten()
+    {
+        var destination = new SlowDestination();
+        var provider = new BufferedLoggerProvider(new BufferedLoggerOptions { FlushInterval = TimeSpan.FromMinutes(5) }, new[] { destination });
+        provider.CreateLogger("Jobs").LogInformation("queued before shutdown");
+
+        provider.Dispose();
+
+        Assert.Single(destination.Entries);
+    }
+
     [Fact]
     public void EventMessageDefinitionsAreChecked()
     {

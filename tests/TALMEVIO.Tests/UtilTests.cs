@@ -68,6 +68,21 @@ public class UtilTests
     }
 
     [Fact]
+    public async Task PromptAnswersNoAtEndOfInput()
+    {
+        var stdin = Console.In;
+        Console.SetIn(new StringReader("maybe\n"));
+        try
+        {
+            Assert.False(await Task.Run(() => PromptHelper.PromptYesOrNoConfirmation("Continue")).WaitAsync(TimeSpan.FromSeconds(10)));
+        }
+        finally
+        {
+            Console.SetIn(stdin);
+        }
+    }
+
+    [Fact]
     public void CiphersRoundTripAndRejectWrongKey()
     {
         var protectedText = StringCipher.Protect("secret ✓", "key-1");

@@ -1,11 +1,14 @@
 using System.IO.Compression;
 using System.Net;
 using System.Reflection;
+using System.Security.Claims;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Hosting.Server;
 using Microsoft.AspNetCore.Hosting.Server.Features;
 using Microsoft.AspNetCore.Http;
+using Microsoft.AspNetCore.Http.Features;
+using Microsoft.AspNetCore.SignalR;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Hosting;
 using Microsoft.Extensions.Logging;
@@ -14,6 +17,7 @@ using TALMEVIO.IPP;
 using TALMEVIO.IPP.Standard;
 using TALMEVIO.PersonalPrint.Service.Areas.User.IPC;
 using TALMEVIO.PersonalPrint.Service.Hosting;
+using TALMEVIO.PersonalPrint.Service.Models.Sys;
 using TALMEVIO.Stubs;
 using TALMEVIO.Stubs.PrintServer;
 
@@ -141,6 +145,30 @@ public class ServiceJobTests(ServiceFixture fixture)
     public async Task UnknownCommand_IsAParsingError()
     {
         await Assert.ThrowsAsync<Microsoft.Extensions.CommandLineUtils.CommandParsingException>(() => ServiceFixture.RunAsync("system", "nosuchcommand"));
+    }
+
+    [Fact]
+    public void UserServiceReconnect_MovesItsSessionToTheNewConnection()
+    {
+        var tracker = new Areas.Sys.Hubs.UserServiceTracker();
+        tracker.RegisterOrUpdate(new HubCaller("old"), new UserServiceSessionInfo { SessionId = "1" });
+        tracker.RegisterOrUpdate(new HubCaller("new"), new UserServiceSessionInfo { SessionId = "1" });
+
+        // Jobs carry the new connection's token, and the old connection's late disconnect keeps the session.
+        Assert.True(tracker.IsConnectionIdStillValid("new"));
+        Assert.Null(tracker.Unregister(new HubCaller("old")));
+        Assert.True(tracker.TryGetSession("1", out _));
+    }
+
+    private sealed class HubCaller(string connectionId) : HubCallerContext
+    {
+        public override string ConnectionId => connectionId;
+        public override string? UserIdentifier => null;
+        public override ClaimsPrincipal? User => null;
+        public override IDictionary<object, object?> Items { get; } = new Dictionary<object, object?>();
+        public override IFeatureCollection Features { get; } = new FeatureCollection();
+        public override CancellationToken ConnectionAborted => CancellationToken.None;
+        public override void Abort() { }
     }
 
     private static async Task<string> CaptureConsoleAsync(Func<Task<int>> run, int exitCode = 0)

@@ -12,11 +12,16 @@ using Microsoft.AspNetCore.SignalR;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Hosting;
 using Microsoft.Extensions.Logging;
+using Microsoft.Extensions.Logging.Abstractions;
+using Microsoft.Extensions.Options;
 using TALMEVIO.Cups;
 using TALMEVIO.IPP;
 using TALMEVIO.IPP.Standard;
+using TALMEVIO.PersonalPrint.Service.Areas.Sys.Services.Gateway;
 using TALMEVIO.PersonalPrint.Service.Areas.User.IPC;
+using TALMEVIO.PersonalPrint.Service.Configuration;
 using TALMEVIO.PersonalPrint.Service.Hosting;
+using TALMEVIO.PersonalPrint.Service.Models.Gateway;
 using TALMEVIO.PersonalPrint.Service.Models.Sys;
 using TALMEVIO.Stubs;
 using TALMEVIO.Stubs.PrintServer;
@@ -158,6 +163,33 @@ public class ServiceJobTests(ServiceFixture fixture)
         Assert.True(tracker.IsConnectionIdStillValid("new"));
         Assert.Null(tracker.Unregister(new HubCaller("old")));
         Assert.True(tracker.TryGetSession("1", out _));
+    }
+
+    [Fact]
+    public async Task StoredGatewayRegistration_IsReturnedAsTheUserClientPair()
+    {
+        var stored = new GatewayClientConfig
+        {
+            SystemClientConfig = { ClientId = "system", ClientSecret = "system-secret" },
+            UserClientConfig = { ClientId = "user", ClientSecret = "user-secret" }
+        };
+        var config = new AuthenticationConfig { Login = { AuthenticationMethod = AuthenticationMethod.Gateway } };
+        var service = new GatewayRegistrationService(Options.Create(config), new StoredRegistration(stored), null!, new StoredRegistration(stored),
+            fixture.SystemHost.Host.Services.GetRequiredService<IOptionsMonitor<GatewayNotificationsConfiguration>>(), NullLogger<GatewayRegistrationService>.Instance);
+
+        var result = await service.RegisterServiceAsync(null!);
+
+        Assert.True(result.Success);
+        Assert.Equal(("user", "user-secret"), (result.ClientId, result.ClientSecret));
+    }
+
+    private sealed class StoredRegistration(GatewayClientConfig config) : IGatewayClientConfigProvider, IGatewayAppConfigurationUpdater
+    {
+        public event EventHandler<GatewayClientConfigChangedEventArgs>? ClientConfigurationChanged { add { } remove { } }
+        public Task<GatewayClientConfig> GetClientConfigAsync() => Task.FromResult(config);
+        public Task SetClientConfigAsync(GatewayClientConfig config) => Task.CompletedTask;
+        public Task<GatewayApplicationConfiguration?> UpdateAppConfigAsync(bool ensureNotificationsRegistered = false, bool forceUpdate = false, CancellationToken cancellationToken = default) =>
+            Task.FromResult<GatewayApplicationConfiguration?>(null);
     }
 
     private sealed class HubCaller(string connectionId) : HubCallerContext

@@ -19,9 +19,11 @@ using TALMEVIO.IPP;
 using TALMEVIO.IPP.Standard;
 using TALMEVIO.PersonalPrint.Service.Areas.Sys.Services.Gateway;
 using TALMEVIO.PersonalPrint.Service.Areas.User.IPC;
+using TALMEVIO.PersonalPrint.Service.Areas.User.Services.Print;
 using TALMEVIO.PersonalPrint.Service.Configuration;
 using TALMEVIO.PersonalPrint.Service.Hosting;
 using TALMEVIO.PersonalPrint.Service.Models.Gateway;
+using TALMEVIO.PersonalPrint.Service.Models.Print;
 using TALMEVIO.PersonalPrint.Service.Models.Sys;
 using TALMEVIO.Stubs;
 using TALMEVIO.Stubs.PrintServer;
@@ -107,6 +109,26 @@ public class ServiceJobTests(ServiceFixture fixture)
                 await cups.DeleteDestinationAsync(local);
             }
         }
+    }
+
+    [Fact]
+    public async Task JobCache_ReleasesAWaitingRun_WhenTheJobIsUnregistered()
+    {
+        var cache = fixture.UserHost.Host.Services.GetRequiredService<IJobCache>();
+        var job = new ManagedJob { Id = new ManagedJobId("127.0.0.1", "PQ", "JC" + Guid.NewGuid().ToString("N")[..8]) };
+        Assert.True(await cache.RegisterJobAsync(job));
+        var locked = new TaskCompletionSource();
+        var release = new TaskCompletionSource();
+        var first = cache.RunInLockAsync(job, async (_, _) => { locked.SetResult(); await release.Task; return "first"; });
+        await locked.Task;
+
+        // A retry waits for the lock while the job is finished and unregistered.
+        var waiting = cache.RunInLockAsync(job, (_, _) => Task.FromResult("second"));
+        await cache.UnregisterJobAsync(job);
+
+        await Assert.ThrowsAnyAsync<OperationCanceledException>(() => waiting.WaitAsync(TimeSpan.FromSeconds(10)));
+        release.SetResult();
+        Assert.Equal("first", await first);
     }
 
     [Fact]

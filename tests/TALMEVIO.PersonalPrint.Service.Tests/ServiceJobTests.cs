@@ -3,6 +3,9 @@ using System.Net;
 using System.Reflection;
 using System.Security.Claims;
 using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Routing;
+using Microsoft.AspNetCore.Components.Web;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Hosting.Server;
 using Microsoft.AspNetCore.Hosting.Server.Features;
@@ -15,6 +18,7 @@ using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Logging.Abstractions;
 using Microsoft.Extensions.Options;
 using TALMEVIO.Cups;
+using TALMEVIO.Gateway.API.Models.UserProfile;
 using TALMEVIO.IPP;
 using TALMEVIO.IPP.Standard;
 using TALMEVIO.PersonalPrint.Service.Areas.Sys.Services.Gateway;
@@ -71,6 +75,31 @@ public class ServiceJobTests(ServiceFixture fixture)
             Assert.Contains("<!--Blazor:", page);
             Assert.Contains("_framework/blazor.server.js", page);
         }
+    }
+
+    [Fact]
+    public async Task ProfileDelegates_ShowADelegateThatHasNoDisplayName()
+    {
+        var profile = new Models.User.UserProfileData();
+        profile.Profile.Delegate = new UserDelegateProfile { DelegateMode = UserDelegateMode.Always };
+        profile.Profile.Delegates = new List<UserDelegateEntry>
+        {
+            new() { Identifier = "carol" },
+            new() { Identifier = "dave", DisplayName = "Dave" },
+            new() { Identifier = "bob", DisplayName = "Bob" }
+        };
+        await using var scope = fixture.UserHost.Host.Services.CreateAsyncScope();
+        // The page holds a form, whose action the renderer takes from the navigation manager.
+        ((IHostEnvironmentNavigationManager)scope.ServiceProvider.GetRequiredService<NavigationManager>())
+            .Initialize("https://localhost/", "https://localhost/dashboard/profile");
+        await using var renderer = new HtmlRenderer(scope.ServiceProvider, scope.ServiceProvider.GetRequiredService<ILoggerFactory>());
+        var parameters = ParameterView.FromDictionary(new Dictionary<string, object?> { ["Profile"] = profile });
+
+        var html = await renderer.Dispatcher.InvokeAsync(async () =>
+            (await renderer.RenderComponentAsync<Pages.Dashboard.ProfileDelegates>(parameters)).ToHtmlString());
+
+        Assert.Contains("Bob", html);
+        Assert.Equal(new[] { "carol", "bob", "dave" }, profile.Profile.Delegates.Select(d => d.Identifier));
     }
 
     [Fact]

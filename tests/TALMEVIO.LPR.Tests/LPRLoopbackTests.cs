@@ -36,6 +36,19 @@ public class LPRLoopbackTests
     }
 
     [Fact]
+    public async Task Print_FromStreamGivingShortReads_DeliversDataUnchanged()
+    {
+        using var lpd = new LoopbackServer();
+        var queue = new MemoryQueue("lp");
+        lpd.Server.AddQueue(queue);
+        var data = Encoding.ASCII.GetBytes("%!PS\nshowpage\n");
+
+        await lpd.CreateClient().Print(new LPRJob("lp", new TrickleStream(data))).WaitAsync(Wait);
+
+        Assert.Equal(data, ((MemoryStream)Assert.Single(queue.Enqueued).SpoolStream).ToArray());
+    }
+
+    [Fact]
     public async Task QueueStatusRemoveAndPrintWaiting_ReachTheQueue()
     {
         using var lpd = new LoopbackServer();
@@ -121,5 +134,11 @@ public class LPRLoopbackTests
         Assert.Contains("JOB CONTROL FILE", ex.Message);
         await queue.Aborted.Task.WaitAsync(Wait);
         Assert.Empty(queue.Enqueued);
+    }
+
+    /// <summary>A stream that returns at most five bytes per read, as a pipe or socket may.</summary>
+    private sealed class TrickleStream(byte[] data) : MemoryStream(data)
+    {
+        public override int Read(byte[] buffer, int offset, int count) => base.Read(buffer, offset, Math.Min(count, 5));
     }
 }

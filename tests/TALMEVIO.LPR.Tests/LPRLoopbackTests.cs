@@ -49,6 +49,37 @@ public class LPRLoopbackTests
     }
 
     [Fact]
+    public async Task DataFileZeroArrivingLate_IsConsumedAndJobIsQueued()
+    {
+        using var lpd = new LoopbackServer();
+        var queue = new MemoryQueue("lp");
+        lpd.Server.AddQueue(queue);
+
+        using (var socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp))
+        {
+            await socket.ConnectAsync("127.0.0.1", lpd.Port);
+            using var str = new NetworkStream(socket);
+            await new ReceivePrinterJob("lp").Write(str, Encoding.ASCII);
+            Assert.Equal(0, str.ReadByte());
+            await new ReceiveDataFile { FileLength = 3, JobNumber = 5, Host = "pc1" }.Write(str, Encoding.ASCII);
+            Assert.Equal(0, str.ReadByte());
+            await str.WriteAsync(new byte[] { 1, 2, 3 });
+            await Task.Delay(200);
+            await str.WriteAsync(new byte[] { 0 });
+            Assert.Equal(0, str.ReadByte());
+            var control = Encoding.ASCII.GetBytes("Hpc1\nPalice\n");
+            await new ReceiveControlFile { FileLength = control.Length, JobNumber = 5, Host = "pc1" }.Write(str, Encoding.ASCII);
+            Assert.Equal(0, str.ReadByte());
+            await str.WriteAsync(control.Append((byte)0).ToArray());
+            Assert.Equal(0, str.ReadByte());
+            // The server queues the job after this last acknowledgement, then closes the connection.
+            Assert.Equal(-1, str.ReadByte());
+        }
+
+        Assert.Equal(new byte[] { 1, 2, 3 }, ((MemoryStream)Assert.Single(queue.Enqueued).SpoolStream).ToArray());
+    }
+
+    [Fact]
     public async Task QueueStatusRemoveAndPrintWaiting_ReachTheQueue()
     {
         using var lpd = new LoopbackServer();

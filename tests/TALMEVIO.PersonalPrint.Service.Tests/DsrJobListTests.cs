@@ -1,4 +1,5 @@
 using Microsoft.Extensions.DependencyInjection;
+using TALMEVIO.Gateway.API.Models.PrintServer;
 using TALMEVIO.PersonalPrint.Service.Areas.Sys.Services.DSR;
 using TALMEVIO.PersonalPrint.Service.Models.Print;
 using TALMEVIO.PersonalPrint.Service.Models.VPSX;
@@ -53,6 +54,29 @@ public class DsrJobListTests(ServiceFixture fixture)
         {
             await dsrJobs.DeleteAsync(held);
             await printServer.DisposeAsync();
+        }
+    }
+
+    [Fact]
+    public async Task NewRepositories_SavingFromManyThreadsAtOnce_AllFinish()
+    {
+        var services = fixture.SystemHost.Host.Services;
+        var tickets = ActivatorUtilities.CreateInstance<LocalReleaseTicketRepository>(services);
+        var jobs = ActivatorUtilities.CreateInstance<DsrJobRepository>(services);
+        var ids = Enumerable.Range(0, 16).Select(_ => Guid.NewGuid().ToString("N")).ToList();
+        var ticketList = ids.Select(id => new LocalReleaseTicket { GlobalId = id, Printer = "PQ", PersonalQ = "PQ", User = "alice" }).ToList();
+        var jobList = ids.Select(id => new ManagedJob { Id = new ManagedJobId("127.0.0.1", "PQ", id), GlobalId = id, IsGatewayDsr = true }).ToList();
+
+        try
+        {
+            await Task.WhenAll(ticketList.Select(t => (Task)Task.Run(() => tickets.AddOrUpdateAsync(t)))
+                    .Concat(jobList.Select(j => (Task)Task.Run(() => jobs.AddOrUpdateAsync(j)))))
+                .WaitAsync(TimeSpan.FromSeconds(30));
+        }
+        finally
+        {
+            ticketList.ForEach(t => tickets.DeleteAsync(t));
+            jobList.ForEach(j => jobs.DeleteAsync(j));
         }
     }
 

@@ -1,124 +1,141 @@
-using TALMEVIO.IPP.Attributes;
-using TALMEVIO.IPP.Standard;
-
-using TALMEVIO.VPSX;
-
 using System;
-using System.Collections.Generic;
-using System.Linq;
-using System.Threading.Tasks;
 
 namespace TALMEVIO.IPP.VPSX.Version
 {
-    // Provides extension methods for IIPPClient to get VPSX version
-    public static class IPPClientVersionExtensions
-    {
-        /// <summary>
-        /// Falls back to minimumVersion when the request fails, when no lowest fix level is
-        /// reported, or when the reported level is below the minimum, so the result is never below
-        /// a given minimum and is null only when no minimum was given and no level is known.
-        /// </summary>
-        public static async Task<VpsxVersion?> GetVpsxVersionAsync(this IIPPClient client, Uri uri, VpsxVersion? minimumVersion = null)
-        {
-            var response = await client.GetNodeAttr(new(uri, null, null));
+	/// <summary>
+	/// Server version packed as Version (high byte), Release (next byte) and Fix (low 16 bits).
+	/// Minor is kept but never packed or compared.
+	/// </summary>
+	public class VpsxVersion
+	{
+		public byte Version { get; }
+		public byte Release { get; }
+		public byte Minor { get; }
+		public short Fix { get; }
 
-            if (!response.IsSuccess() || response.VpsxFixLevelLowest == null)
-            {
-                return minimumVersion;
-            }
-            if (minimumVersion != null && !response.VpsxFixLevelLowest.IsAtLeast(minimumVersion))
-            {
-                return minimumVersion;
-            }
-            return response.VpsxFixLevelLowest;
-        }
+		public override string ToString()
+		{
+			return $"V{Version}R{Release}.{Fix:D4}";
+		}
 
-        public static async Task<IEnumerable<VpsxFeatureSupport>> GetFeatureSupportAsync(this IIPPClient client, Uri uri, VpsxVersion? minimumVersion = null)
-        {
-            var version = await client.GetVpsxVersionAsync(uri, minimumVersion);
+		public override int GetHashCode()
+		{
+			// Uses the packed value, which ignores Minor, so it stays consistent with Equals.
+			return ToInt();
+		}
 
-            return VpsxFeatureSupport.GetFeatureSupport(version ?? new VpsxVersion(0, 0, 0, 0));
-        }
-    }
+		public override bool Equals(object obj)
+		{
+			if (obj is not VpsxVersion v)	return false;
+			// Minor is ignored, so two versions that differ only in Minor are equal.
+			return Version == v.Version && Release == v.Release && Fix == v.Fix;
+		}
 
-    /// <summary>
-    /// Snapshot of one feature's status for one version; instances are built only by the static
-    /// factories.
-    /// </summary>
-    public class VpsxFeatureSupport
-    {
-        private VpsxFeatureSupport() { }
+		// compares against another version, if the two are V1R1 and V1R2, then this version is at least the compared version is false
+		public bool IsAtLeast(VpsxVersion other)
+		{
+			// Compares the packed integers, so Version outranks Release and Release outranks Fix.
+			// For example, 0x01020000 is less than 0x01030000 even when the first has the larger
+			// Fix.
+			return this.ToInt() >= other.ToInt();
+		}
 
-        public static bool IsSupported(VpsxFeature feature, VpsxVersion version)
-        {
-            if (!VpsxFeatureRequirements.Map.TryGetValue(feature, out var requirement))
-                return false;
 
-            return requirement.IsFullySupported(version);
-        }
+		/// <summary>
+		/// Unpacks the layout produced by ToInt. For example, 0x0103000D gives Version 1, Release 3
+		/// and Fix 13.
+		/// </summary>
+		public VpsxVersion(int intVal)
+		{
+			// Zero is rejected outright, so an all-zero packed value never builds a version.
+			if (intVal == 0)
+				throw new ArgumentException("Invalid VPSX version.");
 
-        /// <summary>
-        /// Unlike IsSupported, an optional feature is allowed even when the version falls short; a
-        /// feature with no requirement entry is neither.
-        /// </summary>
-        public static bool IsAllowed(VpsxFeature feature, VpsxVersion version)
-        {
-            if (!VpsxFeatureRequirements.Map.TryGetValue(feature, out var requirement))
-                return false;
+			byte[] bytes = BitConverter.GetBytes(intVal);
+			
+			// Reads the same logical layout on either byte order, with Version from the most
+			// significant byte.
+			if (BitConverter.IsLittleEndian)
+			{
+				Version = bytes[3];
+				Release = bytes[2];
+				Minor = 0;
+				Fix = BitConverter.ToInt16(bytes, 0);
+			}
+			else
+			{
+				Version = bytes[0];
+				Release = bytes[1];
+				Minor = 0;
+				Fix = BitConverter.ToInt16(bytes, 2);
+			}
 
-            // Allowed if Optional OR Required-and-Supported
-            return requirement.IsOptional() || requirement.IsFullySupported(version);
-        }
+			// Set to a Version that is rarely used for V1R1
+			if (Version == 0 && Release == 0 && Minor == 0)
+			{
+				// A packed value with only Fix bits set is treated as V1R1 with that Fix.
+				Version = 1;
+				Release = 1;
+			}
+		}
 
-        /// <summary>
-        /// A feature missing from the requirement map is reported as neither allowed nor supported,
-        /// with no required version.
-        /// </summary>
-        public static VpsxFeatureSupport GetFeatureSupport(VpsxFeature feature, VpsxVersion version)
-        {
-            if (!VpsxFeatureRequirements.Map.TryGetValue(feature, out var requirement))
-            {
-                return new VpsxFeatureSupport
-                {
-                    Feature = feature,
-                    Allowed = false,
-                    Supported = false,
-                    RequiredVersion = null,
-                    TestedVersion = version
-                };
-            }
+		/// <summary>
+		/// Returns the integer representation of the VPSX Version
+		/// </summary>
+		public int ToInt()
+		{
+			// Inverse of the int constructor; Minor is dropped.
+			byte[] fixBytes = BitConverter.GetBytes(Fix);
 
-            bool supported = requirement.IsFullySupported(version);
-            return new VpsxFeatureSupport
-            {
-                Feature = feature,
-                Allowed = requirement.IsOptional() || supported,
-                Supported = supported,
-                RequiredVersion = requirement.RequiredVersion,
-                TestedVersion = version
-            };
-        }
+			// make our proper 4 byte array 
+			byte[] bytes = new byte[4];
+			if (BitConverter.IsLittleEndian)
+			{
+				bytes[3] = Version;
+				bytes[2] = Release;
+				bytes[0] = fixBytes[0];
+				bytes[1] = fixBytes[1];
+			}
+			else
+			{
+				bytes[0] = Version;
+				bytes[1] = Release;
+				bytes[2] = fixBytes[0];
+				bytes[3] = fixBytes[1];
+			}
+			
+			// For example, Version 1, Release 3 and Fix 13 pack to 0x0103000D, which is 16973837.
+			return BitConverter.ToInt32(bytes, 0);
+		}
 
-        /// <summary>
-        /// Lazily yields one entry per enum value, in enum order, so each enumeration re-evaluates
-        /// all features.
-        /// </summary>
-        public static IEnumerable<VpsxFeatureSupport> GetFeatureSupport(VpsxVersion version)
-        {
-            foreach (var feature in Enum.GetValues(typeof(VpsxFeature)).Cast<VpsxFeature>())
-            {
-                yield return GetFeatureSupport(feature, version);
-            }
-        }
+		// human readable string of bytes
+		public string ToHexString()
+		{
+			return $"{Version:X2}{Release:X2}{Fix:X4}";
+		}
+		
+		public VpsxVersion(byte version, byte release, byte minor, short fix)
+		{
+			Version = version;
+			Release = release;
+			Minor = minor;
+			Fix = fix;
+		}
 
-        public VpsxFeature Feature { get; private set; }
-
-        public bool Supported { get; private set; }
-
-        public bool Allowed { get; private set; }
-
-        public VpsxVersion? RequiredVersion { get; private set; }
-
-        public VpsxVersion TestedVersion { get; private set; }
-    }
+		/// <summary>
+		///  hex string
+		/// </summary>
+		public VpsxVersion(string hexString)
+		{
+			// A null or empty string leaves every part at zero. A non-empty string needs at least
+			// eight hex characters, or Substring throws.
+			if (string.IsNullOrEmpty(hexString))	return;
+			
+			Version = Convert.ToByte(hexString.Substring(0, 2), 16); 
+			Release = Convert.ToByte(hexString.Substring(2, 2), 16); 
+			Minor = 0;
+			// Characters 5 to 8 are the Fix, parsed as a signed 16-bit value.
+			Fix = Convert.ToInt16(hexString.Substring(4, 4), 16);
+		}
+	}
 }

@@ -42,20 +42,20 @@ namespace TALMEVIO.SNMP.Messages
     protected BulkPDU()
     {
       this._varBindList = new VarBindList(Array.Empty<OID>());
-      ((Sequence) this).Values.Add((IBERValue) this._requestId);
-      ((Sequence) this).Values.Add((IBERValue) this._nonRepeaters);
-      ((Sequence) this).Values.Add((IBERValue) this._maxRepetitions);
-      ((Sequence) this).Values.Add((IBERValue) this._varBindList);
+      this.Values.Add((IBERValue) this._requestId);
+      this.Values.Add((IBERValue) this._nonRepeaters);
+      this.Values.Add((IBERValue) this._maxRepetitions);
+      this.Values.Add((IBERValue) this._varBindList);
     }
 
     protected BulkPDU(int reqId_, params OID[] oids_)
     {
       this._requestId.Value = reqId_;
       this._varBindList = new VarBindList(oids_);
-      ((Sequence) this).Values.Add((IBERValue) this._requestId);
-      ((Sequence) this).Values.Add((IBERValue) this._nonRepeaters);
-      ((Sequence) this).Values.Add((IBERValue) this._maxRepetitions);
-      ((Sequence) this).Values.Add((IBERValue) this._varBindList);
+      this.Values.Add((IBERValue) this._requestId);
+      this.Values.Add((IBERValue) this._nonRepeaters);
+      this.Values.Add((IBERValue) this._maxRepetitions);
+      this.Values.Add((IBERValue) this._varBindList);
     }
 
     /// <summary>
@@ -65,24 +65,24 @@ namespace TALMEVIO.SNMP.Messages
     protected override void CheckValues()
     {
       base.CheckValues();
-      if (((Sequence) this).Values.Count < 4)
+      if (this.Values.Count < 4)
         throw new InvalidOperationException("Did not find all expected values in PDU sequence");
-      this._requestId = ((Sequence) this).Values[0] as Integer32;
+      this._requestId = this.Values[0] as Integer32;
       if (this._requestId == null)
         throw new InvalidOperationException("Invalid type for request ID in PDU sequence");
-      this._nonRepeaters = ((Sequence) this).Values[1] as Integer32;
+      this._nonRepeaters = this.Values[1] as Integer32;
       if (this._nonRepeaters == null)
         throw new InvalidOperationException("Invalid type for error status in PDU sequence");
-      this._maxRepetitions = ((Sequence) this).Values[2] as Integer32;
+      this._maxRepetitions = this.Values[2] as Integer32;
       if (this._maxRepetitions == null)
         throw new InvalidOperationException("Invalid type for error index in PDU sequence");
-      Sequence sequence = ((Sequence) this).Values[3] as Sequence;
+      Sequence sequence = this.Values[3] as Sequence;
       if (sequence == null)
         throw new InvalidOperationException("Invalid type for var bind list in PDU sequence");
       // Replace the raw sequence with the typed list so VarBindList and later encoding use the
       // same object.
       this._varBindList = new VarBindList(sequence);
-      ((Sequence) this).Values[3] = (IBERValue) this._varBindList;
+      this.Values[3] = (IBERValue) this._varBindList;
     }
   }
 }

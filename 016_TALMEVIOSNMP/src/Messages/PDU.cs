@@ -45,36 +45,36 @@ namespace TALMEVIO.SNMP.Messages
     /// </summary>
     public void SetValues()
     {
-      ((Sequence) this).Values.Clear();
-      ((Sequence) this).Values.Add((IBERValue) this._requestId);
-      ((Sequence) this).Values.Add((IBERValue) this._errorStatus);
-      ((Sequence) this).Values.Add((IBERValue) this._errorIndex);
-      ((Sequence) this).Values.Add((IBERValue) this.VarBindList);
+      this.Values.Clear();
+      this.Values.Add((IBERValue) this._requestId);
+      this.Values.Add((IBERValue) this._errorStatus);
+      this.Values.Add((IBERValue) this._errorIndex);
+      this.Values.Add((IBERValue) this.VarBindList);
     }
 
     protected PDU()
     {
       this.VarBindList = new VarBindList(Array.Empty<OID>());
-      ((Sequence) this).Values.Add((IBERValue) this._requestId);
-      ((Sequence) this).Values.Add((IBERValue) this._errorStatus);
-      ((Sequence) this).Values.Add((IBERValue) this._errorIndex);
-      ((Sequence) this).Values.Add((IBERValue) this.VarBindList);
+      this.Values.Add((IBERValue) this._requestId);
+      this.Values.Add((IBERValue) this._errorStatus);
+      this.Values.Add((IBERValue) this._errorIndex);
+      this.Values.Add((IBERValue) this.VarBindList);
     }
 
     protected PDU(int reqId_, params OID[] oids_)
     {
       this._requestId.Value = reqId_;
       this.VarBindList = new VarBindList(oids_);
-      ((Sequence) this).Values.Add((IBERValue) this._requestId);
-      ((Sequence) this).Values.Add((IBERValue) this._errorStatus);
-      ((Sequence) this).Values.Add((IBERValue) this._errorIndex);
-      ((Sequence) this).Values.Add((IBERValue) this.VarBindList);
+      this.Values.Add((IBERValue) this._requestId);
+      this.Values.Add((IBERValue) this._errorStatus);
+      this.Values.Add((IBERValue) this._errorIndex);
+      this.Values.Add((IBERValue) this.VarBindList);
     }
 
     protected override void CheckValues()
     {
       base.CheckValues();
-      if (((Sequence) this).Values.Count < 4)
+      if (this.Values.Count < 4)
         throw new InvalidOperationException("Did not find all expected values in PDU sequence");
       this._requestId = this.CastValue<Integer32>(0, "PDU requestID");
       this._errorStatus = this.CastValue<Integer32>(1, "PDU errorStatus");
@@ -82,7 +82,7 @@ namespace TALMEVIO.SNMP.Messages
       // Wraps the decoded sequence as a typed list and puts it back at index 3 so encoding and the
       // property share one object.
       this.VarBindList = new VarBindList(this.CastValue<Sequence>(3, "PDU VarBindList"));
-      ((Sequence) this).Values[3] = (IBERValue) this.VarBindList;
+      this.Values[3] = (IBERValue) this.VarBindList;
     }
   }
 }

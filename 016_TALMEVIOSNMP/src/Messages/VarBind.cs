@@ -25,17 +25,17 @@ namespace TALMEVIO.SNMP.Messages
     /// </summary>
     public VarBind(Sequence seq_)
     {
-      ((Sequence) this).Values.AddRange((System.Collections.Generic.IEnumerable<IBERValue>) seq_.Values);
+      this.Values.AddRange((System.Collections.Generic.IEnumerable<IBERValue>) seq_.Values);
       this.CheckValues();
     }
 
     protected override void CheckValues()
     {
       base.CheckValues();
-      if (((Sequence) this).Values.Count != 2)
-        throw new PDUFormatException("VarBind must hold 2 values, but holds {0}", ((Sequence) this).Values.Count);
+      if (this.Values.Count != 2)
+        throw new PDUFormatException("VarBind must hold 2 values, but holds {0}", this.Values.Count);
       this.OID = this.CastValue<OID>(0, "VarBind name");
-      this.Value = ((Sequence) this).Values[1];
+      this.Value = this.Values[1];
     }
 
     /// <summary>
@@ -45,9 +45,9 @@ namespace TALMEVIO.SNMP.Messages
     protected override void PrepareValues()
     {
       base.PrepareValues();
-      ((Sequence) this).Values.Clear();
-      ((Sequence) this).Values.Add((IBERValue) this.OID);
-      ((Sequence) this).Values.Add(this.Value);
+      this.Values.Clear();
+      this.Values.Add((IBERValue) this.OID);
+      this.Values.Add(this.Value);
     }
 
     public override string ToString() => $"{this.OID} = {this.Value}";

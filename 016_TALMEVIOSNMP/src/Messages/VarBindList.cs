@@ -28,7 +28,7 @@ namespace TALMEVIO.SNMP.Messages
     /// </summary>
     public VarBindList(Sequence seq_)
     {
-      ((Sequence) this).Values.AddRange((IEnumerable<IBERValue>) seq_.Values);
+      this.Values.AddRange((IEnumerable<IBERValue>) seq_.Values);
       this.CheckValues();
     }
 
@@ -36,15 +36,15 @@ namespace TALMEVIO.SNMP.Messages
     {
       base.CheckValues();
       this.Variables = new List<VarBind>();
-      for (int i = 0; i < ((Sequence) this).Values.Count; i++)
+      for (int i = 0; i < this.Values.Count; i++)
         this.Variables.Add(new VarBind(this.CastValue<Sequence>(i, "VarBind " + i)));
     }
 
     protected override void PrepareValues()
     {
       base.PrepareValues();
-      ((Sequence) this).Values.Clear();
-      ((Sequence) this).Values.AddRange((IEnumerable<IBERValue>) this.Variables);
+      this.Values.Clear();
+      this.Values.AddRange((IEnumerable<IBERValue>) this.Variables);
     }
 
     /// <summary>

@@ -41,7 +41,7 @@ namespace TALMEVIO.SNMP.Messages.V3
         // Replaces the stored object, so the sequence entry is updated too, or the old flags would
         // be encoded.
         this._msgFlags = new OctetString(value);
-        ((Sequence) this).Values[2] = (IBERValue) this._msgFlags;
+        this.Values[2] = (IBERValue) this._msgFlags;
       }
     }
 
@@ -53,10 +53,10 @@ namespace TALMEVIO.SNMP.Messages.V3
 
     public GlobalData()
     {
-      ((Sequence) this).Values.Add((IBERValue) this._msgID);
-      ((Sequence) this).Values.Add((IBERValue) this._msgMaxSize);
-      ((Sequence) this).Values.Add((IBERValue) this._msgFlags);
-      ((Sequence) this).Values.Add((IBERValue) this._msgSecurityModel);
+      this.Values.Add((IBERValue) this._msgID);
+      this.Values.Add((IBERValue) this._msgMaxSize);
+      this.Values.Add((IBERValue) this._msgFlags);
+      this.Values.Add((IBERValue) this._msgSecurityModel);
     }
 
     /// <summary>
@@ -64,21 +64,21 @@ namespace TALMEVIO.SNMP.Messages.V3
     /// </summary>
     public GlobalData(Sequence other_)
     {
-      ((Sequence) this).Values.AddRange((System.Collections.Generic.IEnumerable<IBERValue>) other_.Values);
+      this.Values.AddRange((System.Collections.Generic.IEnumerable<IBERValue>) other_.Values);
       this.CheckValues();
     }
 
     protected override void CheckValues()
     {
       base.CheckValues();
-      if (((Sequence) this).Values.Count < 4)
+      if (this.Values.Count < 4)
         throw new ArgumentException("Incomplete SNMPv3 message global data");
       // All four casts happen before any check, so a wrong type reports the first failing field in
       // order.
-      this._msgID = ((Sequence) this).Values[0] as Integer32;
-      this._msgMaxSize = ((Sequence) this).Values[1] as Integer32;
-      this._msgFlags = ((Sequence) this).Values[2] as OctetString;
-      this._msgSecurityModel = ((Sequence) this).Values[3] as Integer32;
+      this._msgID = this.Values[0] as Integer32;
+      this._msgMaxSize = this.Values[1] as Integer32;
+      this._msgFlags = this.Values[2] as OctetString;
+      this._msgSecurityModel = this.Values[3] as Integer32;
       if (this._msgID == null)
         throw new ArgumentException("Invalid data type for SNMPv3 msgGlobalData.msgID");
       if (this._msgMaxSize == null)

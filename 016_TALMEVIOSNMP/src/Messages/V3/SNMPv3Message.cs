@@ -33,7 +33,7 @@ namespace TALMEVIO.SNMP.Messages.V3
         if (value == null)
           return;
         this._scopedPDU = value;
-        ((Sequence) this).Values[3] = (IBERValue) this._scopedPDU;
+        this.Values[3] = (IBERValue) this._scopedPDU;
       }
     }
 
@@ -46,7 +46,7 @@ namespace TALMEVIO.SNMP.Messages.V3
           return;
         // Shares index 3 with ScopedPDU; whichever was set last is what gets written.
         this._encryptedPDU = value;
-        ((Sequence) this).Values[3] = (IBERValue) this._encryptedPDU;
+        this.Values[3] = (IBERValue) this._encryptedPDU;
       }
     }
 
@@ -58,37 +58,37 @@ namespace TALMEVIO.SNMP.Messages.V3
 
     public SNMPv3Message()
     {
-      ((Sequence) this).Values.Add((IBERValue) this._version);
-      ((Sequence) this).Values.Add((IBERValue) this.GlobalData);
-      ((Sequence) this).Values.Add((IBERValue) this.SecurityParameters.Octets);
-      ((Sequence) this).Values.Add((IBERValue) this.ScopedPDU);
+      this.Values.Add((IBERValue) this._version);
+      this.Values.Add((IBERValue) this.GlobalData);
+      this.Values.Add((IBERValue) this.SecurityParameters.Octets);
+      this.Values.Add((IBERValue) this.ScopedPDU);
     }
 
     protected override void CheckValues()
     {
       base.CheckValues();
-      if (((Sequence) this).Values.Count < 4)
+      if (this.Values.Count < 4)
         throw new ArgumentException("Incomplete SNMPv3 message");
       this._version = this.CastValue<Integer32>(0, "SNMP version");
       Sequence sequence = this.CastValue<Sequence>(1, "SNMPv3 MsgGlobalData");
       OctetString octets = this.CastValue<OctetString>(2, "SNMPv3 MsgSecurityParameters");
       // The header is decoded first because its flags decide how index 3 is read.
       this.GlobalData = new GlobalData(sequence);
-      ((Sequence) this).Values[1] = (IBERValue) this.GlobalData;
+      this.Values[1] = (IBERValue) this.GlobalData;
       this.SecurityParameters = new SecurityParameters(octets);
-      ((Sequence) this).Values[2] = (IBERValue) octets;
+      this.Values[2] = (IBERValue) octets;
       // Flag bit 2 marks an encrypted body; only a one-byte flags field is tested, anything else
       // is read as a plain scoped PDU.
       if (this.GlobalData.MsgFlags.Length == 1 && ((int) this.GlobalData.MsgFlags[0] & 2) == 2)
       {
         this.EncryptedPDU = this.CastValue<OctetString>(3, "SNMPv3 EncryptedPDU");
-        ((Sequence) this).Values[3] = (IBERValue) this.EncryptedPDU;
+        this.Values[3] = (IBERValue) this.EncryptedPDU;
       }
       else
       {
         Sequence seq_ = this.CastValue<Sequence>(3, "SNMPv3 ScopedPDU");
         this.ScopedPDU = new ScopedPDU(seq_);
-        ((Sequence) this).Values[3] = (IBERValue) this.ScopedPDU;
+        this.Values[3] = (IBERValue) this.ScopedPDU;
       }
     }
 
@@ -99,7 +99,7 @@ namespace TALMEVIO.SNMP.Messages.V3
     protected override void PrepareValues()
     {
       base.PrepareValues();
-      ((Sequence) this).Values[2] = (IBERValue) this.SecurityParameters.Octets;
+      this.Values[2] = (IBERValue) this.SecurityParameters.Octets;
     }
 
     public int Write(byte[] buffer_) => TALMEVIO.SNMP.BER.BERCodec.WriteValue((IBERValue) this, buffer_, 0);

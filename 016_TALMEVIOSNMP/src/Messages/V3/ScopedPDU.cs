@@ -22,7 +22,7 @@ namespace TALMEVIO.SNMP.Messages.V3
         // Setters swap the object and the matching sequence entry together so encoding sees the
         // new value.
         this._contextEngineID = new OctetString(value);
-        ((Sequence) this).Values[0] = (IBERValue) this._contextEngineID;
+        this.Values[0] = (IBERValue) this._contextEngineID;
       }
     }
 
@@ -32,7 +32,7 @@ namespace TALMEVIO.SNMP.Messages.V3
       set
       {
         this._contextName = new OctetString(value);
-        ((Sequence) this).Values[1] = (IBERValue) this._contextName;
+        this.Values[1] = (IBERValue) this._contextName;
       }
     }
 
@@ -42,15 +42,15 @@ namespace TALMEVIO.SNMP.Messages.V3
       set
       {
         this._pdu = value;
-        ((Sequence) this).Values[2] = (IBERValue) this._pdu;
+        this.Values[2] = (IBERValue) this._pdu;
       }
     }
 
     public ScopedPDU()
     {
-      ((Sequence) this).Values.Add((IBERValue) this._contextEngineID);
-      ((Sequence) this).Values.Add((IBERValue) this._contextName);
-      ((Sequence) this).Values.Add((IBERValue) this._pdu);
+      this.Values.Add((IBERValue) this._contextEngineID);
+      this.Values.Add((IBERValue) this._contextName);
+      this.Values.Add((IBERValue) this._pdu);
     }
 
     /// <summary>
@@ -58,14 +58,14 @@ namespace TALMEVIO.SNMP.Messages.V3
     /// </summary>
     public ScopedPDU(Sequence seq_)
     {
-      ((Sequence) this).Values.AddRange((System.Collections.Generic.IEnumerable<IBERValue>) seq_.Values);
+      this.Values.AddRange((System.Collections.Generic.IEnumerable<IBERValue>) seq_.Values);
       this.CheckValues();
     }
 
     protected override void CheckValues()
     {
       base.CheckValues();
-      if (((Sequence) this).Values.Count < 3)
+      if (this.Values.Count < 3)
         throw new ArgumentException("Incomplete Scoped PDU");
       this._contextEngineID = this.CastValue<OctetString>(0, "SNMPv3 contextEngineID");
       this._contextName = this.CastValue<OctetString>(1, "SNMPv3 contextName");

@@ -131,8 +131,7 @@ internal class CupsLocalVpsxPrinterMappingSource : ILocalVpsxPrinterMappingSourc
 			// raised for it and the printer stays installed.
 			if (success && makeDefault)
 			{
-				bool flag = await SetAsDefaultPrinterAsync(managedPrinterInstall.Printer);
-				success = flag;
+				success = await SetAsDefaultPrinterAsync(managedPrinterInstall.Printer);
 			}
 			if (success)
 			{

@@ -146,8 +146,8 @@ public class TALMEVIOQueueConfiguration
 
         public override bool Equals(object? obj)
         {
-            var obj2 = obj as IppServerAndPort;
-            return obj2 != null && ServerAndPort.Equals(obj2.ServerAndPort, StringComparison.OrdinalIgnoreCase);
+            var other = obj as IppServerAndPort;
+            return other != null && ServerAndPort.Equals(other.ServerAndPort, StringComparison.OrdinalIgnoreCase);
         }
 
         public override int GetHashCode()

@@ -22,7 +22,7 @@ public static class AgentConfigExtensions
 
 	public static int GetSecondsBetween(this AgentConfig config, AgentConfigTimes timeType, int? defaultSeconds = null)
 	{
-		int? num = timeType switch
+		int? configuredSeconds = timeType switch
 		{
 			AgentConfigTimes.SecondsBetweenScansSuccess => config.SecondsBetweenScansSuccess, 
 			AgentConfigTimes.SecondsBetweenScansFail => config.SecondsBetweenScansFail, 
@@ -33,7 +33,7 @@ public static class AgentConfigExtensions
 		// A value set in the config wins, then the caller's default, then the built-in default; an
 		// unknown time type has no config field and falls through to 60 seconds unless the caller
 		// passes one.
-		return num ?? defaultSeconds ?? GetDefaultSecondsBetween(timeType);
+		return configuredSeconds ?? defaultSeconds ?? GetDefaultSecondsBetween(timeType);
 	}
 
 	/// <summary>
@@ -175,8 +175,8 @@ public static class AgentConfigExtensions
 		}
 		try
 		{
-			string text = System.IO.File.ReadAllText(filePath);
-			return JsonConvert.DeserializeObject<AgentConfig>(text);
+			string json = System.IO.File.ReadAllText(filePath);
+			return JsonConvert.DeserializeObject<AgentConfig>(json);
 		}
 		catch (Exception exception)
 		{

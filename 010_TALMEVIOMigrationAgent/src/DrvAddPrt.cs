@@ -49,10 +49,10 @@ public class DrvAddPrt
 	/// </summary>
 	public static DrvAddPrtResults Run(string vpsxUrl, bool isDefault)
 	{
-		string text = vpsxUrl + " -n -m 999";
+		string arguments = vpsxUrl + " -n -m 999";
 		if (isDefault)
 		{
-			text += " -d";
+			arguments += " -d";
 		}
 		Process process = new Process
 		{
@@ -63,7 +63,7 @@ public class DrvAddPrt
 				UseShellExecute = false,
 				CreateNoWindow = true,
 				FileName = DrvAddPrtPath,
-				Arguments = text
+				Arguments = arguments
 			}
 		};
 		try
@@ -76,7 +76,7 @@ public class DrvAddPrt
 			{
 				Log.Warn(args.Data);
 			};
-			Log.GetLogger<DrvAddPrt>().LogEvent(LogEvents.Instance.AgentExecutingDrvAddPrt, DrvAddPrtPath + " " + text);
+			Log.GetLogger<DrvAddPrt>().LogEvent(LogEvents.Instance.AgentExecutingDrvAddPrt, DrvAddPrtPath + " " + arguments);
 			process.Start();
 			// Asynchronous reads on both streams keep either pipe from filling and blocking the
 			// tool while WaitForExit waits.

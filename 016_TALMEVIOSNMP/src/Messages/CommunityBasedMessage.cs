@@ -29,8 +29,8 @@ namespace TALMEVIO.SNMP.Messages
       set
       {
         this._community = new OctetString(value);
-        if (((Sequence) this).Values.Count > 1)
-          ((Sequence) this).Values[1] = (IBERValue) this._community;
+        if (this.Values.Count > 1)
+          this.Values[1] = (IBERValue) this._community;
       }
     }
 
@@ -40,8 +40,8 @@ namespace TALMEVIO.SNMP.Messages
       set
       {
         this._pdu = value;
-        if (((Sequence) this).Values.Count > 2)
-          ((Sequence) this).Values[2] = (IBERValue) this._pdu;
+        if (this.Values.Count > 2)
+          this.Values[2] = (IBERValue) this._pdu;
       }
     }
 
@@ -50,9 +50,9 @@ namespace TALMEVIO.SNMP.Messages
       this.Version = version_;
       this.Community = community_;
       this.PDU = pdu_;
-      ((Sequence) this).Values.Add((IBERValue) this._version);
-      ((Sequence) this).Values.Add((IBERValue) this._community);
-      ((Sequence) this).Values.Add((IBERValue) this.PDU);
+      this.Values.Add((IBERValue) this._version);
+      this.Values.Add((IBERValue) this._community);
+      this.Values.Add((IBERValue) this.PDU);
     }
 
     /// <summary>
@@ -61,15 +61,15 @@ namespace TALMEVIO.SNMP.Messages
     /// </summary>
     public CommunityBasedMessage()
     {
-      ((Sequence) this).Values.Add((IBERValue) this._version);
-      ((Sequence) this).Values.Add((IBERValue) this._community);
-      ((Sequence) this).Values.Add((IBERValue) this.PDU);
+      this.Values.Add((IBERValue) this._version);
+      this.Values.Add((IBERValue) this._community);
+      this.Values.Add((IBERValue) this.PDU);
     }
 
     protected override void CheckValues()
     {
       base.CheckValues();
-      if (((Sequence) this).Values.Count < 3)
+      if (this.Values.Count < 3)
         throw new PDUFormatException("Incomplete SNMP message");
       // Order matters: index 0 version, 1 community, 2 PDU; a shorter sequence fails above with
       // PDUFormatException.

@@ -42,20 +42,20 @@ namespace TALMEVIO.SNMP.Messages
     protected BulkPDU()
     {
       this._varBindList = new VarBindList(Array.Empty<OID>());
-      this.Values.Add((IBERValue) this._requestId);
-      this.Values.Add((IBERValue) this._nonRepeaters);
-      this.Values.Add((IBERValue) this._maxRepetitions);
-      this.Values.Add((IBERValue) this._varBindList);
+      this.Values.Add(this._requestId);
+      this.Values.Add(this._nonRepeaters);
+      this.Values.Add(this._maxRepetitions);
+      this.Values.Add(this._varBindList);
     }
 
     protected BulkPDU(int reqId_, params OID[] oids_)
     {
       this._requestId.Value = reqId_;
       this._varBindList = new VarBindList(oids_);
-      this.Values.Add((IBERValue) this._requestId);
-      this.Values.Add((IBERValue) this._nonRepeaters);
-      this.Values.Add((IBERValue) this._maxRepetitions);
-      this.Values.Add((IBERValue) this._varBindList);
+      this.Values.Add(this._requestId);
+      this.Values.Add(this._nonRepeaters);
+      this.Values.Add(this._maxRepetitions);
+      this.Values.Add(this._varBindList);
     }
 
     /// <summary>
@@ -82,7 +82,7 @@ namespace TALMEVIO.SNMP.Messages
       // Replace the raw sequence with the typed list so VarBindList and later encoding use the
       // same object.
       this._varBindList = new VarBindList(sequence);
-      this.Values[3] = (IBERValue) this._varBindList;
+      this.Values[3] = this._varBindList;
     }
   }
 }

@@ -30,7 +30,7 @@ namespace TALMEVIO.SNMP.Messages
       {
         this._community = new OctetString(value);
         if (this.Values.Count > 1)
-          this.Values[1] = (IBERValue) this._community;
+          this.Values[1] = this._community;
       }
     }
 
@@ -41,7 +41,7 @@ namespace TALMEVIO.SNMP.Messages
       {
         this._pdu = value;
         if (this.Values.Count > 2)
-          this.Values[2] = (IBERValue) this._pdu;
+          this.Values[2] = this._pdu;
       }
     }
 
@@ -50,9 +50,9 @@ namespace TALMEVIO.SNMP.Messages
       this.Version = version_;
       this.Community = community_;
       this.PDU = pdu_;
-      this.Values.Add((IBERValue) this._version);
-      this.Values.Add((IBERValue) this._community);
-      this.Values.Add((IBERValue) this.PDU);
+      this.Values.Add(this._version);
+      this.Values.Add(this._community);
+      this.Values.Add(this.PDU);
     }
 
     /// <summary>
@@ -61,9 +61,9 @@ namespace TALMEVIO.SNMP.Messages
     /// </summary>
     public CommunityBasedMessage()
     {
-      this.Values.Add((IBERValue) this._version);
-      this.Values.Add((IBERValue) this._community);
-      this.Values.Add((IBERValue) this.PDU);
+      this.Values.Add(this._version);
+      this.Values.Add(this._community);
+      this.Values.Add(this.PDU);
     }
 
     protected override void CheckValues()

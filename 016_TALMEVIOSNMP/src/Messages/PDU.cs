@@ -46,29 +46,29 @@ namespace TALMEVIO.SNMP.Messages
     public void SetValues()
     {
       this.Values.Clear();
-      this.Values.Add((IBERValue) this._requestId);
-      this.Values.Add((IBERValue) this._errorStatus);
-      this.Values.Add((IBERValue) this._errorIndex);
-      this.Values.Add((IBERValue) this.VarBindList);
+      this.Values.Add(this._requestId);
+      this.Values.Add(this._errorStatus);
+      this.Values.Add(this._errorIndex);
+      this.Values.Add(this.VarBindList);
     }
 
     protected PDU()
     {
       this.VarBindList = new VarBindList(Array.Empty<OID>());
-      this.Values.Add((IBERValue) this._requestId);
-      this.Values.Add((IBERValue) this._errorStatus);
-      this.Values.Add((IBERValue) this._errorIndex);
-      this.Values.Add((IBERValue) this.VarBindList);
+      this.Values.Add(this._requestId);
+      this.Values.Add(this._errorStatus);
+      this.Values.Add(this._errorIndex);
+      this.Values.Add(this.VarBindList);
     }
 
     protected PDU(int reqId_, params OID[] oids_)
     {
       this._requestId.Value = reqId_;
       this.VarBindList = new VarBindList(oids_);
-      this.Values.Add((IBERValue) this._requestId);
-      this.Values.Add((IBERValue) this._errorStatus);
-      this.Values.Add((IBERValue) this._errorIndex);
-      this.Values.Add((IBERValue) this.VarBindList);
+      this.Values.Add(this._requestId);
+      this.Values.Add(this._errorStatus);
+      this.Values.Add(this._errorIndex);
+      this.Values.Add(this.VarBindList);
     }
 
     protected override void CheckValues()
@@ -82,7 +82,7 @@ namespace TALMEVIO.SNMP.Messages
       // Wraps the decoded sequence as a typed list and puts it back at index 3 so encoding and the
       // property share one object.
       this.VarBindList = new VarBindList(this.CastValue<Sequence>(3, "PDU VarBindList"));
-      this.Values[3] = (IBERValue) this.VarBindList;
+      this.Values[3] = this.VarBindList;
     }
   }
 }

@@ -46,7 +46,7 @@ namespace TALMEVIO.SNMP.Messages
     {
       base.PrepareValues();
       this.Values.Clear();
-      this.Values.Add((IBERValue) this.OID);
+      this.Values.Add(this.OID);
       this.Values.Add(this.Value);
     }
 

@@ -41,7 +41,7 @@ namespace TALMEVIO.SNMP.Messages.V3
         // Replaces the stored object, so the sequence entry is updated too, or the old flags would
         // be encoded.
         this._msgFlags = new OctetString(value);
-        this.Values[2] = (IBERValue) this._msgFlags;
+        this.Values[2] = this._msgFlags;
       }
     }
 
@@ -53,10 +53,10 @@ namespace TALMEVIO.SNMP.Messages.V3
 
     public GlobalData()
     {
-      this.Values.Add((IBERValue) this._msgID);
-      this.Values.Add((IBERValue) this._msgMaxSize);
-      this.Values.Add((IBERValue) this._msgFlags);
-      this.Values.Add((IBERValue) this._msgSecurityModel);
+      this.Values.Add(this._msgID);
+      this.Values.Add(this._msgMaxSize);
+      this.Values.Add(this._msgFlags);
+      this.Values.Add(this._msgSecurityModel);
     }
 
     /// <summary>

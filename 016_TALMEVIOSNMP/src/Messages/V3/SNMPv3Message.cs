@@ -33,7 +33,7 @@ namespace TALMEVIO.SNMP.Messages.V3
         if (value == null)
           return;
         this._scopedPDU = value;
-        this.Values[3] = (IBERValue) this._scopedPDU;
+        this.Values[3] = this._scopedPDU;
       }
     }
 
@@ -46,7 +46,7 @@ namespace TALMEVIO.SNMP.Messages.V3
           return;
         // Shares index 3 with ScopedPDU; whichever was set last is what gets written.
         this._encryptedPDU = value;
-        this.Values[3] = (IBERValue) this._encryptedPDU;
+        this.Values[3] = this._encryptedPDU;
       }
     }
 
@@ -58,10 +58,10 @@ namespace TALMEVIO.SNMP.Messages.V3
 
     public SNMPv3Message()
     {
-      this.Values.Add((IBERValue) this._version);
-      this.Values.Add((IBERValue) this.GlobalData);
-      this.Values.Add((IBERValue) this.SecurityParameters.Octets);
-      this.Values.Add((IBERValue) this.ScopedPDU);
+      this.Values.Add(this._version);
+      this.Values.Add(this.GlobalData);
+      this.Values.Add(this.SecurityParameters.Octets);
+      this.Values.Add(this.ScopedPDU);
     }
 
     protected override void CheckValues()
@@ -74,7 +74,7 @@ namespace TALMEVIO.SNMP.Messages.V3
       OctetString octets = this.CastValue<OctetString>(2, "SNMPv3 MsgSecurityParameters");
       // The header is decoded first because its flags decide how index 3 is read.
       this.GlobalData = new GlobalData(sequence);
-      this.Values[1] = (IBERValue) this.GlobalData;
+      this.Values[1] = this.GlobalData;
       this.SecurityParameters = new SecurityParameters(octets);
       this.Values[2] = (IBERValue) octets;
       // Flag bit 2 marks an encrypted body; only a one-byte flags field is tested, anything else
@@ -82,13 +82,13 @@ namespace TALMEVIO.SNMP.Messages.V3
       if (this.GlobalData.MsgFlags.Length == 1 && ((int) this.GlobalData.MsgFlags[0] & 2) == 2)
       {
         this.EncryptedPDU = this.CastValue<OctetString>(3, "SNMPv3 EncryptedPDU");
-        this.Values[3] = (IBERValue) this.EncryptedPDU;
+        this.Values[3] = this.EncryptedPDU;
       }
       else
       {
         Sequence seq_ = this.CastValue<Sequence>(3, "SNMPv3 ScopedPDU");
         this.ScopedPDU = new ScopedPDU(seq_);
-        this.Values[3] = (IBERValue) this.ScopedPDU;
+        this.Values[3] = this.ScopedPDU;
       }
     }
 
@@ -99,7 +99,7 @@ namespace TALMEVIO.SNMP.Messages.V3
     protected override void PrepareValues()
     {
       base.PrepareValues();
-      this.Values[2] = (IBERValue) this.SecurityParameters.Octets;
+      this.Values[2] = this.SecurityParameters.Octets;
     }
 
     public int Write(byte[] buffer_) => TALMEVIO.SNMP.BER.BERCodec.WriteValue((IBERValue) this, buffer_, 0);

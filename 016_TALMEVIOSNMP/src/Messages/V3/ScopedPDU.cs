@@ -22,7 +22,7 @@ namespace TALMEVIO.SNMP.Messages.V3
         // Setters swap the object and the matching sequence entry together so encoding sees the
         // new value.
         this._contextEngineID = new OctetString(value);
-        this.Values[0] = (IBERValue) this._contextEngineID;
+        this.Values[0] = this._contextEngineID;
       }
     }
 
@@ -32,7 +32,7 @@ namespace TALMEVIO.SNMP.Messages.V3
       set
       {
         this._contextName = new OctetString(value);
-        this.Values[1] = (IBERValue) this._contextName;
+        this.Values[1] = this._contextName;
       }
     }
 
@@ -42,15 +42,15 @@ namespace TALMEVIO.SNMP.Messages.V3
       set
       {
         this._pdu = value;
-        this.Values[2] = (IBERValue) this._pdu;
+        this.Values[2] = this._pdu;
       }
     }
 
     public ScopedPDU()
     {
-      this.Values.Add((IBERValue) this._contextEngineID);
-      this.Values.Add((IBERValue) this._contextName);
-      this.Values.Add((IBERValue) this._pdu);
+      this.Values.Add(this._contextEngineID);
+      this.Values.Add(this._contextName);
+      this.Values.Add(this._pdu);
     }
 
     /// <summary>

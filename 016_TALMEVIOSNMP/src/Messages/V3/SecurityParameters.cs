@@ -26,7 +26,7 @@ namespace TALMEVIO.SNMP.Messages.V3
       {
         this._authoritativeEngineID = new OctetString(value);
         // Every setter re-encodes Octets so the carried bytes never lag the fields.
-        this._sequence.Values[0] = (IBERValue) this._authoritativeEngineID;
+        this._sequence.Values[0] = this._authoritativeEngineID;
         this.Octets = this._sequence.ToOctetString();
       }
     }
@@ -58,7 +58,7 @@ namespace TALMEVIO.SNMP.Messages.V3
       set
       {
         this._userName = new OctetString(value);
-        this._sequence.Values[3] = (IBERValue) this._userName;
+        this._sequence.Values[3] = this._userName;
         this.Octets = this._sequence.ToOctetString();
       }
     }
@@ -69,7 +69,7 @@ namespace TALMEVIO.SNMP.Messages.V3
       set
       {
         this._authenticationParameters = new OctetString(value);
-        this._sequence.Values[4] = (IBERValue) this._authenticationParameters;
+        this._sequence.Values[4] = this._authenticationParameters;
         this.Octets = this._sequence.ToOctetString();
       }
     }
@@ -80,7 +80,7 @@ namespace TALMEVIO.SNMP.Messages.V3
       set
       {
         this._privacyParameters = new OctetString(value);
-        this._sequence.Values[5] = (IBERValue) this._privacyParameters;
+        this._sequence.Values[5] = this._privacyParameters;
         this.Octets = this._sequence.ToOctetString();
       }
     }
@@ -92,12 +92,12 @@ namespace TALMEVIO.SNMP.Messages.V3
 
     public SecurityParameters()
     {
-      this._sequence.Values.Add((IBERValue) this._authoritativeEngineID);
-      this._sequence.Values.Add((IBERValue) this._authoritativeEngineBoots);
-      this._sequence.Values.Add((IBERValue) this._authoritativeEngineTime);
-      this._sequence.Values.Add((IBERValue) this._userName);
-      this._sequence.Values.Add((IBERValue) this._authenticationParameters);
-      this._sequence.Values.Add((IBERValue) this._privacyParameters);
+      this._sequence.Values.Add(this._authoritativeEngineID);
+      this._sequence.Values.Add(this._authoritativeEngineBoots);
+      this._sequence.Values.Add(this._authoritativeEngineTime);
+      this._sequence.Values.Add(this._userName);
+      this._sequence.Values.Add(this._authenticationParameters);
+      this._sequence.Values.Add(this._privacyParameters);
       this.Octets = this._sequence.ToOctetString();
     }
 

@@ -30,17 +30,17 @@ namespace TALMEVIO.IPP
         }
         public override bool Equals(object obj)
         {
-            var text2 = obj as TextWithLanguage;
-            if (text2 != null)
+            var other = obj as TextWithLanguage;
+            if (other != null)
             {
                 // A plain string equals this value only when no language is set, but string.Equals
                 // never returns true the other way, so the equality is one-sided.
-                return Text.Equals(text2.Text) && Language.Equals(text2.Language);
+                return Text.Equals(other.Text) && Language.Equals(other.Language);
             }
-            var textOnly2 = obj as string;
-            if (textOnly2 != null)
+            var otherText = obj as string;
+            if (otherText != null)
             {
-                return string.IsNullOrEmpty(Language) && Text.Equals(textOnly2);
+                return string.IsNullOrEmpty(Language) && Text.Equals(otherText);
             }
             return false;
         }

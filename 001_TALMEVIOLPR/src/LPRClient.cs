@@ -524,18 +524,6 @@ namespace TALMEVIO.LPR
 
         private Task<int> ReceiveData(Socket socket, byte[] buffer, CancellationToken cancellationToken) => socket.ReceiveWithTimeoutAsync(new ArraySegment<byte>(buffer), ReceiveTimeout, SocketFlags.None, cancellationToken);
 
-        private static async Task<int> ReadFullBuffer(Stream stream, byte[] buffer, CancellationToken cancellationToken)
-        {
-            int total = 0;
-            int n;
-            while (total < buffer.Length && (n = await stream.ReadAsync(buffer, total, buffer.Length - total, cancellationToken)) != 0)
-            {
-                total += n;
-            }
-
-            return total;
-        }
-
         private async Task SendDataFile(Socket socket, LPRJob job, CancellationToken cancellationToken)
         {
             ReceiveDataFile rdf = new ReceiveDataFile()
@@ -563,7 +551,7 @@ namespace TALMEVIO.LPR
             bool disposeStream = job.SpoolStream == null;
             try
             {
-                while ((ct = await ReadFullBuffer(sourceStream, buffer, cancellationToken)) != 0)
+                while ((ct = await sourceStream.ReadAtLeastAsync(buffer, buffer.Length, false, cancellationToken)) != 0)
                 {
                     cancellationToken.ThrowIfCancellationRequested();
 

@@ -7,5 +7,5 @@ namespace TALMEVIO.PersonalPrint.Service.Areas.Sys.Services.PrintJobs;
 /// </summary>
 public class PrintJobEventArgs(ManagedJob job) : EventArgs
 {
-    private ManagedJob Job { get; } = job;
+    public ManagedJob Job { get; } = job;
 }

@@ -122,6 +122,15 @@ public class CodecTests
         Assert.Equal("ipp://127.0.0.1/ipp/print%20two", Encoding.ASCII.GetString(uri.Value));
     }
 
+    [Fact]
+    public async Task Hold_job_until_is_encoded_as_a_keyword()
+    {
+        var req = new HoldJobRequest(new Uri("ipp://127.0.0.1/ipp/print/3")) { RequestId = 1, JobHoldUntil = HoldJobRequest.HoldUntilNight };
+
+        var hold = LoopbackIppServer.Attributes(await Encode(req)).Single(a => a.Name == "job-hold-until");
+        Assert.Equal((ValueTag.Keyword, "night"), (hold.Tag, Encoding.ASCII.GetString(hold.Value)));
+    }
+
     [Theory]
     [InlineData(new byte[] { 0x01, 0x21, 0, 1, (byte)'n', 0, 2, 0, 1, 0x03 })]          // integer of 2 bytes
     [InlineData(new byte[] { 0x01, 0x35, 0, 1, (byte)'n', 0, 9, 0, 2, (byte)'d', (byte)'e', 0, 9, (byte)'x', 0x03 })] // inner length too long

@@ -18,11 +18,11 @@ namespace TALMEVIO.IPP.Standard
       public const string HoldUntilThirdShift = "third-shift";
 
       /// <summary>
-      /// Passes null charset and language, and uses the base constructor that builds the operation
-      /// group from the URI alone, so HoldJobOperationsAttrSet is not used here.
+      /// Passes null charset and language; the operation group is a HoldJobOperationsAttrSet, so
+      /// "job-hold-until" is registered as a keyword.
       /// </summary>
       public HoldJobRequest(Uri uri)
-         : base(uri, Operation.HoldJob, null, null)
+         : base(Operation.HoldJob, new HoldJobOperationsAttrSet(uri, null, null))
       {
       }
 

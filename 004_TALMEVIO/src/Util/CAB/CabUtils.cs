@@ -285,8 +285,7 @@ namespace TALMEVIO.Util.CAB
                             // The FNV-1a 32-bit offset basis is the seed, so the hash covers the
                             // finished CAB's bytes.
                             uint driverCabHash = Algorithms.FowlerNollVo.Calculate32Bit(cabResult.CabPath, 2166136261u);
-                            // For example, an index of 0x1A2B3C4D is written as 0001A2B3C4D; a
-                            // negative int widened to long prints as 16 hex digits.
+                            // For example, an index of 0x1A2B3C4D is written as 0001A2B3C4D.
                             string vpsxIndex = cabResult.Index.ToString("X11", CultureInfo.InvariantCulture);
                             IReadOnlyList<DriverLanguage> driverLanguages = GetDriverLanguages(driver);
 
@@ -393,9 +392,8 @@ namespace TALMEVIO.Util.CAB
                 string infFilename = Path.GetFileName(infFile);
                 string infDir = Path.GetDirectoryName(infFile);
                 string driverFolder = Path.GetFileName(infDir);
-                // string.GetHashCode is randomised per process in .NET, so this name and index
-                // change from run to run.
-                int driverIndex = infFilename.GetHashCode();
+                // FNV-1 over the UTF-8 name, so the name and index stay the same from run to run.
+                uint driverIndex = FowlerNollVo.Calculate32Bit(Encoding.UTF8.GetBytes(infFilename));
                 string hexName = driverFolder ?? "";
                 if (adjustNamesForVpsx == GatherPrinterCabsAdjustNamesForVpsx.Yes)
                     hexName = "zz" + driverIndex.ToString("X8", CultureInfo.InvariantCulture); // zz so we know it is created locally, not just a scan/copy from PDM.

@@ -407,7 +407,9 @@ namespace TALMEVIO.Util.CAB
                 bool exists = File.Exists(targetCabPath);
                 if (!exists)
                 {
-                    string tempDir = Path.Combine(outputDirectory, hexName);
+                    // Unique per build, so two INFs that map to the same CAB name never build into
+                    // the same folder at once.
+                    string tempDir = Path.Combine(outputDirectory, hexName + "_" + Guid.NewGuid().ToString("N"));
                     string tempCabPath = Path.Combine(tempDir, cabfile);
 
                     if (!Directory.Exists(tempDir))

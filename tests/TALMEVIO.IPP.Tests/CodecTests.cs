@@ -2,6 +2,7 @@ using System.Text;
 using TALMEVIO.IPP;
 using TALMEVIO.IPP.Attributes;
 using TALMEVIO.IPP.Standard;
+using TALMEVIO.IPP.VPSX.PPQ;
 using CollectionAttribute = TALMEVIO.IPP.Attributes.CollectionAttribute;
 
 namespace TALMEVIO.IPP.Tests;
@@ -129,6 +130,17 @@ public class CodecTests
 
         var hold = LoopbackIppServer.Attributes(await Encode(req)).Single(a => a.Name == "job-hold-until");
         Assert.Equal((ValueTag.Keyword, "night"), (hold.Tag, Encoding.ASCII.GetString(hold.Value)));
+    }
+
+    [Fact]
+    public async Task Queue_release_job_ids_round_trip_one_id_each()
+    {
+        var uri = new Uri("ipp://127.0.0.1/vpsx");
+        var req = new StartPPQRequest(uri, "p1", "carol") { RequestId = 1, JobId = ["5", "7"] };
+
+        var back = await Decode(await Encode(req), new StartPPQRequest(uri, null, null));
+
+        Assert.Equal(["5", "7"], back.JobId!);
     }
 
     [Theory]

@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
 using TALMEVIO.IPP.Attributes;
 using TALMEVIO.IPP.Standard;
 
@@ -508,7 +510,7 @@ namespace TALMEVIO.IPP.VPSX.PPQ
         {
             get
             {
-                return OperationAttributes.GetTextList("job-id");
+                return OperationAttributes.GetIntList("job-id")?.Select(id => id.ToString(CultureInfo.InvariantCulture)).ToList();
             }
             set
             {

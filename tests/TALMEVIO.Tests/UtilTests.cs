@@ -154,4 +154,18 @@ public class UtilTests
     {
         Assert.Equal(expected, text.TruncateToByteLength(maxBytes, Encoding.UTF8));
     }
+
+    [Fact]
+    public async Task GenerateCabFileWithOverrideDoesNotReportTheOldCabAsNew()
+    {
+        var dir = Directory.CreateTempSubdirectory().FullName;
+        var inf = Path.Combine(dir, "drv", "x.inf");
+        Directory.CreateDirectory(Path.GetDirectoryName(inf)!);
+        File.WriteAllText(inf, "[Version]\nDriverVer=01/30/2011,6.0.0.1\n");
+        var cab = Path.Combine(dir, "x.cab");
+        File.WriteAllText(cab, "old");
+
+        var result = await TALMEVIO.Util.CAB.CabUtils.GenerateCabFile(inf, dir, "x.cab", allowOverride: true);
+        Assert.False(result.Success && File.ReadAllText(cab) == "old");
+    }
 }

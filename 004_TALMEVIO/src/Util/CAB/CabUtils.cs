@@ -364,8 +364,11 @@ namespace TALMEVIO.Util.CAB
                     return result;
                 }
 
-                // When override is allowed but the CAB already exists, CompressDirectoryToCab
-                // returns at once and the old CAB is kept.
+                // CompressDirectoryToCab keeps an existing CAB, so an allowed override removes it
+                // first.
+                if (allowOverride)
+                    File.Delete(fullpath);
+
                 await CompressDirectoryToCab(Path.GetDirectoryName(infFile), filename, outputDirectory, GetDefaultFilesToSkip(infFile), redirectOutput ? CompressToCabRedirectProcessOutput.Yes : CompressToCabRedirectProcessOutput.No, additionalFiles);
 
                 result.CabPath = fullpath;

@@ -135,11 +135,11 @@ namespace TALMEVIO.PersonalPrint.Service.Areas.Sys.Services.Printers
                 // Also, if printer definition already exists when update is called, then
                 // the repository will retain any existing values i.e. existing types will remain unchanged.
 
-                // First check for printer URL change
-                var updated = await CheckForUrlChangeAsync(p);
                 {
                     try
                     {
+                        // First check for printer URL change
+                        var updated = await CheckForUrlChangeAsync(p);
                         Logger.LogTrace("Attempting automatic printer/driver update");
                         // force is true, so a printer missing locally is reinstalled rather than
                         // skipped.

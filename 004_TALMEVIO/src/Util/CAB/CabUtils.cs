@@ -272,6 +272,10 @@ namespace TALMEVIO.Util.CAB
                         if (cabResult.Success)
                         {
                             string infVersion = await ReadInfVersionForCabIndexFile(driver.InfFile); // infVersion may be 'unknown'
+                            // DriverVer reads "date,version", e.g. "01/30/2011,6.00.0320.59"; the
+                            // index takes the version and the date in separate fields.
+                            string infDate = infVersion.Split(',')[0].Trim();
+                            infVersion = infVersion.Contains(',') ? infVersion.Substring(infVersion.IndexOf(',') + 1).Trim() : "unknown";
 
                             string printerManufacturer = driver.Manufacturer;
                             string installVersions = "x86";
@@ -307,7 +311,7 @@ namespace TALMEVIO.Util.CAB
                             
                             writer.WriteLine("         UploadTime = " + uploadTime);
                             writer.WriteLine("        InfFilename = " + infFilename);
-                            writer.WriteLine("         InfVersion = " + infVersion);
+                            writer.WriteLine("         InfVersion = " + infDate);
                             writer.WriteLine("      DriverCabFile = " + driverCabFile);
                             writer.WriteLine($"      DriverCabHash = {driverCabHash}");
                             writer.WriteLine($"      DriverOptions = 00000004");

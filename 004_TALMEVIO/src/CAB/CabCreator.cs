@@ -155,9 +155,8 @@ namespace TALMEVIO.CAB
 
             ERF erf = new ERF();
 
-            // cb is the maximum cabinet size, 0x10000000 bytes or 256 MiB. GetNextCabinetImpl does
-            // not rename anything, so output beyond that size is not split into named follow-on
-            // cabinets.
+            // cb is the maximum cabinet size, 0x10000000 bytes or 256 MiB. Output beyond that size
+            // goes into follow-on cabinets that GetNextCabinetImpl names by their number.
             CCAB ccab = new CCAB {
                 cb = 0x10000000,
                 iCab = 1,
@@ -389,6 +388,10 @@ namespace TALMEVIO.CAB
         [SuppressMessage("Style", "IDE0060:Remove unused parameter", Justification = "<Pending>")]
         private static bool GetNextCabinetImpl(CCAB ccab, uint cbPrevCab, IntPtr pv)
         {
+            // FCI raises iCab for each follow-on cabinet and writes it under szCab, so a.cab is
+            // followed by a2.cab, a3.cab and so on instead of overwriting a.cab.
+            if(pv != IntPtr.Zero && CabOperationContext<CabCreator>.TryGetFromHandle(pv, out CabOperationContext<CabCreator> context))
+                ccab.szCab = Path.GetFileNameWithoutExtension(context.Performer.CabFile) + ccab.iCab + Path.GetExtension(context.Performer.CabFile);
             return true;
         }
 #pragma warning restore SA1201

@@ -12,23 +12,28 @@ using Microsoft.AspNetCore.Hosting.Server.Features;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Http.Features;
 using Microsoft.AspNetCore.SignalR;
+using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Hosting;
 using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Logging.Abstractions;
 using Microsoft.Extensions.Options;
 using TALMEVIO.Cups;
+using TALMEVIO.Gateway.API.Models.Notifications;
 using TALMEVIO.Gateway.API.Models.UserProfile;
 using TALMEVIO.IPP;
 using TALMEVIO.IPP.Standard;
 using TALMEVIO.PersonalPrint.Service.Areas.Sys.Services.Gateway;
+using TALMEVIO.PersonalPrint.Service.Areas.Sys.Services.Gateway.Notifications;
 using TALMEVIO.PersonalPrint.Service.Areas.User.IPC;
 using TALMEVIO.PersonalPrint.Service.Areas.User.Services.Print;
 using TALMEVIO.PersonalPrint.Service.Configuration;
+using TALMEVIO.PersonalPrint.Service.Cryptography;
 using TALMEVIO.PersonalPrint.Service.Hosting;
 using TALMEVIO.PersonalPrint.Service.Models.Gateway;
 using TALMEVIO.PersonalPrint.Service.Models.Print;
 using TALMEVIO.PersonalPrint.Service.Models.Sys;
+using TALMEVIO.Security;
 using TALMEVIO.Stubs;
 using TALMEVIO.Stubs.PrintServer;
 
@@ -232,6 +237,43 @@ public class ServiceJobTests(ServiceFixture fixture)
 
         Assert.True(result.Success);
         Assert.Equal(("user", "user-secret"), (result.ClientId, result.ClientSecret));
+    }
+
+    [Fact]
+    public async Task EomNotificationMonitor_ConnectsNoClient_WhenAnotherTransportIsSelected()
+    {
+        var log = new List<string>();
+        var monitor = EomMonitor(new(new() { Transport = NotificationServiceTransport.SignalR, ConnectionString = EomConnectionString() }), log);
+
+        await monitor.StartAsync(default);
+        await monitor.ExecuteTask!;
+        await monitor.StopAsync(default);
+
+        Assert.DoesNotContain("Creating new EOM Notification Service connection", log);
+    }
+
+    private EomNotificationServiceMonitor EomMonitor(Monitor<GatewayNotificationsConfiguration> config, List<string> log) =>
+        new(config, new StoredRegistration(new GatewayClientConfig()), fixture.SystemHost.Host.Services.GetRequiredService<IServiceScopeFactory>(),
+            new LogLines<EomNotificationServiceMonitor>(log), new ConfigurationBuilder().Build());
+
+    private static string EomConnectionString() =>
+        ServiceCertificateHelper.GetSystemServiceCertificate()!.EncryptStringInBase64("HostName=hub;DeviceId=device;SharedAccessKey=key");
+
+    private sealed class Monitor<T>(T value) : IOptionsMonitor<T>
+    {
+        private Action<T, string?>? _listener;
+        public T CurrentValue { get; private set; } = value;
+        public T Get(string? name) => CurrentValue;
+        public IDisposable? OnChange(Action<T, string?> listener) { _listener = listener; return null; }
+        public void Change(T value) => _listener!(CurrentValue = value, null);
+    }
+
+    private sealed class LogLines<T>(List<string> lines) : ILogger<T>
+    {
+        public IDisposable? BeginScope<TState>(TState state) where TState : notnull => null;
+        public bool IsEnabled(LogLevel logLevel) => true;
+        public void Log<TState>(LogLevel logLevel, EventId eventId, TState state, Exception? exception, Func<TState, Exception?, string> formatter) =>
+            lines.Add(formatter(state, exception));
     }
 
     private sealed class StoredRegistration(GatewayClientConfig config) : IGatewayClientConfigProvider, IGatewayAppConfigurationUpdater

@@ -106,9 +106,8 @@ public class EomNotificationServiceMonitor : BackgroundService
     {
         _logger.WithProperty("config", config).LogTrace("Notification service configuration change detected");
             
-        // Reset only when a client exists; with no client the checks below still run, even if
-        // another transport is selected.
-        if (config.Transport != NotificationServiceTransport.EomNotificationService && _deviceClient != null)
+        // Any other transport resets an existing client and never connects one.
+        if (config.Transport != NotificationServiceTransport.EomNotificationService)
         {
             _logger.WithProperty("reason", "transport != eomNotificationService")
                 .LogDebug("Resetting any existing EOM notification service client");

@@ -110,9 +110,11 @@ namespace TALMEVIO.IPP {
                         }
                     }
 
-                    var converter = ConverterMap.LookupConverter(valueTag);
+                    var val = attr.GetEncodeValue();
+                    // In a 1setOf (integer | rangeOfInteger) each range goes under its own tag.
+                    ValueTag TagOf(object? v) => v is IntegerRange ? ValueTag.RangeOfInteger : valueTag;
 
-                    stream.WriteByte((byte)valueTag);
+                    stream.WriteByte((byte)TagOf(val is System.Collections.IList { Count: > 0 } first ? first[0] : val));
                     written++;
                     // The name length is the encoded byte count, not the character count, so
                     // multibyte names are counted correctly.
@@ -121,8 +123,6 @@ namespace TALMEVIO.IPP {
                     StringConverter.Instance.WriteValue(stream, encoding, attr.Metadata.Name);
                     written += attrNameLen;
 
-                    var val = attr.GetEncodeValue();
-
                     if (val is System.Collections.IList valList) {
                         // Write a value for each element of list - subsequent elements are written without name length or indentifier fields
                         for (int i = 0; i < valList.Count; i++) {
@@ -130,11 +130,12 @@ namespace TALMEVIO.IPP {
                             // That is 3 bytes (1 tag + 2 length), which is how decoders tell the
                             // value belongs to the same attribute.
                             if (i != 0) {
-                                stream.WriteByte((byte)valueTag);
+                                stream.WriteByte((byte)TagOf(valList[i]));
                                 Int16Converter.Encode(stream, 0);
                                 written += 3;
                             }
                             val = valList[i];
+                            var converter = ConverterMap.LookupConverter(TagOf(val));
                             var len = converter.GetLength(encoding, val);
                             Int16Converter.Encode(stream, len);
                             written += 2;
@@ -143,6 +144,7 @@ namespace TALMEVIO.IPP {
                         }
                     } else {
                         // Single valued attribute
+                        var converter = ConverterMap.LookupConverter(TagOf(val));
                         var len = converter.GetLength(encoding, val);
                         Int16Converter.Encode(stream, len);
                         written += 2;

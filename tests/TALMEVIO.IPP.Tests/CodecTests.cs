@@ -143,6 +143,19 @@ public class CodecTests
         Assert.Equal(["5", "7"], back.JobId!);
     }
 
+    [Fact]
+    public async Task Integer_or_range_set_keeps_a_range_as_a_range()
+    {
+        var rsp = new GetPrinterAttributesResponse { StatusCode = StatusCode.Ok, RequestId = 2 };
+        rsp.Printer.SetValue("number-up-supported", new object[] { 1, new IntegerRange(4, 16) });
+
+        var back = await Decode(await Encode(rsp), new GetPrinterAttributesResponse());
+
+        var numberUp = (IntegerOrIntegerRangeListAttribute)back.Printer["number-up-supported"]!;
+        Assert.Equal([1], numberUp.IntegerValues);
+        Assert.Equal([new IntegerRange(4, 16)], numberUp.IntegerRangeValues);
+    }
+
     [Theory]
     [InlineData(new byte[] { 0x01, 0x21, 0, 1, (byte)'n', 0, 2, 0, 1, 0x03 })]          // integer of 2 bytes
     [InlineData(new byte[] { 0x01, 0x35, 0, 1, (byte)'n', 0, 9, 0, 2, (byte)'d', (byte)'e', 0, 9, (byte)'x', 0x03 })] // inner length too long

@@ -106,7 +106,7 @@ namespace TALMEVIO.IPP.Attributes
         /// <inheritdoc />
         public override object GetEncodeValue()
         {
-            return GetAllValues();
+            return IntegerValues.Cast<object>().Concat(IntegerRangeValues).ToList();
         }
 
         /// <summary>

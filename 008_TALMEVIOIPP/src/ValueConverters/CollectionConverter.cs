@@ -109,7 +109,7 @@ public class CollectionConverter : IValueConverter
             var val = member.GetEncodeValue();
             foreach (var v in val is IList list and not byte[] ? list : new[] { val })
             {
-                WriteTagged(stream, encoding, tag, v);
+                WriteTagged(stream, encoding, v is IntegerRange ? ValueTag.RangeOfInteger : tag, v);
             }
         }
         WriteTagged(stream, encoding, ValueTag.EndCollection, null);

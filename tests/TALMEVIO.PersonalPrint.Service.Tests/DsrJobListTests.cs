@@ -80,6 +80,36 @@ public class DsrJobListTests(ServiceFixture fixture)
         }
     }
 
+    [Fact]
+    public async Task LocalQueueFailure_IsReported_AndTheServerJobsStillArrive()
+    {
+        var settings = new StubSettings();
+        settings.PrintServer.Printers.Add(new StubPrinterSettings { Name = "PQ", PersonalQ = true });
+        await using var printServer = await ServiceJobTests.StartPrintServerAsync(settings);
+        using var scope = fixture.UserHost.Host.Services.CreateScope();
+        var owner = (await scope.ServiceProvider.GetRequiredService<ILoginIdProvider>().GetLoginIdResultAsync(ActionRequiringRemoteAuth.VpsxIppQuery)).LoginId!;
+        var state = printServer.Services.GetRequiredService<PrintServerState>();
+        var serverJob = state.AddJob("PQ", "GTWYDSR", [], j => j.Owner = owner);
+        var source = ActivatorUtilities.CreateInstance<CombinedPrintJobSource>(scope.ServiceProvider, new FailingLocalQueue());
+        var printer = new LocalVpsxPrinter { LocalPrinter = new LocalPrinter { FullName = "PQ" }, LocalVpsxPrinterMapping = new() { IsDirect = true } };
+        var jobs = new List<IJob>();
+
+        var result = await source.GetCombinedJobsAsync(printer, state.IppUrl("PQ"), new VpsxPrintJobPagingMask { JobStatus = JobStatusFilter.QueuedJobs },
+            batch => { lock (jobs) jobs.AddRange(batch); return Task.CompletedTask; });
+
+        Assert.IsType<IOException>(Assert.Single(result.Errors));
+        Assert.Contains(jobs, j => j.GlobalId == serverJob.GlobalId);
+    }
+
+    private sealed class FailingLocalQueue : ILocalPrintJobSource
+    {
+        public IEnumerable<LocalPrintJob> GetJobs(string printer) => throw new IOException("spooler unavailable");
+        public void PauseJob(LocalPrintJob job) { }
+        public void RestartJob(LocalPrintJob job) { }
+        public void ResumeJob(LocalPrintJob job) { }
+        public void DeleteJob(LocalPrintJob job) { }
+    }
+
     /// <summary>The list as Print Jobs loads it: every batch merged by the job combiner.</summary>
     private static async Task<List<IJob>> ListAsync(IServiceScope scope, string uri, string? search = null)
     {

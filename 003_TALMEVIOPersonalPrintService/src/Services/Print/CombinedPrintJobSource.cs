@@ -100,19 +100,26 @@ public class CombinedPrintJobSource(
             if (printer?.LocalVpsxPrinterMapping?.IsDirect == false)
                 return;
 
-            if (printer != null)
+            try
             {
-                await ProcessLocalVpsxPrinterJobsAsync(printer, processJobsFunc, exceptions, vpsxMask);
+                if (printer != null)
+                {
+                    await ProcessLocalVpsxPrinterJobsAsync(printer, processJobsFunc, exceptions, vpsxMask);
+                }
+                else
+                {
+                    // Process all local VPSX printer jobs
+                    var localPrinters = await _localVpsxPrinterSource.GetLocalVpsxPrintersAsync();
+                    // With no printer given, every direct, unmanaged local printer is queried at once;
+                    // a failure is recorded like the other sources', so their results are still returned.
+                    await Task.WhenAll(localPrinters
+                        .Where(p => !p.LocalVpsxPrinterMapping.IsManaged && p.LocalVpsxPrinterMapping.IsDirect)
+                        .Select(p => ProcessLocalVpsxPrinterJobsAsync(p, processJobsFunc, exceptions, vpsxMask)));
+                }
             }
-            else
+            catch (Exception ex)
             {
-                // Process all local VPSX printer jobs
-                var localPrinters = await _localVpsxPrinterSource.GetLocalVpsxPrintersAsync();
-                // With no printer given, every direct, unmanaged local printer is queried at once;
-                // errors in these calls are not caught here and end the local task.
-                await Task.WhenAll(localPrinters
-                    .Where(p => !p.LocalVpsxPrinterMapping.IsManaged && p.LocalVpsxPrinterMapping.IsDirect)
-                    .Select(p => ProcessLocalVpsxPrinterJobsAsync(p, processJobsFunc, exceptions, vpsxMask)));
+                exceptions.Add(ex);
             }
         }, cancellationToken);
 

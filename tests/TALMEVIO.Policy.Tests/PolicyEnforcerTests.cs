@@ -6,6 +6,8 @@ using TALMEVIO.Policy.Enforcer.Commands.Conditions;
 using TALMEVIO.Policy.Enforcer.Commands.PCL6;
 using TALMEVIO.Policy.Enforcer.Commands.PJL;
 using TALMEVIO.Policy.Enforcer.Commands.PS;
+using TALMEVIO.Policy.Enforcer.Serialization.PCL6;
+using TALMEVIO.Policy.Enforcer.Serialization.PCL6.Transform;
 
 namespace TALMEVIO.Policy.Tests;
 
@@ -113,5 +115,15 @@ public class PolicyEnforcerTests : IDisposable
         var (_, outPath) = await EnforceAsync(Pcl5(), cmds, EnforcementOption.Duplex | EnforcementOption.Monochrome);
 
         Assert.Equal(Pcl5(), File.ReadAllBytes(outPath));
+    }
+
+    [Fact]
+    public async Task PclXlStreamingTransformsKeepEmbeddedDataLength()
+    {
+        var output = new MemoryStream();
+
+        await PCL6DataStream.TransformAsync(new MemoryStream(PclXl()), output, new List<IPCL6Transform>());
+
+        Assert.Equal(PclXl(), output.ToArray());
     }
 }

@@ -113,9 +113,17 @@ namespace TALMEVIO.Policy.Enforcer.Serialization.PCL6
                     if (dataBuf == null || dataBuf.Length == 0)
                         continue;
 
-                    // There should only ever be one of these, encoded as a single-byte following the operator
-                    stream.WriteByte((byte)op.Data.DataType);
-                    
+                    // The data type byte and the data length (one byte after 0xFB, four after
+                    // 0xFA, in the stream's byte order) are staged like the operation.
+                    mStream.SetLength(0);
+                    writer.WriteByte((byte)op.Data.DataType);
+                    if (op.Data.DataType == PCL6DataType.embedded_data_length_byte)
+                        writer.WriteByte((byte)dataBuf.Length);
+                    else
+                        writer.Write(dataBuf.Length);
+                    mStream.Position = 0;
+                    await mStream.CopyToAsync(stream);
+
                     await stream.WriteAsync(dataBuf);
                 }
             }
@@ -314,14 +322,11 @@ namespace TALMEVIO.Policy.Enforcer.Serialization.PCL6
                         if (dataBuf == null || dataBuf.Length == 0)
                             continue;
 
-                        // There should only ever be one of these, encoded as a single-byte following the operator
-                        sOut.WriteByte((byte)write.EmbeddedData.DataType);
-
-                        await sOut.WriteAsync(dataBuf);
+                        // The data type byte, the data length and the data are staged and copied below.
+                        write.EmbeddedData.Write(writer);
                     }
 
-                    // Only copies when something was staged; a data-only item leaves Position at
-                    // zero.
+                    // Only copies when something was staged.
                     if (mStream.Position != 0)
                     {
                         mStream.Position = 0;

@@ -126,4 +126,10 @@ public class PolicyEnforcerTests : IDisposable
 
         Assert.Equal(PclXl(), output.ToArray());
     }
+
+    [Fact]
+    public void PjlFindReplaceWithEmptyFindLeavesHeaderUnchanged()
+    {
+        Assert.Equal("@PJL JOB\n", new PJLFindReplace().Apply("@PJL JOB\n"));
+    }
 }

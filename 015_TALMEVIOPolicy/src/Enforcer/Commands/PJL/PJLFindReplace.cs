@@ -21,11 +21,15 @@ namespace TALMEVIO.Policy.Enforcer.Commands.PJL
         }
 
         /// <summary>
-        /// Plain, case-sensitive replacement of every match; an empty Find makes string.Replace
-        /// throw.
+        /// Plain, case-sensitive replacement of every match; an empty Find leaves the header as is.
         /// </summary>
         public override string Apply(string original_)
         {
+            if (string.IsNullOrEmpty(Find))
+            {
+                return original_;
+            }
+
             return original_.Replace(Find, Replace);
         }
 

@@ -60,6 +60,24 @@ public class VpsxTests
         Assert.Contains("<!VPSX-SetColor>No", lines);
         Assert.Contains("<!VPSX-ERRACTN>HOLD", lines);
     }
+
+    [Fact]
+    public void FilterSetRemoteQueueLeavesOwnerAlone()
+    {
+        var output = new StringWriter();
+        var original = Console.Out;
+        Console.SetOut(output);
+        try
+        {
+            new Filter("test-filter", "1.0").SetRemoteQueue("raw");
+        }
+        finally
+        {
+            Console.SetOut(original);
+        }
+
+        Assert.DoesNotContain("<!VPSX-SetOwner>", output.ToString());
+    }
 }
 
 [CollectionDefinition(Name, DisableParallelization = true)]

@@ -679,9 +679,7 @@ public class Filter
         {
             this.AttrFile.RemoteQueue = queue;
         }
-        // This setter emits the SetOwner tag, so the spooler receives the queue name as an owner
-        // update.
-        Console.WriteLine("<!VPSX-SetOwner>" + queue);
+        Console.WriteLine("<!VPSX-SetRmtQueue>" + queue);
     }
 
     /// <summary>

@@ -252,6 +252,23 @@ public class ServiceJobTests(ServiceFixture fixture)
         Assert.DoesNotContain("Creating new EOM Notification Service connection", log);
     }
 
+    [Fact]
+    public async Task EomNotificationMonitor_ConnectsAgain_WhenTheTransportIsSwitchedBack()
+    {
+        var log = new List<string>();
+        var eom = new GatewayNotificationsConfiguration { Transport = NotificationServiceTransport.EomNotificationService, ConnectionString = EomConnectionString() };
+        var config = new Monitor<GatewayNotificationsConfiguration>(eom);
+        var monitor = EomMonitor(config, log);
+        await monitor.StartAsync(default);
+        await monitor.ExecuteTask!;
+
+        config.Change(new() { Transport = NotificationServiceTransport.SignalR, ConnectionString = eom.ConnectionString });
+        config.Change(eom);
+        await monitor.StopAsync(default);
+
+        Assert.Equal(2, log.Count(line => line == "Creating new EOM Notification Service connection"));
+    }
+
     private EomNotificationServiceMonitor EomMonitor(Monitor<GatewayNotificationsConfiguration> config, List<string> log) =>
         new(config, new StoredRegistration(new GatewayClientConfig()), fixture.SystemHost.Host.Services.GetRequiredService<IServiceScopeFactory>(),
             new LogLines<EomNotificationServiceMonitor>(log), new ConfigurationBuilder().Build());

@@ -291,9 +291,11 @@ public class EomNotificationServiceMonitor : BackgroundService
     private void ResetDeviceClient()
     {
         if (_deviceClient == null) return;
-        // Close is started without awaiting, then the client is disposed at once.
+        // Close is started without awaiting, then the client is disposed at once. The stored hash
+        // is cleared so the same connection string connects again after a reset.
         _ = _deviceClient.CloseAsync();
         _deviceClient.Dispose();
         _deviceClient = null;
+        _currentConnectionStringSha512 = null;
     }
 }

@@ -159,6 +159,7 @@ public class EomNotificationServiceMonitor : BackgroundService
 
         try
         {
+            ResetDeviceClient();
             _deviceClient = CreateDeviceClient(connectionString, config);
             _deviceClient.SetConnectionStatusChangesHandler(OnConnectionStatusChanged);
             await _deviceClient.OpenAsync(stoppingToken);

@@ -269,6 +269,21 @@ public class ServiceJobTests(ServiceFixture fixture)
         Assert.Equal(2, log.Count(line => line == "Creating new EOM Notification Service connection"));
     }
 
+    /// <summary>
+    /// Not async: xunit then waits for the change handler and reports what it throws.
+    /// </summary>
+    [Fact]
+    public void EomNotificationMonitor_ConfigChangeAfterStop_DoesNotThrow()
+    {
+        var config = new Monitor<GatewayNotificationsConfiguration>(new());
+        var monitor = EomMonitor(config, []);
+        monitor.StartAsync(default).GetAwaiter().GetResult();
+        monitor.ExecuteTask!.GetAwaiter().GetResult();
+        monitor.StopAsync(default).GetAwaiter().GetResult();
+
+        config.Change(new());
+    }
+
     private EomNotificationServiceMonitor EomMonitor(Monitor<GatewayNotificationsConfiguration> config, List<string> log) =>
         new(config, new StoredRegistration(new GatewayClientConfig()), fixture.SystemHost.Host.Services.GetRequiredService<IServiceScopeFactory>(),
             new LogLines<EomNotificationServiceMonitor>(log), new ConfigurationBuilder().Build());

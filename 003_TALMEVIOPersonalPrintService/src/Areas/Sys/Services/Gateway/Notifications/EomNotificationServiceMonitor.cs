@@ -52,7 +52,17 @@ public class EomNotificationServiceMonitor : BackgroundService
     {
         await ConfigurationUpdatedAsync(_configMonitor.CurrentValue, stoppingToken);
         // Every later change goes through the same serialized path as the initial load.
-        _configMonitor.OnChange(async config => await ConfigurationUpdatedAsync(config, stoppingToken));
+        _configMonitor.OnChange(async config =>
+        {
+            try
+            {
+                await ConfigurationUpdatedAsync(config, stoppingToken);
+            }
+            catch (Exception e)
+            {
+                _logger.LogError(e, "Failed to apply the notification service configuration change");
+            }
+        });
     }
     
     // <summary>

@@ -292,6 +292,10 @@ public class EomNotificationServiceMonitor : BackgroundService
                         .LogWarning("No handler processed the notification");
                 }
             }
+            catch (Exception e)
+            {
+                _logger.LogError(e, "Failed to process EOM notification service message");
+            }
             finally
             {
                 await scope.DisposeAsync();

@@ -2,6 +2,7 @@ using System.IO.Compression;
 using System.Net;
 using System.Reflection;
 using System.Security.Claims;
+using System.ServiceProcess;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Routing;
@@ -20,19 +21,25 @@ using Microsoft.Extensions.Logging.Abstractions;
 using Microsoft.Extensions.Options;
 using TALMEVIO.Cups;
 using TALMEVIO.Gateway.API.Models.Notifications;
+using TALMEVIO.Gateway.API.Models.PrintServer.VSPA;
 using TALMEVIO.Gateway.API.Models.UserProfile;
 using TALMEVIO.IPP;
 using TALMEVIO.IPP.Standard;
+using TALMEVIO.OIDC.Core.Authentication;
 using TALMEVIO.PersonalPrint.Service.Areas.Sys.Services.Gateway;
 using TALMEVIO.PersonalPrint.Service.Areas.Sys.Services.Gateway.Notifications;
 using TALMEVIO.PersonalPrint.Service.Areas.User.IPC;
 using TALMEVIO.PersonalPrint.Service.Areas.User.Services.Print;
+using TALMEVIO.PersonalPrint.Service.Areas.User.Services.SystemService;
+using TALMEVIO.PersonalPrint.Service.Areas.User.Services.VSPA;
 using TALMEVIO.PersonalPrint.Service.Configuration;
+using TALMEVIO.PersonalPrint.Service.Configuration.Auth;
 using TALMEVIO.PersonalPrint.Service.Cryptography;
 using TALMEVIO.PersonalPrint.Service.Hosting;
 using TALMEVIO.PersonalPrint.Service.Models.Gateway;
 using TALMEVIO.PersonalPrint.Service.Models.Print;
 using TALMEVIO.PersonalPrint.Service.Models.Sys;
+using TALMEVIO.PersonalPrint.Service.Services.VSPA;
 using TALMEVIO.Security;
 using TALMEVIO.Stubs;
 using TALMEVIO.Stubs.PrintServer;
@@ -282,6 +289,26 @@ public class ServiceJobTests(ServiceFixture fixture)
         monitor.StopAsync(default).GetAwaiter().GetResult();
 
         config.Change(new());
+    }
+
+    /// <summary>
+    /// Not async: xunit then waits for the event handler and reports what it throws.
+    /// </summary>
+    [Fact]
+    public void VspaConnectionManager_SessionLookupFailureOnUnlock_DoesNotThrow()
+    {
+        var events = new SystemServiceEventSource();
+        var manager = new VspaConnectionManager(new PersistentAuthenticationStateProvider([], NullLogger<PersistentAuthenticationStateProvider>.Instance, null!),
+            null!, new UnreachableSessionSource(), events, new Monitor<VspaConfiguration>(new() { Operation = VspaOperation.Automatic }),
+            new Monitor<LoginConfiguration>(new() { AuthenticationMethod = AuthenticationMethod.Gateway }), NullLogger<VspaConnectionManager>.Instance);
+        manager.StartAsync(default).GetAwaiter().GetResult();
+
+        events.NotifySessionChanged(new SessionChangedEvent { Reason = SessionChangeReason.SessionUnlock });
+    }
+
+    private sealed class UnreachableSessionSource : IVspaSessionSource
+    {
+        public Task<VspaSession?> GetSessionInfoAsync(bool forceRefresh = false) => Task.FromException<VspaSession?>(new HttpRequestException("unreachable"));
     }
 
     private EomNotificationServiceMonitor EomMonitor(Monitor<GatewayNotificationsConfiguration> config, List<string> log) =>

@@ -72,12 +72,16 @@ public sealed class VspaConnectionManager : IHostedService {
             return;
         }
 
-        AuthenticationState state = await task;
-        // The session is refreshed before the identity check, so it is updated even when no
-        // connect follows.
-        VspaSession session = await _vspaSessionSource.GetSessionInfoAsync(true);
-        if (state.User.Identity is not null && state.User.Identity.IsAuthenticated) {
-            await _vspaService.ProcessEventAsync(session, VspaEventType.Connect);
+        try {
+            AuthenticationState state = await task;
+            // The session is refreshed before the identity check, so it is updated even when no
+            // connect follows.
+            VspaSession session = await _vspaSessionSource.GetSessionInfoAsync(true);
+            if (state.User.Identity is not null && state.User.Identity.IsAuthenticated) {
+                await _vspaService.ProcessEventAsync(session, VspaEventType.Connect);
+            }
+        } catch (Exception ex) {
+            _logger.LogError(ex, "Failed to connect VSPA session after authentication state change");
         }
     }
     private async void SessionChanged(object? sender, SessionChangedEvent? session) {
@@ -87,14 +91,18 @@ public sealed class VspaConnectionManager : IHostedService {
         }
 
         _logger.LogInformation("VSPA connection: session unlocked");
-        // The cached session has to be read before the refresh, or the old and new terminals would
-        // match.
-        VspaSession oldVspaSession = await _vspaSessionSource.GetSessionInfoAsync();
-        VspaSession newVspaSession = await _vspaSessionSource.GetSessionInfoAsync(forceRefresh: true);
-        // Terminal names are compared case-insensitively; an unknown old terminal always leads to
-        // a reconnect.
-        if (oldVspaSession.Terminal == null || !oldVspaSession.Terminal.Equals(newVspaSession.Terminal, StringComparison.OrdinalIgnoreCase)) {
-            await _vspaService.ProcessEventAsync(newVspaSession, VspaEventType.Reconnect);
+        try {
+            // The cached session has to be read before the refresh, or the old and new terminals
+            // would match.
+            VspaSession oldVspaSession = await _vspaSessionSource.GetSessionInfoAsync();
+            VspaSession newVspaSession = await _vspaSessionSource.GetSessionInfoAsync(forceRefresh: true);
+            // Terminal names are compared case-insensitively; an unknown old terminal always leads
+            // to a reconnect.
+            if (oldVspaSession.Terminal == null || !oldVspaSession.Terminal.Equals(newVspaSession.Terminal, StringComparison.OrdinalIgnoreCase)) {
+                await _vspaService.ProcessEventAsync(newVspaSession, VspaEventType.Reconnect);
+            }
+        } catch (Exception ex) {
+            _logger.LogError(ex, "Failed to reconnect VSPA session after session unlock");
         }
     }
 }

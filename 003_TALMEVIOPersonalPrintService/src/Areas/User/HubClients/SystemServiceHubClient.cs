@@ -276,15 +276,15 @@ public class SystemServiceHubClient : BackgroundService
     }
 
     /// <summary>
-    /// Async void event handler; the awaited state and session lookup sit outside the try, so
-    /// failures there are not caught.
+    /// Async void event handler; every failure, including the awaited state and session lookup,
+    /// is caught and logged here.
     /// </summary>
     private async void AuthStateChangedAsync(Task<AuthenticationState> task)
     {
-        var state = await task;
-        var sessionInfo = await _sessionInfoProvider.GetSessionInfoAsync();
         try
         {
+            var state = await task;
+            var sessionInfo = await _sessionInfoProvider.GetSessionInfoAsync();
             if (state.User.Identity is { IsAuthenticated: true })
             {
                 _logger.LogTrace("Reporting user login to the system service");

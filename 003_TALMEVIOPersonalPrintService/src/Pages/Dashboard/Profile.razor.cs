@@ -383,6 +383,15 @@ public class Profile : ComponentBase
                 DriverTitle = L["PPM Broker"],
                 DriverDescription = L["Manage this Personal Print Manager instance as a request broker for operations initiated from a remote server."],
             });
+
+            _tabs.Add(new Tab
+            {
+                Id = TabId.ManualDeployments,
+                Name = "Manual Deployments",
+                Title = "Deploy the MFPs waiting for a manual deployment through this broker.",
+                DriverTitle = L["Manual Deployments"],
+                DriverDescription = L["Click here to deploy the MFPs waiting for a manual deployment"],
+            });
         }
 
         // The source result may come back null, which turns the list into null, so this uses a

@@ -274,8 +274,9 @@ namespace TALMEVIO.Util.CAB
                             string infVersion = await ReadInfVersionForCabIndexFile(driver.InfFile); // infVersion may be 'unknown'
                             // DriverVer reads "date,version", e.g. "01/30/2011,6.00.0320.59"; the
                             // index takes the version and the date in separate fields.
-                            string infDate = infVersion.Split(',')[0].Trim();
-                            infVersion = infVersion.Contains(',') ? infVersion.Substring(infVersion.IndexOf(',') + 1).Trim() : "unknown";
+                            string[] driverVer = infVersion.Split(',', 2);
+                            string infDate = driverVer[0].Trim();
+                            infVersion = driverVer.Length == 2 ? driverVer[1].Trim() : "unknown";
 
                             string printerManufacturer = driver.Manufacturer;
                             string installVersions = "x86";

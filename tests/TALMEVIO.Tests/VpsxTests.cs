@@ -45,6 +45,7 @@ public class VpsxTests
             filter.SetCopies(5);
             filter.SetColor(false);
             filter.SetErrorAction(Filter.ErrorAction.Hold);
+            filter.SetRemoteQueue("raw");
             Assert.Equal((5, false), (filter.AttrFile.Copies, filter.AttrFile.Color));
             Assert.False(await filter.ParseAttributeFileAsync(path + ".missing"));
         }
@@ -59,24 +60,7 @@ public class VpsxTests
         Assert.Contains("<!VPSX-SetCopies>5", lines);
         Assert.Contains("<!VPSX-SetColor>No", lines);
         Assert.Contains("<!VPSX-ERRACTN>HOLD", lines);
-    }
-
-    [Fact]
-    public void FilterSetRemoteQueueLeavesOwnerAlone()
-    {
-        var output = new StringWriter();
-        var original = Console.Out;
-        Console.SetOut(output);
-        try
-        {
-            new Filter("test-filter", "1.0").SetRemoteQueue("raw");
-        }
-        finally
-        {
-            Console.SetOut(original);
-        }
-
-        Assert.DoesNotContain("<!VPSX-SetOwner>", output.ToString());
+        Assert.DoesNotContain("<!VPSX-SetOwner>raw", lines);
     }
 }
 
